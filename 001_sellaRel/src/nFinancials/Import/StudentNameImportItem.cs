@@ -1,0 +1,5 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace sellaRel.nFinancials.Import
+{
+}

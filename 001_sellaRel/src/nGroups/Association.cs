@@ -1,0 +1,6 @@
+namespace sellaRel.nGroups
+{
+    public class Association
+    {
+    }
+}

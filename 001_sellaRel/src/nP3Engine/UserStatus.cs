@@ -1,0 +1,36 @@
+using quateBex;
+using System;
+using System.Runtime.Serialization;
+using quateBex.nDALProviders;
+using clEnum;
+
+namespace sellaRel.nP3Engine
+{
+    [DataContract(Namespace = "")]
+    public class UserStatus
+    {
+        [DataMember]
+        [DALColumn("unread_message_count")]
+        public int UnreadMessageCount { get; set; }
+
+        [DataMember]
+        [DALColumn("token_is_valid")]
+        public bool TokenValid { get; set; }
+
+        [DataMember]
+        [DALColumn("emergency_bulletin_count")]
+        public int EmergencyBulletinCount { get; set; }
+
+        [DataMember]
+        [DALColumn("schedule_processed_count")]
+        public int ScheduleProcessedCount { get; set; }
+
+        [DataMember]
+        public bool DeviceValid { get; set; }
+
+        public static UserStatus UserStatusGet(int schoolId, String token)
+        {
+            return (UserStatus)cCBO.FillType<UserStatus>(((quateBex.nDalInterfaces.IDbDataProviderForP3Engine)DbProviderFactory.GetDbProvider(schoolId)).P3UserStatus(token));
+        }
+    }
+}

@@ -1,0 +1,35 @@
+#pragma warning disable 1591
+
+namespace sellaRel.nUserManagement {
+	using System;
+	using System.Collections.Generic;
+	using System.Data;
+	using quateBex;
+	using quateBex.nBusObjInterfaces;
+	using quateBex.nDalInterfaces;
+	using clEnum;
+	using clEnum.nEnum;
+	using sellaRel;
+	using sellaRel.nBlExceptions;
+
+	using System.Runtime.Serialization;
+	
+	[DataContract(Namespace="")]
+	public class AddressType : BaseObj, quateBex.nBusObjInterfaces.nUserManagement.IAddressType {
+		[DataMember(Name="TypeId")]
+		public int address_type_id { get { return this.internal_id ?? 0; } set { this.internal_id = value; } }
+
+		[DBNotExposed]
+		[DataMember(Name="Type")]
+		public string address_type { get; set; }
+
+		[DataMember(Name="IsPrimary")]
+		public bool primary_ind { get; set; }
+
+		public static System.Collections.Generic.List<AddressType> GetTypes(int schoolId, int loggedInUserId) {
+			IDataReader dr = (IDataReader)((IDbDataProviderForAddress)DbProviderFactory.GetDbProvider(schoolId)).AddressTypeGet();
+			return cCBO.FillList<AddressType>(dr);
+		}
+
+	}
+}

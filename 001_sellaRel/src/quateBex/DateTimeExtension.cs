@@ -1,0 +1,15 @@
+/*
+ * Formats a DateTime as four-digit year, month and day joined by hyphens.
+ */
+using System;
+
+namespace quateBex
+{
+    public static class DateTimeExtension
+    {
+        public static string ToSortableDateString( this DateTime date)
+        {
+            return date.ToString("yyyy-MM-dd");
+        }
+    }
+}

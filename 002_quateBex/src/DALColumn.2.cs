@@ -1,0 +1,53 @@
+namespace quateBex
+{
+    using System;
+
+    /// <summary>
+    /// DALColumn
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = true, Inherited = true)]
+    public class DALColumn : Attribute
+    {
+        /// <summary>
+        /// Used by StoredProceduresDAL only. May identify a property as a primary XBO property or DB column.
+        /// If included, a primary must be specified for the Update portion, and it must equal ColumnName
+        /// </summary>
+        public enum Primary
+        {
+            DontCare = 0,
+            XBO = 1,
+            CBO = 2
+        }
+        protected string _column_name;
+        private readonly Primary _primaryName = Primary.DontCare;
+        private int _sort_order;
+
+        public DALColumn(string column_name)
+        {
+            _column_name = column_name;
+        }
+
+        public DALColumn(string column_name, Primary primaryName)
+        {
+            _column_name = column_name;
+            _primaryName = primaryName;
+        }
+
+        public string ColumnName
+        {
+            get { return _column_name; }
+            set { _column_name = value; }
+        }
+
+        public Primary PrimaryName
+        {
+            get { return _primaryName; }
+        }
+
+        public int SortOrder
+        {
+            get { return _sort_order; }
+            set { _sort_order = value; }
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using System.Xml.Serialization;
+
+namespace quateBex
+{
+    [AttributeUsage(AttributeTargets.Enum | AttributeTargets.Property | AttributeTargets.Field,
+    AllowMultiple = false, Inherited = true)]
+    public class WebApiNotExposed : System.Xml.Serialization.XmlIgnoreAttribute
+    {
+    }
+
+
+    /// <summary>
+    /// Not conisting of any variables or attributes, this class's only true purpose is
+    /// to hold enum conversion methods
+    /// </summary>
+    public static class EnumHandler
+    {
+
+        public static t IntToEnum<t>(int number)
+        {
+            return  (t)Enum.ToObject(typeof(t), (short)number);
+        }
+
+        public static t StringToEnum<t>(string strValue)
+        {
+            return (t)Enum.Parse(typeof(t), strValue, true);
+        }
+
+    }
+
+}

@@ -1,0 +1,9 @@
+using quateBex.nLog;
+
+namespace quateBex
+{
+  public interface ICustomLogger
+  {
+    void LogBlMessage(BLLogMessage blLogMsg);
+  }
+}

@@ -1,0 +1,14 @@
+namespace quateBex
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// cList
+    /// </summary>
+    public class cList<t> : List<t>
+    {
+        public cList()
+        {
+        }
+    }
+}

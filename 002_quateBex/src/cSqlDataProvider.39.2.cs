@@ -1,0 +1,612 @@
+using System;
+using System.Data;
+using System.Data.Common;
+using System.Data.SqlClient;
+
+using clConn;
+
+using Microsoft.Practices.EnterpriseLibrary.Data;
+
+using quateBex.nBusObjInterfaces.nAssessment;
+using quateBex.nBusObjInterfaces.nAssignments;
+using quateBex.nBusObjInterfaces.nCalendar;
+using quateBex.nBusObjInterfaces.nInquiry;
+using quateBex.nBusObjInterfaces.nInterests;
+using quateBex.nBusObjInterfaces.nMedical;
+using quateBex.nBusObjInterfaces.nOnlineForm;
+
+namespace quateBex
+{
+    public partial class cSqlDataProvider : quateBex.nDalInterfaces.IDbDataProvider,
+        quateBex.nDalInterfaces.IDbDataProviderForAthletics,
+        quateBex.nDalInterfaces.IDbDataProviderForAuthorization,
+        quateBex.nDalInterfaces.IDbDataProviderForCalendar,
+        quateBex.nDalInterfaces.IDbDataProviderForAddress,
+        quateBex.nDalInterfaces.IDbDataProviderForEducation,
+        quateBex.nDalInterfaces.IDbDataProviderForEmergencyContact,
+        quateBex.nDalInterfaces.IDbDataProviderForMedia,
+        quateBex.nDalInterfaces.IDbDataProviderForOccupation,
+        quateBex.nDalInterfaces.IDbDataProviderForPhone,
+        quateBex.nDalInterfaces.IDbDataProviderForRelationship,
+        quateBex.nDalInterfaces.IDbDataProviderForRole,
+        quateBex.nDalInterfaces.IDbDataProviderForSchoolInfo,
+        quateBex.nDalInterfaces.IDbDataProviderForSecurity,
+        quateBex.nDalInterfaces.IDbDataProviderForUser,
+        quateBex.nDalInterfaces.IDbDataProviderForVendor,
+        quateBex.nDalInterfaces.IDbDataProviderForCM,
+        quateBex.nDalInterfaces.IDbDataProviderForCMPhoto,
+        quateBex.nDalInterfaces.IDbDataProviderForAudio,
+        quateBex.nDalInterfaces.IDbDataProviderForVideo,
+        quateBex.nDalInterfaces.IDbDataProviderForPoll,
+        quateBex.nDalInterfaces.IDbDataProviderForTrivia,
+        quateBex.nDalInterfaces.IDbDataProviderForListManager,
+        quateBex.nDalInterfaces.IDbDataProviderForPushpage,
+        quateBex.nDalInterfaces.IDbDataProviderForStyle,
+        quateBex.nDalInterfaces.IDbDataProviderForUserFiles,
+        quateBex.nDalInterfaces.IDbDataProviderForGroups,
+        quateBex.nDalInterfaces.IDbDataProviderForNotification,
+        quateBex.nDalInterfaces.IDbDataProviderForSearch,
+        quateBex.nDalInterfaces.IDbDataProviderForAssignment,
+        quateBex.nDalInterfaces.IDbDataProviderForPortal,
+        quateBex.nDalInterfaces.IDbDataProviderForPerformanceHistory,
+        quateBex.nDalInterfaces.IDbDataProviderForMessagePodium,
+        quateBex.nDalInterfaces.IDbDataProviderForMessage,
+        quateBex.nDalInterfaces.IDbDataProviderForText,
+        quateBex.nDalInterfaces.IDbDataProviderForNews,
+        quateBex.nDalInterfaces.IDbDataProviderForEvents,
+        quateBex.nDalInterfaces.IDbDataProviderForMobile,
+        quateBex.nDalInterfaces.IDbDataProviderForSchedule,
+        quateBex.nDalInterfaces.IDbDataProviderForAnnouncement,
+        quateBex.nDalInterfaces.IDbDataProviderForFormsCommerce,
+        quateBex.nDalInterfaces.IDbDataProviderForDirectory,
+        quateBex.nDalInterfaces.IDbDataProviderForAttendance,
+        quateBex.nDalInterfaces.IDbDataProviderForLink,
+        quateBex.nDalInterfaces.IDbDataProviderForDownload,
+        quateBex.nDalInterfaces.IDbDataProviderForImpersonate,
+        quateBex.nDalInterfaces.IDbDataProviderForWhConsole,
+        quateBex.nDalInterfaces.IDbDataProviderForP3Engine,
+        quateBex.nDalInterfaces.IDbDataProviderForGradeBook,
+        quateBex.nDalInterfaces.IDbDataProviderForReport,
+        quateBex.nDalInterfaces.IDbDataProviderForDV,
+        quateBex.nDalInterfaces.IDbDataProviderForAssignmentType,
+        quateBex.nDalInterfaces.IDbDataProviderForGrading,
+        quateBex.nDalInterfaces.IDbDataProviderForDataDirect,
+        quateBex.nDalInterfaces.IDbDataProviderForSyllabus,
+        quateBex.nDalInterfaces.IDbDataProviderForGradingRubric,
+        quateBex.nDalInterfaces.IDbDataProviderForExpectations,
+        quateBex.nDalInterfaces.IDbDataProviderForNewsComment,
+        quateBex.nDalInterfaces.IDbDataProviderForTopic,
+        quateBex.nDalInterfaces.IDbDataProviderForBroadcast,
+        quateBex.nDalInterfaces.IDbDataProviderForOfficialNote,
+        quateBex.nDalInterfaces.IDbDataProviderForWidget,
+        quateBex.nDalInterfaces.IDbDataProviderForPageEngine,
+        quateBex.nDalInterfaces.IDbDataProviderForDiscussion,
+        quateBex.nDalInterfaces.IDbDataProviderForAdmissions,
+        quateBex.nDalInterfaces.IDbDataProviderForRssReader,
+        quateBex.nDalInterfaces.IDbDataProviderForGuidedTour,
+        quateBex.nDalInterfaces.IDbDataProviderForOnlineSignup,
+        quateBex.nDalInterfaces.IDbDataProviderForOnlineApplication,
+        quateBex.nDalInterfaces.IDbDataProviderForList,
+        quateBex.nDalInterfaces.IDbDataProviderForFaq,
+        quateBex.nDalInterfaces.IDbDataProviderForOffer,
+        quateBex.nDalInterfaces.IDbDataProviderForContent,
+        quateBex.nDalInterfaces.IDbDataProviderForFormContentType,
+        quateBex.nDalInterfaces.IDbDataProviderForAffinity,
+        quateBex.nDalInterfaces.IDbDataProviderForAnnualFund,
+        quateBex.nDalInterfaces.IDbDataProviderForBusinessIndex,
+        quateBex.nDalInterfaces.IDbDataProviderForSchool,
+        quateBex.nDalInterfaces.IDbDataProviderForResourceBoard,
+        quateBex.nDalInterfaces.IDbDataProviderForEmergencyBulletin,
+        quateBex.nDalInterfaces.IDbDataProviderForPlayingField,
+        quateBex.nDalInterfaces.IDbDataProviderForMonitorTeam,
+        quateBex.nDalInterfaces.IDbDataProviderForEnrollment,
+        quateBex.nDalInterfaces.IDbDataProviderForIntermediateLM,
+        quateBex.nDalInterfaces.IDbDataProviderForLearningProfile,
+        quateBex.nDalInterfaces.IDbDataProviderForAssessnent,
+        quateBex.nDalInterfaces.IDbDataProviderForEnrollmentContract,
+        quateBex.nDalInterfaces.IDbDataProviderForAward,
+        quateBex.nDalInterfaces.IDbDataProviderForAdmissionsTest,
+        quateBex.nDalInterfaces.IDbDataProviderForScheduleMaker,
+        quateBex.nDalInterfaces.IDbDataProviderForDuplicateUsers,
+        quateBex.nDalInterfaces.IDbDataProviderForLogging,
+        quateBex.nDalInterfaces.IDbDataProviderForBulletinBoard,
+        quateBex.nDalInterfaces.IDbDataProviderForAppTester,
+        quateBex.nDalInterfaces.IDbDataProviderForAdmChecklist,
+        quateBex.nDalInterfaces.IDbDataProviderForInquiry,
+        quateBex.nDalInterfaces.IDbDataProviderForPeopleFinder,
+        quateBex.nDalInterfaces.IDbDataProviderForAssignmentCenter,
+        quateBex.nDalInterfaces.IDbDataProviderForGroupPageAccess,
+        quateBex.nDalInterfaces.IDbDataProviderForScoreboardSettings,
+        quateBex.nDalInterfaces.IDbDataProviderForTestScores,
+        quateBex.nDalInterfaces.IDbDataProviderForInterests,
+        quateBex.nDalInterfaces.IDbDataProviderForProspectChecklist,
+        quateBex.nDalInterfaces.IDbDataProviderPreferenceSetting,
+        quateBex.nDalInterfaces.IDbDataProviderForAdmProcessFile,
+        quateBex.nDalInterfaces.IDbDataProviderForEEConnect,
+        quateBex.nDalInterfaces.IDbDataProviderForAdmNeedsChecklist,
+        quateBex.nDalInterfaces.IDbDataProviderForVenue,
+        quateBex.nDalInterfaces.IDbDataProviderForSchoolForm,
+        quateBex.nDalInterfaces.IDbDataProviderForMedical,
+        quateBex.nDalInterfaces.IDbDataProviderForTransferSchool
+    {
+        #region IDbDataProviderForInterests Members
+
+        public void InterestDelete(IInterest interest)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.fc_inq_interest_delete"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@interest_id", DbType.Int32, interest.InterestId);
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, interest.last_modify_user_id);
+                _db.ExecuteNonQuery(dbCommand);
+            }
+
+        }
+
+        public void InterestSortSave(string sortXML, int loggedInUserId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.adm_interest_sort"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@sort_xml", DbType.String, sortXML);
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, loggedInUserId);
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
+
+        #endregion
+
+        #region IDbDataProviderPreferenceSetting Members
+
+        public void ScheduleViewPreferenceSave(int userId, int viewPrefernce)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_schedule_view_preference_save"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, userId);
+                _db.AddInParameter(dbCommand, "@schedule_view_preference", DbType.Int32, viewPrefernce);
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
+
+        #endregion
+
+        #region IDbDataProviderForProspectChecklist Members
+
+        public IDataReader ProspectChecklistFilesGet()
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_adm_submitted_file_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                
+                return (_db.ExecuteReader(dbCommand));
+            }
+        }
+
+        public IDataReader ProspectChecklistFilesDetailGet(int prospectInstanceId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_adm_prospect_checklist_upload_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@prospect_instance_id", DbType.Int32, prospectInstanceId);
+
+                return (_db.ExecuteReader(dbCommand));
+            }
+        }
+
+        public IDataReader ProspectChecklistFilesProcess(int prospectInstanceId, int loggedInUserId, string filesXml)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_adm_prospect_checklist_upload_process"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@prospect_instance_id", DbType.Int32, prospectInstanceId);
+                _db.AddInParameter(dbCommand, "@files_xml", DbType.String, filesXml);
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, loggedInUserId);
+                return (_db.ExecuteReader(dbCommand));
+            }
+        }
+
+        #endregion
+
+        #region IDbDataProviderForEEConnect
+
+        public IDataReader EEConnectMappingsGet()
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.connect_EE_mappings_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+
+                return (_db.ExecuteReader(dbCommand));
+            }
+        }
+
+        public void EEConnectMappingsSave(string mappingXML)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.connect_EE_mappings_save"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@mapping_xml", DbType.Xml, mappingXML);
+
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
+
+        public void EEConnectUserSync(string userXML)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.connect_EE_user_save"))
+            {
+                dbCommand.CommandTimeout = 300;
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@user_xml", DbType.Xml, userXML);
+
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
+
+        public void EEConnectCourseSync(string courseXML, string classXML, string departmentXML)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.connect_EE_sections_save"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@course_xml", DbType.Xml, courseXML);
+                _db.AddInParameter(dbCommand, "@section_xml", DbType.Xml, classXML);
+                _db.AddInParameter(dbCommand, "@department_xml", DbType.Xml, departmentXML);
+
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
+
+        public void EEConnectRosterSync(string rosterXML)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.connect_EE_roster_save"))
+            {
+                dbCommand.CommandTimeout = 300;
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@roster_xml", DbType.Xml, rosterXML);
+
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
+
+        public void EEUnlinkUser(int repositoryId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.connect_EE_repository_unlink"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@repository_id", DbType.Int32, repositoryId);
+
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
+
+        public void EECreateUsers(string objectXML, int lastModifyUserId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.connect_EE_bulk_user_save"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@object_data", DbType.Xml, objectXML);
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, lastModifyUserId);
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
+
+        public void EELinkUsers(int eeId, int userId, int lastModifyUserId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.connect_EE_repository_link"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@ee_id", DbType.Int32, eeId);
+                _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, userId);
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, lastModifyUserId);
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
+
+        #endregion
+
+        #region IDbDataProviderForSchoolForm Members
+		
+        public IDataReader SchoolFormPersonaGet(int loggedInUserId, int personaId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.oa_school_form_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@persona_id", DbType.Int32, personaId);
+
+                return (_db.ExecuteReader(dbCommand));
+            }
+        }
+		
+        public IDataReader SchoolFormGet(int loggedInUserId, int onlineFormId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.oa_school_form_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@oa_application_form_id", DbType.Int32, onlineFormId);
+
+                return (_db.ExecuteReader(dbCommand));
+            }
+        }
+
+        public int SchoolFormSave(ISchoolForm form)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_oa_application_form_save"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@oa_application_form_id", DbType.Int32, form.ApplicationFormId);
+                _db.AddInParameter(dbCommand, "@effdate", DbType.DateTime, cNull.GetNull(form.EffectiveDate));
+                _db.AddInParameter(dbCommand, "@enddate", DbType.DateTime, cNull.GetNull(form.EndDate));
+                _db.AddInParameter(dbCommand, "@due_date", DbType.DateTime, cNull.GetNull(form.DueDate));
+                _db.AddInParameter(dbCommand, "@description", DbType.String, cNull.GetNull((object)form.Name));
+                _db.AddInParameter(dbCommand, "@active_ind", DbType.Boolean, cNull.GetNull_Obsolete<bool>(form.ActiveInd));
+                _db.AddInParameter(dbCommand, "@oa_form_type_id", DbType.Int32, form.FormType);
+                _db.AddInParameter(dbCommand, "@persona_id", DbType.Int32, form.PersonaId);
+                _db.AddInParameter(dbCommand, "@eSig_nbr_required", DbType.Int32, cNull.GetNull(form.ESigNbr));
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, cNull.GetNull(form.last_modify_user_id));
+                _db.AddInParameter(dbCommand, "@recipients_xml", DbType.String, form.RecipientsXml);
+                _db.AddOutParameter(dbCommand, "@return_id", DbType.Int32, 4);
+                _db.ExecuteNonQuery(dbCommand);
+
+                return (Convert.ToInt32(_db.GetParameterValue(dbCommand, "@return_id")));
+            }
+        }
+
+        public DataSet OnlineFormNotificationsGet(int loggedInUserId, int onlineFormId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.oa_notif_messages_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@oa_application_form_id", DbType.Int32, onlineFormId);
+                return (_db.ExecuteDataSet(dbCommand));
+            }
+        }
+
+        public IDataReader SchoolFormRecipientsGet(int loggedInUserId, int? onlineFormId, int? personaId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.oa_form_recipient_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@oa_application_form_id", DbType.Int32, onlineFormId);
+                _db.AddInParameter(dbCommand, "@persona_id", DbType.Int32, personaId);
+
+                return (_db.ExecuteReader(dbCommand));
+            }
+        }
+
+        public IDataReader SchoolFormRecipientsFinder(int loggedInUserId, int? onlineFormId,
+            int? roleId, string schoolYearLabel, int? gradeId, int? groupId, int? associationId, string searchText)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.oa_form_recipient_finder"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@viewer_id", DbType.Int32, loggedInUserId);
+                _db.AddInParameter(dbCommand, "@role_id", DbType.Int32, roleId);
+                _db.AddInParameter(dbCommand, "@school_year_label", DbType.String, schoolYearLabel);
+                _db.AddInParameter(dbCommand, "@grade_id", DbType.Int32, gradeId);
+                _db.AddInParameter(dbCommand, "@search_text", DbType.String, searchText);
+                _db.AddInParameter(dbCommand, "@group_id", DbType.Int32, groupId);
+                _db.AddInParameter(dbCommand, "@association_id", DbType.Int32, associationId);
+                _db.AddInParameter(dbCommand, "@oa_application_form_id", DbType.Int32, onlineFormId);
+
+                return (_db.ExecuteReader(dbCommand));
+            }
+        }
+
+        #endregion
+
+        #region IDbDataProviderForMedical Members
+
+        public IDataReader MedicalAllergyList()
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.medical_allergy_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        public IDataReader MedicalConditionList()
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.medical_condition_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        public IDataReader MedicalHistoryCategoryList()
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.medical_history_category_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        public IDataReader MedicalNoteTypeList()
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.medical_note_type_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        public IDataReader MedicalVisitOutcomeList()
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.medical_visit_outcome_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        public IDataReader MedicalVisitReasonList()
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.medical_visit_reason_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        public IDataReader MedicalVisitScreeningList()
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.medical_visit_screening_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        public IDataReader MedicalMedicationList()
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.medication_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        public IDataReader StudentMedicalNoteList(int studentId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.student_medical_note_list"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@student_id", DbType.Int32, studentId);
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        public void StudentMedicalNotePrep(int noteId, IStudentMedicalNote note)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.student_medical_note_prep"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@id", DbType.Int32, noteId);
+                _db.AddOutParameter(dbCommand, "@student_id", DbType.Int32, 4);
+                _db.AddOutParameter(dbCommand, "@medical_note_type_id", DbType.Int32, 4);
+                _db.AddOutParameter(dbCommand, "@date", DbType.Date, 4);
+                _db.AddOutParameter(dbCommand, "@title", DbType.String, 256);
+                _db.AddOutParameter(dbCommand, "@comments", DbType.String, 3840);
+                _db.AddOutParameter(dbCommand, "@description", DbType.String, 3840);
+                _db.AddOutParameter(dbCommand, "@last_modify_user_id", DbType.Int32, 4);
+
+                _db.ExecuteNonQuery(dbCommand);
+
+                note.StudentId = _db.GetParameterValueOrDefault<int>(dbCommand, "@student_id");
+                note.MedicalNoteTypeId = _db.GetParameterValueOrDefault<int>(dbCommand, "@medical_note_type_id");
+                note.Date = _db.GetParameterValueOrDefault<DateTime>(dbCommand, "@date");
+                note.TitleEncrypted = _db.GetParameterValueOrDefault<string>(dbCommand, "@title");
+                note.CommentsEncrypted = _db.GetParameterValueOrDefault<string>(dbCommand, "@comments");
+                note.DescriptionEncrypted = _db.GetParameterValueOrDefault<string>(dbCommand, "@description");
+                note.last_modify_user_id = _db.GetParameterValueOrDefault<int?>(dbCommand, "@last_modify_user_id");
+                note.Id = noteId;
+            }
+        }
+
+        public int StudentMedicalNoteSave(int loggedInUser, IStudentMedicalNote note)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.student_medical_note_save"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@student_id", DbType.Int32, note.StudentId);
+                _db.AddInOutParameter(dbCommand, "@id", DbType.Int32, note.Id);
+                _db.AddInParameter(dbCommand, "@date", DbType.Date, note.Date);
+                _db.AddInParameter(dbCommand, "@title", DbType.String, note.TitleEncrypted);
+                _db.AddInParameter(dbCommand, "@description", DbType.String, note.DescriptionEncrypted);
+                _db.AddInParameter(dbCommand, "@comments", DbType.String, note.CommentsEncrypted);
+                _db.AddInParameter(dbCommand, "@medical_note_type_id", DbType.Int32, note.MedicalNoteTypeId);
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, loggedInUser);
+
+                _db.ExecuteNonQuery(dbCommand);
+
+                return _db.GetParameterValueOrDefault<int>(dbCommand, "@id");
+            }
+        }
+
+        public int StudentMedicalNoteDelete(int loggedInUser, IStudentMedicalNote note)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.student_medical_note_delete"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@id", DbType.Int32, note.Id);
+
+                _db.ExecuteNonQuery(dbCommand);
+
+                return 0;
+            }
+        }
+        #endregion
+
+        #region IDbDataProviderForMedical Members
+
+        public IDataReader StudentMedicalHistoryList(int studentId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.student_medical_history_list"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@student_id", DbType.Int32, studentId);
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        public void StudentMedicalHistoryPrep(int historyId, IStudentMedicalHistory history)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.student_medical_history_prep"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@id", DbType.Int32, historyId);
+                _db.AddOutParameter(dbCommand, "@student_id", DbType.Int32, 4);
+                _db.AddOutParameter(dbCommand, "@medical_history_category_id", DbType.Int32, 4);
+                _db.AddOutParameter(dbCommand, "@date", DbType.Date, 4);
+                _db.AddOutParameter(dbCommand, "@comments", DbType.String, 3840);
+                _db.AddOutParameter(dbCommand, "@description", DbType.String, 3840);
+                _db.AddOutParameter(dbCommand, "@last_modify_user_id", DbType.Int32, 4);
+
+                _db.ExecuteNonQuery(dbCommand);
+
+                history.StudentId = _db.GetParameterValueOrDefault<int>(dbCommand, "@student_id");
+                history.MedicalHistoryCategoryId = _db.GetParameterValueOrDefault<int>(dbCommand, "@medical_history_category_id");
+                history.Date = _db.GetParameterValueOrDefault<DateTime>(dbCommand, "@date");
+                history.CommentsEncrypted = _db.GetParameterValueOrDefault<string>(dbCommand, "@comments");
+                history.DescriptionEncrypted = _db.GetParameterValueOrDefault<string>(dbCommand, "@description");
+                history.last_modify_user_id = _db.GetParameterValueOrDefault<int?>(dbCommand, "@last_modify_user_id");
+                history.Id = historyId;
+            }
+        }
+
+        public int StudentMedicalHistorySave(int loggedInUser, IStudentMedicalHistory history)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.student_medical_history_save"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@student_id", DbType.Int32, history.StudentId);
+                _db.AddInOutParameter(dbCommand, "@id", DbType.Int32, history.Id);
+                _db.AddInParameter(dbCommand, "@date", DbType.Date, history.Date);
+                _db.AddInParameter(dbCommand, "@description", DbType.String, history.DescriptionEncrypted);
+                _db.AddInParameter(dbCommand, "@comments", DbType.String, history.CommentsEncrypted);
+                _db.AddInParameter(dbCommand, "@medical_history_category_id", DbType.Int32, history.MedicalHistoryCategoryId);
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, loggedInUser);
+
+                _db.ExecuteNonQuery(dbCommand);
+
+                return _db.GetParameterValueOrDefault<int>(dbCommand, "@id");
+            }
+        }
+
+        public int StudentMedicalHistoryDelete(int loggedInUser, IStudentMedicalHistory history)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.student_medical_history_delete"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@id", DbType.Int32, history.Id);
+
+                _db.ExecuteNonQuery(dbCommand);
+
+                return 0;
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+using System.Data;
+using System.Data.SqlClient;
+using System.Data.Common;
+
+namespace quateBex
+{
+    public partial class cSqlDataProvider
+    {
+        public int CreateOnlineAppAccount(string candidateFirstName, string candidateLastName, string candidateNickName, DateTime candidateDOB, string enteringYear, int enteringGradeId, string relFirstName, string relLastName, string relEmail, int relationshipId, string username, int loggedInUserId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand(@"dbo.si_adm_create_new_user"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@candidate_firstname", DbType.String, candidateFirstName);
+                _db.AddInParameter(cmd, "@candidate_lastname", DbType.String, candidateLastName);
+                _db.AddInParameter(cmd, "@candidate_dob", DbType.String, candidateDOB);
+                _db.AddInParameter(cmd, "@candidate_nickname", DbType.String, cNull.GetNull(candidateNickName));
+                _db.AddInParameter(cmd, "@entering_grade_id", DbType.Int32, enteringGradeId);
+                _db.AddInParameter(cmd, "@entering_year", DbType.String, enteringYear);
+                _db.AddInParameter(cmd, "@rel_firstname", DbType.String, relFirstName);
+                _db.AddInParameter(cmd, "@rel_lastname", DbType.String, relLastName);
+                _db.AddInParameter(cmd, "@rel_email", DbType.String, relEmail);
+                _db.AddInParameter(cmd, "@relationship_id", DbType.Int32, relationshipId);
+                _db.AddInParameter(cmd, "@rel_user_name", DbType.String, username);
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUserId);
+
+                int userId = (int)_db.ExecuteScalar(cmd);
+                return userId;
+            }
+        }
+
+        public IDataReader ApplyNewCandidate(string candidateFirstName, string candidateLastName, string candidateNickName, DateTime candidateDOB, string enteringYear, int enteringGradeId, int loggedInUserId, int? prospectUserId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand(@"dbo.si_adm_create_new_user"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@candidate_firstname", DbType.String, candidateFirstName);
+                _db.AddInParameter(cmd, "@candidate_lastname", DbType.String, candidateLastName);
+                _db.AddInParameter(cmd, "@candidate_dob", DbType.String, candidateDOB);
+                _db.AddInParameter(cmd, "@candidate_nickname", DbType.String, cNull.GetNull(candidateNickName));
+                _db.AddInParameter(cmd, "@entering_grade_id", DbType.Int32, enteringGradeId);
+                _db.AddInParameter(cmd, "@entering_year", DbType.String, enteringYear);
+                _db.AddInParameter(cmd, "@rel_user_id", DbType.Int32, loggedInUserId);
+                _db.AddInParameter(cmd, "@relationship_id", DbType.Int32, (int)nConstants.Relationship.Self);
+                _db.AddInParameter(cmd, "@origin", DbType.Int32, (int)nConstants.AdmissionApplicationOrigin.Self);
+                _db.AddInParameter(cmd, "@candidate_user_id", DbType.Int32, cNull.GetNull(prospectUserId));
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUserId);
+
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        public IDataReader AdmissionOptionsGet()
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand(@"dbo.si_adm_school_options_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        public void AdmissionOptionsSave(nBusObjInterfaces.nAdmissions.IAdmissionOptions options)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand(@"dbo.si_adm_school_options_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@begin_month", DbType.Int32, options.BeginMonth);
+                _db.AddInParameter(cmd, "@view_other_staff_ind", DbType.Boolean, options.ViewOtherStaffInd);
+                _db.AddInParameter(cmd, "@progress_text", DbType.String, cNull.GetNull(options.CandidateProgressText));
+                _db.AddInParameter(cmd, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, options.last_modify_user_id);
+                _db.AddInParameter(cmd, "@decision_text", DbType.String, cNull.GetNull(options.CandidateDecisionText));
+                _db.AddInParameter(cmd, "@fields_to_null", DbType.String, cNull.GetNull(cNull.ConvertToCommaSepString(options.FieldsToNull)));
+
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        public IDataReader ProspectReferenceGet(int prospectInstanceId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand(@"dbo.si_adm_prospect_references_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@prospect_instance_id", DbType.Int32, prospectInstanceId);
+
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        public IDataReader ProspectReferenceGet(int prospectInstanceId, int referenceId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand(@"dbo.si_adm_prospect_reference_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@prospect_instance_id", DbType.Int32, prospectInstanceId);
+                _db.AddInParameter(cmd, "@reference_id", DbType.Int32, referenceId);
+
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        public void ProspectReferenceDelete(int prospectInstanceId, int referenceId, int loggedInUserId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand(@"dbo.si_adm_prospect_reference_delete"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@prospect_instance_id", DbType.Int32, prospectInstanceId);
+                _db.AddInParameter(cmd, "@reference_id", DbType.Int32, referenceId);
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUserId);
+                _db.AddInParameter(cmd, "@onboard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
+
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
+    }
+}

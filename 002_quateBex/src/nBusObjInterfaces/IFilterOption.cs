@@ -1,0 +1,13 @@
+/*
+ * Contract for a filter control: its label, control class name and parameter name.
+ */
+namespace quateBex.nBusObjInterfaces
+{
+    public interface IFilterOption
+    {
+        string Label { get; set; } 
+        string ControlClassName { get; set; }
+        string ParamName { get; set; }    
+    }
+
+}

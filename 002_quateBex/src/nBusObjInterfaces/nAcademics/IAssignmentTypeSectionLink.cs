@@ -1,0 +1,19 @@
+/*
+ * Contract for how an assignment type is graded in one section and marking period: calculation
+ * method, scale, weight, number of scores to drop and default maximum points.
+ */
+namespace quateBex.nBusObjInterfaces.nAcademics
+{
+    public interface IAssignmentTypeSectionLink : IBaseObj
+    {
+        int AssignmentTypeId { get; set; }
+        int SectionId { get; set; }
+        int MarkingPeriodId { get; set; }
+        int CalcMethod { get; set; }
+        int ScaleId { get; set; }
+        decimal Weight { get; set; }
+        int NumToDrop { get; set; }
+        decimal DefaultMaxPoints { get; set; }
+    }
+
+}

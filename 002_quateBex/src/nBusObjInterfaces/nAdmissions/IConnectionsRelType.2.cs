@@ -1,0 +1,11 @@
+using quateBex.nBusObjInterfaces;
+
+namespace quateBex.nBusObjInterfaces.nAdmissions
+{
+  public interface IConnectionsRelType : IBaseObj
+  {
+    int? ConnectionsRelTypeId { get; set; }
+    string ConnRelDesc { get; set; }
+    int SortOrder { get; set; }
+  }
+}

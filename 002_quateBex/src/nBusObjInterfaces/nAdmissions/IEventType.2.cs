@@ -1,0 +1,11 @@
+using quateBex.nBusObjInterfaces;
+
+namespace quateBex.nBusObjInterfaces.nAdmissions
+{
+  public interface IEventType : IBaseObj
+  {
+    int EventTypeId { get; set; }
+    string EventTypeName { get; set; }
+    int SortOrder { get; set; }
+  }
+}

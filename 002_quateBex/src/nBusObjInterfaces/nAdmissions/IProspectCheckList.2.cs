@@ -1,0 +1,11 @@
+using quateBex.nBusObjInterfaces.nAdmissions;
+
+namespace quateBex.nBusObjInterfaces.nAdmissions
+{
+	public interface IProspectCheckList : IBaseObj
+	{
+		
+		 ICheckList CheckList {get; set;}
+		 quateBex.nBusObjInterfaces.nUserManagement.IUser AdmOfficerUser {get; set;}
+	}
+}

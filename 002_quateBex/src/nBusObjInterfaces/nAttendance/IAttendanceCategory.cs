@@ -1,0 +1,15 @@
+/*
+ * Defines an attendance category with a sort value, an inactive flag, and its excuses as an XML
+ * string.
+ */
+namespace quateBex.nBusObjInterfaces.nAttendance
+{
+  public interface IAttendanceCategory : IBaseObj
+  {
+    int CategoryId { get; set; }
+    string CategoryDescription { get; set; }
+    int CategorySort { get; set; }
+    bool CategoryInactive { get; set; }
+    string ExcuseXml { get; set; }
+  }
+}

@@ -1,0 +1,27 @@
+/*
+ * Carries a student attendance entry for a section and calendar date, with an excuse type and
+ * comment. It also holds a start and end date and time and an XML list of students.
+ */
+using System;
+
+namespace quateBex.nBusObjInterfaces.nAttendance
+{
+  public interface IAttendanceStudent : IBaseObj
+  {
+    int AbsenceId { get; set; }
+    int SectionId { get; set; }
+    int StudentUserId { get; set; }
+    DateTime CalendarDate { get; set; }
+    int ExcuseTypeId { get; set; }
+    string Comment { get; set; }
+    bool AttendanceType { get; set; }
+    string SchoolYearLabel { get; set; }
+
+    DateTime StartDate { get; set; }
+    DateTime? EndDate { get; set; }
+    DateTime StartTime { get; set; }
+    DateTime EndTime { get; set; }
+    string StudentListXml { get; set; }
+    int UserId { get; set; }
+  }
+}

@@ -1,0 +1,11 @@
+namespace quateBex.nBusObjInterfaces.nBroadcast
+{
+    public interface IBroadcastRecipient
+    {
+        int BroadcastId { get; set; }
+        int Pk { get; set; }
+        int AssociationId { get; set; }
+        string Name { get; set; }
+
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Holds the sender and text of a broadcast's SMS body.
+ */
+namespace quateBex.nBusObjInterfaces.nBroadcast
+{
+	public interface IBroadcastSms
+	{
+		int BroadcastId { get; set; }
+		string From { get; set; }
+		string Text { get; set; }
+	}
+}

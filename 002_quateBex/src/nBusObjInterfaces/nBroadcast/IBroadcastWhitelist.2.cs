@@ -1,0 +1,14 @@
+namespace quateBex.nBusObjInterfaces.nBroadcast
+{
+    public interface IBroadcastWhitelist : IBaseObj
+    {
+        int? WhitelistId { get; set; }
+        int UserId { get; set; }
+        string UserName { get; set; }
+        int? EcUserId { get; set; }
+        string EcName { get; set; }
+        string EcRelationship { get; set; }
+        string ToName { get; set; }
+        string ToAddressOrNumber { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace quateBex.nBusObjInterfaces.nCalendar
+{
+    public interface ICalendarMgmtAccess : IBaseObj
+    {
+        string PersonaDesc { get; set; }
+        int PersonaId { get; set; }
+        string RoleDesc { get; set; }
+        int RoleId { get; set; }
+        int SortOrder { get; set; }
+        bool SelectedInd { get; set; }
+    }
+}

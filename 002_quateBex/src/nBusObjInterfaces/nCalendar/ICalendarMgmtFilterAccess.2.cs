@@ -1,0 +1,9 @@
+namespace quateBex.nBusObjInterfaces.nCalendar
+{
+    public interface ICalendarMgmtFilterAccess : IBaseObj
+    {
+        int FilterId { get; set; }
+        string RoleDesc { get; set; }
+        int RoleId { get; set; }
+    }
+}

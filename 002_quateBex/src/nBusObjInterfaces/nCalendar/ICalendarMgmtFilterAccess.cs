@@ -1,0 +1,14 @@
+/*
+ * Links a filter id to one role, given by id and description.
+ */
+using quateBex.nBusObjs;
+
+namespace quateBex.nBusObjInterfaces.nCalendar
+{
+    public interface ICalendarMgmtFilterAccess : IBaseObj
+    {
+        int FilterId { get; set; }
+        string RoleDesc { get; set; }
+        int RoleId { get; set; }
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+
+namespace quateBex.nBusObjInterfaces.nCalendar
+{
+    public interface ICalendarViewData : IBaseObj
+    {
+        string ItemTitle { get; set; }
+        DateTime ItemDateStart { get; set; }
+        DateTime? ItemDateEnd { get; set; }
+        bool? AllDay { get; set; }
+        string ItemType { get; set; }
+        string ItemSection { get; set; }
+        string ItemLocation { get; set; }
+        string ItemDesc { get; set; }
+        string ContactName { get; set; }
+        string ContactEmail { get; set; }
+        string Opponent { get; set; }
+        int? RegistrationId { get; set; }
+        string ItemCounter { get; set; }
+        int? ItemStatus { get; set; }
+        int? ItemId { get; set; }
+        int AssociationId { get; set; }
+        bool? AssessmentInd { get; set; }
+        bool? DropBoxInd { get; set; }
+        bool? HasGrade { get; set; }
+        string DetailLink { get; set; }
+        string EditLink { get; set; }
+        string FilterId { get; set; }
+        string FilterDesc { get; set; }
+        int FilterLeadPk { get; set; }
+        DateTime FilterDateStart { get; set; }
+        DateTime FilterDateEnd { get; set; }
+        string BackgroundColor { get; set; }
+        string TextColor { get; set; }
+        int CalendarUserId { get; set; }
+        int ViewerUserId { get; set; }
+        string ChildName { get; set; }
+        string UserPhoto { get; set; }
+        int PresetId { get; set; }
+        int PresetTypeId { get; set; }
+        bool? IsOwnerInd { get; set; }
+        bool? CanEditInd { get; set; }
+        string TieBreaker { get; set; }
+        string AttendanceDesc { get; set; }
+        int? AttendanceInd { get; set; }
+        string FeedRefreshStatus { get; set; }
+        bool? DiscussionInd { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace quateBex.nBusObjInterfaces.nCommon
+{
+    public interface IGroupItem
+    {
+        [DBNotExposed]
+        string category_id { get; set; }
+
+        [DBNotExposed]
+        string category_name { get; set; }
+    }
+}

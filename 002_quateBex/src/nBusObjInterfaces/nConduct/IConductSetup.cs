@@ -1,0 +1,14 @@
+/*
+ * Holds a level number, a points flag and the last modifying user id.
+ */
+using quateBex.nBusObjs;
+
+namespace quateBex.nBusObjInterfaces.nConduct
+{
+    public interface IConductSetup : IBaseObj
+    {
+        int LevelNum { get; set; }
+        bool UsePointsInd { get; set; }
+        int LastModifiedUserId { get; set; }
+    }
+}

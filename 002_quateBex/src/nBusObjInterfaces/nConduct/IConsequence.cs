@@ -1,0 +1,15 @@
+/*
+ * Holds a consequence's optional id, description, sort order and inactive flag.
+ */
+using quateBex.nBusObjs;
+
+namespace quateBex.nBusObjInterfaces.nConduct
+{
+    public interface IConsequence : IBaseObj
+    {
+        int? ConsequenceId { get; set; }
+        string Description { get; set; }
+        int SortOrder { get; set; }
+        bool Inactive { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+/*
+ * Holds an infraction access group's id, name, description and sort order.
+ */
+using quateBex.nBusObjs;
+
+namespace quateBex.nBusObjInterfaces.nConduct
+{
+    public interface IInfractionAccessGroup : IBaseObj
+    {
+        int SortOrder { get; set; }
+        int InfractionAccessGroupId { get; set; }
+        string AccessGroup { get; set; }
+        string Description { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace quateBex.nBusObjInterfaces.nContent
+{
+    public interface IAffinityCategory : IBaseObj
+    {
+        int group_id { get; set; }
+        string group_name { get; set; }
+        bool AffinityPageInd { get; set; }
+        string PreviewUrl { get; set; }
+        int UsedIn { get; set; }
+        bool PublicGroupInd { get; set; }
+
+        int IsPublic { get; set; }
+        string SecurityRolesXml { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+namespace quateBex.nBusObjInterfaces.nContent
+{
+    public interface IAnnouncement : IBaseObj
+    {
+        int announcement_id { get; set; }
+
+        string headline { get; set; }
+
+        string author {get;set;}
+
+        string description {get;set;}
+
+        bool send_notification {get;set;}
+
+    
+    }
+}

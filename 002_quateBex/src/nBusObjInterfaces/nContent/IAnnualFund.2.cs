@@ -1,0 +1,21 @@
+using System;
+
+namespace quateBex.nBusObjInterfaces.nContent
+{
+    public interface IAnnualFund : IBaseObj
+    {
+        string CategoryName { get; set; }
+        decimal? GoalAmount { get; set; }
+        decimal? CurrentAmount { get; set; }
+        int? GoalParticipation { get; set; }
+        int? CurrentParticipation { get; set; }
+        DateTime? AsOfDate { get; set; }
+        DateTime? StartDate { get; set; }
+        DateTime? EndDate { get; set; }
+        decimal? LastYearAmount { get; set; }
+        int? LastYearParticipation { get; set; }
+        string PreviewUrl { get; set; }
+
+        string LongDescription { get; set; }
+    }
+}

@@ -1,0 +1,35 @@
+namespace quateBex.nBusObjInterfaces.nContent
+{
+    public interface IBusinessIndex : IBaseObj
+    {
+             int Id { get; set; }
+             string Name { get; set; }
+
+             string Description { get; set; }
+             string PhoneNumber { get; set; }
+             string Address1 { get; set; }
+             string Address2 { get; set; }
+             string Town { get; set; }
+             string State { get; set; }
+             string Zip { get; set; }
+             bool HasAddress { get; set; }
+             string Distance { get; set; }
+             string Webpage { get; set; }
+             string UserDefinedLabel1 { get; set; }
+             string UserDefinedLabel2 { get; set; }
+             string UserDefinedLabel3 { get; set; }
+             string UserDefinedLabel4 { get; set; }
+             string UserDefinedLabel5 { get; set; }
+             string UserDefinedValue1 { get; set; }
+             string UserDefinedValue2 { get; set; }
+             string UserDefinedValue3 { get; set; }
+             string UserDefinedValue4 { get; set; }
+             string UserDefinedValue5 { get; set; }
+             int SubcategoryId { get; set; }
+             string Subcategory { get; set; }
+     
+
+     
+
+    }
+}

@@ -1,0 +1,32 @@
+/*
+ * Describes a business directory category: its id and name, five field labels, a preview address,
+ * an integer UsedIn, and two separate public settings.
+ */
+namespace quateBex.nBusObjInterfaces.nContent
+{
+
+	public interface IBusinessIndexCategory : IBaseObj
+	{
+		int group_id { get; set; }
+
+		string group_name { get; set; }
+
+		string UserDefinedLabel1 { get; set; }
+
+		string UserDefinedLabel2 { get; set; }
+		string UserDefinedLabel3 { get; set; }
+		string UserDefinedLabel4 { get; set; }
+		string UserDefinedLabel5 { get; set; }
+
+		string PreviewUrl { get; set; }
+
+		int UsedIn { get; set; }
+
+		bool PublicGroupInd { get; set; }
+
+		/// <summary>
+		/// IsPublic is a short and PublicGroupInd is a bool, and each is set on its own.
+		/// </summary>
+		short IsPublic { get; set; }
+	}
+}

@@ -1,0 +1,20 @@
+/*
+ * Describes a poll category: its id and name, a preview address, an integer UsedIn, and a public
+ * flag.
+ */
+namespace quateBex.nBusObjInterfaces.nContent
+{
+	public interface IPollCategory : IBaseObj
+	{
+
+		int group_id { get; set; }
+
+		string group_name { get; set; }
+
+		string PreviewUrl { get; set; }
+
+		int UsedIn { get; set; }
+
+		bool PublicGroupInd { get; set; }
+	}
+}

@@ -1,0 +1,16 @@
+/*
+ * Describes a widget with an id and short and long descriptions.
+ */
+namespace quateBex.nBusObjInterfaces.nContent
+{
+
+	public interface IWidget : IBaseObj
+	{
+		int WidgetId { get; set; }
+
+		string ShortDescription { get; set; }
+
+		string LongDescription { get; set; }
+	}
+
+}

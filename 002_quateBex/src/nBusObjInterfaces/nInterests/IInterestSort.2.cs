@@ -1,0 +1,12 @@
+using quateBex.nBusObjs.nInterests;
+
+namespace quateBex.nBusObjInterfaces.nInterests
+{
+    public interface IInterestSort : IBaseObj
+    {
+        /// <summary>
+        /// Gets or Sets Category Id
+        /// </summary>
+        int? CategoryId { get; set; }
+    }
+}

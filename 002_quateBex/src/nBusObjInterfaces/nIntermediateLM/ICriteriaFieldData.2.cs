@@ -1,0 +1,15 @@
+using quateBex.nBusObjs.nIntermediateLM;
+
+namespace quateBex.nBusObjInterfaces.nIntermediateLM
+{
+    public interface ICriteriaFieldData : IBaseObj {
+        int? SearchId { get; set; }
+
+        int DirectoryId { get; set; }
+
+        object Data { get; set; }
+
+        string XMLCriteria { get; set; }
+
+    }
+}

@@ -1,0 +1,11 @@
+/*
+ * A medical table entry for an immunization plus a required flag.
+ */
+namespace quateBex.nBusObjInterfaces.nMedical
+{
+    public interface IMedicalImmunizationRequirement : quateBex.nBusObjInterfaces.nMedical.IMedicalTableEntry, quateBex.nBusObjInterfaces.nCommon.IBaseObj 
+    {
+        bool Required { get; set; }
+
+    }
+}

@@ -1,0 +1,15 @@
+/*
+ * A medical table entry for a visit reason, tied to one visit type.
+ */
+using clEnum;
+
+namespace quateBex.nBusObjInterfaces.nMedical
+{
+    public interface IMedicalVisitReason : quateBex.nBusObjInterfaces.nMedical.IMedicalTableEntry, quateBex.nBusObjInterfaces.nCommon.IBaseObj 
+    {
+        cEnum.MedicalVisitType MedicalVisitTypeId { get; set; }
+
+    }
+
+
+}

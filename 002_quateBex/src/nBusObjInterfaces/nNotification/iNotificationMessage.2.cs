@@ -1,0 +1,31 @@
+namespace quateBex.nBusObjInterfaces.nNotification
+{
+    using System;
+
+    public interface iNotificationMessage : IBaseObj
+    {
+        int MessageID { get; set; }
+        int TypeID { get; set; }
+        int ActionID { get; set; }
+        string Action { get; set; }
+        bool Active { get; set; }
+        string ReplyAddress { get; set; }
+        string FromName { get; set; }
+        string Subject { get; set; }
+        string Body { get; set; }
+        string TextBody { get; set; }
+        string UserXML { get; set; }
+        string MessageXML { get; set; }
+        int ContextLabelID { get; set; }
+        int ContextValue { get; set; }
+        int UserID { get; set; }
+        bool Enabled { get; set; }
+        bool ExcludeInd { get; set; }
+        int MessageContextID { get; set; }
+        int ContentID { get; set; }
+        DateTime SendDate { get; set; }
+        int MessageQueueID { get; set; }
+        string RoleXML { get; set; }
+        int? ReminderOption { get; set; }
+    }
+}

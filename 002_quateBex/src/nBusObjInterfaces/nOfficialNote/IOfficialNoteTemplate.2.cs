@@ -1,0 +1,22 @@
+namespace quateBex.nBusObjInterfaces.nOfficialNote
+{
+    using System.Collections.Generic;
+
+    public interface IOfficialNoteTemplate : IBaseObj
+    {
+        int TemplateId { get; set; }
+        string Description { get; set; }
+        int TemplateType { get; set; }
+        int TemplateStyle { get; set; }
+        int Status { get; set; }
+        string Body { get; set; }
+        bool SchoolLogo { get; set; }
+        bool SchoolWatermark { get; set; }
+        int AppCategoryId { get; set; }
+        int TemplateMode { get; set; }
+        int NewTemplateId { get; set; }
+        string SubjectLine { get; set; }
+        List<PlaceHolderItem> PlaceHolders { get; set; }
+        string PlaceHolderXml { get; set; }
+    }
+}

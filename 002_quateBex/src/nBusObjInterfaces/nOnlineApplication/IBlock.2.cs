@@ -1,0 +1,8 @@
+namespace quateBex.nBusObjInterfaces.nOnlineApplication
+{
+    public interface IBlock : IBaseObj
+    {
+        int? Id { get; set; }
+        string Name { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+/*
+ * A payment gateway account: optional account and gateway ids, account number, password and name
+ * as strings, and active and recurrence flags.
+ */
+namespace quateBex.nBusObjInterfaces.nOnlineApplication
+{
+    public interface IGatewayAccount : IBaseObj
+    {
+        int? AccountId { get; set; }
+        int? GatewayId { get; set; }
+        string AccountNumber { get; set; }
+        string AccountPassword { get; set; }
+        string AccountName { get; set; }
+        bool ActiveInd { get; set; }
+        bool RecurrenceActivated { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+/*
+ * A named payment gateway whose nullable GatewayId IGatewayAccount also carries.
+ */
+namespace quateBex.nBusObjInterfaces.nOnlineApplication
+{
+    public interface IPaymentGateway : IBaseObj
+    {
+        int? GatewayId { get; set; }
+        string Name { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+/*
+ * A source version record: id, version string, deploy date and source type; it does not extend
+ * IBaseObj.
+ */
+namespace quateBex.nBusObjInterfaces.nP3Engine
+{
+    using System;
+
+    public interface ISourceVersion
+    {
+        int SourceVersionId { get; set; }
+        string Version { get; set; }
+        DateTime DeployDate { get; set; }
+        string SourceType { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace quateBex.nBusObjInterfaces.nPageEngine
+{
+    public interface ISite : IBaseObj
+    {
+        int SiteId { get; set; }
+        string CustomCss { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+/*
+ * Font choice for a site: font id, name, category and category name, a selected flag, and the font
+ * list both as FontListItem objects and as XML.
+ */
+namespace quateBex.nBusObjInterfaces.nPageEngine
+{
+    using System.Collections.Generic;
+
+    public interface ISiteFonts : IBaseObj
+    {
+        int SiteId { get; set; }
+        int FontId { get; set; }
+        string FontName { get; set; }
+        int FontCategory { get; set; }
+        string FontCategoryName { get; set; }
+        bool Selected { get; set; }
+        List<FontListItem> Fonts { get; set; }
+        string FontListXml { get; set; }
+    }
+}

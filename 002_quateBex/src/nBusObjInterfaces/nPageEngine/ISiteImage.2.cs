@@ -1,0 +1,10 @@
+namespace quateBex.nBusObjInterfaces.nPageEngine
+{
+    public interface ISiteImage : IBaseObj
+    {
+        int SiteId { get; set; }
+        int ImageId { get; set; }
+        string ShortDescription { get; set; }
+        string FileName { get; set; }
+    }
+}

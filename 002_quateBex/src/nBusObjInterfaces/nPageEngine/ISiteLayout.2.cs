@@ -1,0 +1,17 @@
+namespace quateBex.nBusObjInterfaces.nPageEngine
+{
+    public interface ISiteLayout : IBaseObj
+    {
+        int? SiteLayoutId { get; set; }
+        bool PendingInd { get; set; }
+        int SiteId { get; set; }
+        string Description { get; set; }
+        int? UsedCount { get; set; }
+        int? DisplayColumns { get; set; }
+        int? ColumnNumber { get; set; }
+        int? SiteStyleId { get; set; }
+        bool SaveStructure { get; set; }
+        string RegionXml { get; set; }
+        string BlockXml { get; set; }
+    }
+}

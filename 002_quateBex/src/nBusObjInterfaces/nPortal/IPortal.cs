@@ -1,0 +1,14 @@
+/*
+ * A portal entry: task and task user ids, name, sort order and an optional layout id.
+ */
+namespace quateBex.nBusObjInterfaces.nPortal
+{
+    public interface IPortal : IBaseObj
+    {
+        int TaskID { get; set; }
+        int TaskUserID { get; set; }
+        string Name { get; set; }
+        int SortOrder { get; set; }
+        int? LayoutID { get; set; }
+    }
+}

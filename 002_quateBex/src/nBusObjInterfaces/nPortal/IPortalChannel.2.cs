@@ -1,0 +1,10 @@
+namespace quateBex.nBusObjInterfaces.nPortal
+{
+    public interface IPortalChannel : IBaseObj
+    {
+        int TaskControlID { get; set; }
+        int ControlID { get; set; }
+        int IndexRef { get; set; }
+        int IndexRefSort { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace quateBex.nDalInterfaces
+{
+    public interface IDbDataProviderForAppTester
+    {
+        int ReserveTestDataBase();
+        void ReleaseTestDataBase(int TestDataBaseNumber);
+    }
+}

@@ -1,0 +1,7 @@
+namespace quateBex.nDalInterfaces
+{
+    public interface IDbDataProviderForOffer
+    {
+        void OfferCreditSave(string creditXml, int masterUserId);
+    }
+}

@@ -1,0 +1,16 @@
+using System.Data;
+using quateBex.nBusObjInterfaces.nPoll;
+
+
+namespace quateBex.nDalInterfaces
+{
+	public interface IDbDataProviderForPoll
+	{
+        IDataReader PollCategoryList(int loggedInUserId, string search, int? rowsPerPage, int? pageNumber);
+
+		DataSet PollList(int loggedInUserId, int groupId, int withAnswers);
+
+        int PollResponseSave(int loggedInUserId, int pollId, int answerNumber);
+	}
+	
+}

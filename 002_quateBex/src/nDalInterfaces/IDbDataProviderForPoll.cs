@@ -1,0 +1,17 @@
+/*
+ * Declares a paged poll category read, a poll list for a group with an int withAnswers flag, and a
+ * save of a user's answer number for a poll.
+ */
+using System.Data;
+
+namespace quateBex.nDalInterfaces
+{
+    public interface IDbDataProviderForPoll
+    {
+        IDataReader PollCategoryList(int loggedInUserId, string search, int? rowsPerPage, int? pageNumber);
+
+        DataSet PollList(int loggedInUserId, int groupId, int withAnswers);
+
+        int PollResponseSave(int loggedInUserId, int pollId, int answerNumber);
+    }
+}
