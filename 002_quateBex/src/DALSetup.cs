@@ -37,6 +37,23 @@ namespace quateBex
     {
       return (SqlDataReader)((RefCountingDataReader)reader).InnerReader;
     }
+
+        /// <summary>
+        /// Return a DataReaderWrapper item typecast as a SQL DataReader if
+        /// the provider for the data being used is the MicrosoftSQL Server Provider.
+        /// This conversion makes available the ability to perform non-blocking asynchronous operations (for
+        /// example, ExecuteXmlReaderAsync) on a column of the XML data type that is returned as a result 
+        /// of executing a FOR XML query or a query against an XML data type column.
+        /// </summary>
+        /// <param name="reader"></param>
+        /// <returns></returns>
+        public static SqlDataReader AsSqlDataReader ( this DataReaderWrapper reader )
+        {
+            // The cast throws InvalidCastException if the wrapped reader comes from another
+            // provider; the method returns the wrapper's own inner reader, so reading from it also
+            // moves the wrapper forward.
+            return ( SqlDataReader ) reader.InnerReader;
+        }
   }
 
   public class SqlDbProviderFactory : IDbProviderFactory

@@ -3,12 +3,6 @@ using System.Xml.Serialization;
 
 namespace quateBex
 {
-    [AttributeUsage(AttributeTargets.Enum | AttributeTargets.Property | AttributeTargets.Field,
-    AllowMultiple = false, Inherited = true)]
-    public class WebApiNotExposed : System.Xml.Serialization.XmlIgnoreAttribute
-    {
-    }
-
 
     /// <summary>
     /// Not conisting of any variables or attributes, this class's only true purpose is

@@ -526,5 +526,50 @@ namespace quateBex
                 return _db.ExecuteReader(dbCommand);
             }
         }
+
+        // Same binding as CalendarViewsGet, but it runs dbo.app_calendar_preset_menu, so the two
+        // can return different menus for the same user.
+        public IDataReader CalendarViewsPodiumGet(int userId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.app_calendar_preset_menu"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, userId);
+                _db.AddInParameter(dbCommand, "@preset_type_id", DbType.Int32, 1);
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        // Lists events for management from dbo.cm_events_view. The ids are always sent, groupId,
+        // the dates and the four text filters pass through cNull.GetNull, and the sort options are
+        // sent only when given.
+        public IDataReader EventManageGet(int userId, int accessLevel, int groupId, int contextLabelId, int contextValue, DateTime? fromDate, DateTime? toDate, string title, string desc, string location, string searchAll, string sortBy, bool? sortAsc)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.cm_events_view"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, userId);
+                _db.AddInParameter(dbCommand, "@access_level", DbType.Int32, accessLevel);
+                _db.AddInParameter(dbCommand, "@group_id", DbType.Int32, cNull.GetNull(groupId));
+                _db.AddInParameter(dbCommand, "@context_label_id", DbType.Int32, contextLabelId);
+                _db.AddInParameter(dbCommand, "@context_value", DbType.Int32, contextValue);
+                // fromDate and toDate are bound as DbType.Date, which carries no time of day. A
+                // value of 18:30 on some day is therefore sent as just that day.
+                _db.AddInParameter(dbCommand, "@fromdate", DbType.Date, cNull.GetNull(fromDate));
+                _db.AddInParameter(dbCommand, "@todate", DbType.Date, cNull.GetNull(toDate));
+                _db.AddInParameter(dbCommand, "@title", DbType.String, cNull.GetNull(title));
+                _db.AddInParameter(dbCommand, "@desc", DbType.String, cNull.GetNull(desc));
+                _db.AddInParameter(dbCommand, "@location", DbType.String, cNull.GetNull(location));
+                // searchAll is bound to the procedure's @all parameter, alongside the separate
+                // title, description and location filters.
+                _db.AddInParameter(dbCommand, "@all", DbType.String, cNull.GetNull(searchAll));
+                if (!String.IsNullOrEmpty(sortBy)) _db.AddInParameter(dbCommand, "@sort_by", DbType.String, sortBy);
+                // The nullable sortAsc boolean is sent under DbType.Int32 only when it has a
+                // value. A null sortAsc leaves the sort direction to the procedure, and the same
+                // applies to @sort_by when sortBy is null or empty.
+                if (sortAsc != null) _db.AddInParameter(dbCommand, "@sort_asc", DbType.Int32, sortAsc.Value);
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
     }
 }

@@ -589,5 +589,109 @@ namespace quateBex
             }
         }
 
+
+        /// <summary>
+        /// Store Order Save
+        /// </summary>
+        public int StoreOrderSave(string cart_guid, string orderinfo_xml, string iteminfo_xml, bool multi_order, int category_id, int is_complete)
+        {
+            // Saves an order built from the cart named by cart_guid plus order and item XML, and
+            // returns the first column of the first row the procedure produces, or 0 when there is
+            // no row.
+            using (DbCommand _cmd = _db.GetStoredProcCommand("dbo.fc_store_order_save"))
+            {
+                _db.AddInParameter(_cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(_cmd, "@cart_guid", DbType.String, cart_guid);
+                _db.AddInParameter(_cmd, "@orderinfo_xml", DbType.Xml, orderinfo_xml);
+                _db.AddInParameter(_cmd, "@iteminfo_xml", DbType.Xml, iteminfo_xml);
+                _db.AddInParameter(_cmd, "@multi_order", DbType.Boolean, multi_order);
+                // Only category_id goes through cNull.GetNull; is_complete is an int rather than a
+                // bool and is passed through unchanged.
+                _db.AddInParameter(_cmd, "@category_id", DbType.Int32, cNull.GetNull(category_id));
+                _db.AddInParameter(_cmd, "@is_complete", DbType.Int32, is_complete);
+
+                return Convert.ToInt32(_db.ExecuteScalar(_cmd));
+            }
+        }
+
+        // Reads the current school's parameters for one vendor and integration type, narrowed by a
+        // single parameter id and by the hidden flag.
+        public IDataReader VendorParametersGet(int pVendorId, cEnum.IntgIntegrationType pIntType, cEnum.IntgParam paramId, bool hiddenInd)
+        {
+            const string STOREPROC = "dbo.intg_vendor_params_school_get";
+
+            using (DbCommand dbCommand = _db.GetStoredProcCommand(STOREPROC))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@vendor_id", DbType.Int32, pVendorId);
+                // The integration type enum is passed as the parameter value directly, while
+                // paramId below is first converted with Convert.ToInt32; both parameters are
+                // declared Int32.
+                _db.AddInParameter(dbCommand, "@integration_type_id", DbType.Int32, pIntType);
+                // Converting first means cNull.GetNull receives an int, so the enum is handled by
+                // the same rule as any other integer id.
+                _db.AddInParameter(dbCommand, "@param_id", DbType.Int32, cNull.GetNull(Convert.ToInt32(paramId)));
+                // hiddenInd is always sent as a definite true or false, never mapped to null.
+                _db.AddInParameter(dbCommand, "@hidden_ind", DbType.Boolean, hiddenInd);
+
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        // Writes the full vendor configuration for the current school in one call: enabled flag,
+        // parameter, resource, role, authentication and object-data XML, plus the modifying user
+        // and a force-refresh flag.
+        public void IntgVendorSettingsSave(Int32 ModifiedBy, Int32 VendorID, cEnum.IntgIntegrationType IntegrationType,
+                                                   Boolean Enabled, String paramXML, String resourceXML,
+                                                   String rolesXML, String authXML, String objectDataXml, bool forceRefresh)
+        {
+            const string STOREPROC = "dbo.intg_vendor_settings_save";
+
+            using (DbCommand dbCommand = _db.GetStoredProcCommand(STOREPROC))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@vendor_id", DbType.Int32, VendorID);
+                _db.AddInParameter(dbCommand, "@integration_type_id", DbType.Int32, IntegrationType);
+                _db.AddInParameter(dbCommand, "@enabled_ind", DbType.Boolean, Enabled);
+                // paramXML is the one XML argument sent without cNull.GetNull; the resource, role,
+                // authentication and object-data XML below go through the helper and are therefore
+                // the optional parts.
+                _db.AddInParameter(dbCommand, "@param_xml", DbType.Xml, paramXML);
+                _db.AddInParameter(dbCommand, "@resource_xml", DbType.Xml, cNull.GetNull(resourceXML));
+                _db.AddInParameter(dbCommand, "@roles_xml", DbType.Xml, cNull.GetNull(rolesXML));
+                _db.AddInParameter(dbCommand, "@authentication_xml", DbType.Xml, cNull.GetNull(authXML));
+                _db.AddInParameter(dbCommand, "@object_data_xml", DbType.Xml, cNull.GetNull(objectDataXml));
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, ModifiedBy);
+                // forceRefresh is always sent as a definite boolean; what it refreshes is decided
+                // inside the procedure.
+                _db.AddInParameter(dbCommand, "@force_refresh", DbType.Boolean, forceRefresh);
+
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
+
+        /// <summary>
+        /// Save the settings page values.
+        /// </summary>
+        public void IntgVendorSettingsUpdate(Int32 ModifiedBy, Int32 VendorID, cEnum.IntgIntegrationType IntegrationType,
+                                             String paramXML)
+        {
+            // Unlike IntgVendorSettingsSave, this sends only the parameter XML and the modifying
+            // user, leaving the enabled state, resources, roles, authentication and object data
+            // out of the call.
+            const string STOREPROC = "dbo.intg_vendor_settings_update";
+
+            using (DbCommand dbCommand = _db.GetStoredProcCommand(STOREPROC))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@vendor_id", DbType.Int32, VendorID);
+                _db.AddInParameter(dbCommand, "@integration_type_id", DbType.Int32, IntegrationType);
+                // param_xml is sent raw, as in the full save, so the caller must always supply it.
+                _db.AddInParameter(dbCommand, "@param_xml", DbType.Xml, paramXML);
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, ModifiedBy);
+
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
     }
 }

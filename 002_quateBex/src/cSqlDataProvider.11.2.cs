@@ -709,5 +709,22 @@ namespace quateBex
             }
         }
 
+
+        /// <summary>
+        /// On add/edit sport, this would be use to render teams to that sport
+        /// </summary>
+        public IDataReader TeamsGet(int loggedInUserId, string schoolYearLabel, int ignorePublish)
+        {
+            // Teams together with their sports for one school year through ws_teams_and_sports.
+            // ignorePublish is bound as Int32, so the caller passes a numeric flag rather than a
+            // bool.
+            using (DbCommand _cmd = _db.GetStoredProcCommand("dbo.ws_teams_and_sports"))
+            {
+                _db.AddInParameter(_cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(_cmd, "@school_year_label", DbType.String, schoolYearLabel);
+                _db.AddInParameter(_cmd, "@ignore_publish", DbType.Int32, ignorePublish);
+                return _db.ExecuteReader(_cmd);
+            }
+        }
     }
 }

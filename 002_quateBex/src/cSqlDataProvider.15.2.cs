@@ -18,6 +18,7 @@ using quateBex.nDalInterfaces;
 using quateBex.nDataMapping;
 using quateBex.nMapping;
 using quateBex.nBusObjInterfaces.nGradeBook;
+using quateBex.nBusObjInterfaces.nPushpage;
 
 namespace quateBex
 {
@@ -686,6 +687,96 @@ namespace quateBex
 
 		#endregion Distribution Groups
 		#endregion Pushpage
+
+        public System.Data.IDataReader BounceParametersGet()
+        {
+            using (System.Data.Common.DbCommand dbcmd = _db.GetStoredProcCommand("dbo.pd_pp_bounce_parameters"))
+            {
+                _db.AddInParameter(dbcmd, "@school_id", DbType.Int32, this.SchoolId);
+                return _db.ExecuteReader(dbcmd);
+            }
+        }
+
+        public void BounceParametersUpdate(int loggedInUserID, IBounceParameter bounceParameters)
+        {
+            using (System.Data.Common.DbCommand dbcmd = _db.GetStoredProcCommand("dbo.pd_pp_ins_upd_bounce_param"))
+            {
+                _db.AddInParameter(dbcmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(dbcmd, "@numsoft", DbType.Int32, cNull.GetNull(bounceParameters.SoftBounceNumber));
+                _db.AddInParameter(dbcmd, "@numhard", DbType.Int32, cNull.GetNull(bounceParameters.HardBounceNumber));
+                _db.AddInParameter(dbcmd, "@subject_id_ind", DbType.Boolean, false);
+                _db.AddInParameter(dbcmd, "@header_id_ind", DbType.Int32, bounceParameters.SendIDInHeader);
+                _db.AddInParameter(dbcmd, "@last_modify_user_id", DbType.Int32, loggedInUserID);
+
+                _db.ExecuteNonQuery(dbcmd);
+            }
+        }
+
+        /// <summary>
+        /// The four int filters are sent unchanged, and only lastName passes through cNull.GetNull.
+        /// </summary>
+        public System.Data.IDataReader BounceWorklistGet(string lastName, int badType, int bounceType, int bounceValue, int jobID)
+        {
+            using (System.Data.Common.DbCommand dbcmd = _db.GetStoredProcCommand("dbo.pd_pp_bounce_worklist"))
+            {
+                _db.AddInParameter(dbcmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(dbcmd, "@last_name", DbType.String, cNull.GetNull(lastName));
+                _db.AddInParameter(dbcmd, "@bad_type", DbType.Int32, badType);
+                _db.AddInParameter(dbcmd, "@bounce_type", DbType.Int32, bounceType);
+                _db.AddInParameter(dbcmd, "@bounce_value", DbType.Int32, bounceValue);
+                _db.AddInParameter(dbcmd, "@job_id", DbType.Int32, jobID);
+                return _db.ExecuteReader(dbcmd);
+            }
+        }
+
+        /// <summary>
+        /// ExecuteDataSet reads every result set into memory before returning. Unlike the reader
+        /// methods, nothing stays open, and the tables remain usable after the call.
+        /// </summary>
+        public System.Data.DataSet BounceDescriptionsGet(int UserID)
+        {
+            using (System.Data.Common.DbCommand dbcmd = _db.GetStoredProcCommand("dbo.pd_pp_bounce_description"))
+            {
+                _db.AddInParameter(dbcmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(dbcmd, "@user_id", DbType.Int32, UserID);
+                return _db.ExecuteDataSet(dbcmd);
+            }
+        }
+
+        /// <summary>
+        /// The users payload is bound as DbType.String rather than DbType.Xml, so it reaches the
+        /// procedure as plain text. loggedInUserID is recorded separately as the modifier.
+        /// </summary>
+        public void BounceWorklistUpdate(int loggedInUserID, string userXML)
+        {
+            using (System.Data.Common.DbCommand dbcmd = _db.GetStoredProcCommand("dbo.pd_pp_update_email_bad"))
+            {
+                _db.AddInParameter(dbcmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(dbcmd, "@last_modify_user_id", DbType.Int32, loggedInUserID);
+                _db.AddInParameter(dbcmd, "@users", DbType.String, userXML);
+
+                _db.ExecuteNonQuery(dbcmd);
+            }
+        }
+
+        /// <summary>
+        /// The returned int is the jobBatchID argument itself, not a database value: called with
+        /// 42, it returns 42 whatever the procedure does. The row count from ExecuteNonQuery is
+        /// discarded.
+        /// </summary>
+        public int PushpageBatchComplete(int jobID, int jobIndexID, int jobBatchID)
+        {
+            using (System.Data.Common.DbCommand dbcmd = _db.GetStoredProcCommand("dbo.pu_job_batch_complete"))
+            {
+                _db.AddInParameter(dbcmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(dbcmd, "@job_id", DbType.Int32, jobID);
+                _db.AddInParameter(dbcmd, "@job_index_id", DbType.Int32, jobIndexID);
+                _db.AddInParameter(dbcmd, "@job_batch_id", DbType.Int32, jobBatchID);
+
+                _db.ExecuteNonQuery(dbcmd);
+            }
+            return jobBatchID;
+        }
 	}
 	#endregion class cSqlDataProvider
 }

@@ -775,5 +775,94 @@ namespace quateBex
 
         #endregion
         #endregion
+
+        /// <summary>
+        /// Update the status of the recipents based on their last sent email 
+        /// </summary>
+        /// <param name="recipientXml">Recipeint records in Xml format</param>
+        /// <param name="emailType">Email type</param>
+
+        public void UpdateRecipientStatus(string recipientXml, int emailType)
+        {
+            // Unlike most methods here, no school id is bound. The procedure receives only the
+            // recipient XML, sent as a plain string, and the email type.
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.pu_recipient_status_update"))
+            {
+                _db.AddInParameter(dbCommand, "@recipient_xml", DbType.String, recipientXml);
+                _db.AddInParameter(dbCommand, "@email_type", DbType.Int32, emailType);
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
+
+        // A null blackListStatusId leaves the parameter off the command, so the procedure's
+        // default applies. For example, null sends no status, while 2 binds @blacklist_status_id =
+        // 2. No school id is sent, so this code does not limit the list to the provider's school.
+        public IDataReader GetBounceListByBlacklistStatus(int? blackListStatusId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.pu_bounce_get_by_blacklist_status"))
+            {
+                if (blackListStatusId.HasValue)
+                    _db.AddInParameter(dbCommand, "@blacklist_status_id", DbType.Int16, blackListStatusId.Value);
+                    
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        // The school id comes from the caller rather than from SchoolId. The bounce being updated
+        // can therefore belong to whichever school the caller names, such as a school read from a
+        // row of GetBounceListByBlacklistStatus.
+        public void UpdateBounceBlackListStatus(int school_id, int bounceId, int blackListStatusId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.pu_bounce_update_blacklist_status"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, school_id);
+                _db.AddInParameter(dbCommand, "@bounce_id", DbType.Int32, bounceId);
+                _db.AddInParameter(dbCommand, "@blacklist_status_id", DbType.Int32, blackListStatusId);
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
+
+        // Writes one log row and returns its new id from the @cs_log_id output parameter. The log
+        // type enum is cast to its int value before binding. The request and response texts are
+        // bound as given.
+        public int InsertToJALREZOLog(int? school_id, cEnum.CSLogType cs_log_type_id, string api_request, string api_response)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.cs_log_save"))
+            {
+                //optional/nullable parameters
+                if (school_id.HasValue)
+                    _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, school_id.Value);
+                
+                // The school parameter above is skipped when null, but the type, request and
+                // response are always sent.
+                _db.AddInParameter(dbCommand, "@cs_log_type_id", DbType.Int32, (int)cs_log_type_id);
+                _db.AddInParameter(dbCommand, "@api_request", DbType.String, api_request);
+                _db.AddInParameter(dbCommand, "@api_response", DbType.String, api_response);
+                // The output parameter is declared with size 4, the byte width of an Int32. It
+                // must be on the command before execution so that the procedure can fill it.
+                _db.AddOutParameter(dbCommand, "@cs_log_id", DbType.Int32, 4);
+                _db.ExecuteNonQuery(dbCommand);
+                // The value is read only after ExecuteNonQuery has returned. If the procedure
+                // leaves @cs_log_id unset, it comes back as DBNull, and Convert.ToInt32 throws
+                // InvalidCastException instead of returning 0.
+                return Convert.ToInt32(_db.GetParameterValue(dbCommand, "@cs_log_id"));
+            }
+        } 
+
+        // Looks up default times for an association, a school year label and a content item. The
+        // sections arrive as an XML string, bound with DbType.Xml, and the result is an open
+        // reader owned by the caller.
+        public IDataReader AssignmentDefaultTimeGet(int associationId, string schoolYearLabel, int contentId, string sectionList)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.cm_default_times_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@association_id", DbType.Int32, associationId);
+                _db.AddInParameter(dbCommand, "@school_year_label", DbType.String, schoolYearLabel);
+                _db.AddInParameter(dbCommand, "@content_id", DbType.Int32, contentId);
+                _db.AddInParameter(dbCommand, "@section_list", DbType.Xml, sectionList);
+                return this._db.ExecuteReader(dbCommand);
+            }
+        }
     }
 }

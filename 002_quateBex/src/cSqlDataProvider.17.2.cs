@@ -727,5 +727,22 @@ namespace quateBex {
             }
         }
         #endregion
+
+    // Reads a student's gradebook performance by assignment type for a lead section through
+    // si_gradebook_performance_assignment_type. Besides whose results are wanted (studentUserId),
+    // the procedure also receives who is viewing (viewerId) and under which persona
+    // (viewerPersonaId).
+    public IDataReader AssignmentTypePerfomanceGet(int leadSectionId, int studentUserId, int viewerId, int viewerPersonaId)
+    {
+        using (var cmd = _db.GetStoredProcCommand("dbo.si_gradebook_performance_assignment_type"))
+        {
+            _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+            _db.AddInParameter(cmd, "@lead_section_id", DbType.Int32, leadSectionId);
+            _db.AddInParameter(cmd, "@student_user_id", DbType.Int32, studentUserId);
+            _db.AddInParameter(cmd, "@viewer_id", DbType.Int32, viewerId);
+            _db.AddInParameter(cmd, "@viewer_persona_id", DbType.Int32, viewerPersonaId);
+            return _db.ExecuteReader(cmd);
+        }
+    }
     }
 }

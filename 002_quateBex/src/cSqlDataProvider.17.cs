@@ -692,5 +692,76 @@ namespace quateBex
                 return _db.ExecuteReader(oCommand);
             }
         }
+
+        public int UserPasswordUpdate(int UserID, string CurrentPasswordHash, string NewPasswordHash, int ReuseCount, int CreatedByUserID)
+        {
+
+            // Sends the current and new hashes as @old and @new, and ReuseCount as @check. Any
+            // comparison with the old password or reuse test happens in the procedure, not here.
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.app_user_authenticate_change"))
+            {
+
+
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, UserID);
+                _db.AddInParameter(dbCommand, "@new", DbType.String, NewPasswordHash);
+                _db.AddInParameter(dbCommand, "@old", DbType.String, CurrentPasswordHash);
+                _db.AddInParameter(dbCommand, "@check", DbType.Int32, ReuseCount);
+                _db.AddInParameter(dbCommand, "@created_by_user_id", DbType.Int32, CreatedByUserID);
+
+                // Convert.ToInt32 turns the scalar into the result code. A null scalar (no row)
+                // becomes 0 and DBNull throws InvalidCastException; the meaning of each code is
+                // set by the procedure.
+                return Convert.ToInt32(_db.ExecuteScalar(dbCommand));
+            }
+        }
+
+        public int UserPasswordSet(int UserID, int PasswordType, string NewPasswordHash, int Check, int CreatedByUserID, int? VendorID)
+        {
+
+            // No current hash is sent here, unlike UserPasswordUpdate, so the caller does not have
+            // to supply the old password. PasswordType goes to @type and Check to @check.
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.app_authenticate_change_now"))
+            {
+
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+
+                _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, UserID);
+                _db.AddInParameter(dbCommand, "@new", DbType.String, NewPasswordHash);
+                _db.AddInParameter(dbCommand, "@check", DbType.Int32, Check);
+                _db.AddInParameter(dbCommand, "@type", DbType.Int32, PasswordType);
+                _db.AddInParameter(dbCommand, "@created_by_user_id", DbType.Int32, CreatedByUserID);
+                // @vendor_id is added only when VendorID has a value; for null it is left off, and
+                // the procedure's default applies. For example, VendorID 7 adds @vendor_id = 7,
+                // while null adds nothing.
+                if (VendorID.HasValue)
+                {
+                    _db.AddInParameter(dbCommand, "@vendor_id", DbType.Int32, VendorID.Value);
+                }
+
+
+                // Same conversion as UserPasswordUpdate: no row gives 0 and DBNull throws.
+                return Convert.ToInt32(_db.ExecuteScalar(dbCommand));
+            }
+        }
+
+        public void WHAuthenticateUserLog(int schoolId, int userId, string userName, int result, string clientIpAddress, string serverName)
+        {
+            // Takes schoolId as an argument instead of using SchoolId, so the caller chooses the
+            // school, and also records the server name. Nothing is returned.
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.app_user_authenticate_log_wh"))
+            {
+
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, schoolId);
+                _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, cNull.GetNull(userId));
+                _db.AddInParameter(dbCommand, "@username", DbType.String, userName);
+                _db.AddInParameter(dbCommand, "@client_ip_address", DbType.String, cNull.GetNull(clientIpAddress));
+                _db.AddInParameter(dbCommand, "@result", DbType.Int32, result);
+                _db.AddInParameter(dbCommand, "@server_name", DbType.String, serverName);
+
+                _db.ExecuteNonQuery(dbCommand);
+
+            }
+        }
     }
 }

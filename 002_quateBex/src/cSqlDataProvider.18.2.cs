@@ -701,5 +701,113 @@ namespace quateBex
        
 
         #endregion
+
+        /// <summary>
+        /// Sets the search cron versions of the pages.
+        /// </summary>
+        /// <param name="TaskID">The task ID.</param>
+        /// <param name="PageTitle">The page title.</param>
+        /// <param name="PageData">The page data.</param>
+        /// <param name="RoleID">The role ID.</param>
+        public void SearchCrawlPageHtmlSet(int TaskID, string PageTitle, string PageData, int RoleID)
+        {
+            // Stores the fetched HTML of one crawl task for the current school, tagged with a role
+            // ID.
+            using (DbCommand sqlCmd = _db.GetStoredProcCommand("dbo.search_page_save"))
+            {
+                _db.AddInParameter(sqlCmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(sqlCmd, "@task_id", DbType.Int32, TaskID);
+                // The page title is bound to @task_name, so the title is what the procedure stores
+                // under the task's name column.
+                _db.AddInParameter(sqlCmd, "@task_name", DbType.String, PageTitle);
+                // The whole page body is sent as DbType.String, so large pages travel in a single
+                // parameter value.
+                _db.AddInParameter(sqlCmd, "@page_data", DbType.String, PageData);
+                _db.AddInParameter(sqlCmd, "@role_id", DbType.Int32, RoleID);
+
+                _db.ExecuteNonQuery(sqlCmd);
+            }
+
+        }
+
+        /// <summary>
+        /// Gets the notification device text.
+        /// </summary>
+        /// <param name="UserID">The user ID.</param>
+        /// <returns></returns>
+        public IDataReader NotificationDeviceText(int UserID)
+        {
+            // Reads the current user's text-message device. The device type is fixed to
+            // eDeviceType.Text whatever the caller wants.
+            using (DbCommand sqlCmd = _db.GetStoredProcCommand("dbo.pd_user_device"))
+            {
+                _db.AddInParameter(sqlCmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(sqlCmd, "@user_id", DbType.Int32, UserID);
+                // The enum value is cast to int because the procedure takes the device type as an
+                // integer.
+                _db.AddInParameter(sqlCmd, "@device_type_id", DbType.Int32, (int)eDeviceType.Text);
+
+                // The caller must close this reader.
+                return _db.ExecuteReader(sqlCmd);
+            }
+        }
+
+        /// <summary>
+        /// Gets the notification device country.
+        /// </summary>
+        /// <returns></returns>
+        public IDataReader NotificationDeviceCountry()
+        {
+            // Lists the countries available for the device setup screens for the current school.
+            // The caller closes the returned reader.
+            using (DbCommand sqlCmd = _db.GetStoredProcCommand("dbo.pd_user_device_country"))
+            {
+                _db.AddInParameter(sqlCmd, "@school_id", DbType.Int32, SchoolId);
+
+                return _db.ExecuteReader(sqlCmd);
+            }
+        }
+
+        /// <summary>
+        /// Gets the notification device provider.
+        /// </summary>
+        /// <param name="CountryCode">The country code.</param>
+        /// <returns></returns>
+        public IDataReader NotificationDeviceProvider(string CountryCode)
+        {
+            // Lists the carriers for one country code. The code is passed as a string exactly as
+            // given.
+            using (DbCommand sqlCmd = _db.GetStoredProcCommand("dbo.pd_user_device_carrier"))
+            {
+                _db.AddInParameter(sqlCmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(sqlCmd, "@country_code", DbType.String, CountryCode);
+
+                return _db.ExecuteReader(sqlCmd);
+            }
+        }
+
+        /// <summary>
+        /// Notification devices the status.
+        /// </summary>
+        /// <param name="UserID">The user ID.</param>
+        /// <param name="DeviceType">Type of the device.</param>
+        /// <returns></returns>
+        public int NotificationDeviceStatus(int UserID, int DeviceType)
+        {
+            // Looks up the status of one device type for a user in the current school and returns
+            // it as an integer.
+            using (DbCommand sqlCmd = _db.GetStoredProcCommand("dbo.pd_user_device_status"))
+            {
+                _db.AddInParameter(sqlCmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(sqlCmd, "@user_id", DbType.Int32, UserID);
+                _db.AddInParameter(sqlCmd, "@device_type_id", DbType.String, DeviceType);
+
+                // The first column of the first row goes through cNull.CheckNullInteger to make
+                // the int this method returns.
+                return cNull.CheckNullInteger(_db.ExecuteScalar(sqlCmd));
+            }
+
+
+        }
     }
 }

@@ -694,5 +694,138 @@ namespace quateBex
 		} // PushpageGet()
 
 		#endregion // Pushpage
+
+        // Unlike most methods here, the school comes from the SchoolID argument and not from the
+        // provider's SchoolId, so this call can read another school's rows. LockOutUserID is bound
+        // to @signin_user_id, so the id passed in is the one the procedure filters on.
+        public IDataReader NotificationSigninGet(int SchoolID,
+                                                 int MessageID,
+                                                 int LockOutUserID)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.notif_signin_admin_message_get"))
+            {
+                _db.AddInParameter(cmd,
+                                   "@school_id",
+                                   DbType.Int32,
+                                   SchoolID);
+                _db.AddInParameter(cmd,
+                                   "@message_id",
+                                   DbType.Int32,
+                                   MessageID);
+                _db.AddInParameter(cmd,
+                                   "@signin_user_id",
+                                   DbType.Int32,
+                                   LockOutUserID);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // The SchoolId parameter hides the provider's SchoolId field inside this method. The check
+        // therefore runs against the school passed in, not the provider's school.
+        public bool CheckDownloadAccess(int SchoolId, int UserId, string FileName)
+        {
+            
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.cm_download_security_check"))
+            {
+               _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+               // A UserId of 0 or less leaves @user_id off the command, so an anonymous or unknown
+               // caller is checked without a user. For example, UserId 0 sends only the school and
+               // file name.
+               if (UserId > 0)
+                   _db.AddInParameter(cmd, "@user_id", DbType.Int32, UserId);
+               _db.AddInParameter(cmd, "@filename", DbType.String, FileName);
+               // Convert.ToBoolean turns the scalar into the answer. A null result, meaning no row
+               // came back, becomes false. A numeric 1 becomes true and 0 becomes false.
+               return Convert.ToBoolean(_db.ExecuteScalar(cmd));
+            }
+            
+        }
+
+        // The school comes from the schoolId argument, not the provider's field. @myday_date is
+        // typed DbType.Date, so any time of day on myDayDate is dropped and only the calendar day
+        // is sent.
+        public IDataReader SchoolLevelDaysGet(int schoolId, int facultyId, DateTime myDayDate)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.school_days_myday "))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, schoolId);
+                _db.AddInParameter(cmd, "@faculty_user_id",
+                                   DbType.Int32,
+                                   facultyId);
+                _db.AddInParameter(cmd,
+                                   "@myday_date",
+                                   DbType.Date,
+                                   cNull.GetNull(myDayDate));
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // The school comes from the schoolId argument, not the provider's SchoolId, and nothing
+        // else is bound.
+        public IDataReader SchoolServerDateGet(int schoolId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.school_datetime_test_get "))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, schoolId);
+
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Saves one template issue and returns the first column of the first result row as an int,
+        // or 0 if the procedure returns no row. String values pass through cNull.CheckNull, and
+        // the optional values are handled as follows.
+        public int PushpageSave(int TemplateIssueID,
+                                string Title,
+                                int? TemplateId,
+                                int PageTemplate,
+                                bool Active,
+                                string StyleXml,
+                                string ContentXml,
+                                string LockXML,
+                                DateTime? PublishDate,
+                                DateTime? ExpireDate,
+                                string Volume,
+                                string VolumeIssue,
+                                int LastModifyUserID)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.pu_template_issue_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@ti_id", DbType.Int32, TemplateIssueID);
+                _db.AddInParameter(cmd, "@ti_name", DbType.String, Title);
+                // A null TemplateId is still sent, explicitly as DBNull.Value, so the procedure
+                // always receives @template_id.
+                if (TemplateId.HasValue)
+                {
+                    _db.AddInParameter(cmd, "@template_id", DbType.Int32, TemplateId);
+                }
+                else
+                {
+                    _db.AddInParameter(cmd, "@template_id", DbType.Int32, DBNull.Value);
+                }
+                _db.AddInParameter(cmd, "@layout_id", DbType.Int32, PageTemplate);
+                _db.AddInParameter(cmd, "@active_ind", DbType.Boolean, Active);
+                _db.AddInParameter(cmd, "@style_xml", DbType.String, cNull.CheckNull(StyleXml));
+                _db.AddInParameter(cmd, "@content_xml", DbType.String, cNull.CheckNull(ContentXml));
+                _db.AddInParameter(cmd, "@lock_xml", DbType.String, cNull.CheckNull(LockXML));
+                // A null PublishDate or ExpireDate leaves that parameter off the command entirely
+                // instead of sending NULL. A set value is typed DbType.Date, so its time of day is
+                // dropped.
+                if (PublishDate.HasValue)
+                {
+                    _db.AddInParameter(cmd, "@publish_date", DbType.Date, PublishDate);
+                }
+                if (ExpireDate.HasValue)
+                {
+                    _db.AddInParameter(cmd, "@expire_date", DbType.Date, ExpireDate);
+                }
+                _db.AddInParameter(cmd, "@volume_description", DbType.String, cNull.CheckNull(Volume));
+                _db.AddInParameter(cmd, "@volume_issue_description", DbType.String, cNull.CheckNull(VolumeIssue));
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, LastModifyUserID);
+
+                return Convert.ToInt32(_db.ExecuteScalar(cmd));
+            }
+        }
 	}
 }

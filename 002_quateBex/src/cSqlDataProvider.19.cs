@@ -885,5 +885,46 @@ namespace quateBex
             }
         }
         #endregion
+
+        // Links follow the news pattern exactly: the category overload and the context overload
+        // share dbo.pu_links_get and differ only in which filter parameters are present.
+        public System.Data.IDataReader PushpageLinksGet(int CategoryID, DateTime StartDate, DateTime EndDate)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.pu_links_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@category_id", DbType.Int32, CategoryID);
+                _db.AddInParameter(cmd, "@start_date", DbType.Date, StartDate);
+                _db.AddInParameter(cmd, "@end_date", DbType.Date, EndDate);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Context overload for links: @category_id is absent, and both dates are bound date-only
+        // as in the category overload.
+        public System.Data.IDataReader PushpageLinksGet(int ContextLabelID, int ContextValue, DateTime StartDate, DateTime EndDate)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.pu_links_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@context_label_id", DbType.Int32, ContextLabelID);
+                _db.AddInParameter(cmd, "@context_value", DbType.Int32, ContextValue);
+                _db.AddInParameter(cmd, "@start_date", DbType.Date, StartDate);
+                _db.AddInParameter(cmd, "@end_date", DbType.Date, EndDate);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Reads the links named in the XML selection through the separate links data procedure,
+        // with the XML bound as DbType.Xml.
+        public System.Data.IDataReader PushpageLinksGet(string ContentXML)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.pu_links_data_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@content_xml", DbType.Xml, ContentXML);
+                return _db.ExecuteReader(cmd);
+            }
+        }
     }
 }

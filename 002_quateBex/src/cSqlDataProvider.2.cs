@@ -1,3 +1,5 @@
+using System.Data;
+using System.Data.Common;
 /*
  * Wraps user-record stored procedures in data-access methods. Each method builds a command through
  * _db, binds the current school from SchoolId along with the caller's values, and runs the
@@ -507,5 +509,77 @@ namespace quateBex {
         return (this._db.ExecuteReader(cmd));
       }
     }
+
+        // Returns user counts for the provider's school, optionally narrowed by base role.
+        // ExecuteDataSet reads the whole result before returning, so unlike the reader methods
+        // nothing is left open for the caller. baseRoleId passes through cNull.GetNull, and the
+        // procedure decides how a missing filter is treated.
+        public DataSet UserCountGet(string baseRoleId)
+        {
+            using (DbCommand command = _db.GetStoredProcCommand("dbo.user_count_get"))
+            {
+                _db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(command, "@base_role_id", DbType.String, cNull.GetNull(baseRoleId));
+
+                return _db.ExecuteDataSet(command);
+            }
+        }
+
+        // Returns a reader from dbo.pd_r_user_internet for one user. The SchoolID argument is
+        // bound instead of the provider's SchoolId, so a caller can query a school other than the
+        // one the provider is set to. The reader must be closed by the caller.
+        public IDataReader UserInternetGet(int SchoolID, int UserID)
+        {
+            using (DbCommand command = _db.GetStoredProcCommand("dbo.pd_r_user_internet"))
+            {
+                _db.AddInParameter(command, "@school_id", DbType.Int32, SchoolID);
+                _db.AddInParameter(command, "@user_id", DbType.Int32, UserID);
+
+                return _db.ExecuteReader(command);
+            }
+        }
+
+        // Saves the core user fields through dbo.pd_user_main_save, including grad year and SSN,
+        // which neither insert method sends. updateSsn goes to @update_ssn alongside the ssn
+        // value, and UserExendedUpdate always passes false. No output parameter is added, so
+        // nothing comes back from the procedure, and the method returns -1 on every call that
+        // completes.
+        public int UserMainSave(int modifyUserId, nBusObjInterfaces.nUserManagement.IUser user, bool updateSsn)
+        {
+            using (DbCommand command = _db.GetStoredProcCommand("dbo.pd_user_main_save"))
+            {
+                _db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
+                // user_id goes through cNull.GetNull here, unlike UserDelete and UserEmailUpdate,
+                // which bind their user ids directly.
+                _db.AddInParameter(command, "@user_id", DbType.Int32, cNull.GetNull(user.user_id));
+                _db.AddInParameter(command, "@firstname", DbType.String, cNull.GetNull(user.firstname));
+                _db.AddInParameter(command, "@lastname", DbType.String, cNull.GetNull(user.lastname));
+                _db.AddInParameter(command, "@grad_year", DbType.String, cNull.GetNull(user.grad_year));
+                _db.AddInParameter(command, "@email", DbType.String, cNull.GetNull(user.email));
+                _db.AddInParameter(command, "@username", DbType.String, cNull.GetNull(user.user_name));
+                _db.AddInParameter(command, "@conversion_string", DbType.String, cNull.GetNull(user.host_id));
+                _db.AddInParameter(command, "@greeting", DbType.String, cNull.GetNull(user.greeting));
+                _db.AddInParameter(command, "@maidenname", DbType.String, cNull.GetNull(user.maidenname));
+                _db.AddInParameter(command, "@nickname", DbType.String, cNull.GetNull(user.nickname));
+                _db.AddInParameter(command, "@prefix", DbType.String, cNull.GetNull(user.prefix));
+                _db.AddInParameter(command, "@suffix", DbType.String, cNull.GetNull(user.suffix));
+                _db.AddInParameter(command, "@middlename", DbType.String, cNull.GetNull(user.middlename));
+                _db.AddInParameter(command, "@ssn", DbType.String, cNull.GetNull(user.ssn));
+                _db.AddInParameter(command, "@email_bad", DbType.String, cNull.GetNull(user.email_bad));
+                _db.AddInParameter(command, "@retire_date", DbType.DateTime, cNull.GetNull(user.retire_date));
+                _db.AddInParameter(command, "@affiliation", DbType.String, cNull.GetNull(user.affiliation));
+                _db.AddInParameter(command, "@other_lastname", DbType.String, cNull.GetNull(user.other_lastname));
+                _db.AddInParameter(command, "@cc_email", DbType.String, cNull.GetNull(user.cc_email));
+                _db.AddInParameter(command, "@cc_email_bad", DbType.String, cNull.GetNull(user.cc_email_bad));
+                _db.AddInParameter(command, "@religion_type_id", DbType.Int32, cNull.GetNull(user.religion_type_id));
+                _db.AddInParameter(command, "@last_modify_user_id", DbType.Int32, cNull.GetNull(modifyUserId));
+                _db.AddInParameter(command, "@update_ssn", DbType.Boolean, updateSsn);
+
+                _db.ExecuteNonQuery(command);
+                // A fixed -1, not a row count or an id, so callers cannot use it to tell whether a
+                // row was changed.
+                return -1;
+            }
+        }
   }
 }

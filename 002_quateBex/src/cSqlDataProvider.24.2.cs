@@ -678,5 +678,111 @@ namespace quateBex
 		}
 
 		#endregion
+
+        /// <summary>
+        /// Saves the owners and members of a roster in one call, each set passed as an XML string.
+        /// </summary>
+        public void RosterManagementSave(int? sectionId, int lastModifyUserId, string ownersXml, string membersXml)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.manage_roster_save"))
+            {
+                
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                // A null sectionId is bound as DBNull.Value so the parameter goes out as SQL NULL.
+                // The (object) cast is needed because int and DBNull share no type, and the
+                // conditional operator requires both branches to have one.
+                _db.AddInParameter(dbCommand, "@section_id", DbType.Int32, sectionId.HasValue? (object)sectionId.Value: DBNull.Value);
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, lastModifyUserId);
+                _db.AddInParameter(dbCommand, "@owner_xml", DbType.Xml, ownersXml);
+                _db.AddInParameter(dbCommand, "@member_xml", DbType.Xml, membersXml);
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
+
+        /// <summary>
+        /// Provisions a demo instance for the named user and returns the procedure's rows, with
+        /// sandbox sent as Int16 1 or 0. The three optional settings are added only when supplied.
+        /// A null dbVersion or freezeTime, or a null or empty purposeTag, leaves that parameter off
+        /// the command entirely instead of sending NULL.
+        /// </summary>
+        public IDataReader DemoSiteCreate(
+            string whUserName, int whUser, bool sandbox,
+            int? dbVersion, DateTime? freezeTime, string purposeTag)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.create_demo_instance"))
+            {
+                // Sets the timeout to 300 seconds, five minutes. Refresh, backup and delete below
+                // leave the command's default timeout in place, so only creation gets the longer
+                // limit.
+                dbCommand.CommandTimeout = 300;
+                _db.AddInParameter(dbCommand, "@user_name", DbType.String, whUserName);
+                _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, whUser);
+                _db.AddInParameter(dbCommand, "@sand_box", DbType.Int16, sandbox ? 1 : 0);
+                if (dbVersion.HasValue)
+                {
+                    _db.AddInParameter(dbCommand, "@version", DbType.Int16, dbVersion);
+                }
+                if (freezeTime.HasValue)
+                {
+                    _db.AddInParameter(dbCommand, "@freeze_date", DbType.DateTime, freezeTime);
+                }
+                if (!string.IsNullOrEmpty(purposeTag))
+                {
+                    _db.AddInParameter(dbCommand, "@purpose", DbType.String, purposeTag);
+                }
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        /// <summary>
+        /// Refreshes the demo instance of the named user; like backup and delete, it sends only the
+        /// user name and id.
+        /// </summary>
+        public IDataReader DemoSiteRefresh(string whUserName, int whUser)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.refresh_demo_instance"))
+            {
+                _db.AddInParameter(dbCommand, "@user_name", DbType.String, whUserName);
+                _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, whUser);
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        /// <summary>
+        /// Backs up the demo instance of the named user and returns the procedure's rows.
+        /// </summary>
+        public IDataReader DemoSiteBackup(string whUserName, int whUser)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.backup_demo_instance"))
+            {
+                _db.AddInParameter(dbCommand, "@user_name", DbType.String, whUserName);
+                _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, whUser);
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        /// <summary>
+        /// Drops the demo instance of the named user and returns the procedure's rows.
+        /// </summary>
+        public IDataReader DemoSiteDelete(string whUserName, int whUser)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.drop_demo_instance"))
+            {
+                _db.AddInParameter(dbCommand, "@user_name", DbType.String, whUserName);
+                _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, whUser);
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        /// <summary>
+        /// Reads the rows of demo_master_picker without any parameters.
+        /// </summary>
+        public IDataReader DemoSiteMasterList()
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.demo_master_picker"))
+            {
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
 	}
 }

@@ -837,5 +837,285 @@ namespace quateBex
         }
 
         #endregion
+
+        /// <summary>
+        /// Sets the school's Culture
+        /// </summary>
+        /// <returns>Int</returns>
+        public int SetSchoolCulture(int loggedInUserId, int culture, int hoursFromServer, string timezone, string bbSiteID)
+        {
+            // Saves culture, the server hour offset, timezone and site id in a single procedure
+            // call for the provider's school.
+            using (DbCommand cmd = _db.GetStoredProcCommand(@"dbo.app_culture_setting_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                // Only the modifying user id goes through cNull.GetNull. The remaining values are
+                // bound exactly as passed, including a null timezone or bbSiteID string.
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, cNull.GetNull(loggedInUserId));
+                _db.AddInParameter(cmd, "@culture", DbType.Int32, culture);
+                // hoursFromServer is bound as an Int32, so only whole-hour offsets can be stored;
+                // a fractional offset would have to be rounded by the caller first.
+                _db.AddInParameter(cmd, "@hours_from_server", DbType.Int32, hoursFromServer);
+                _db.AddInParameter(cmd, "@timezone", DbType.String, timezone);
+                _db.AddInParameter(cmd, "@bb_site_id", DbType.String, bbSiteID);
+                _db.ExecuteNonQuery(cmd);
+                // Always returns 1 once ExecuteNonQuery completes, no matter how many rows the
+                // procedure touched. A database failure surfaces as an exception, not as a
+                // different return value.
+                return 1;
+            }
+        }
+
+        /// <summary>
+        /// Gets the root CDN URL
+        /// </summary>
+        /// <returns></returns>
+        public IDataReader CdnUrlGet()
+        {
+            // Takes no parameters and no school id, so every caller gets the same rows.
+            using (DbCommand cmd = _db.GetStoredProcCommand(@"dbo.cdn_url_get"))
+            {
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        /// <summary>
+        /// Implementation of si_gradebook_main_detail_limited
+        /// </summary>
+        /// <param name="sectionId"></param>
+        /// <param name="markingPeriodId"></param>
+        /// <param name="xml"></param>
+        /// <returns></returns>
+        public IDataReader GradeBookMainGetLimited(int sectionId, int markingPeriodId, string xml)
+        {
+            // Sends the xml argument as DbType.String rather than DbType.Xml, so it reaches the
+            // procedure as text and the provider does not check it as XML.
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.si_gradebook_main_detail_limited"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@section_id", DbType.Int32, sectionId);
+                _db.AddInParameter(cmd, "@marking_period_id", DbType.Int32, markingPeriodId);
+                // The xml is bound as given, with no null conversion; its shape is whatever
+                // si_gradebook_main_detail_limited expects.
+                _db.AddInParameter(cmd, "@xml", DbType.String, xml);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        /// <summary>
+        /// Implementation of si_gradebook_main_detail
+        /// </summary>
+        /// <param name="sectionId"></param>
+        /// <param name="markingPeriodId"></param>
+        /// <param name="dateOne"></param>
+        /// <param name="dateTwo"></param>
+        /// <param name="assignOrDue"></param>
+        /// <param name="orderBy"></param>
+        /// <param name="groupBy"></param>
+        /// <returns></returns>
+        public IDataReader GradeBookMainGet(int sectionId, int markingPeriodId, DateTime dateOne, DateTime dateTwo, int assignOrDue, int orderBy, int groupBy)
+        {
+            // The full detail read filters by a date range and takes ordering and grouping codes,
+            // where GradeBookMainGetLimited takes an xml argument instead.
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.si_gradebook_main_detail"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@section_id", DbType.Int32, sectionId);
+                _db.AddInParameter(cmd, "@marking_period_id", DbType.Int32, markingPeriodId);
+                // dateOne and dateTwo are non-nullable DateTime values, so a caller wanting an
+                // open range has to pass concrete boundary dates.
+                _db.AddInParameter(cmd, "@date1", DbType.DateTime, dateOne);
+                _db.AddInParameter(cmd, "@date2", DbType.DateTime, dateTwo);
+                // assignOrDue, orderBy and groupBy are plain int codes passed straight to the
+                // procedure; this method does not check their range.
+                _db.AddInParameter(cmd, "@assignORdue", DbType.Int32, assignOrDue);
+                _db.AddInParameter(cmd, "@order_by", DbType.Int32, orderBy);
+                _db.AddInParameter(cmd, "@group_by", DbType.Int32, groupBy);
+
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        /// <summary>
+        /// Implementation of si_gradebook_calculate_cum_grade
+        /// </summary>
+        /// <param name="sectionId"></param>
+        /// <param name="markingPeriodId"></param>
+        /// <param name="studentUserList"></param>
+        /// <param name="orderBy"></param>
+        /// <returns></returns>
+        public IDataReader GradeBookCalculateCumGrade(int sectionId, int markingPeriodId, string studentUserList, int orderBy)
+        {
+            // The procedure computes the cumulative grades; this method only forwards the section,
+            // marking period, student list and sort code.
+            using (DbCommand cmd = _db.GetStoredProcCommand(@"dbo.si_gradebook_calculate_cum_grade"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@section_id", DbType.Int32, sectionId);
+                _db.AddInParameter(cmd, "@marking_period_id", DbType.Int32, markingPeriodId);
+                // studentUserList goes through cNull.GetNull, so that helper handles a null or
+                // empty list, whereas the numeric ids are bound as passed.
+                _db.AddInParameter(cmd, "@student_user_list", DbType.String, cNull.GetNull(studentUserList));
+                _db.AddInParameter(cmd, "@order_by", DbType.Int32, orderBy);
+
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        /// <summary>
+        /// Implementation of si_gradebook_main_section_get
+        /// </summary>
+        /// <param name="sectionId"></param>
+        /// <param name="facultyUserId"></param>
+        /// <returns></returns>
+        public IDataReader GradeBookMainSectionGet(int sectionId, int facultyUserId)
+        {
+            // Both the section and the faculty user id are sent, so the section data is looked up
+            // for that teacher within the provider's school.
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.si_gradebook_main_section_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@section_id", DbType.Int32, sectionId);
+                _db.AddInParameter(cmd, "@faculty_user_id", DbType.Int32, facultyUserId);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        /// <summary>
+        /// Gets faculty's teaching marking periods
+        /// </summary>
+        /// <param name="user_id"></param>
+        /// <param name="durationSectionXml"></param>
+        /// <returns></returns>
+        public IDataReader GradeBookMyDayMarkingPeriods(int user_id, string durationSectionXml, int userId, int viewerId, int personaId)
+        {
+            // The marking periods are selected by the XML list of sections together with the user,
+            // viewer and persona ids.
+            using (DbCommand cmd = _db.GetStoredProcCommand(@"dbo.student_group_marking_period_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                // durationSectionXml is bound as DbType.Xml, so the server must be able to parse
+                // it as XML or the call fails.
+                _db.AddInParameter(cmd, "@duration_lead_section", DbType.Xml, durationSectionXml);
+                _db.AddInParameter(cmd, "@user_id", DbType.Int32, userId);
+                _db.AddInParameter(cmd, "@viewer_id", DbType.Int32, viewerId);
+                _db.AddInParameter(cmd, "@persona_id", DbType.Int32, personaId);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        /// <summary>
+        /// Implementation of si_gradebook_setup_get
+        /// </summary>
+        /// <param name="sectionId"></param>
+        /// <param name="setupBy"></param>
+        /// <returns></returns>
+        public IDataReader GradeBookSetupGet(int sectionId, int setupBy)
+        {
+            // setupBy selects which setup is read; GradeBookSetupSave writes with the same
+            // sectionId and setupBy pair, so both must use the same codes.
+            using (DbCommand cmd = _db.GetStoredProcCommand(@"dbo.si_gradebook_setup_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@section_id", DbType.Int32, sectionId);
+                _db.AddInParameter(cmd, "@setup_by", DbType.Int32, setupBy);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        /// <summary>
+        /// Implementation of si_gradebook_setup_save
+        /// </summary>
+        /// <param name="sectionId"></param>
+        /// <param name="setupBy"></param>
+        /// <param name="setupDetail"></param>
+        public void GradeBookSetupSave(int sectionId, int setupBy, string setupDetail, int masterUserId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand(@"dbo.si_gradebook_setup_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@section_id", DbType.Int32, sectionId);
+                _db.AddInParameter(cmd, "@setup_by", DbType.Int32, setupBy);
+                // setupDetail is bound as DbType.Xml, so the server must be able to parse it as
+                // XML; the matching getter returns it through a reader.
+                _db.AddInParameter(cmd, "@setup_details", DbType.Xml, setupDetail);
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, masterUserId);
+
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        /// <summary>
+        /// Implementation of si_gradebook_display_option_get
+        /// </summary>
+        /// <param name="sectionId"></param>
+        /// <param name="markingPeriodId"></param>
+        /// <param name="userId"></param>
+        /// <returns></returns>
+        public IDataReader GradeBookDisplayOptionGet(int sectionId, int markingPeriodId, int userId)
+        {
+            // Display options are keyed by section, marking period and user, so each user can hold
+            // separate options for the same gradebook and period.
+            using (DbCommand cmd = _db.GetStoredProcCommand(@"dbo.si_gradebook_display_option_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@section_id", DbType.Int32, sectionId);
+                _db.AddInParameter(cmd, "@marking_period_id", DbType.Int32, markingPeriodId);
+                _db.AddInParameter(cmd, "@user_id", DbType.Int32, userId);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        /// <summary>
+        /// Implementation of si_gradebook_display_option_save
+        /// </summary>
+        /// <param name="sectionId"></param>
+        /// <param name="markingPeriodId"></param>
+        /// <param name="userId"></param>
+        /// <param name="orderby"></param>
+        /// <param name="aord"></param>
+        /// <param name="weeks"></param>
+        /// <param name="dfrom"></param>
+        /// <param name="dto"></param>
+        /// <param name="displayCumGrade"></param>
+        /// <param name="highlightCumGrade"></param>
+        /// <param name="groupBy"></param>
+        public void GradeBookDisplayOptionSave(int sectionId, int markingPeriodId, int userId, string orderby, string aord, string weeks, string dfrom, string dto, bool displayCumGrade, decimal? highlightCumGrade, int groupBy, bool viewableByAdvisor, bool viewableByDormsup, bool viewableByStudent, bool viewableByParent, bool viewableByMyAdvisor, bool displayCumGradeYear, bool displayYearCum)
+        {
+            // Saves all display options in one call, and every option is required by the
+            // signature. To change only some of them, read the current values first with
+            // GradeBookDisplayOptionGet.
+            using (DbCommand cmd = _db.GetStoredProcCommand(@"dbo.si_gradebook_display_option_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@section_id", DbType.Int32, sectionId);
+                _db.AddInParameter(cmd, "@marking_period_id", DbType.Int32, markingPeriodId);
+                _db.AddInParameter(cmd, "@user_id", DbType.Int32, userId);
+                // orderby, aord, weeks, dfrom and dto are bound as strings exactly as passed, so
+                // any parsing of the sort value or date range is left to the procedure.
+                _db.AddInParameter(cmd, "@orderby", DbType.String, orderby);
+                _db.AddInParameter(cmd, "@aord", DbType.String, aord);
+                _db.AddInParameter(cmd, "@weeks", DbType.String, weeks);
+                _db.AddInParameter(cmd, "@dfrom", DbType.String, dfrom);
+                _db.AddInParameter(cmd, "@dto", DbType.String, dto);
+                _db.AddInParameter(cmd, "@display_cum_grade", DbType.Boolean, displayCumGrade);
+                // highlightCumGrade is nullable and is bound directly, not through cNull.GetNull
+                // as some other nullable values in this class are.
+                _db.AddInParameter(cmd, "@highlight_cum_grade", DbType.Decimal, highlightCumGrade);
+                _db.AddInParameter(cmd, "@group_by", DbType.Int32, groupBy);
+                // The viewable flags and the two year-cumulative flags are bound as separate
+                // booleans. SqlClient matches stored procedure parameters by name, so each name
+                // must match the procedure's parameter exactly.
+                _db.AddInParameter(cmd, "@viewable_by_advisor", DbType.Boolean, viewableByAdvisor);
+                _db.AddInParameter(cmd, "@viewable_by_dormsup", DbType.Boolean, viewableByDormsup);
+                _db.AddInParameter(cmd, "@viewable_by_student", DbType.Boolean, viewableByStudent);
+                _db.AddInParameter(cmd, "@viewable_by_parent", DbType.Boolean, viewableByParent);
+                _db.AddInParameter(cmd, "@viewable_by_my_advisor", DbType.Boolean, viewableByMyAdvisor);
+                _db.AddInParameter(cmd, "@display_cum_grade_year", DbType.Boolean, displayCumGradeYear);
+                _db.AddInParameter(cmd, "@display_year_cum", DbType.Boolean, displayYearCum);
+                // Returns no value, so the caller learns of a failure only through an exception.
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
     }
 }

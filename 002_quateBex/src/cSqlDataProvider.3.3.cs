@@ -20,6 +20,7 @@ using clBO.nQueryTools;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using quateBex.nBusObjInterfaces.nBskUser;
 using quateBex.nDalInterfaces;
+using quateBex.nBusObjInterfaces.nUserManagement;
 namespace quateBex
 {
   /// <summary>
@@ -635,5 +636,107 @@ namespace quateBex
 
 
     #endregion
+
+      // Returns the current school's profile-change history from dbo.ws_profilechanges_get_2 as an
+      // open reader that the caller must dispose. roleId and baseRoleId are strings passed through
+      // cNull.GetNull. downloadInd, handleInd and report are bound unchanged.
+      public IDataReader UserAuditLogGet(string roleId, string baseRoleId, DateTime startDate, DateTime endDate, bool downloadInd, bool handleInd, int report)
+      {
+         using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.ws_profilechanges_get_2"))
+         {
+            _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+            _db.AddInParameter(dbCommand, "@role_id", DbType.String, cNull.GetNull(roleId));
+            _db.AddInParameter(dbCommand, "@base_role_id", DbType.String, cNull.GetNull(baseRoleId));
+            // startDate is bound directly, while endDate passes through cNull.GetNull. Both are
+            // non-nullable DateTime arguments, so the caller always supplies both ends of the
+            // range.
+            _db.AddInParameter(dbCommand, "@start_date", DbType.DateTime, startDate);
+            _db.AddInParameter(dbCommand, "@end_date", DbType.DateTime, cNull.GetNull(endDate));
+            _db.AddInParameter(dbCommand, "@download_ind", DbType.Boolean, downloadInd);
+            _db.AddInParameter(dbCommand, "@handle_ind", DbType.Boolean, handleInd);
+            _db.AddInParameter(dbCommand, "@report", DbType.Int32, report);
+
+            return _db.ExecuteReader(dbCommand);
+         }
+      }
+
+      // Sends one user's photo set, given as XML text, to dbo.pd_r_user_photo_save. It returns the
+      // procedure's result set as an open reader that the caller owns.
+      public IDataReader UserPhotoSave(int userId, String photoXml)
+      {
+         using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.pd_r_user_photo_save"))
+         {
+            _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+            _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, userId);
+            // The XML travels as DbType.String rather than DbType.Xml, so no XML typing is applied
+            // on the way in.
+            _db.AddInParameter(dbCommand, "@photos_xml", DbType.String, cNull.GetNull(photoXml));
+            // A fixed 1 is bound to the Boolean @OnProduct_ind on every call. Callers have no way
+            // to send any other value.
+            _db.AddInParameter(dbCommand, "@OnProduct_ind", DbType.Boolean, 1);
+            return _db.ExecuteReader(dbCommand);
+         }
+      }
+
+      // Reads one user's login settings for the current school from dbo.app_user_security_info_get
+      // as an open reader. The caller must dispose the reader to release its connection.
+      public IDataReader LoginInfoGet(int userId)
+      {
+         using (DbCommand dbCommand
+               = _db.GetStoredProcCommand("dbo.app_user_security_info_get"))
+         {
+            _db.AddInParameter(dbCommand, "@school_id"
+                  , DbType.Int32, SchoolId);
+
+            _db.AddInParameter(dbCommand, "@user_id"
+                  , DbType.Int32, userId);
+
+
+            IDataReader dataReader;
+
+            // The reader comes back open after the command is disposed by the surrounding using
+            // block.
+            dataReader = _db.ExecuteReader(dbCommand);
+
+            return dataReader;
+           
+         }
+      }
+
+      // Saves the user name and deny type for loginInfo.UserId through
+      // dbo.app_user_security_info_save. It returns the first column of the first row the
+      // procedure yields, converted to int. The values are bound without cNull.GetNull, so
+      // loginInfo must be non-null and its properties are sent as they stand.
+      public int LoginInfoSave(int modifyUserId, ILoginInfo loginInfo)
+      {
+         using (DbCommand dbCommand
+               = _db.GetStoredProcCommand("dbo.app_user_security_info_save"))
+         {
+            _db.AddInParameter(dbCommand, "@school_id"
+                  , DbType.Int32, SchoolId);
+
+            _db.AddInParameter(dbCommand, "@user_id"
+                  , DbType.Int32, loginInfo.UserId);
+
+            _db.AddInParameter(dbCommand, "@user_name"
+                  , DbType.String, loginInfo.UserName);
+
+            // The acting modifier id is separate from loginInfo.UserId, the account whose settings
+            // change.
+            _db.AddInParameter(dbCommand, "@last_modify_user_id"
+                  , DbType.Int32, modifyUserId);
+            
+            _db.AddInParameter(dbCommand, "@deny_type"
+                  , DbType.Int32, loginInfo.DenyType);
+
+      
+            // ExecuteScalar returns null when the procedure yields no rows, and Convert.ToInt32
+            // turns that into 0. A NULL in that first cell arrives as DBNull and makes
+            // Convert.ToInt32 throw InvalidCastException instead.
+            var count = Convert.ToInt32( _db.ExecuteScalar(dbCommand));
+
+            return count;
+         }
+      }
   }
 }

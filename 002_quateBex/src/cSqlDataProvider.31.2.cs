@@ -791,5 +791,172 @@ namespace quateBex
         }
         #endregion
  
+
+        // Loads attachment rows into a DataSet, so the result is fully buffered and no reader is
+        // left open when the method returns. The two ids go to different parameters: newId is
+        // bound to @oa_application_form_id and applicationFormId is bound to @old_form_id.
+        public DataSet ApplicationAttachmentsGet(int applicationFormId, int newId)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.oa_attachments_get"))
+            {
+                // SchoolId comes from the provider instance rather than from the arguments, so
+                // every procedure in this region is called for whichever school that instance
+                // holds.
+                this._db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                this._db.AddInParameter(cmd, "@oa_application_form_id", DbType.Int32, newId);
+                this._db.AddInParameter(cmd, "@old_form_id", DbType.Int32, applicationFormId);
+
+                return this._db.ExecuteDataSet(cmd);
+            }
+        }
+
+        // Hands a whole submitted form to the database in one call. Answers stay packed in formXml
+        // and are taken apart inside the procedure, not here.
+        public void ApplicationDataSubmit(int? loggedInUserId, int formId, string formXml, int? source, int? origin)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.oa_application_submit"))
+            {
+                this._db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                this._db.AddInParameter(cmd, "@form_id", DbType.Int32, formId);
+                // formXml is typed DbType.String rather than DbType.Xml, so it travels as plain
+                // text and any XML parsing or validation happens in the procedure.
+                this._db.AddInParameter(cmd, "@form_xml", DbType.String, formXml);
+                this._db.AddInParameter(cmd, "@inquiry_source_id", System.Data.DbType.Int32, cNull.GetNull_Obsolete(source));
+                this._db.AddInParameter(cmd, "@origin_id", System.Data.DbType.Int32, cNull.GetNull_Obsolete(origin));
+                // When no user is logged in, the parameter is left off entirely rather than sent
+                // as null. The procedure then uses its declared default for @last_modify_user_id,
+                // and SQL Server rejects the call if the procedure declares none.
+                if (loggedInUserId != null)
+                {
+                    this._db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32,  loggedInUserId.Value);
+                }
+                this._db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        // Fetches sections of a form. applicationSectionId and keyId are bound as given, while the
+        // two optional user ids follow the omit-when-null rule. keyId is bound to @form_target_id.
+        public IDataReader ApplicationSectionGet(int applicationFormId, int? applicationSectionId, int? keyId, int? loggedInUserId, int? masterUserId)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.si_oa_section_get"))
+            {
+                this._db.AddInParameter(cmd, "@oa_application_form_id", DbType.Int32, applicationFormId);
+                this._db.AddInParameter(cmd, "@oa_section_id", DbType.Int32, applicationSectionId);
+                this._db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                this._db.AddInParameter(cmd, "@form_target_id", DbType.Int32, keyId);
+                // Because of the omit-when-null rule, null and zero reach the procedure
+                // differently. A zero is sent as a value, while a null leaves the procedure's
+                // default in force.
+                if (loggedInUserId != null)
+                {
+                    this._db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUserId.Value);
+                }
+                if (masterUserId != null)
+                {
+                    this._db.AddInParameter(cmd, "@master_user_id", DbType.Int32, masterUserId.Value);
+                }
+                
+                // The returned reader belongs to the caller, who must dispose it after reading
+                // every section row.
+                return this._db.ExecuteReader(cmd);
+            }
+        }
+
+        // Runs server-side validation for one application and returns the result rows as a reader,
+        // which the caller must dispose. Unlike ApplicationSectionGet, both user ids are required
+        // here and are always sent.
+        public IDataReader ApplicationSectionValidate(int applicationId, bool? submit, int loggedInUserId, int masterUserId)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.si_oa_section_validate"))
+            {
+                this._db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                this._db.AddInParameter(cmd, "@oa_application_id", DbType.Int32, applicationId);
+                this._db.AddInParameter(cmd, "@submit", DbType.Boolean, cNull.GetNull_Obsolete(submit));
+                this._db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUserId);
+                this._db.AddInParameter(cmd, "@master_user_id", DbType.Int32, masterUserId);
+                return this._db.ExecuteReader(cmd);
+            }
+        }
+
+        // Lists applications for the viewing user. Each of the three optional filters is added
+        // only when it has a value, so a missing filter leaves the procedure's default in place
+        // instead of sending null.
+        public IDataReader ApplicationGet(int? applicationDataId, int loggedInUserId, int? reconcileFormType, int? reconcileType, int? paymentStatus)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.oa_application_handle_get"))
+            {
+                this._db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                this._db.AddInParameter(cmd, "@viewer_user_id", DbType.Int32, loggedInUserId);
+                if (reconcileType != null)
+                {
+                    this._db.AddInParameter(cmd, "@reconcile_type", DbType.Int32, reconcileType.Value);
+                }
+                if (reconcileFormType != null)
+                {
+                    this._db.AddInParameter(cmd, "@reconcile_form_type", DbType.Int32, reconcileFormType.Value);
+                }
+                if (paymentStatus != null)
+                {
+                    this._db.AddInParameter(cmd, "@payment_status", DbType.Int32, paymentStatus.Value);
+                }
+                
+                
+                return this._db.ExecuteReader(cmd);
+            }
+        }
+
+        // Sets the handled indicator on one application and returns the same id it was given. The
+        // id is not read back from the database, so a nonexistent id still comes back unchanged.
+        public int ApplicationSave(int applicationDataId, int handledInd)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.oa_application_handle_save"))
+            {
+                this._db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                this._db.AddInParameter(cmd, "@oa_application_id", DbType.Int32, applicationDataId);
+                this._db.AddInParameter(cmd, "@handled_ind", DbType.Int32, handledInd);
+                _db.ExecuteNonQuery(cmd);
+
+                return applicationDataId;
+            }
+        }
+
+        // Looks up section items while a form is being designed. Every optional id goes through
+        // cNull.GetNull and every parameter is always added, so the procedure receives each one
+        // even when the caller has no value. A DataSet keeps every result set the procedure
+        // returns, whereas a reader would need NextResult to reach them.
+        public DataSet ApplicationSectionItemGet(int applicationFormId, int? sectionId, int? sectionItemId, int? fieldElementItemId, int? keyId, int? loggedInUserId, int? masterUserId)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.si_oa_section_item_get"))
+            {
+                this._db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                this._db.AddInParameter(cmd, "@oa_section_id", DbType.Int32, cNull.GetNull(sectionId));
+                this._db.AddInParameter(cmd, "@oa_section_item_id", DbType.Int32, cNull.GetNull(sectionItemId));
+                this._db.AddInParameter(cmd, "@oa_field_block_item_id", DbType.Int32, cNull.GetNull(fieldElementItemId));
+                this._db.AddInParameter(cmd, "@oa_application_form_id", DbType.Int32, applicationFormId);
+                this._db.AddInParameter(cmd, "@form_target_id", DbType.Int32, cNull.GetNull(keyId));
+                this._db.AddInParameter(cmd, "@viewer_user_id", DbType.Int32, cNull.GetNull(loggedInUserId));
+                this._db.AddInParameter(cmd, "@master_user_id", DbType.Int32, cNull.GetNull(masterUserId));
+                // ExecuteDataSet reads all rows before returning, so no connection stays open with
+                // the caller.
+                return this._db.ExecuteDataSet(cmd);
+            }
+        }
+
+        // Overload for a filled-in application that calls the same procedure with a different
+        // parameter set. It selects by @oa_application_id and @oa_block_id instead of form and
+        // section ids, requires both user ids, and sends none of the form-level parameters used by
+        // the other overload.
+        public DataSet ApplicationSectionItemGet(int formDataId, int? blockId, int loggedInUserId, int masterUserId)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.si_oa_section_item_get"))
+            {
+                this._db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                this._db.AddInParameter(cmd, "@oa_application_id", DbType.Int32, formDataId);
+                this._db.AddInParameter(cmd, "@oa_block_id", DbType.Int32, cNull.GetNull(blockId));
+                this._db.AddInParameter(cmd, "@viewer_user_id", DbType.Int32, loggedInUserId);
+                this._db.AddInParameter(cmd, "@master_user_id", DbType.Int32, masterUserId);
+                return this._db.ExecuteDataSet(cmd);
+            }
+        }
     }
 }

@@ -710,5 +710,125 @@ namespace quateBex
         #endregion
 
         #endregion
+
+        // Bulk version of the selection save. Student, grade, section and added-section lists all
+        // arrive as strings for the procedure to expand, and a level number and school year label
+        // narrow the work.
+        public void OnlineSignupBulkSave(string studentUserId, string gradeId, string sectionId, string addSectionId, int loggedInUserId, int masterUserId,int? levelNum,string schoolYearLabel)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_os_selection_bulk_save"))
+            {
+
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@student_user_id", DbType.String, studentUserId);
+                _db.AddInParameter(dbCommand, "@grade_id", DbType.String, gradeId);
+                _db.AddInParameter(dbCommand, "@section_id", DbType.String, sectionId);
+                _db.AddInParameter(dbCommand, "@add_section_id", DbType.String, addSectionId);
+                _db.AddInParameter(dbCommand, "@viewer_id", DbType.Int32, loggedInUserId);
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, masterUserId);
+                _db.AddInParameter(dbCommand, "@level_num", DbType.Int32,cNull.GetNull(levelNum));
+                _db.AddInParameter(dbCommand, "@school_year_label", DbType.String,schoolYearLabel);
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
+
+        // Reads the exception setup rows for the current school. SchoolId is the only input, and
+        // the open reader must be disposed by the caller.
+        public IDataReader OnlineSignupSetupExceptionGet()
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_os_setup_exception_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        // Reads the options that an exception setting can take, so a caller can pair each
+        // exception row with a valid option id before calling OnlineSignupExceptionSave.
+        public IDataReader OnlineSignupExceptionOptions()
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_os_setup_exception_option_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        // Assigns one option id to one exception id for the current school and records
+        // masterUserId as the last modifier.
+        public void OnlineSignupExceptionSave(int requestExceptionId, int requestExceptionOptionId, int masterUserId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_os_setup_exception_save"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@request_exception_id", DbType.Int32, requestExceptionId);
+                _db.AddInParameter(dbCommand, "@request_exception_option_id", DbType.Int32, requestExceptionOptionId);
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, masterUserId);
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
+
+        // Lists the courses that can be recommended for a duration. The lead section id is
+        // nullable and is bound as given, so a caller can make the call without choosing a
+        // section.
+        public IDataReader OnlineSignupRecommendCoursesList(int durationId, int? leadSectionId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_os_recommend_course_list"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@duration_id", DbType.Int32, durationId);
+                _db.AddInParameter(dbCommand, "@lead_section_id", DbType.Int32, leadSectionId);
+                
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        // Loads the recommendations for one lead section and duration as seen by viewerId. The
+        // DataSet keeps each result set the procedure returns as a separate table, in the same
+        // order.
+        public DataSet OnlineSignupTeacherRecommend(int durationId, int leadSectionId, int viewerId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_os_recommend_by_teacher_get "))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@duration_id", DbType.Int32, durationId);
+                _db.AddInParameter(dbCommand, "@lead_section_id", DbType.Int32, leadSectionId);
+                _db.AddInParameter(dbCommand, "@viewer_id", DbType.Int32, viewerId);
+                
+                return _db.ExecuteDataSet(dbCommand); ;
+            }
+        }
+
+        /// <summary>
+        /// Stores a new display order for the featured items of one content type. The order travels
+        /// in xml, so a whole reorder costs one round trip.
+        /// </summary>
+        public void SaveFeaturedContentSortOrder(int contentId, string xml)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.featured_content_sort_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@content_id", DbType.Int32, contentId);
+                _db.AddInParameter(cmd, "@xml", DbType.String, xml);
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        /// <summary>
+        /// Lists departments for a given level number and duration id through
+        /// department_with_offered_course, returned as an open reader.
+        /// </summary>
+        public System.Data.IDataReader DepartmentWithOfferdCourse(int levelNum, int durationId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.department_with_offered_course"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@level_num", DbType.Int32, levelNum);
+                _db.AddInParameter(cmd, "@duration_id", DbType.Int32, durationId);
+                return _db.ExecuteReader(cmd);
+            }
+        }
     }
 }

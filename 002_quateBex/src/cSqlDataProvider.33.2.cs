@@ -7,6 +7,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using clConn;
 using quateBex;
 using quateBex.nDalInterfaces;
+using quateBex.nBusObjInterfaces.nCCProcessing;
 
 #endregion NameSpaces
 
@@ -464,5 +465,118 @@ namespace quateBex
 				return Convert.ToInt32(_db.GetParameterValue(cmd, "@ps_log_id"));
 			}
 		}
+
+        // Returns the text form of the first column of the first row the procedure yields for one
+        // gateway settings row of the current school; the caller receives that text unchanged.
+        public string GetAllowedCardsForGateway(int settingsId) {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.fc_ccpe_get_accepted_cards")) {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@settings_id", DbType.Int32, settingsId);
+                // ExecuteScalar reads only the first column of the first row, so any further rows
+                // or columns the procedure returns are ignored.
+                string allowedCards = _db.ExecuteScalar(cmd).ToString();
+                return allowedCards;
+            }
+        }
+
+        // Writes the merchant account Guid onto the row with id pId and returns the rows-affected
+        // count from ExecuteNonQuery. The school comes from pSchoolID rather than SchoolId, so the
+        // caller chooses which school scopes the update.
+        public int GatewayMerchantIdentifierUpdate(int pSchoolID, int pId, Guid pMerchantAcccountIdentifier) {
+            using(DbCommand cmd = _db.GetStoredProcCommand("dbo.fc_ccpe_merchant_account_identifier_update")) {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, pSchoolID);
+                _db.AddInParameter(cmd, "@id", DbType.Int32, pId);
+                _db.AddInParameter(cmd, "@merchant_account_identifier", DbType.Guid, pMerchantAcccountIdentifier);
+                return _db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        // Opens a reader over the detail for masterUserId within the current school.
+        public IDataReader PaymentServicesGet(int masterUserId)
+        {
+            // The command is disposed when the using block ends, but the reader returned from
+            // ExecuteReader stays open and holds the connection. The caller must close or dispose
+            // it, and the same applies to every reader method below.
+            using (var cmd = _db.GetStoredProcCommand("dbo.bbps_user_detail")) {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@user_id", DbType.Int32, masterUserId);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Creates a recurring payment and returns its new id from the @ps_recurring_payment_id
+        // output parameter, the same parameter name under which the advance, stop and update
+        // methods send that id. The school comes from rp.school_id rather than SchoolId.
+        public int SaveRecurringPayment(IRecurringPayments rp)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.ps_recurring_payment_save")) {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, rp.school_id);
+                // Unlike the update methods, these fields are bound straight from rp without going
+                // through cNull.GetNull.
+                _db.AddInParameter(dbCommand, "@card_holder_name", DbType.String, rp.CardHolderName);
+                // A UserId that is null, 0 or negative is treated alike and left off the call; for
+                // example, UserId 0 binds nothing while 57 binds 57.
+                if (rp.UserId.HasValue && rp.UserId.Value > 0) {
+                    _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, rp.UserId.Value);
+                }
+                _db.AddInParameter(dbCommand, "@start_date", DbType.DateTime, rp.StartDate);
+                _db.AddInParameter(dbCommand, "@end_date", DbType.DateTime, rp.EndDate);
+                _db.AddInParameter(dbCommand, "@ps_frequency_id", DbType.Int32, rp.FrequencyId);
+                _db.AddInParameter(dbCommand, "@ps_payment_type_id", DbType.Int32, rp.PsPaymentTypeId);
+                _db.AddInParameter(dbCommand, "@payment_amount", DbType.Decimal, rp.PaymentAmount);
+                _db.AddInParameter(dbCommand, "@cc_identifier", DbType.Guid, rp.CardIdentifier);
+                _db.AddInParameter(dbCommand, "@fc_ccpe_settings_id", DbType.Int32, rp.GateWaySettingsId);
+                // LastFour is turned into a string with ToString() before binding, so it reaches
+                // the procedure in its default text form.
+                _db.AddInParameter(dbCommand, "@cc_last_four", DbType.String, rp.LastFour.ToString());
+                _db.AddInParameter(dbCommand, "@street_address", DbType.String, rp.StreetAddress);
+                _db.AddInParameter(dbCommand, "@city", DbType.String, rp.City);
+                _db.AddInParameter(dbCommand, "@state", DbType.String, rp.State);
+                _db.AddInParameter(dbCommand, "@post_code", DbType.String, rp.PostCode);
+                _db.AddInParameter(dbCommand, "@country", DbType.String, rp.Country);
+                _db.AddInParameter(dbCommand, "@ps_iin_code", DbType.Int32, rp.IINCode);
+                // AppId, TransPk and GatewayIndexId are each added only when they have a value;
+                // unlike UserId, a value of 0 here is still sent.
+                if (rp.AppId.HasValue) {
+                    _db.AddInParameter(dbCommand, "@app_id", DbType.Int32, rp.AppId);
+                }
+                if (rp.TransPk.HasValue) {
+                    _db.AddInParameter(dbCommand, "@trans_pk", DbType.Int32, rp.TransPk);
+                }
+                if (rp.GatewayIndexId.HasValue) {
+                    _db.AddInParameter(dbCommand, "@gateway_index_id", DbType.Int32, rp.GatewayIndexId);
+                }        
+                // Billing email, billing phone and the yyyymm expiry are added only when not null
+                // or empty; otherwise the parameter is left off.
+                if (!string.IsNullOrEmpty(rp.BillingEmail)) {
+                    _db.AddInParameter(dbCommand, "@billing_email", DbType.String, rp.BillingEmail);
+                }
+                if (!string.IsNullOrEmpty(rp.BillingPhone)) {
+                    _db.AddInParameter(dbCommand, "@billing_phone", DbType.String, rp.BillingPhone);
+                }
+                if (!string.IsNullOrEmpty(rp.ExpirationYyyyMm)) {
+                    _db.AddInParameter(dbCommand, "@expiration_yyyymm", DbType.String, rp.ExpirationYyyyMm);
+                }
+                // The output parameter is declared with size 4, the byte width of an Int32. Its
+                // value exists only after ExecuteNonQuery has run, so it is read last.
+                _db.AddOutParameter(dbCommand, "@ps_recurring_payment_id", DbType.Int32, 4);
+                _db.ExecuteNonQuery(dbCommand);
+                return Convert.ToInt32(_db.GetParameterValue(dbCommand, "@ps_recurring_payment_id"));
+            }
+       }
+
+        // Opens a reader over log rows for the current school. The Guid token, the string token
+        // and typeId are all always sent, so which of the tokens is matched is decided inside the
+        // procedure.
+        public IDataReader PaymentServiceLogGetDetailByToken(Guid? bbspToken, string nmiTokenId, int typeId)
+        {
+            using (var cmd = _db.GetStoredProcCommand("dbo.ps_log_detail_by_token")) {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@bbsp_token", DbType.Guid, bbspToken);
+                _db.AddInParameter(cmd, "@nmi_token_id", DbType.String, nmiTokenId);
+                _db.AddInParameter(cmd, "@log_type_id", DbType.Int32, typeId);
+                return _db.ExecuteReader(cmd);
+            }
+        }
 	}
 }

@@ -747,5 +747,106 @@ namespace quateBex
                 return Convert.ToInt32(_db.ExecuteScalar(dbCommand));
             }
         }
+
+        /// <summary> Save Gradebook display options </summary>
+        /// <param name="schoolId">Specify SchoolId</param>
+        /// <param name="sectionId">Specify SectionID</param>
+        /// <param name="markingPeriodId">Specify MarkingPeriodId</param>
+        /// <param name="userId">Specify UserId</param>
+        /// <param name="orderby">Specify OrderBy</param>
+        /// <param name="aord">Specify asc/desc order</param>
+        /// <param name="weeks">Specify weeks displayed</param>
+        /// <param name="dfrom">Specify the starting date</param>
+        /// <param name="dto">Specify the ending date</param>
+        /// <param name="displayCumGrade">Specify bool value to display or not the cummulative points</param>
+        /// <param name="highlightCumGrade">Specify the highlight percentage</param>
+        /// <param name="groupBy">Specify groupBy</param>
+        public void GradeBookDisplayOptionSave(int schoolId, int sectionId, int markingPeriodId, int userId, string orderby, string aord, string weeks, string dfrom, string dto, bool displayCumGrade, decimal? highlightCumGrade, int groupBy
+            , bool viewableByAdvisor, bool viewableByDormsup, bool viewableByStudent, bool viewableByParent, bool viewableByMyAdvisor, bool displayCumGradeYear)
+        {
+            // Every display option goes into the command on each call, and none can be left out.
+            // To change one setting, a caller must still supply the current values of all the
+            // others.
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_gradebook_display_option_save"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@section_id", DbType.Int32, sectionId);
+                _db.AddInParameter(dbCommand, "@marking_period_id", DbType.Int32, markingPeriodId);
+                _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, userId);
+                // Sort column, sort direction, week range and both date bounds are all typed as
+                // strings. Nothing here parses or validates them, so text such as an empty dfrom
+                // reaches the procedure exactly as given.
+                _db.AddInParameter(dbCommand, "@orderby", DbType.String, orderby);
+                _db.AddInParameter(dbCommand, "@aord", DbType.String, aord);
+                _db.AddInParameter(dbCommand, "@weeks", DbType.String, weeks);
+                _db.AddInParameter(dbCommand, "@dfrom", DbType.String, dfrom);
+                _db.AddInParameter(dbCommand, "@dto", DbType.String, dto);
+                _db.AddInParameter(dbCommand, "@display_cum_grade", DbType.Boolean, displayCumGrade);
+                // highlightCumGrade is a nullable decimal, so a caller with no highlight
+                // percentage can pass null for this Decimal parameter.
+                _db.AddInParameter(dbCommand, "@highlight_cum_grade", DbType.Decimal, highlightCumGrade);
+                // groupBy is an integer code, not a column name, so new grouping choices need
+                // matching handling in the procedure.
+                _db.AddInParameter(dbCommand, "@group_by", DbType.Int32, groupBy);
+                //Grading Controls
+                _db.AddInParameter(dbCommand, "@viewable_by_advisor", DbType.Boolean, viewableByAdvisor);
+                // The viewable-by flags are independent booleans. Any combination of advisor, dorm
+                // supervisor, student, parent and own-advisor visibility can be stored in one
+                // call.
+                _db.AddInParameter(dbCommand, "@viewable_by_dormsup", DbType.Boolean, viewableByDormsup);
+                _db.AddInParameter(dbCommand, "@viewable_by_student", DbType.Boolean, viewableByStudent);
+                _db.AddInParameter(dbCommand, "@viewable_by_parent", DbType.Boolean, viewableByParent);
+                _db.AddInParameter(dbCommand, "@viewable_by_my_advisor", DbType.Boolean, viewableByMyAdvisor);
+                // This flag is separate from displayCumGrade, so the year-level and the per-period
+                // cumulative display can be switched on and off independently.
+                _db.AddInParameter(dbCommand, "@display_cum_grade_year", DbType.Boolean, displayCumGradeYear);
+                // ExecuteNonQuery returns an affected-row count that is discarded here. A save
+                // that changed nothing and one that changed a row look the same to the caller.
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
+
+        // The reader goes straight back to the caller, which must dispose it to free its
+        // connection. Disposing the command at the end of the using block does not close the
+        // reader.
+        public IDataReader GradeBookCalculateCumGradeYear(int schoolId, int sectionId, int markingPeriodIdCurrent, string studentUserList, int orderBy)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_gradebook_calculate_cum_grade_year"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, schoolId);
+                _db.AddInParameter(dbCommand, "@section_id", DbType.Int32, sectionId);
+                _db.AddInParameter(dbCommand, "@marking_period_id_current", DbType.Int32, markingPeriodIdCurrent);
+                // studentUserList is one string that holds several users. Its format is not
+                // checked here and is passed on as given through cNull.GetNull.
+                _db.AddInParameter(dbCommand, "@student_user_list", DbType.String, cNull.GetNull(studentUserList));
+                // orderBy is a numeric sort code. It reaches the procedure as an Int32 and is not
+                // mapped to a column here.
+                _db.AddInParameter(dbCommand, "@order_by", DbType.Int32, orderBy);
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        /// <summary>
+        /// Gets Report's settings for a user
+        /// </summary>
+        /// <param name="schoolId">Pass School Id</param>
+        /// <param name="userId">Pass In User Id</param>
+        /// <param name="reportType">Report Type Id, passing in a Null will return all the report types for that user</param>
+        /// <returns>Returns report Title</returns>
+        public IDataReader ReportUserGet(int schoolId, int userId, int? reportType)
+        {
+            // Reads a user's report settings for the school passed in as schoolId, not SchoolId.
+            // This is one of the few methods here where the caller chooses the school.
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.app_report_user_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, schoolId);
+                _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, userId);
+                _db.AddInParameter(dbCommand, "@report_type", DbType.Int32, reportType);
+
+                // Like the other readers here, the result stays open after the command is
+                // disposed. The caller has to read it and close it.
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
     }
 }

@@ -13,6 +13,7 @@ using quateBex.nBusObjInterfaces.nReports;
 using quateBex.nBusObjInterfaces.nSchool;
 using quateBex.nBusObjInterfaces.nEmergencyBulletin;
 using quateBex.nBusObjInterfaces.nMonitorTeam;
+using quateBex.nBusObjInterfaces.nCCProcessing;
 #endregion
 
 namespace quateBex
@@ -529,6 +530,195 @@ namespace quateBex
         }
         #endregion
 
+
+        //-----------------------------------------------------------------------------------------------------
+        // IDbDataProviderForCCProcessing
+        //-------------------------------
+
+        public int SecurePaymentoMTransactionResponseUpdate(int loggedInUser, ISecurePaymentTransactionResponse tr)
+		{
+			// Records the result of a secure card payment by binding the transaction response
+			// fields to dbo.ps_secureresponse_update. Each write is tied to the provider's
+			// SchoolId and to the acting user, and the method returns whatever row count the
+			// server reports.
+			using (DbCommand command = _db.GetStoredProcCommand("dbo.ps_secureresponse_update"))
+			{
+				// SchoolId is added to nearly every procedure call in this class, so each read and
+				// write is limited to the current school rather than taking the school from the
+				// caller.
+				_db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
+				_db.AddInParameter(command, "@app_id", DbType.Int32, tr.AppId);
+				_db.AddInParameter(command, "@trans_pk", DbType.Int32, tr.TransPk);
+				_db.AddInParameter(command, "@trans_id", DbType.String, tr.TransId);
+				_db.AddInParameter(command, "@payment_amount", DbType.Decimal, tr.Amount);
+				_db.AddInParameter(command, "@ps_recurring_payment_id", DbType.Int32, tr.PsRecurringPaymentId);
+				_db.AddInParameter(command, "@creditCardHolder", DbType.String, tr.CreditCardHolder);
+				_db.AddInParameter(command, "@creditCardLast4", DbType.String, tr.CreditCardLast4);
+				// CardIdentifier is sent as a Guid token. Apart from it, the card is described
+				// only by holder name, last four digits, expiry and IIN.
+				_db.AddInParameter(command, "@creditCardToken", DbType.Guid, tr.CardIdentifier);
+				_db.AddInParameter(command, "@creditCardExpiry", DbType.String, tr.CreditCardExpiry);
+				_db.AddInParameter(command, "@creditCardIIN", DbType.Int32, tr.CreditCardIIN);
+				_db.AddInParameter(command, "@IINCode", DbType.String, tr.IINCode);
+				// The acting user comes from the loggedInUser argument, not from the response
+				// object, so the caller decides whom the transaction is attributed to.
+				_db.AddInParameter(command, "@trans_user_id", DbType.Int32, loggedInUser);
+				_db.AddInParameter(command, "@BillingAddress", DbType.String, tr.BillingAddress);
+				_db.AddInParameter(command, "@BillingCity", DbType.String, tr.BillingCity);
+				_db.AddInParameter(command, "@BillingState", DbType.String, tr.BillingState);
+				_db.AddInParameter(command, "@BillingPostCode", DbType.String, tr.BillingPostCode);
+				_db.AddInParameter(command, "@BillingCountry", DbType.String, tr.BillingCountry);
+				_db.AddInParameter(command, "@BillingPhone", DbType.String, tr.BillingPhone);
+				_db.AddInParameter(command, "@BillingEmail", DbType.String, tr.BillingEmail);
+				// The cart number is a Guid that links this response to a cart. Parameters bind by
+				// name, so their order here need not match the order in the procedure's
+				// declaration.
+				_db.AddInParameter(command, "@cart_number", DbType.Guid, tr.CartNumber);
+				
+				// ExecuteNonQuery yields the rows affected as reported by SQL Server. If the
+				// procedure suppresses row counts, the result is -1, so a non-positive value alone
+				// does not show whether the update took effect.
+				return _db.ExecuteNonQuery(command);
+			}
+		}
+
+        /// <summary>
+        /// Write the transaction response to the DB
+        /// 
+        /// IDbDataProviderForCCProcessing
+        /// </summary>
+        /// <param name="loggedInUser"></param>
+        /// <param name="tr"></param>
+        /// <returns>The rows updated</returns>
+        public int SecurePaymentoBTransactionResponseUpdate(int loggedInUser, ISecurePaymentTransactionResponse tr)
+        {
+			// Saves a payment response to a different procedure with a smaller, differently named
+			// set of parameters. The app id, recurring payment id, card token, IIN code, billing
+			// phone and email, and cart number are not sent here.
+			using (DbCommand command = _db.GetStoredProcCommand("dbo.ps_secure_online_form_payment_save"))
+			{
+				_db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
+				_db.AddInParameter(command, "@trans_pk", DbType.Int32, tr.TransPk);
+				_db.AddInParameter(command, "@trans_id", DbType.String, tr.TransId);
+				_db.AddInParameter(command, "@payment_amount", DbType.Decimal, tr.Amount);
+				_db.AddInParameter(command, "@cc_name_on_card", DbType.String, tr.CreditCardHolder);
+				_db.AddInParameter(command, "@cc_last_4", DbType.String, tr.CreditCardLast4);
+				_db.AddInParameter(command, "@creditCardExpiry", DbType.String, tr.CreditCardExpiry);
+				_db.AddInParameter(command, "@cc_payment_type_id", DbType.Int32, tr.CreditCardIIN);
+				// As in the other payment update, the acting user is the loggedInUser argument
+				// rather than a field of the response.
+				_db.AddInParameter(command, "@trans_user_id", DbType.Int32, loggedInUser);
+				_db.AddInParameter(command, "@cc_billing_address", DbType.String, tr.BillingAddress);
+				_db.AddInParameter(command, "@cc_billing_city", DbType.String, tr.BillingCity);
+				_db.AddInParameter(command, "@cc_billing_state", DbType.String, tr.BillingState);
+				_db.AddInParameter(command, "@cc_billing_zip", DbType.String, tr.BillingPostCode);
+				_db.AddInParameter(command, "@cc_billing_country", DbType.String, tr.BillingCountry);
+
+				// Returns the server's affected-row count, with the same -1 caveat as the other
+				// payment update when row counts are suppressed.
+				return _db.ExecuteNonQuery(command);
+			}
+		}
+
+        /// <summary>
+        /// IDbDataProviderForGift
+        /// </summary>
+        /// <param name="transPK"></param>
+        /// <returns></returns>
+        public IDataReader GetSingleGift(int transPK)
+	    {
+	        // Looks up one gift by its transaction key within the current school and hands the
+	        // open reader back to the caller.
+	        using (DbCommand command = _db.GetStoredProcCommand("dbo.gv_gift_get"))
+	        {
+	            _db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
+	            _db.AddInParameter(command, "@trans_pk", DbType.Int32, transPK);
+
+	            // Enterprise Library's ExecuteReader opens the connection and ties its lifetime to
+	            // the returned reader. Disposing the command at the end of this using block
+	            // therefore leaves the reader usable, and the caller must close or dispose it to
+	            // release the connection. The same rule holds for every reader-returning method in
+	            // this class.
+	            return _db.ExecuteReader(command);
+	        }
+	    }
+
+		// Writes a resource board container through dbo.resource_board_container_save and returns
+		// the id the procedure writes to @return_id, so the caller learns the id of the row it
+		// saved.
+		public int ResourceBoardContainerSave(int resourceBoardContainerId, string shortDescription, string LongDescription, string personaLevelXml, bool hasPhoto, string photoStamp, string photoExtension, int layoutId, string layoutXML, int lastModifyUserId, int containerType, int contentItemId, int contentGroupId)
+		{
+			using (DbCommand command = _db.GetStoredProcCommand("dbo.resource_board_container_save"))
+			{
+				_db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
+				_db.AddInParameter(command, "@rbc_id", DbType.Int32, resourceBoardContainerId);
+				_db.AddInParameter(command, "@short_description", DbType.String, shortDescription);
+				_db.AddInParameter(command, "@long_description", DbType.String, LongDescription);
+				_db.AddInParameter(command, "@layout_id", DbType.Int32, layoutId);
+				// Layout XML and persona level XML are both bound raw as Xml, unlike the level
+				// list in the read methods. The caller must supply XML that SQL Server can parse,
+				// or the call fails at the server.
+				_db.AddInParameter(command, "@layout_xml", DbType.Xml, layoutXML);
+				_db.AddInParameter(command, "@persona_level_xml", DbType.Xml, personaLevelXml);
+				_db.AddInParameter(command, "@has_photo", DbType.Boolean, hasPhoto);
+				_db.AddInParameter(command, "@container_type", DbType.Int32, containerType);
+				_db.AddInParameter(command, "@photo_stamp", DbType.String, photoStamp);
+				_db.AddInParameter(command, "@photo_extension", DbType.String, photoExtension);
+				_db.AddInParameter(command, "@last_modify_user_id", DbType.Int32, lastModifyUserId);
+				// Content item and group ids go through cNull.GetNull, so that helper decides how
+				// they are represented when they have no value. The other int arguments, such as
+				// layoutId and containerType, are sent unchanged.
+				_db.AddInParameter(command, "@content_item_id", DbType.Int32, cNull.GetNull(contentItemId));
+				_db.AddInParameter(command, "@content_group_id", DbType.Int32, cNull.GetNull(contentGroupId));
+				// The output parameter has size 4, the byte width of an Int32. It must be added
+				// before execution so the procedure has a slot to fill.
+				_db.AddOutParameter(command, "@return_id", DbType.Int32, 4);
+				_db.ExecuteNonQuery(command);
+
+				// Output values can be read only after ExecuteNonQuery completes. If the procedure
+				// leaves @return_id unset, the value is DBNull and Convert.ToInt32 throws
+				// InvalidCastException rather than returning 0.
+				return Convert.ToInt32(_db.GetParameterValue(command, "@return_id"));
+			}
+		}
+
+		/// <summary>
+		/// IDbDataProviderForCourse
+		/// </summary>
+		/// <param name="offeringId"></param>
+		/// <param name="blockTypeId"></param>
+		/// <param name="blockList"></param>
+		/// <returns></returns>
+		public IDataReader CourseLinkOption(int offeringId, int blockTypeId, string blockList)
+		{
+			// Reads the link options for a course, given a block type and an optional XML block
+			// list. The block list goes through cNull.GetNull, as it does in CourseSave.
+			using (DbCommand command = _db.GetStoredProcCommand("dbo.course_link_option_get"))
+			{
+				_db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
+				_db.AddInParameter(command, "@offering_id", DbType.Int32, offeringId);
+				_db.AddInParameter(command, "@block_type_id", DbType.Int32, blockTypeId);
+				_db.AddInParameter(command, "@block_id_list", DbType.Xml, cNull.GetNull(blockList));
+
+				return _db.ExecuteReader(command);
+			}
+		}
+
+		/// <summary>
+		/// IDbDataProviderForCourse
+		/// </summary>
+		/// <param name="offeringId"></param>
+		/// <returns></returns>
+		public IDataReader CoursePrerequisiteGet(int offeringId)
+		{
+			// Reads the prerequisites of an offering. Unlike the other calls in this class, it
+			// sends the offering id alone, with no @school_id parameter.
+			using (DbCommand command = _db.GetStoredProcCommand("dbo.pd_offering_prerequisite_get"))
+			{
+				_db.AddInParameter(command, "@offering_id", DbType.Int32, offeringId);
+				return _db.ExecuteReader(command);
+			}
+		}
     }
     #endregion
 }

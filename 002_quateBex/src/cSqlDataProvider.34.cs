@@ -421,5 +421,25 @@ namespace quateBex
             }
         }
         #endregion
+
+        /// <summary>
+        /// Returns a list of layouts that have the same block ids in their structures as the provided
+        /// layout.  This is used to for the To List which allows you to apply one layout to many pages.
+        /// </summary>
+        /// <param name="siteId">From site/layout.</param>
+        /// <param name="siteLayoutId">From site/layout.</param>
+        public IDataReader ToSiteLayoutsGet(int schoolId, int siteId, int siteLayoutId)
+        {
+            // siteLayoutId names the source layout whose block structure the procedure compares
+            // against. The school scope comes from the SchoolId member.
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.site_layout_get_compatible_layout"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@site_id", DbType.Int32, siteId);
+                _db.AddInParameter(cmd, "@site_layout_id", DbType.Int32, siteLayoutId);
+
+                return _db.ExecuteReader(cmd);
+            }
+        }
     }
 }

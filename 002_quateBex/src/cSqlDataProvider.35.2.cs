@@ -641,5 +641,87 @@ namespace quateBex
             }
         }
         #endregion
+
+        // Returns an open reader for one assessment, optionally narrowed to a user and an
+        // assignment index. The caller must close the reader.
+        public IDataReader AssessmentGet(int assessmentId, int? userId, int? assignmentIndexId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.ac_assessment_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@assessment_id", DbType.Int32, assessmentId);
+                // Each nullable filter is added only when it has a value. AssessmentGet(5, null,
+                // 9) sends @assessment_id 5 and @assignment_index_id 9 but no @user_id, so the
+                // procedure applies its own default for the missing one.
+                if (userId.HasValue)
+                {
+                    _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, userId.Value);
+                }
+
+                if (assignmentIndexId.HasValue)
+                {
+                    _db.AddInParameter(dbCommand, "@assignment_index_id", DbType.Int32, assignmentIndexId.Value);
+                }
+
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        // Saves one user's attempt and returns the int that cNull.CheckNullInteger makes of the
+        // scalar the procedure selects. The flags go straight through apart from renames:
+        // allowRetake becomes @force_retake and saveForLater becomes @paused_ind.
+        public int AssessmentResultSave(int assessmentId, int userId, int assignmentIndexId,
+            string resultsXML, int assessmentResultId, int lastModifiedId, bool finalSubmission, bool postToGradebook,
+            float? totalPoints, bool exempt, bool incomplete, bool missing, bool late, int daysLate,
+            DateTime resultTime, bool allowRetake, bool saveForLater, bool teacherReview)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.ac_assessment_results_save"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@assessment_id", DbType.Int32, assessmentId);
+                _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, userId);
+                _db.AddInParameter(dbCommand, "@assignment_index_id", DbType.Int32, assignmentIndexId);
+                // The results XML and the result id pass through cNull.GetNull, while
+                // assessmentId, userId and assignmentIndexId are sent exactly as given.
+                _db.AddInParameter(dbCommand, "@results_xml", DbType.String, cNull.GetNull(resultsXML));
+                _db.AddInParameter(dbCommand, "@assessment_results_id", DbType.Int32, cNull.GetNull(assessmentResultId));
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, lastModifiedId);
+                _db.AddInParameter(dbCommand, "@final_submission", DbType.Boolean, finalSubmission);
+                _db.AddInParameter(dbCommand, "@post_to_gradebook", DbType.Boolean, postToGradebook);
+                // totalPoints is widened from float? to double? to match the Double parameter. For
+                // example, 7.5f becomes exactly 7.5, but 0.1f carries its float rounding into the
+                // double, roughly 0.100000001.
+                _db.AddInParameter(dbCommand, "@total_points", DbType.Double, cNull.GetNull((double?)totalPoints));
+                _db.AddInParameter(dbCommand, "@exempt", DbType.Boolean, exempt);
+                _db.AddInParameter(dbCommand, "@incomplete", DbType.Boolean, incomplete);
+                _db.AddInParameter(dbCommand, "@missing", DbType.Boolean, missing);
+                _db.AddInParameter(dbCommand, "late", DbType.Boolean, late);
+                _db.AddInParameter(dbCommand, "@days_late", DbType.Int32, daysLate);
+                _db.AddInParameter(dbCommand, "@results_time", DbType.Time, resultTime);
+                _db.AddInParameter(dbCommand, "@force_retake", DbType.Boolean, allowRetake);
+                _db.AddInParameter(dbCommand, "@paused_ind", DbType.Boolean, saveForLater);
+                _db.AddInParameter(dbCommand, "@teacher_review", DbType.Boolean, teacherReview);
+
+                // ExecuteScalar keeps only the first column of the first row; any further columns,
+                // rows or result sets the procedure returns are discarded.
+                return cNull.CheckNullInteger(_db.ExecuteScalar(dbCommand));
+            }
+        }
+
+        // Sends the pause data for one assignment index as a single XML document typed DbType.Xml.
+        // Nothing here checks that the string is well formed, so a malformed document is rejected
+        // only when the database parses it.
+        public void PauseAssessments(string resultXML, int assignmentIndexId, int lastModifyUserId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.ac_assessment_results_pause"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@assignment_index_id", DbType.Int32, assignmentIndexId);
+                _db.AddInParameter(dbCommand, "@result_xml", DbType.Xml, resultXML);
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, lastModifyUserId);
+
+                _db.ExecuteNonQuery(dbCommand);
+            }
+        }
     }
 }

@@ -2,6 +2,7 @@ namespace quateBex {
 using System;
 using System.Data;
 using System.Data.Common;
+using quateBex.nBusObjInterfaces;
 
 public partial class cSqlDataProvider
     {
@@ -481,5 +482,156 @@ public partial class cSqlDataProvider
             }
         }
         #endregion
+
+        // Shortcut for AwardTypeList(-1, ""). It calls the same view procedure with the values for
+        // all offering types and all letters, so its rows match that call.
+        public IDataReader AwardTypeList_All()
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.pd_award_manage_view"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@offering_type", DbType.Int32, -1);
+                _db.AddInParameter(cmd, "@letter", DbType.String, "");
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Lists the offering types enabled for a user in the award and honor category. @role_id is
+        // fixed at 0, and the category is taken from AppCategoryEnum.Award_Honor rather than
+        // passed in.
+        public IDataReader AwardOfferingTypeList(int loggedInUser)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.school_user_enabled_offering_type_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@role_id", DbType.Int32, 0);
+                _db.AddInParameter(cmd, "@category_id", DbType.Int32, clEnum.cEnum.AppCategoryEnum.Award_Honor);
+                _db.AddInParameter(cmd, "@user_id", DbType.String, loggedInUser);
+
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Reads one award type by id. This procedure and AwardTypeSave name the key
+        // @ac_award_type_id, while AwardTypeDelete sends @award_type_id, so each name must stay
+        // matched to its own procedure.
+        public IDataReader AwardTypeGet(int awardTypeId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.pd_award_item_view"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@ac_award_type_id", DbType.Int32, awardTypeId);
+
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Inserts or updates one award type and returns its id through the @new_id output
+        // parameter. Note that the type's GroupTypeId is what the procedure receives as
+        // @offering_type.
+        public int AwardTypeSave(int loggedInUser, nBusObjInterfaces.nAward.IAwardType awardType)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.pd_award_item_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+
+                _db.AddInParameter(cmd, "@offering_type", DbType.Int32, awardType.GroupTypeId);
+                _db.AddInParameter(cmd, "@ac_award_type_id", DbType.Int32, cNull.ConvertNullToZero(awardType.AwardTypeId));
+                _db.AddInParameter(cmd, "@short_description", DbType.String, awardType.Title);
+                _db.AddInParameter(cmd, "@long_description", DbType.String, cNull.GetNull(awardType.Description));
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUser);
+
+                // Declared with size 4, the byte width of an Int32, because the procedure writes
+                // an integer id into it.
+                _db.AddOutParameter(cmd, "@new_id", DbType.Int32, 4);
+
+                _db.ExecuteNonQuery(cmd);
+
+                // Read only after ExecuteNonQuery, because ADO.NET fills output parameters only
+                // once the command has finished executing.
+                return _db.GetParameterValueOrDefault<int>(cmd, "@new_id");
+            }
+        }
+
+        // Deletes one award type by id and always returns 0. loggedInUser is accepted but not
+        // sent, unlike AwardTypeSave, which records it as the last modifier.
+        public int AwardTypeDelete(int loggedInUser, nBusObjInterfaces.nAward.IAwardType awardType)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.pd_award_item_delete"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@award_type_id", DbType.Int32, awardType.AwardTypeId);
+
+                _db.ExecuteNonQuery(cmd);
+                return 0;
+            }
+        }
+
+        /// <summary>
+        /// Loads block list and compute its assigned course sections
+        /// </summary>
+        public IDataReader BlockListScheduleSet(int offeringType, int levelNum, int durationId,string schoolYearLabel)
+        {
+            // schoolYearLabel identifies the year by its text label rather than by an id, and it
+            // is sent exactly as given. Parameters are bound by name, so their order here differs
+            // from the other block methods without any effect.
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.si_schedule_block_view_schedule_set"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@offering_type", DbType.Int32, offeringType);
+                _db.AddInParameter(cmd, "@level_num", DbType.Int32, levelNum);
+                _db.AddInParameter(cmd, "@duration_id", DbType.Int32, durationId);
+                _db.AddInParameter(cmd, "@school_year_label", DbType.String, schoolYearLabel);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // ScheduleMakerJobSave
+        public void ScheduleMakerJobSave(string schoolYearlabel, int offeringTypeId, int levelNum, int durationId, int masterUserId, string format, string settings, string grades, string departments, string snapshotName)
+        {
+            // Stores one schedule-building job: the school year label, offering type, level, an
+            // optional duration, the format, the settings, the grades and departments, and a
+            // snapshot name.
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.si_schedulemaker_job_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@school_year_label", DbType.String, schoolYearlabel);
+                _db.AddInParameter(cmd, "@offering_type", DbType.Int32, offeringTypeId);
+                _db.AddInParameter(cmd, "@level_num", DbType.Int32, levelNum);
+
+                // A durationId of -1 means no duration and is sent as a database null; any other
+                // value, such as 3, is sent unchanged. Zero has no special meaning here and goes
+                // through as 0.
+                if (durationId == -1)
+                    _db.AddInParameter(cmd, "@duration_id", DbType.Int32, DBNull.Value);
+                else
+                    _db.AddInParameter(cmd, "@duration_id", DbType.Int32, durationId);
+
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, masterUserId);               
+                // Empty and null strings are both sent as null, so the procedure cannot tell an
+                // empty format, settings, grades or departments value from a missing one.
+                // snapshotName alone is passed without this mapping.
+                _db.AddInParameter(cmd, "@schedule_item", DbType.String, String.IsNullOrEmpty(format) ? null : format);
+                _db.AddInParameter(cmd, "@schedule_setting", DbType.String, String.IsNullOrEmpty(settings) ? null : settings);
+                _db.AddInParameter(cmd, "@grade_id", DbType.String, String.IsNullOrEmpty(grades) ? null : grades);
+                _db.AddInParameter(cmd, "@department_id", DbType.String, String.IsNullOrEmpty(departments) ? null : departments);
+                _db.AddInParameter(cmd, "@snapshot_name", DbType.String, snapshotName);
+             
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        // Reads the conflict matrix for one duration as a filled DataSet. numSection is passed to
+        // the procedure as given, without any range check.
+        public DataSet OfferSectionConflictList(int durationId, int numSection)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.si_schedulemaker_conflict_matrix_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@duration_id", DbType.Int32, durationId);
+                _db.AddInParameter(cmd, "@num_section", DbType.Int32, numSection);
+                return _db.ExecuteDataSet(cmd);
+            }
+        }
     }
 }

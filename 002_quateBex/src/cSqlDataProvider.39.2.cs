@@ -14,6 +14,7 @@ using quateBex.nBusObjInterfaces.nInquiry;
 using quateBex.nBusObjInterfaces.nInterests;
 using quateBex.nBusObjInterfaces.nMedical;
 using quateBex.nBusObjInterfaces.nOnlineForm;
+using quateBex.nBusObjInterfaces.nGroups;
 
 namespace quateBex
 {
@@ -608,5 +609,202 @@ namespace quateBex
             }
         }
         #endregion
+
+        // Takes the same five arguments as GroupPageOptionsGet and sends them to its own
+        // procedure, so the two reads can be made for one group page context.
+        public IDataReader GroupPageSettingsGet(string schoolYearLabel, int levelNum,
+            int associationId, int? associationPK, int lastModifiedUserId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.group_page_settings_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@school_year_label", DbType.String, schoolYearLabel);
+                _db.AddInParameter(cmd, "@level_num", DbType.Int32, levelNum);
+                _db.AddInParameter(cmd, "@association_id", DbType.Int32, associationId);
+                // The association key is optional; when absent the parameter is dropped rather
+                // than sent as NULL.
+                if (associationPK.HasValue)
+                {
+                    _db.AddInParameter(cmd, "@association_pk", DbType.Int32, associationPK.Value);
+                }
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, lastModifiedUserId);
+
+                return (IDataReader)_db.ExecuteReader(cmd);
+            }
+        }
+
+        // Sends all six access flags, the start date and the user type on every call, so the
+        // procedure receives the complete settings for that aga_id and user type each time, not a
+        // partial change.
+        public void GroupPageSettingsSave(IGroupPageAccess access)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.group_page_settings_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@aga_id", DbType.Int32, access.AppAssociationGroupId);
+                _db.AddInParameter(cmd, "@user_type_id", DbType.Int32, access.UserTypeId);
+                _db.AddInParameter(cmd, "@list_only", DbType.Boolean, access.ListOnly);
+                _db.AddInParameter(cmd, "@bulletin_board", DbType.Boolean, access.BulletinBoardAccess);
+                _db.AddInParameter(cmd, "@topics_ind", DbType.Boolean, access.TopicAccess);
+                _db.AddInParameter(cmd, "@roster_ind", DbType.Boolean, access.RosterAccess);
+                _db.AddInParameter(cmd, "@assignment_ind", DbType.Boolean, access.AssignmentAccess);
+                _db.AddInParameter(cmd, "@schedule_ind", DbType.Boolean, access.ScheduleAccess);
+                _db.AddInParameter(cmd, "@start_date", DbType.Date, access.StartDate);
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, (int)access.last_modify_user_id);
+
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        // Works in two modes chosen by associationId. For example, associationId 5 with label "X"
+        // and levelNum 2 sends aga_id NULL, association_id 5, the label and level 2, and ignores
+        // AppAssociationGroupId and UserTypeId. With associationId null it sends
+        // AppAssociationGroupId and, if present, UserTypeId, and ignores the label and level.
+        public void GroupPageSettingsDelete(int AppAssociationGroupId, int? UserTypeId,
+            int? associationId, string schoolYearLabel, int? levelNum)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.group_page_settings_delete"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+
+                if (associationId.HasValue)
+                {
+                    //if deleting just the association, empty out AGA intentionally so 
+                    //context sproc (_get) does not find it and delete the main record
+                    _db.AddInParameter(cmd, "@aga_id", DbType.Int32, DBNull.Value);
+                    _db.AddInParameter(cmd, "@association_id", DbType.Int32, associationId.Value);
+                    _db.AddInParameter(cmd, "@school_year_label", DbType.String, schoolYearLabel);
+                    // levelNum must have a value whenever associationId does; calling .Value on an
+                    // empty levelNum throws InvalidOperationException before the procedure runs.
+                    _db.AddInParameter(cmd, "@level_num", DbType.Int32, levelNum.Value);
+                }
+                else
+                {
+                    // This branch never sends the association, label or level parameters, so only
+                    // the group id and optional user type reach the procedure.
+                    _db.AddInParameter(cmd, "@aga_id", DbType.Int32, AppAssociationGroupId);
+                    // Without a UserTypeId the parameter is omitted, which leaves the scope of the
+                    // delete to the procedure's handling of a missing user type.
+                    if(UserTypeId.HasValue)
+                    {
+                        _db.AddInParameter(cmd, "@user_type_id", DbType.Int32, UserTypeId.Value);
+                    }
+                }
+
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        // Reads the user types that apply to one group; the id is sent as @aga_id, matching the
+        // other group page procedures.
+        public IDataReader GroupPageAvailableUserTypesGet(int AppAssociationGroupId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.group_page_settings_types_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@aga_id", DbType.Int32, AppAssociationGroupId);
+
+                return (IDataReader)_db.ExecuteReader(cmd);
+            }
+        }
+
+        /// <summary>
+        /// Save method used for additional user types.
+        /// Passing null to user_type_id for additional user types to not collide with 
+        /// the main type.
+        /// 
+        /// Leveraging the same proc as the main save, because the data fields we need
+        /// are the same.
+        /// </summary>
+        public void GroupPageSettingsAddUserTypes(IGroupPageAccess access, string userTypeXml)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.group_page_settings_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@aga_id", DbType.Int32, access.AppAssociationGroupId);
+                // DBNull is sent explicitly rather than leaving the parameter out, so the
+                // procedure always receives a NULL user type on this path.
+                _db.AddInParameter(cmd, "@user_type_id", DbType.Int32, DBNull.Value);
+                _db.AddInParameter(cmd, "@list_only", DbType.Boolean, access.ListOnly);
+                _db.AddInParameter(cmd, "@bulletin_board", DbType.Boolean, access.BulletinBoardAccess);
+                _db.AddInParameter(cmd, "@topics_ind", DbType.Boolean, access.TopicAccess);
+                _db.AddInParameter(cmd, "@roster_ind", DbType.Boolean, access.RosterAccess);
+                _db.AddInParameter(cmd, "@assignment_ind", DbType.Boolean, access.AssignmentAccess);
+                _db.AddInParameter(cmd, "@schedule_ind", DbType.Boolean, access.ScheduleAccess);
+                _db.AddInParameter(cmd, "@start_date", DbType.Date, access.StartDate);
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, (int)access.last_modify_user_id);
+                // @user_type_list is the one parameter the main save never sends, and it is what
+                // tells the shared procedure which additional types to write; the XML string is
+                // passed through unchecked.
+                _db.AddInParameter(cmd, "@user_type_list", DbType.Xml, userTypeXml);
+
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        /// <summary>
+        /// Options will basically just contain additional flags for the Group Page
+        ///  Currently focusing on feed AND integration options
+        ///  Sproc is called specifically to make sure settings row exists
+        /// </summary>
+        public IDataReader GroupPageOptionsGet(string schoolYearLabel, int levelNum,
+            int associationId, int? associationPK, int lastModifiedUserId)
+        {
+            // Parameters mirror GroupPageSettingsGet one for one, including the optional
+            // association key that is dropped when absent.
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.group_page_settings_options_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@school_year_label", DbType.String, schoolYearLabel);
+                _db.AddInParameter(cmd, "@level_num", DbType.Int32, levelNum);
+                _db.AddInParameter(cmd, "@association_id", DbType.Int32, associationId);
+                if (associationPK.HasValue)
+                    _db.AddInParameter(cmd, "@association_pk", DbType.Int32, associationPK.Value);
+
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, lastModifiedUserId);
+
+                return (IDataReader)_db.ExecuteReader(cmd);
+            }
+        }
+
+        // Writes both option documents in one procedure call; the feed and integration XML are
+        // passed as given, with no parsing here.
+        public void GroupPageOptionsSave(int APpAssociationGroupId, string feedXml, string integrationXml, int lastModifiedUserId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.group_page_settings_options_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@aga_id", DbType.Int32, APpAssociationGroupId);
+                _db.AddInParameter(cmd, "@intg_xml", DbType.Xml, integrationXml);
+                _db.AddInParameter(cmd, "@feed_xml", DbType.Xml, feedXml);
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, lastModifiedUserId);
+
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        // Sends users, addresses, address deletions, contacts and relationships as five XML
+        // documents in one procedure call, so the whole sync goes to the database in a single
+        // round trip.
+        public void EEConnectUserSync(string userXML, string addressXML, string addressDeleteXML, 
+            string contactXML, string relationshipXML)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.connect_EE_user_save"))
+            {
+                // The timeout is raised to 600 seconds from the ADO.NET default of 30, because one
+                // call carries the entire user sync and can run far longer than the other
+                // procedures here.
+                cmd.CommandTimeout = 600;
+
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@user_xml", DbType.Xml, userXML);
+                _db.AddInParameter(cmd, "@address_xml", DbType.Xml, addressXML);
+                _db.AddInParameter(cmd, "@address_delete", DbType.Xml, addressDeleteXML);
+                _db.AddInParameter(cmd, "@contact_xml", DbType.Xml, contactXML);
+                _db.AddInParameter(cmd, "@relationship_xml", DbType.Xml, relationshipXML);
+
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
     }
 }

@@ -564,5 +564,60 @@ namespace quateBex
             }
         }
         #endregion
+
+        // Reads the directory access roles for one user within the school. The reader must be
+        // closed by the caller.
+        public IDataReader DirectoryRoleListGetByUserId(int UserId)
+        {
+            using (var dbCommand = _db.GetStoredProcCommand("dbo.pd_user_directory_access"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, cNull.GetNull(UserId));
+                return (IDataReader)_db.ExecuteReader(dbCommand);
+            }
+        }
+
+        // Lists the roles that one vendor integration exposes for this school, selected by vendor
+        // id and integration type.
+        public IDataReader RoleListVendorInstanceGet(int vendorId, cEnum.IntgIntegrationType integrationType)
+        {
+            using (var dbCommand = _db.GetStoredProcCommand("dbo.intg_vendor_roles_school_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@vendor_id", DbType.Int32, cNull.GetNull(vendorId));
+                // Convert.ToInt32 on the enum yields its underlying number. For example, a member
+                // declared with value 3 is sent as 3, so renumbering IntgIntegrationType changes
+                // which integration type is requested.
+                _db.AddInParameter(dbCommand, "@integration_type_id", DbType.Int32, cNull.GetNull(Convert.ToInt32(integrationType)));
+
+                return _db.ExecuteReader(dbCommand);
+            }
+        }
+
+        // Returns an open reader over the security history of userId for the school between
+        // startDate and endDate, sorted by sortBy and sortAsc. The caller owns the reader and must
+        // close it. Disposing the command at the end of the using block does not close the reader
+        // it already returned.
+        public IDataReader LoginHistoryGet(int userId, int viewType, DateTime startDate, DateTime endDate, int? resultCount, int sortBy, bool sortAsc)
+        {
+            using (DbCommand command = _db.GetStoredProcCommand("dbo.app_user_security_history_view"))
+            {
+                _db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(command, "@user_id", DbType.Int32, userId);
+                _db.AddInParameter(command, "@view_type", DbType.Int32, viewType);
+                _db.AddInParameter(command, "@start_date", DbType.DateTime, startDate);
+                _db.AddInParameter(command, "@end_date", DbType.DateTime, endDate);
+                _db.AddInParameter(command, "@sort_by", DbType.Int32, sortBy);
+                _db.AddInParameter(command, "@sort_asc", DbType.Boolean, sortAsc);
+                // A null resultCount leaves @result_count off the command entirely instead of
+                // sending a null. For example, null sends seven parameters, while 50 sends eight,
+                // the last being @result_count = 50.
+                if (resultCount.HasValue)
+                {
+                    _db.AddInParameter(command, "@result_count", DbType.Int32, resultCount);
+                }
+                return _db.ExecuteReader(command);
+            }
+        }
     }
 }

@@ -543,5 +543,11 @@ namespace quateBex
             }
         }
 
+
+        public int StudentRegister(int ModifyUserId, nBusObjInterfaces.nUserManagement.IUserExtended user)
+        {
+
+            return 0;
+        }
     }
 }

@@ -603,5 +603,101 @@ namespace quateBex
 		#endregion
 
 		#endregion
+
+        public void SaveDefaultPersonaId(int schoolId, int userId, int? newPersonaId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.app_default_persona_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, schoolId);
+                _db.AddInParameter(cmd, "@user_id", DbType.Int32, userId);
+                _db.AddInParameter(cmd, "@persona_id", DbType.Int32, newPersonaId);
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        public int UserViewedSave(int schoolId, int viewerId, int pk, int? viewType, int? pfTaskId, int? pfRoleGroupId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.user_recent_views_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, schoolId);
+                _db.AddInParameter(cmd, "@viewer_id", DbType.Int32, viewerId);
+                _db.AddInParameter(cmd, "@pk", DbType.Int32, pk);
+                if (viewType.HasValue)
+                {
+                    _db.AddInParameter(cmd, "@view_type", DbType.Int32, viewType);
+                }
+                if (pfTaskId.HasValue)
+                {
+                    _db.AddInParameter(cmd, "@pf_task_id", DbType.Int32, pfTaskId);
+                }
+                if (pfRoleGroupId.HasValue)
+                {
+                    _db.AddInParameter(cmd, "@pf_role_group_id", DbType.Int32, pfRoleGroupId);
+                }
+                _db.ExecuteNonQuery(cmd);
+                return 1;
+            }
+        }
+
+        public void UserMaintainGroups(int schoolId, int userId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.pd_groups_data_user_maintain"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, schoolId);
+                _db.AddInParameter(cmd, "@user_id", DbType.Int32, userId);
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        /// <summary>
+        /// Return the featured media this user is able to see on the school home page - a paged list.
+        /// </summary>
+        public IDataReader MediaFeaturedGet(int loggedInUserId, int schoolid, int? startAt, int? endAt)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.featured_media_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, schoolid);
+                if (startAt.HasValue)
+                {
+                    _db.AddInParameter(cmd, "@start_at_item", DbType.Int32, startAt);
+                }
+                if (endAt.HasValue)
+                {
+                    _db.AddInParameter(cmd, "@end_at_item", DbType.Int32, endAt);
+                }
+                _db.AddInParameter(cmd, "@user_id", DbType.Int32, loggedInUserId);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        public void EnrollTeacherInSchoolYear(int schoolId, int userId, string change_xml, int last_modify_user_id)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.pd_employee_change_pre_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, schoolId);
+                _db.AddInParameter(cmd, "@user_id", DbType.Int32, userId);
+                _db.AddInParameter(cmd, "@change", DbType.Boolean, true);
+                _db.AddInParameter(cmd, "@change_effective_immediately", DbType.Boolean, true);
+                _db.AddInParameter(cmd, "@change_effective_date", DbType.DateTime, cNull.GetNull(cNull.NullDate));
+                _db.AddInParameter(cmd, "@change_xml", DbType.String, change_xml);
+                _db.AddInParameter(cmd, "@withdraw", DbType.Boolean, false);
+                _db.AddInParameter(cmd, "@withdraw_effective_immediately", DbType.Boolean, false);
+                _db.AddInParameter(cmd, "@withdraw_effective_date", DbType.DateTime, cNull.GetNull(cNull.NullDate));
+                _db.AddInParameter(cmd, "@withdraw_xml", DbType.String, cNull.GetNull("<employeechange />"));
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, last_modify_user_id);
+                _db.AddInParameter(cmd, "@modified_by", DbType.String, "");
+                _db.ExecuteReader(cmd);
+            }
+        }
+
+        public IDataReader EnrollmentsGetById(int schoolId, int userId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.pd_registration_student_view"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, schoolId);
+                _db.AddInParameter(cmd, "@user_id", DbType.Int32, userId);
+                return _db.ExecuteReader(cmd);
+            }
+        }
 	}
 }

@@ -711,5 +711,41 @@ namespace quateBex
             // no value for them.
             return NewsItemsListCommon("dbo.vNewsPC", pLoggedInUserId, pSectionId, pAssociation, pIncludeGroups, pShowAllUserGroups, pGroupTypes, pOnlyShowPublic, pYear, null, pStartAtItem, pEndAtItem, null, pOnlyWithPhotos, startDate, endDate);
         }
+
+        // Returns featured events for userId, optionally limited to a range of items. Each bound
+        // is added only when it has a value, so callers may pass none, one or both. For example,
+        // startAt 1 with endAt null sends only @start_at_item, and the procedure's own default
+        // decides the other bound.
+        public IDataReader EventsFeaturedGet(int userId, int? startAt, int? endAt)
+        {
+            using (DbCommand command = _db.GetStoredProcCommand("dbo.featured_events_get"))
+            {
+                this._db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
+                this._db.AddInParameter(command, "@user_id", DbType.Int32, userId);
+                if (startAt.HasValue)
+                    this._db.AddInParameter(command, "@start_at_item", DbType.Int32, startAt);
+                if (endAt.HasValue)
+                    this._db.AddInParameter(command, "@end_at_item", DbType.Int32, endAt);
+
+                return _db.ExecuteReader(command);
+            }
+        }
+
+        // Fetches featured news for loggedInUserId from featured_news_get. Either end of the item
+        // range may be null, and a null end is simply not bound. For example, startAt 1 with endAt
+        // null sends only @start_at_item = 1.
+        public IDataReader NewsFeaturedGet(int loggedInUserId, int? startAt, int? endAt) {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.featured_news_get")) {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                if (startAt != null) {
+                    _db.AddInParameter(cmd, "@start_at_item", DbType.Int32, startAt);
+                }
+                if (endAt != null) {
+                    _db.AddInParameter(cmd, "@end_at_item", DbType.Int32, endAt);
+                }
+                _db.AddInParameter(cmd, "@user_id", DbType.Int32, loggedInUserId);
+                return _db.ExecuteReader(cmd);
+            }
+        }
     }
 }

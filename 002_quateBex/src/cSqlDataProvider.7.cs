@@ -14,7 +14,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using clEnum;
-using static clEnum.cEnum;
+using clEnum.cEnum;
 using quateBex.nProvider;
 using quateBex.nDalInterfaces;
 using System.Data.SqlClient;

@@ -685,5 +685,255 @@ namespace quateBex
             }
         }
         #endregion
+
+        // Deletes a trivia category and returns nothing. The SchoolId parameter shadows the
+        // class's SchoolId property, so @school_id below takes the caller's value, not the
+        // provider's own school.
+        public void TriviaCategoryDelete(int SchoolId, int groupId, int lastModifyUserId)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.cm_trivia_group_delete_p3"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@group_id", DbType.Int32, groupId);
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.String, lastModifyUserId);
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        // Loads the trivia items of one group into a DataSet, along with any other result sets
+        // vTrivia returns.
+        public DataSet TriviaItemsViewPC(int schoolId, int groupId,int loggedInUserId)
+        {
+            using (DbCommand cmd=this._db.GetStoredProcCommand("dbo.vTrivia"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@group_id", DbType.Int32, groupId);
+                return _db.ExecuteDataSet(cmd);
+            }
+        }
+
+        // Deletes a trivia item in a group for the current school. need_approval and option are
+        // passed through for the procedure to act on, with loggedInUserId sent as @edit_user_id.
+        public void TriviaItemDelete(int id, int group_id, int loggedInUserId,bool need_approval, int option)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.cm_trivia_delete"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@group_id", DbType.Int32, group_id);
+                _db.AddInParameter(cmd, "@edit_user_id", DbType.Int32, loggedInUserId);
+                _db.AddInParameter(cmd, "@id", DbType.Int32, id);
+                // need_approval is a bool bound as Int32, so it arrives as 1 for true and 0 for
+                // false.
+                _db.AddInParameter(cmd, "@need_approval", DbType.Int32, need_approval);
+                _db.AddInParameter(cmd, "@option", DbType.Int32, option);
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        // Reads the business index entries of a group, sending the two optional arguments only
+        // when they carry a value. Example: bySubCategory null and loggedInUserId 0 send just
+        // @school_id and @group_id. bySubCategory false and loggedInUserId 42 add @by_subcategory
+        // false and @user_id 42.
+        public IDataReader BusinessIndexItemsViewPC(int groupId, bool? bySubCategory, int? loggedInUserId)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.vBusinessIndex"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@group_id", DbType.Int32, groupId);
+                if (bySubCategory != null)
+                {
+                    _db.AddInParameter(cmd, "@by_subcategory", DbType.Boolean, bySubCategory.Value);
+                }
+
+                // A user id of zero or less is dropped just like null, so the procedure sees its
+                // default rather than a non-positive id.
+                if (loggedInUserId != null && loggedInUserId > 0)
+                {
+                    _db.AddInParameter(cmd, "@user_id", DbType.Int32, loggedInUserId);
+                }
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Follows the same optional search and paging rules as the poll and trivia lists, but
+        // sends no content id.
+        public IDataReader BusinessIndexCategoryList(int loggedInUserId, string search, int? rowsPerPage, int? pageNumber)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.pm_get_business_indexes"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@user_id", DbType.Int32, loggedInUserId);
+                if (!String.IsNullOrEmpty(search))
+                {
+                    _db.AddInParameter(cmd, "@cat_name", DbType.String, search);
+                }
+
+                if (rowsPerPage.HasValue)
+                {
+                    _db.AddInParameter(cmd, "@rows_per_page", DbType.Int32, rowsPerPage.Value);
+                }
+
+                if (pageNumber.HasValue)
+                {
+                    _db.AddInParameter(cmd, "@page_number", DbType.Int32, pageNumber.Value);
+                }
+
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Lists the calendar presets available to userId for the current school, with
+        // @preset_type_id fixed at 1.
+        public IDataReader CalendarViewsGet(int userId)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.app_calendar_preset_menu"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@user_id", DbType.Int32, userId);
+                _db.AddInParameter(cmd, "@preset_type_id", DbType.Int32, 1);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Reads one preset's settings, using the same fixed preset type as CalendarViewsGet.
+        public IDataReader CalendarPresetsGet(int loggedInUserId, int presetId)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.app_calendar_preset_view"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@user_id", DbType.Int32, loggedInUserId);
+                _db.AddInParameter(cmd, "@preset_id", DbType.Int32, presetId);
+                _db.AddInParameter(cmd, "@preset_type_id", DbType.Int32, 1);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Reads the filters of a preset as seen by loggedInUserId, who is sent as @viewing_user_id
+        // rather than @user_id.
+        public IDataReader CalendarFilterGet(int loggedInUserId, int presetId)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.app_calendar_preset_filter_view"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@preset_id", DbType.Int32, presetId);
+                _db.AddInParameter(cmd, "@viewing_user_id", DbType.Int32, loggedInUserId);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Reads calendar events for a preset between sDate and eDate, passing customFilter through
+        // as given. The two flags state whether athletic schedule and practice entries are
+        // requested. Both dates go through cNull.GetNull before binding, as the optional values in
+        // EventManageGet do.
+        public IDataReader EventsGet(int pUserId, int presetId, DateTime sDate, DateTime eDate, string customFilter, bool showAthleticSchedule, bool showAthleticPractice)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.vCalendar"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@user_id", DbType.Int32, pUserId);
+                _db.AddInParameter(cmd, "@preset_id", DbType.Int32, presetId);
+                _db.AddInParameter(cmd, "@sDate", DbType.DateTime, cNull.GetNull(sDate));
+                _db.AddInParameter(cmd, "@eDate", DbType.DateTime, cNull.GetNull(eDate));
+                _db.AddInParameter(cmd, "@custom_filter", DbType.String, customFilter);
+                _db.AddInParameter(cmd, "@show_athletic_schedule", DbType.Boolean, showAthleticSchedule);
+                _db.AddInParameter(cmd, "@show_athletic_practice", DbType.Boolean, showAthleticPractice);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Runs the same procedure with the same three parameters as CalendarFilterGet. Only the
+        // argument names and order differ, so both return the same rows for the same user and
+        // preset.
+        public IDataReader EventCategoryGet(int userId, int presetId)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.app_calendar_preset_filter_view"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@viewing_user_id", DbType.Int32, userId);
+                _db.AddInParameter(cmd, "@preset_id", DbType.Int32, presetId);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Searches events for userId at accessLevel within a group and context. The group, both
+        // dates and the four text filters go through cNull.GetNull, while contextLabelId and
+        // contextValue are bound exactly as given. The dates are bound as DbType.Date, not
+        // DateTime as in EventsGet.
+        public IDataReader EventManageGet(int userId, int accessLevel, int groupId, int contextLabelId, int contextValue,
+            DateTime? fromDate, DateTime? toDate, string title, string desc, string location, string searchAll)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.cm_events_view"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@user_id", DbType.Int32, userId);
+                _db.AddInParameter(cmd, "@access_level", DbType.Int32, accessLevel);
+                _db.AddInParameter(cmd, "@group_id", DbType.Int32, cNull.GetNull(groupId));
+                _db.AddInParameter(cmd, "@context_label_id", DbType.Int32, contextLabelId);
+                _db.AddInParameter(cmd, "@context_value", DbType.Int32, contextValue);
+                _db.AddInParameter(cmd, "@fromdate", DbType.Date, cNull.GetNull(fromDate));
+                _db.AddInParameter(cmd, "@todate", DbType.Date, cNull.GetNull(toDate));
+                _db.AddInParameter(cmd, "@title", DbType.String, cNull.GetNull(title));
+                _db.AddInParameter(cmd, "@desc", DbType.String, cNull.GetNull(desc));
+                _db.AddInParameter(cmd, "@location", DbType.String, cNull.GetNull(location));
+                _db.AddInParameter(cmd, "@all", DbType.String, cNull.GetNull(searchAll));
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Lists event categories with the same optional search and paging as the other list
+        // methods, plus optional iCal-only, sort column and sort direction. Example: icalOnly true
+        // and sortAsc false add @ical_only 1 and @sort_asc 0. A null or empty sortBy leaves out
+        // @sort_by.
+        public IDataReader EventCategoryList(int loggedInUserId, string search, int? rowsPerPage, int? pageNumber, bool? icalOnly, string sortBy, bool? sortAsc)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.pm_get_events"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@user_id", DbType.Int32, loggedInUserId);
+                if (!String.IsNullOrEmpty(search))
+                {
+                    _db.AddInParameter(cmd, "@cat_name", DbType.String, search);
+                }
+
+                if (rowsPerPage.HasValue)
+                {
+                    _db.AddInParameter(cmd, "@rows_per_page", DbType.Int32, rowsPerPage.Value);
+                }
+
+                if (pageNumber.HasValue)
+                {
+                    _db.AddInParameter(cmd, "@page_number", DbType.Int32, pageNumber.Value);
+                }
+
+                // Both bool flags here are bound as Int32, so true and false arrive as 1 and 0.
+                if (icalOnly.HasValue)
+                {
+                    _db.AddInParameter(cmd, "@ical_only", DbType.Int32, icalOnly.Value);
+                }
+
+                if (!String.IsNullOrEmpty(sortBy))
+                {
+                    _db.AddInParameter(cmd, "@sort_by", DbType.String, sortBy);
+                }
+
+                if (sortAsc.HasValue)
+                {
+                    _db.AddInParameter(cmd, "@sort_asc", DbType.Int32, sortAsc.Value);
+                }
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Reads one event category by Id for the current school, with @content_id pinned to 5.
+        public IDataReader EventCategoryDetail(int loggedInUserId, int Id, int contentId)
+        {
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.cm_events_group_view"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@group_id", DbType.Int32, Id);
+                _db.AddInParameter(cmd, "@content_id", DbType.Int32, 5);
+                return _db.ExecuteReader(cmd);
+            }
+        }
     }
 }

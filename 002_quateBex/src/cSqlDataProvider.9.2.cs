@@ -530,5 +530,20 @@ namespace quateBex
                 return _db.ExecuteReader(command);
             }
         }
+
+        /// <summary>
+        /// Retrieve an album log
+        /// </summary>
+        public IDataReader AlbumLogView(Int32 albumId)
+        {
+            // Only the school and album id are sent; the command carries no user id, unlike the
+            // other photo reads.
+            using (var cmd = _db.GetStoredProcCommand("dbo.vMediaAlbumLogView"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@album_id", DbType.Int32, albumId);
+                return _db.ExecuteReader(cmd);
+            }
+        }
     }
 }

@@ -3,6 +3,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.Common;
+using clBusObjInterfaces = quateBex.nBusObjInterfaces;
 
 namespace quateBex
 {
@@ -113,6 +114,48 @@ namespace quateBex
 
                 _db.ExecuteNonQuery(cmd);
             }
+        }
+
+        // Runs dbo.site_panel_delete for one panel and returns the panel id taken from the
+        // argument, not a value produced by the database. sitePanel.SitePanelId must have a value:
+        // reading .Value on a null id throws InvalidOperationException while parameters are built,
+        // before any database call is made.
+        public int SitePanelDelete(int loggedInUser, clBusObjInterfaces.nPageEngine.ISitePanel sitePanel)
+        {
+            int siteId;
+
+            using (DbCommand sitePanelDeleteCmd = this._db.GetStoredProcCommand("dbo.site_panel_delete"))
+            {
+                this._db.AddInParameter(sitePanelDeleteCmd, "@school_id", DbType.Int32, SchoolId);
+                this._db.AddInParameter(sitePanelDeleteCmd, "@site_panel_id", DbType.Int32, sitePanel.SitePanelId.Value);
+                _db.ExecuteNonQuery(sitePanelDeleteCmd);
+                // The id is copied only after ExecuteNonQuery returns, so a delete that throws
+                // leaves the using block without returning anything.
+                siteId = sitePanel.SitePanelId.Value;
+            }
+
+            return siteId;
+        }
+
+        // Sends a pending action code for one site panel through
+        // dbo.site_panel_activate_delete_pending and records loggedInUser as the last modifier.
+        // The action integer is passed unchanged as @pending_action, with no range check here. As
+        // in SitePanelDelete, the return value is the caller's own SitePanelId, and a null id
+        // throws before the command runs. Unlike the delete, no @school_id is sent.
+        public int SitePanelUpdatePending(int loggedInUser, clBusObjInterfaces.nPageEngine.ISitePanel sitePanel, int action)
+        {
+            int sitePanelId;
+
+            using (DbCommand sitePanelDeleteCmd = this._db.GetStoredProcCommand("dbo.site_panel_activate_delete_pending"))
+            {
+                this._db.AddInParameter(sitePanelDeleteCmd, "@site_panel_id", DbType.Int32, sitePanel.SitePanelId.Value);
+                this._db.AddInParameter(sitePanelDeleteCmd, "@pending_action", DbType.Int32, action);
+                this._db.AddInParameter(sitePanelDeleteCmd, "@last_modify_user_id", DbType.Int32, loggedInUser);
+                _db.ExecuteNonQuery(sitePanelDeleteCmd);
+                sitePanelId = sitePanel.SitePanelId.Value;
+            }
+
+            return sitePanelId;
         }
     }
 }

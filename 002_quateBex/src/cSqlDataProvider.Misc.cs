@@ -587,5 +587,122 @@ namespace quateBex
         }
 
         #endregion
+
+        // Loads a candidate's relationships as seen by the logged-in user, who is sent as
+        // @viewer_id. The candidate is identified by an application id, a prospect instance id, or
+        // both.
+        public IDataReader CandidateRelationshipsGet(int? appId, int? prospectInstanceId, int loggedInUserId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.si_adm_process_candidate_relationships_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@viewer_id", DbType.Int32, loggedInUserId);
+                // As in the other optional filters, a parameter is added only when its id is
+                // non-null. For example, appId = null and prospectInstanceId = 12 sends
+                // @school_id, @viewer_id and @prospect_instance_id = 12 only. If both are null,
+                // the procedure gets neither id.
+                if (appId != null)
+                {
+                    _db.AddInParameter(cmd, "@oa_application_id", DbType.Int32, appId);
+                }
+                if (prospectInstanceId != null)
+                {
+                    _db.AddInParameter(cmd, "@prospect_instance_id", DbType.Int32, prospectInstanceId);
+                }
+
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Loads anomalies found while processing an application, optionally compared against an
+        // existing user.
+        public IDataReader ProcessAnomalyGet(int? existingUserId, int appId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.si_adm_process_anomaly_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                // Unlike the optional filters above, @existing_user_id is always sent, with a null
+                // id routed through cNull.GetNull.
+                _db.AddInParameter(cmd, "@existing_user_id", DbType.Int32, cNull.GetNull(existingUserId));
+                _db.AddInParameter(cmd, "@oa_application_id", DbType.Int32, appId);
+
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        // Processes an online application by passing the relationship and anomaly XML to one save
+        // procedure. It returns four output values as raw objects, and the caller reads them by
+        // position.
+        public List<object> ApplicationProcessSave(string RelXML, string AnomXML, int lastModifyUserId, int appId, int? overrideMask)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.si_adm_process_application_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@oa_application_id", DbType.Int32, appId);
+                _db.AddInParameter(cmd, "@xml_relationship", DbType.Xml, RelXML);
+                _db.AddInParameter(cmd, "@xml_anomaly", DbType.Xml, AnomXML);
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, lastModifyUserId);
+                // The string outputs are sized to 100 characters, so the procedure can return file
+                // names up to that length through these parameters.
+                _db.AddOutParameter(cmd, "@user_id", DbType.Int32, 4);
+                _db.AddOutParameter(cmd, "@photo_file_name", DbType.String, 100);
+                _db.AddOutParameter(cmd, "@prospect_instance_id", DbType.Int32, 4);
+                _db.AddOutParameter(cmd, "@familyphoto_file_name", DbType.String, 100);
+                // @override_mask is added only when a value is given, so the procedure keeps its
+                // own default when overrideMask is null.
+                if(overrideMask != null)
+                {
+                    _db.AddInParameter(cmd, "@override_mask", DbType.Int32, overrideMask);
+                }
+                // All output values are read only after execution, because before that they hold
+                // nothing from the procedure.
+                _db.ExecuteNonQuery(cmd); 
+                // The positions are fixed: 0 is @user_id, 1 is @photo_file_name, 2 is
+                // @prospect_instance_id and 3 is @familyphoto_file_name. Reordering these lines
+                // would silently swap what callers read. Values are left unconverted, so an unset
+                // output arrives as DBNull rather than as a number or string.
+                var list = new List<object>
+                {
+                    _db.GetParameterValue(cmd, "@user_id"),
+                    _db.GetParameterValue(cmd, "@photo_file_name"),
+                    _db.GetParameterValue(cmd, "@prospect_instance_id"),
+                    _db.GetParameterValue(cmd, "@familyphoto_file_name")
+                };
+                return list;
+            }
+        }
+
+        // Runs admissions processing for one contract and returns nothing. Any failure reaches the
+        // caller only as an exception from ExecuteNonQuery.
+        public void ProcessContract(int contractId, int loggedInUserId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.si_adm_process_contract_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@contract_id", DbType.Int32, contractId);
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUserId);
+
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        // Copies an existing application form under a new description, recording loggedInUserId as
+        // the last modifier, and returns the new form's id from @new_application_form_id.
+        public int ApplicationFormCopy(int applicationFormId, string applicationFormName, int loggedInUserId)
+        {
+            using(DbCommand cmd = _db.GetStoredProcCommand("dbo.oa_application_form_copy"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@oa_application_form_id", DbType.Int32, applicationFormId);
+                _db.AddInParameter(cmd, "@description", DbType.String, applicationFormName);
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUserId);
+                _db.AddOutParameter(cmd, "@new_application_form_id", DbType.Int32, 4);
+
+                _db.ExecuteNonQuery(cmd);
+                // The returned id belongs to the copy, not to applicationFormId, so later saves to
+                // the copied form should use it.
+                return Convert.ToInt32(_db.GetParameterValue(cmd, "@new_application_form_id"));
+            }
+        }
     }
 }

@@ -563,5 +563,79 @@ namespace quateBex
             }
         }
         #endregion
+
+        // UserIDs is a single string parameter carrying the set of user ids, in whatever format
+        // dbo.ws_repository_get_user parses. The DataSet is fully loaded before returning, so the
+        // caller has no open reader to manage.
+        public DataSet repositoryGetLinkedUsers(cEnum.IntgVendor VendorID, String UserIDs, cEnum.IntgIntegrationType intgType)
+        {
+            using (DbCommand command = _db.GetStoredProcCommand("dbo.ws_repository_get_user"))
+            {
+                _db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(command, "@vendor_id", DbType.Int32, VendorID);
+                _db.AddInParameter(command, "@user_ids", DbType.String, UserIDs);
+                _db.AddInParameter(command, "@integration_type_id", DbType.Int32, intgType);
+                return _db.ExecuteDataSet(command);
+            }
+        }
+
+        // Lists users who have no mapping for this vendor and integration type. The list is
+        // optionally narrowed by LastName, which goes through cNull.GetNull, and it comes back as
+        // a fully loaded DataSet.
+        public DataSet repositoryGetUnlinkedUsers(cEnum.IntgVendor VendorID, String LastName, cEnum.IntgIntegrationType intgType)
+        {
+            using (DbCommand command = _db.GetStoredProcCommand("dbo.ws_get_users_not_repository"))
+            {
+                _db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(command, "@vendor_id", DbType.Int32, VendorID);
+                _db.AddInParameter(command, "@lastname", DbType.String, cNull.GetNull(LastName));
+                _db.AddInParameter(command, "@integration_type_id", DbType.Int32, intgType);
+                return _db.ExecuteDataSet(command);
+            }
+        }
+
+        // Writes one audit entry for an integration request: vendor, integration type, acting
+        // user, request text, a success flag and two free-text details. Parameters bind by name,
+        // so adding them in a different order from the other methods has no effect.
+        // integrationTypeId is a plain Int32 here, so enum values must be cast by the caller.
+        public void IntgAuditLogSave(Int32 vendorId, Int32 integrationTypeId, Int32 loggedInUserId, String request, Boolean result, String detail1, String detail2)
+        {
+            using (DbCommand command = _db.GetStoredProcCommand("dbo.intg_auditlog_save"))
+            {
+                _db.AddInParameter(command, "@vendor_id", DbType.Int32, vendorId);
+                _db.AddInParameter(command, "@integration_type_id", DbType.Int32, integrationTypeId);
+                _db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(command, "@user_id", DbType.Int32, loggedInUserId);
+                _db.AddInParameter(command, "@request", DbType.String, request);
+                _db.AddInParameter(command, "@result", DbType.Boolean, result);
+                _db.AddInParameter(command, "@detail1", DbType.String, detail1);
+                _db.AddInParameter(command, "@detail2", DbType.String, detail2);
+                _db.ExecuteNonQuery(command);
+            }
+        }
+
+        // Starts a full sync for one job scheduler row, identified by jobSchedulerId alone. No
+        // SchoolId is sent, so the id by itself selects the row.
+        public void IntgJobScheduleFullSync(Int32 jobSchedulerId)
+        {
+            using (DbCommand command = _db.GetStoredProcCommand("dbo.intg_job_schedule_full_sync"))
+            {
+                _db.AddInParameter(command, "@job_scheduler_id", DbType.Int32, jobSchedulerId);
+                _db.ExecuteNonQuery(command);
+            }
+        }
+
+        // Reads messages for one job scheduler row, again keyed only by jobSchedulerId with no
+        // school filter. The bracketed procedure name is quoted SQL Server identifier syntax and
+        // resolves to the same procedure as the unbracketed form.
+        public IDataReader IntgJobScheduleMessageGet(Int32 jobSchedulerId)
+        {
+            using (DbCommand command = _db.GetStoredProcCommand("dbo.[intg_job_schedule_message_get]"))
+            {
+                _db.AddInParameter(command, "@job_scheduler_id", DbType.Int32, jobSchedulerId);
+
+                return _db.ExecuteReader(command);
+            }
+        }
     }
 }

@@ -411,5 +411,103 @@ namespace quateBex
 
 
         #endregion
+
+        /// <summary>
+        /// All three filters are nullable and are passed as they are, with no GetNull wrapping,
+        /// unlike the contract reader. The returned reader is open and must be disposed by the
+        /// caller.
+        /// </summary>
+        public IDataReader ProspectFinancialAidGet(int? userId, int? pk, string schoolYearLabel)
+		{
+			using ( DbCommand dbCommand = _db.GetStoredProcCommand( "dbo.si_adm_prospect_financialaid_get" ) )
+			{
+				_db.AddInParameter( dbCommand, "@school_id", DbType.Int32, SchoolId );
+				_db.AddInParameter( dbCommand, "@user_id", DbType.Int32, userId );
+				_db.AddInParameter( dbCommand, "@financial_aid_request_id", DbType.Int32, pk );
+				_db.AddInParameter( dbCommand, "@school_year_label", DbType.String, schoolYearLabel );
+				
+				return _db.ExecuteReader( dbCommand );
+			}
+		}
+
+        /// <summary>
+        /// Asks the procedure for the starting values of an aid request for one aid type, applicant
+        /// and school year. The procedure returns rows and also sets six output parameters. Those
+        /// outputs are copied onto finaid, so the caller gets a reader and an updated object from
+        /// one call.
+        /// </summary>
+        public IDataReader ProspectFinancialAidPrep(int userId, int financialAidTypeId, string schoolYearLabel, IProspectFinancialAid finaid)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand( "dbo.si_adm_prospect_financialaid_prep" ))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter( dbCommand, "@user_id", DbType.Int32, userId );
+                _db.AddInParameter( dbCommand, "@financial_aid_id", DbType.Int32, financialAidTypeId );
+                _db.AddInParameter( dbCommand, "@school_year_label", DbType.String, schoolYearLabel );
+                // The amount uses the AddDecimalOutParameter helper rather than AddOutParameter.
+                // The Int32 outputs use size 4, and the payment plan text is read back at up to 50
+                // characters.
+                _db.AddDecimalOutParameter(dbCommand, "@amount_granted", 5, 9, 2);
+                _db.AddOutParameter( dbCommand, "@disbursement_decision_id", DbType.Int32, 4 );
+                _db.AddOutParameter( dbCommand, "@disbursement_method_code", DbType.Int32, 4 );
+                _db.AddOutParameter( dbCommand, "@disbursement_date", DbType.Date, 4 );
+                _db.AddOutParameter( dbCommand, "@charge_inclusion_method_code", DbType.Int32, 4 );
+                _db.AddOutParameter( dbCommand, "@student_payment_plan", DbType.String, 50 );
+                
+
+                // ExecuteDataSet reads every result set to the end and closes its reader, and that
+                // is what makes the output parameters readable below. With ExecuteReader they
+                // would stay unset until the caller closed the reader, so the copies onto finaid
+                // must stay after this line.
+                DataSet ds = _db.ExecuteDataSet( dbCommand );
+
+                finaid.AmountGranted = _db.GetParameterValueOrDefault<decimal?>(dbCommand, "@amount_granted");
+                finaid.DecisionId = _db.GetParameterValueOrDefault<int?>(dbCommand, "@disbursement_decision_id");
+                // The two method codes are read back as their cEnum types, while the amount,
+                // decision id and date come back as nullable values.
+                finaid.DisbursementMethod = _db.GetParameterValueOrDefault<cEnum.DisbursementMethod>(dbCommand, "@disbursement_method_code");
+                finaid.DisbursementDate = _db.GetParameterValueOrDefault<DateTime?>(dbCommand, "@disbursement_date");
+                finaid.ChargeInclusionMethod = _db.GetParameterValueOrDefault<cEnum.ChargeInclusionMethod>(dbCommand, "@charge_inclusion_method_code");
+                finaid.StudentPaymentPlan = _db.GetParameterValueOrDefault<string>(dbCommand, "@student_payment_plan");
+
+                // CreateDataReader gives an in-memory reader over the DataSet that is already
+                // filled. Unlike the other get methods, it holds no database connection once
+                // returned.
+                return ds.CreateDataReader();
+            }
+        }
+
+        /// <summary>
+        /// Returns aid decision types for the current school. The nullable id is passed as it is,
+        /// and the caller must dispose the open reader.
+        /// </summary>
+        public IDataReader FinAidDecisionTypeGet(int? id)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand( "dbo.si_adm_decision_get" ))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter( dbCommand, "@decision_id", DbType.Int32, id );
+                
+                return _db.ExecuteReader( dbCommand );
+            }
+        }
+
+        public int FinAidDecisionTypeSave(IFinAidDecisionType decision, int loggedInUserId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand( "dbo.si_adm_decision_save" ))
+            {
+                _db.AddInParameter( dbCommand, "@school_id", DbType.Int32, SchoolId );
+                _db.AddInOutParameter( dbCommand, "@decision_id", DbType.Int32, decision.Id );
+                _db.AddInParameter( dbCommand, "@short_description", DbType.String, decision.Description );
+                _db.AddInParameter( dbCommand, "@sort_order", DbType.Int32, decision.SortOrder );
+                _db.AddInParameter( dbCommand, "@decision_type_id", DbType.Int32, (int)decision.DecisionTypeId );
+                _db.AddInParameter( dbCommand, "@last_modify_user_id", DbType.Int32, loggedInUserId );
+
+                _db.ExecuteNonQuery( dbCommand );
+                // decision itself is not updated, so the caller has to take the id from the return
+                // value, as with contract types.
+                return _db.GetParameterValueOrDefault<int>( dbCommand, "@decision_id" );
+            }
+        }
     }
 }

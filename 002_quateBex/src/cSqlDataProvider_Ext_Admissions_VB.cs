@@ -301,5 +301,23 @@ namespace quateBex
 		}
         #endregion
 
+
+    // Replaces or updates the user's interests from one XML document in a single call, so the
+    // caller sends the whole list at once rather than one item per call. The XML string is passed
+    // raw, without `cNull.GetNull`, and both the modifying user and a master user id are recorded.
+    public void ProspectInterestSave(int userId, string interestXML, int lastModifyUserId, int masterUserId)
+    {
+        using (DbCommand cmd = _db.GetStoredProcCommand("dbo.si_adm_prospect_interest_save"))
+        {
+            _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+            _db.AddInParameter(cmd, "@user_id", DbType.Int32, userId);
+            // `DbType.Xml` lets the database parse the string as XML. Malformed text therefore
+            // fails inside the procedure call, not here.
+            _db.AddInParameter(cmd, "@xml_list", DbType.Xml, interestXML);
+            _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, lastModifyUserId);
+            _db.AddInParameter(cmd, "@master_user_id", DbType.Int32, masterUserId);
+            _db.ExecuteNonQuery(cmd);
+        }
+    }
     }
 }

@@ -590,5 +590,18 @@ namespace quateBex
         }
 
         #endregion 
+
+        public void CrawlPageHtmlSet(int siteId, int taskId, string pageTitle, string pageData)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand(@"dbo.search_page_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@site_id", DbType.Int32, siteId);
+                _db.AddInParameter(cmd, "@task_id", DbType.Int32, taskId);
+                _db.AddInParameter(cmd, "@task_name", DbType.String, pageTitle);
+                _db.AddInParameter(cmd, "@page_data", DbType.String, pageData);
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
     }
 }

@@ -230,5 +230,38 @@ namespace quateBex
             }
         }
 
+
+        // Records a view of messages from fromUserId by the logged-in user through
+        // message_log_update_time. The row count from ExecuteNonQuery is discarded, and the method
+        // returns the fromUserId argument unchanged, so the result reports nothing about what the
+        // database did.
+        public int MessageLogSave(int loggedInUser, int fromUserId)
+        {
+            using (DbCommand dbcmd = _db.GetStoredProcCommand("dbo.message_log_update_time"))
+            {
+                _db.AddInParameter(dbcmd, "@school_id", DbType.Int32, SchoolId);
+                // The direction matters: the other party is sent as the sender and the logged-in
+                // user as the receiver, so swapping the two arguments would update the log for the
+                // wrong side of the exchange.
+                _db.AddInParameter(dbcmd, "@from_user_id", DbType.Int32, fromUserId);
+                _db.AddInParameter(dbcmd, "@to_user_id", DbType.Int32, loggedInUser);
+
+                _db.ExecuteNonQuery(dbcmd);
+
+                return fromUserId;
+            }
+        }
+
+        // Uses the schoolId argument rather than the provider's SchoolId property, so the caller
+        // chooses which school's voice details are read.
+        public IDataReader BroadcastVoiceInfoGet(int schoolId, int BroadcastId)
+        {
+            using (DbCommand dbcmd = _db.GetStoredProcCommand("dbo.broadcast_get_broadcast_voice_info"))
+            {
+                _db.AddInParameter(dbcmd, "@school_id", DbType.Int32, schoolId);
+                _db.AddInParameter(dbcmd, "@broadcast_id", DbType.Int32, BroadcastId);
+                return _db.ExecuteReader(dbcmd);
+            }
+        }
     }
 }

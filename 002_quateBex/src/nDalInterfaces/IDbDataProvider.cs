@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using quateBex.nBusObjInterfaces.nUserManagement;
+using quateBex.nBusObjInterfaces.nAdmissions;
 
 namespace quateBex.nDalInterfaces
 {
@@ -316,6 +317,26 @@ namespace quateBex.nDalInterfaces
         int ProspectEventSave(quateBex.nBusObjInterfaces.nAdmissions.IProspectEvent events);
         void ProspectEventDelete(quateBex.nBusObjInterfaces.nAdmissions.IProspectEvent prospectEvent, int masterUserId);
 
+
+        void ProspectInterestSave(int userId, string interestXML, int lastModifyUserId);
+
+        IDataReader ProspectFinancialAidGet(int userId, int? FinaidId);
+
+        DataSet ProspectChecklistGet(int prospectInstanceId, int? publishInd);
+
+        int ProspectChecklistItemUpdate(IProspectChecklistItem checklist);
+
+        void ProspectChecklistChange(int prospectInstanceId, int checklistId, int modifyUserId, int? officerId);
+
+        IDataReader ProspectDataCollectionPkItems(int prospectInstanceId, int dataCollectionTypeId, int? dataCollectionPk);
+
+        IDataReader CandidateRelationshipsGet(int? userId, int appFormId, int appId, int loggedInUserId);
+
+        IDataReader ProcessAnomalyGet(int? prospectInstanceId, int? existingUserId, int appId);
+
+        List<object> ApplicationProcessSave(string RelXML, string AnomXML, int lastModifyUserId, int appId);
+
+        void ProcessContract(int schoolId, int contractId, int loggedInUserId);
     }
     /// <summary>
     /// Tests and sub-tests are both read by test id, and the in-use checks return an int.

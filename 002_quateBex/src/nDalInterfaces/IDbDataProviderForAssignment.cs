@@ -109,5 +109,7 @@ namespace quateBex.nDalInterfaces
         void DropBoxExternalIdSave(int dropBoxFileId, string externalId);
         IDataReader AssignmentOptionsGet();
         void AssignmentOptionsSave(IAssignmentOptions options, int modifiedBy);
+
+        IDataReader AssignmentDefaultTimeGet(int schoolId, int associationId, string schoolYearLabel, int contentId, string sectionList);
     }
 }

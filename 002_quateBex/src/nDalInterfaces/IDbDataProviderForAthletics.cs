@@ -158,5 +158,7 @@ namespace quateBex.nDalInterfaces
         /// caller must match the string values the implementation expects.
         /// </summary>
         IDataReader AthleticTeamPickerGet(string school_year_label, string groupby, int season_id, int level_num, string gender);
+
+        IDataReader TeamsGet(int loggedInUserId, string schoolYearLabel);
     }
 }

@@ -32,5 +32,7 @@ namespace quateBex.nDalInterfaces {
 
 
         #endregion
+
+        IDataReader BroadcastVoiceInfoGet(int BroadcastId);
 	}
 }

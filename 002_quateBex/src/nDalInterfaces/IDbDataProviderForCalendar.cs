@@ -118,5 +118,15 @@ namespace quateBex.nDalInterfaces
         /// separately.
         /// </summary>
         int iCalRefreshStatusSave(int loggedInUserId, int eventsGroupId, bool completed, string refreshStatus);        
+
+        IDataReader CalendarCategorySortSave(int schoolId, int categoryId, string calendarXML, int loggedInUserId);
+
+        void CalendarMgmtDelete(int schoolId, int calendarId, int loggedInUserId);
+
+        IDataReader CalendarViewListGet(int loggedInUserId, DateTime startDate, DateTime endDate, int? zoneNumber, int? calendarUserId, int? presetId);
+
+        IDataReader CalendarViewSettingsGet(int loggedInUserId);
+
+        void CalendarViewSettingsSave(int loggedInUserId, ICalendarView calendar);
     }
 }

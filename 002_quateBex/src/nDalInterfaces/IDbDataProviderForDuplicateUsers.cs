@@ -30,5 +30,7 @@ namespace quateBex.nDalInterfaces
         /// <param name="removeUserId"></param>
         /// <param name="KeepUser"></param>
         void DuplicateUserManage(int lastModifyUserId, int removeUserId, IPotentialDuplicateUserDetail KeepUser);
+
+        void DuplicateUserManage(int lastModifyUserId, int userId1, int userId2);
     }
 }

@@ -86,5 +86,9 @@ namespace quateBex.nDalInterfaces
         /// <param name="eeId"></param>
         /// <param name="lastModifyId"></param>
         void EECreateMismatchUser(int eeId, int lastModifyId);
+
+        void EEConnectUserSync(string userXML);
+
+        void EEConnectRosterSync(string rosterXML);
     }
 }

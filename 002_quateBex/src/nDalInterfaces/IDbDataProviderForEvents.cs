@@ -107,5 +107,9 @@ namespace quateBex.nDalInterfaces
         IDataReader EventCategoryDelete(int loggedInUserId, int categoryId);
 
         IDataReader EventDetailGet(int loggedInUserId, int eventId);
+
+        IDataReader EventManageGet(int userId, int accessLevel, int groupId, int contextLabelId, int contextValue, DateTime? fromDate, DateTime? toDate, string title, string desc, string location, string searchAll);
+
+        IDataReader EventsFeaturedGet(int schoolid, int userId, int? startAt, int? endAt);
     }
 }

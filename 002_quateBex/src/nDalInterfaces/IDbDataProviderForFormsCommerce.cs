@@ -682,5 +682,7 @@ namespace quateBex.nDalInterfaces
 
 
         #endregion
+
+        int StoreOrderSave(string cart_guid, string orderinfo_xml, string iteminfo_xml, bool multi_order, int category_id);
     }
 }

@@ -148,5 +148,23 @@ namespace quateBex.nDalInterfaces
         IDataReader GradeBookMyDayMarkingPeriods(int user_id, string durationSectionXml, int userId, int viewerId, int personaId);
 
         #endregion
+
+        IDataReader GradeBookMainGetLimited(int schoolId, int sectionId, int markingPeriodId, string xml);
+
+        IDataReader GradeBookMainGet(int schoolId, int sectionId, int markingPeriodId, DateTime dateOne, DateTime dateTwo, int assignOrDue, int orderBy, int groupBy);
+
+        IDataReader GradeBookCalculateCumGrade(int schoolId, int sectionId, int markingPeriodId, string studentUserList, int orderBy);
+
+        IDataReader GradeBookMainSectionGet(int schoolId, int sectionId, int facultyUserId);
+
+        IDataReader GradeBookSetupGet(int schoolId, int sectionId, int setupBy);
+
+        void GradeBookSetupSave(int schoolId, int sectionId, int setupBy, string setupDetail, int masterUserId);
+
+        IDataReader GradeBookDisplayOptionGet(int schoolId, int sectionId, int markingPeriodId, int userId);
+
+        void GradeBookDisplayOptionSave(int schoolId, int sectionId, int markingPeriodId, int userId, string orderby, string aord, string weeks, string dfrom, string dto, bool displayCumGrade, decimal? highlightCumGrade, int groupBy, bool viewableByAdvisor, bool viewableByDormsup, bool viewableByStudent, bool viewableByParent, bool viewableByMyAdvisor, bool displayCumGradeYear);
+
+        IDataReader GradeBookCalculateCumGradeYear(int schoolId, int sectionId, int markingPeriodIdCurrent, string studentUserList, int orderBy);
     }
 }

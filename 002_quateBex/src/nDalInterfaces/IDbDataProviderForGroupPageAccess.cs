@@ -35,5 +35,7 @@ namespace quateBex.nDalInterfaces {
             string integrationXml,
             int lastModifiedUserId);
         IDataReader ContentMaskValuesGet();
+
+        IDataReader GroupPageSettingsGet(string schoolYearLabel, int levelNum, int associationId, int associationPK);
     }
 }

@@ -145,5 +145,7 @@ namespace quateBex.nDalInterfaces {
             string sectionList,
             int lastModifyUserId,
             bool singleSave);
+
+        void RosterManagementSave(int sectionId, int lastModifyUserId, string ownersXml, string membersXml);
     }
 }

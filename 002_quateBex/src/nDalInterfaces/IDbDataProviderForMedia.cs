@@ -60,5 +60,7 @@ namespace quateBex.nDalInterfaces {
         IDataReader MediaFeaturedGet(int loggedInUserId,
             int? startAt,
             int? endAt);
+
+        IDataReader MediaFeaturedGet(int loggedInUserId, int schoolid, int? startAt, int? endAt);
     }
 }

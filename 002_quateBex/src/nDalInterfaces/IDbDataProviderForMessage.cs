@@ -20,5 +20,7 @@ namespace quateBex.nDalInterfaces {
         /// </summary>
         IDataReader MessageConversationGet(int conversationId, int loggedInUserId, Boolean markAsRead, DateTime startDate, int archiveStatus);
         IDataReader MessageRecipSource(int loggedInUserId, String schoolYearLabel);
+
+        int MessageLogSave(int loggedInUser, int fromUserId);
     }
 }

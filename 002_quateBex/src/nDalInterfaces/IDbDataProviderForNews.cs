@@ -93,5 +93,7 @@ namespace quateBex.nDalInterfaces
         /// int, not a bool.
         /// </summary>
         IDataReader NewsItemSecurityCheck(int? userId, int newsId, int bypassHighlights);
+
+        System.Data.IDataReader NewsFeaturedGet(int loggedInUserId, int schoolid, int? startAt, int? endAt);
     }
 }

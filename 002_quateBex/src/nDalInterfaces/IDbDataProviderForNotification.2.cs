@@ -96,5 +96,16 @@ namespace quateBex.nDalInterfaces
         void NotificationSendLog(iNotificationMessage notification, string userXml);
         IDataReader NotificationSubscribersGet(int ActionID, int viewer);
         #endregion
+
+        IDataReader NotificationDeviceText(int UserID);
+
+        IDataReader NotificationDeviceCountry();
+
+        /// <summary>
+        /// Takes a country code, such as one read from NotificationDeviceCountry.
+        /// </summary>
+        IDataReader NotificationDeviceProvider(string CountryCode);
+
+        int NotificationDeviceStatus(int UserID, int DeviceType);
     }
 }

@@ -261,5 +261,35 @@ namespace quateBex.nDalInterfaces
         int FormStylePropertySave(IFormStyleProperty formStyleProperty);
         IDataReader FormStylePropertyDelete(IFormStyleProperty formStyleProperty);
         #endregion
+
+        int ApplicationFormCopy(int applicationFormId, string applicationFormName, int loggedInUserId);
+
+        DataSet ApplicationAttachmentsGet(int applicationFormId, int newId);
+
+		/// <summary>
+		/// formXml carries the whole submission as XML; loggedInUserId is nullable, so a submission
+		/// can be made with no logged-in user.
+		/// </summary>
+		void ApplicationDataSubmit(int? loggedInUserId, int formId, string formXml, int? source, int? origin);
+
+		IDataReader ApplicationSectionGet(int applicationFormId, int? applicationSectionId, int? keyId
+            , int? loggedInUserId, int? masterUserId);
+
+        IDataReader ApplicationSectionValidate(int applicationId, bool? submit, int loggedInUserId, int masterUserId);
+
+		/// <summary>
+		/// The first overload is keyed by form, section, item, field element and key ids, mostly
+		/// nullable; the second is keyed by formDataId and an optional blockId and requires both
+		/// user ids.
+		/// </summary>
+		DataSet ApplicationSectionItemGet(int applicationFormId, int? sectionId, int? sectionItemId
+            , int? fieldElementItemId, int? keyId, int? loggedInUserId, int? masterUserId);
+
+        DataSet ApplicationSectionItemGet(int formDataId, int? blockId, int loggedInUserId, int masterUserId);
+
+        IDataReader ApplicationGet(int? applicationDataId, int loggedInUserId
+            , int? reconcileFormType, int? reconcileType, int? paymentStatus);
+
+        int ApplicationSave(int applicationDataId, int handledInd);
     }
 }

@@ -39,5 +39,11 @@ namespace quateBex.nDalInterfaces
         IDataReader OnlineSignupRecommendCoursesList(int durationId, int? leadSectionId);
 
         DataSet OnlineSignupTeacherRecommend(int durationId, int leadSectionId, int viewerId);
+
+        /// <summary>
+        /// bulk save online signup
+        /// </summary>
+        /// <param name="studentUserId">student user ids.</param>
+        void OnlineSignupBulkSave(string studentUserId, string gradeId, string sectionId, string addSectionId, int loggedInUserId, int masterUserId, int? levelNum);
     }
 }

@@ -61,5 +61,7 @@ namespace quateBex.nDalInterfaces
         /// version before calling.
         /// </summary>
         IDataReader BrowserLookup(string os, string browserName, int majorVersion);
+
+        int SetSchoolCulture(int loggedInUserId, int culture, int hoursFromServer, string timezone);
     }
 }

@@ -137,5 +137,14 @@ namespace quateBex.nDalInterfaces
         int SitePanelDelete(int loggedInUser, ISitePanel sitePanel);
         int SitePanelUpdatePending(int loggedInUser, ISitePanel sitePanel, int action);
 
+
+        /// <summary>
+        /// Gets sites layouts that the from site is allowed to copy to
+        /// </summary>
+        /// <param name="siteLayoutId"></param>
+        /// <returns></returns>
+        System.Data.IDataReader ToSiteLayoutsGet(int schooId, int siteId, int siteLayoutId);
+
+        void CrawlPageHtmlSet(int siteId, int taskId, string pageTitle, string pageData);
     }
 }

@@ -327,5 +327,18 @@ namespace quateBex.nDalInterfaces
         /// response are passed as strings along with a CSLogType enum value.
         /// </summary>
         int InsertToJALREZOLog(int? school_id, clEnum.cEnum.CSLogType cs_log_type_id, string api_request, string api_response);
+
+        /// <summary>
+        /// TemplateId, PublishDate and ExpireDate are nullable, so a save can leave them unset.
+        /// Style, content and lock data travel as three separate XML strings, and LastModifyUserID
+        /// records who made the change.
+        /// </summary>
+        int PushpageSave(int TemplateIssueID, string Title, int? TemplateId, int PageTemplate, bool Active, string StyleXml, string ContentXml, string LockXml, DateTime? PublishDate, DateTime? ExpireDate, string Volume, string VolumeIssue, int LastModifyUserID);
+
+        IDataReader PushpageLinksGet(int CategoryID, DateTime StartDate, DateTime EndDate);
+
+        IDataReader PushpageLinksGet(int ContextLabelID, int ContextValue, DateTime StartDate, DateTime EndDate);
+
+        IDataReader PushpageLinksGet(string ContentXML);
     }
 }

@@ -11,5 +11,7 @@ namespace quateBex.nDalInterfaces
     public interface IDbDataProviderForReport
     {
         IDataReader ReportUserGet(int schoolId, int userId, int? reportType);
+
+        IDataReader ReportUserGet(int userId, int? reportType);
     }
 }

@@ -44,5 +44,14 @@ namespace quateBex.nDalInterfaces
         IDataReader AuthenicatedLinkCheck(int userId, string ipAddress, int libraryResourceId);
 
         void ResourceBoardSetPriorities(int personaId, string sortXML, int lastModifyUserId);
+
+        /// <summary>
+        /// Returns an int. Level and layout data travel as XML strings beside the container's own
+        /// fields, and hasPhoto goes together with photoExtension.
+        /// </summary>
+        int ResourceBoardContainerSave(int resourceBoardContainerId,string shortDescription,
+            string LongDescription, string personaLevelXml, bool hasPhoto, 
+         string photoExtension, int layoutId, string layoutXML, int lastModifyUserId, 
+         int containerType, int linkId, int linkGroupId);
     }
 }

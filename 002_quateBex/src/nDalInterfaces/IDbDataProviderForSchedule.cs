@@ -7,7 +7,6 @@
  */
 using System;
 using System.Data;
-using cEnum = clEnum.cEnum;
 using clBOI = quateBex.nBusObjInterfaces;
 
 namespace quateBex.nDalInterfaces

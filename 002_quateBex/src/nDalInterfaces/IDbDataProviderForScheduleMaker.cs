@@ -51,5 +51,7 @@ namespace quateBex.nDalInterfaces
                                          bool enrollmentInd,
                                          bool ignoreRoomCapacityInd,
                                          int lastModifyUserId, string snapshotName);
+
+        void ScheduleMakerJobSave(string schoolYearlabel, int offeringTypeId, int levelNum, int durationId, int masterUserId);
     }
 }

@@ -61,5 +61,23 @@ namespace quateBex.nDalInterfaces
         void BlockSaveSort(int loggedInUser, IBlock block);
 
         IDataReader BlockListActive(int levelNum, int offeringType);
+
+        IDataReader DepartmentWithOfferdCourse(int levelNum, int durationId);
+
+        IDataReader CoursePrerequisiteGet(int offeringId);
+
+        /// <summary>
+        /// Returns a bool for one department and season pair.
+        /// </summary>
+        bool CanEditSeasonCheck(int departmentId, int seasonId);
+
+        IDataReader BlockListScheduleSet(int offeringType, int levelNum, int durationId, string schoolYearLabel);
+
+        /// <summary>
+        /// blockList is a single string that covers many blocks.
+        /// </summary>
+        IDataReader CourseLinkOption(int offeringId, int blockTypeId, string blockList);
+
+        IDataReader PaymentServicesGet(int masterUserId);
     }
 }

@@ -4,7 +4,6 @@
  * object from clBOI.nSchool.
  */
 using System.Data;
-using cEnum = clEnum.cEnum;
 using clBOI = quateBex.nBusObjInterfaces;
 
 namespace quateBex.nDalInterfaces

@@ -10,7 +10,6 @@ using System.Data;
 
 namespace quateBex.nDalInterfaces
 {
-    using cEnum = clEnum.cEnum;
 
     /// <summary>
     /// Data Access Layer - IDbDataProviderForSchoolInfo Interface

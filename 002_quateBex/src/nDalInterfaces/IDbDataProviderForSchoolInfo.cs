@@ -7,7 +7,6 @@
  */
 using System;
 using System.Data;
-using cEnum = clEnum.cEnum;
 using clBOI = quateBex.nBusObjInterfaces;
 
 namespace quateBex.nDalInterfaces
@@ -206,5 +205,20 @@ namespace quateBex.nDalInterfaces
         int SchoolAddressSave(int loggedInUserId, clBOI.nSchoolInfo.ISchoolAddress schoolAddress);
 
         IDataReader SchoolAddressList();
+
+        /// <summary>
+        /// Keyed by a vendor, a cEnum.IntgIntegrationType and a cEnum.IntgParam.
+        /// </summary>
+        IDataReader VendorParametersGet(int pVendorId, cEnum.IntgIntegrationType pIntType, cEnum.IntgParam paramId);
+
+        IDataReader SchoolLevelDaysGet(int schoolId, int facultyId, DateTime myDayDate);
+
+        IDataReader SchoolServerDateGet(int schoolId);
+
+        /// <summary>
+        /// The sort order goes as XML and is keyed by SchoolId as well as contentId, unlike the
+        /// other featured content calls.
+        /// </summary>
+        void SaveFeaturedContentSortOrder(int SchoolId, int contentId, string xml);
     }
 }

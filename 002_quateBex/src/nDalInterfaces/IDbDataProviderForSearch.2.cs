@@ -52,5 +52,7 @@ namespace quateBex.nDalInterfaces
         IDataReader FeaturedLinkGet(int userID, int featuredLinkID);
         void FeaturedLinkSave(quateBex.nBusObjInterfaces.nSearch.IFeaturedLink featuredLink, int lastModifyUserID);
         IDataReader FeaturedLinkSearchGet(string SearchXml);
+
+        void SearchCrawlPageHtmlSet(int TaskID, string PageTitle, string PageData, int RoleID);
     }
 }

@@ -98,5 +98,33 @@ namespace quateBex.nDalInterfaces
         /// Returns a bool for one school, user and file name.
         /// </summary>
         bool CheckDownloadAccess(int SchoolId, int UserId, string FileName);
+
+        IDataReader HashInfoGet(int userId);
+
+        /// <summary>
+        /// Returns an int result. reuseCount and HashTypeId travel with the new hash, and the WH
+        /// variant below drops HashTypeId.
+        /// </summary>
+        int UserPasswordUpdate(int UserID, string CurrentPasswordHash, string NewPasswordHash, int reuseCount, int CreatedByUserID, int HashTypeId);
+
+        /// <summary>
+        /// VendorID is nullable, so a password can be set with no vendor. PasswordType and Check
+        /// are passed through as plain ints.
+        /// </summary>
+        int UserPasswordSet(int UserID, int PasswordType, string NewPasswordHash, int Check, int CreatedByUserID, int? VendorID, int HashTypeId);
+
+        void WHAuthenticateUserLog(int userId, string userName, int result, string clientIpAddress, string serverName);
+
+		IDataReader NotificationSigninGet(int MessageID, int LockOutUserID);
+
+        bool CheckDownloadAccess(int UserId, string FileName);
+
+        bool HasContentAccess(int userId, int contentId, int contentItemId);
+
+        /// <summary>
+        /// resultCount is nullable, so null can be passed instead of a row limit. sortBy and
+        /// sortAsc set the ordering.
+        /// </summary>
+        IDataReader LoginHistoryGet(int userId, int viewType, System.DateTime startDate, System.DateTime endDate, int? resultCount, int sortBy, bool sortAsc);
 	}
 }

@@ -37,5 +37,9 @@ namespace quateBex.nDalInterfaces
         /// Photos are removed by large file name alone, with no item or photo id.
         /// </summary>
         void TriviaItemPhotoDelete(string large_file_name);
+
+		void TriviaCategoryDelete(int groupId, int lastModifyUserId);
+
+		DataSet TriviaItemsViewPC(int groupId, int loggedInUserId);
     }
 }

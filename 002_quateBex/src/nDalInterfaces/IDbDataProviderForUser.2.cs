@@ -15,6 +15,7 @@ using quateBex.nBusObjInterfaces.nIntegration;
 using quateBex.nBusObjInterfaces.nIntegration.Vendor;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nSecurity;
+using clEnum.cEnum;
 
 namespace quateBex.nDalInterfaces
 {
@@ -241,6 +242,51 @@ namespace quateBex.nDalInterfaces
         /// </summary>
         int UserLoginDeviceSave(int modifyUserId, IUserLoginDevice loginDevice);
         void UserLoginDeviceDelete(int modifyUserId, int userId, int deviceId);
+
+        IDataReader LoginInfoGet(int userId);
+
+        int LoginInfoSave(int modifyUserId, ILoginInfo loginInfo);
+
+        IDataReader UserInternetGet(int UserID);
+
+        IDataReader UserLanguagesGet(int userId);
+
+        void EnrollTeacherInSchoolYear(int userId, string xmlString, int loggedInUserId);
+
+        IDataReader EnrollmentsGetById(int userId);
+
+        /// <summary>
+        /// startDate and endDate bound the log. downloadInd and handleInd are bool flags, and
+        /// report is an int passed through.
+        /// </summary>
+        IDataReader UserAuditLogGet(string roleId, string baseRoleId, System.DateTime startDate, System.DateTime endDate,
+            bool downloadInd, bool handleInd, int report);
+
+        IDataReader UserPhotoSave(int userId, string photoXml);
+
+        IDataReader UserGetByRole(string SearchValue, int SearchType, string SearchRoles, int GradYear);
+
+        /// <summary>
+        /// viewType, pfTaskId and pfRoleGroupId are nullable, so a view can be saved with only
+        /// viewerId and pk.
+        /// </summary>
+        int UserViewedSave(int viewerId, int pk, int? viewType, int? pfTaskId, int? pfRoleGroupId);
+
+        void UserMaintainGroups(int userId);
+
+        /// <summary>
+        /// newPersonaId is nullable, so null can be saved.
+        /// </summary>
+        void SaveDefaultPersonaId(int userId, int? newPersonaId);
+
+        /// <summary>
+        /// Returns a DataSet and, unlike the other sync reads, takes no API URL.
+        /// </summary>
+        DataSet UserCountGet(string baseRoleId, IntgVendor vendor, IntgIntegrationType integrationType);
+
+        IDataReader AthleticsEnrollmentGetByUserId(int userId);
+
+        IDataReader UserLinkedGet(IntgVendor vendor, IntgIntegrationType integrationType, string apiUrl);
     }
 
    #endregion

@@ -113,5 +113,19 @@ namespace quateBex.nDalInterfaces
         /// Takes plain ints for vendor and type, a bool result, and two detail strings.
         /// </summary>
         void IntgAuditLogSave(int vendorId, int integrationTypeId, int loggedInUserId, string request, bool result, string detail1, string detail2);
+
+        /// <summary>
+        /// Repository user reads take a SchoolID and return DataSets. Linked users come by an id
+        /// string and unlinked users by last name.
+        /// </summary>
+        DataSet repositoryGetLinkedUsers(int SchoolID, clEnum.cEnum.IntgVendor VendorID, string UserIDs, clEnum.cEnum.IntgIntegrationType intgType);
+
+        DataSet repositoryGetUnlinkedUsers(int SchoolID, clEnum.cEnum.IntgVendor VendorID, string LastName, clEnum.cEnum.IntgIntegrationType intgType);
+
+        /// <summary>
+        /// VendorID is an int here while the settings read takes a cEnum. Parameters, resources,
+        /// roles, auth and object data each arrive as separate XML strings.
+        /// </summary>
+        void IntgVendorSettingsSave(int ModifiedBy, int VendorID, clEnum.cEnum.IntgIntegrationType IntegrationType, bool Enabled, string paramXML, string resourceXML, string rolesXML, string authXML, string objectDataXml);
     }
 }

@@ -67,5 +67,11 @@ namespace quateBex.nLog
                 return null;
             }
         }
+
+    private string _strMachine;
+
+    private string _strName;
+
+    private clEnum.cEnum.LogTypeEnum _intLogType;
     }
 }

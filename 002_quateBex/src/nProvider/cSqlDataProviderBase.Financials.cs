@@ -16,7 +16,6 @@ using clEnum;
 
 namespace quateBex.nProvider
 {
-    [ExcludeFromCodeCoverage]
     public abstract partial class cSqlDataProviderBase 
     {
         #region Payment

@@ -14,5 +14,7 @@ namespace quateBex.nBusObjInterfaces.nCCProcessing
         int ExpiryMonth { get; set; }
         int ExpiryYear { get; set; }
 
+
+        string CardHolderName { get; set; }
     }
 }

@@ -47,5 +47,9 @@ namespace quateBex.nBusObjInterfaces.nCCProcessing
         /// IRecurringPaymentCc.
         /// </summary>
         string ExpirationYyyyMm { get; set; }
+
+        string FirstName { get; set; }
+
+        string LastName { get; set; }
     }
 }

@@ -32,6 +32,8 @@ namespace quateBex.nBusObjInterfaces.nEmergencyBulletin {
         }
 
         #endregion Constructors
+
+        private int _roleId;
     }
 
     #endregion Roles List Item

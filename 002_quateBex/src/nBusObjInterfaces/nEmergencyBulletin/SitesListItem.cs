@@ -32,6 +32,8 @@ namespace quateBex.nBusObjInterfaces.nEmergencyBulletin {
         }
 
         #endregion Constructors
+
+        private int _siteId;
     }
 
     #endregion Sites List Item

@@ -93,6 +93,8 @@ namespace quateBex.nBusObjInterfaces.nEnrollmentContract
         string Suffix { get; set; }
 
         bool IsAccepted { get; set; }
+
+		int KeyId { get; set; }
     }
     
     public interface IContractType : IBaseObj

@@ -47,6 +47,12 @@ namespace quateBex.nBusObjInterfaces.nMedical
         string MedicalAllergyCondition { get; set; }
         string AddedBy { get; set; }
 
+
+        int? MedicalVisitReasonId { get; set; }
+
+        string MedicalVisitReason { get; set; }
+
+        string MedicalVisitOutcome { get; set; }
     }
 
 

@@ -34,6 +34,8 @@ namespace quateBex.nBusObjInterfaces.nOfficialNote {
         }
 
         #endregion Constructors
+
+        private int _placeholderId;
     }
 
     #endregion Place Holder Item

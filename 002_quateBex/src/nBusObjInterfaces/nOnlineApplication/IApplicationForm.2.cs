@@ -18,5 +18,7 @@ namespace quateBex.nBusObjInterfaces.nOnlineApplication
         int? DepositMethodType { get; set; }
         decimal? Percentage { get; set; }
         int? PercentageTypeId { get; set; }
+
+        int? SendNotifEmailId { get; set; }
     }
 }
