@@ -16,7 +16,6 @@ using quateBex.nDalInterfaces;
 using nBlExceptions = sellaRel.nBlExceptions;
 using AccessFuncs = sellaRel.nAuthorization.AccessFuncs;
 using FieldAccess = sellaRel.nAuthorization.FieldAccess;
-using Configuration = clSharedServices.Configuration;
 using sellaRel.nAuthorization;
 
 namespace sellaRel

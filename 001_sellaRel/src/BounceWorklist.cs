@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using clEnum.cEnum;
 using quateBex;
-using clCCProcessing;
 using quateBex.nDalInterfaces;
 namespace sellaRel
 {

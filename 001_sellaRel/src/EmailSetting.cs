@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using clEnum.cEnum;
 using quateBex;
-using clCCProcessing;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nPushpage;
 namespace sellaRel

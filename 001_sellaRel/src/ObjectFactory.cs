@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Web;
 using System.Web.Hosting;
-using clCache;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using clUtility;

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Data;
 using Microsoft.VisualBasic;
 using quateBex;
-using clCCProcessing;
 using clConn;
 using clEmail.nComponent;
 using System.Web;
 using clEnum.cEnum;
-using clFileUtils;
-using clEmail;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nPushpage;
 

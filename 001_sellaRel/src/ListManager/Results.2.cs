@@ -6,7 +6,6 @@ using quateBex;
 using sellaRel.nBlExceptions;
 using System.Security;
 using sellaRel.clHelpers;
-using clFileUtils;
 using sellaRel.nSystem;
 
 namespace sellaRel.ListManager

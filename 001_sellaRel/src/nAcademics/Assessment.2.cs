@@ -5,7 +5,6 @@ using System.Text;
 using quateBex;
 using System.Xml;
 using quateBex.nBusObjInterfaces.nAcademics;
-using cCBO = clCache.CacheBus;
 using System.Runtime.Serialization;
 
 namespace sellaRel.nAcademics

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using quateBex;
 using clUtility;
-using clFileUtils;
 using System.Xml;
 using clEnum;
 using sellaRel.nHelpers;

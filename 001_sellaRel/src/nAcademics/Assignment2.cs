@@ -21,7 +21,6 @@ using sellaRel.nErrorLogging;
 using sellaRel.nNotification;
 using sellaRel.nNotifications;
 using sellaRel.nAcademics.nAssessment;
-using clEmail;
 using sellaRel.nAccess;
 using sellaRel.nAcademics.nGrades;
 

@@ -18,7 +18,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Web;
 using nAcademics.nAssignment;
-using clSharedServices.nSharedServices;
 using quateBex;
 using quateBex.nDalInterfaces;
 using System.Linq;

@@ -6,7 +6,6 @@
  */
 using System;
 using System.Runtime.Serialization;
-using clSharedServices.nSharedServices;
 using quateBex;
 using quateBex.nDalInterfaces;
 using System.Collections.Generic;

@@ -2,10 +2,8 @@ using quateBex;
 using quateBex.nBusObjInterfaces.nAcademics;
 using clEnum;
 using System.Xml.Serialization;
-using cCC = clCCProcessing;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
-using clCache;
 
 namespace sellaRel.nAcademics
 {

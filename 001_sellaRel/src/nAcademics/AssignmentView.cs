@@ -12,7 +12,6 @@ using quateBex.nDalInterfaces;
 using sellaRel.nBlExceptions;
 using clConn._data;
 using clEnum;
-using clSharedServices.nSharedServices;
 using sellaRel.nAlumni;
 using sellaRel.nModuleContent;
 

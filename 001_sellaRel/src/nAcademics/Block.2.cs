@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using clEnum;
 using quateBex;
-using cCBO = clCache.CacheBus;
 
 namespace sellaRel.nAcademics
 {

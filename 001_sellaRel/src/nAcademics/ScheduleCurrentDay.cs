@@ -8,17 +8,10 @@ using System.Xml.Serialization;
 using System.Diagnostics.CodeAnalysis;
 
 using clEnum;
-using clFileUtils;
-using clMeta;
-using clCCProcessing;
 using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using sellaRel.nBlExceptions;
-using clMisc;
-using clMisc.nIncident;
-using clLogger;
-using clCache;
 using System.Web.Caching;
 
 using CrocodocAPI;

@@ -12,7 +12,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 using System.Data;
-using clSharedServices.nSharedServices;
 using sellaRel.nModuleContent;
 using clEnum;
 using sellaRel.nMedia;

@@ -9,7 +9,6 @@ using Newtonsoft.Json.Serialization;
 using Newtonsoft.Json.Converters;
 using sellaRel.nTools;
 
-using clFileUtils.nShared;
 
 namespace sellaRel.nAdmissions
 {

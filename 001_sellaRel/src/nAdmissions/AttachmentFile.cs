@@ -10,7 +10,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using clEnum;
 using clFileUtils.nLocal;
-using clUtilities;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

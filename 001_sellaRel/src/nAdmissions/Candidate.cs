@@ -7,7 +7,6 @@
 using quateBex;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using clEnum;
-using clUtilities;
 using sellaRel.nBlExceptions;
 using System.Text;
 using System;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using clCCProcessing.nBusObj;
 using quateBex;
 using Newtonsoft.Json;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using clCCProcessing.nBusObj;
 using quateBex;
 using Newtonsoft.Json;
 using quateBex.nDalInterfaces;

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using clCCProcessing.nBusObj;
 using quateBex;
 using Newtonsoft.Json;
 using quateBex.nDalInterfaces;

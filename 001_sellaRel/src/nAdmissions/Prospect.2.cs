@@ -28,7 +28,6 @@ using sellaRel.nTools;
 using clEnum;
 
 using clFileUtils.nLocal;
-using clFileUtils.nLocal.nComponent;
 
 using Newtonsoft.Json;
 using System.Configuration;

@@ -24,14 +24,11 @@ using sellaRel.nAdmissions;
 using sellaRel.nInquiry;
 using sellaRel.nSchoolInfo;
 using Newtonsoft.Json;
-using clFileUtils.nLocal.nComponent;
 using Newtonsoft.Json.Linq;
 using clFileUtils.nLocal;
 
 using sellaRel.nTools;
-using clFileUtils.nLocal.nInterface;
 using sellaRel.nBlExceptions;
-using clUtilities;
 
 namespace sellaRel.nAdmissions
 {

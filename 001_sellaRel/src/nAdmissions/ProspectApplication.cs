@@ -14,8 +14,6 @@ using System.Globalization;
 using sellaRel.nOnlineForm;
 using sellaRel.nTools;
 using sellaRel.nUtilities;
-using clCache;
-using clCache.nCachableItem;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;

@@ -5,7 +5,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nDalInterfaces;
-using clFileUtils.nLocal;
 using sellaRel.nAdmissions;
 using sellaRel.nBlExceptions;
 using clUtility = sellaRel.nTools.FileUtility;

@@ -13,11 +13,7 @@ using quateBex.nBusObjInterfaces.nCheckListItems;
 using quateBex.nDalInterfaces;
 using quateBex.nDalInterfaces.nAdmissions;
 
-using clUtilities.nStrUtil;
-using clUtilities.nNavUtil;
-using clUtilities.nTypeLibUtil;
 
-using clSharedServices;
 
 using sellaRel.nTools;
 

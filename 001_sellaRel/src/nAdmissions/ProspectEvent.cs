@@ -12,10 +12,6 @@ using quateBex.nDalInterfaces;
 using quateBex.nDalInterfaces.nAdmissions;
 using quateBex.nBusObjInterfaces.nCheckListItems;
 
-using clUtilities.nStrUtil;
-using clUtilities.nNavUtil;
-using clUtilities.nTypeLibUtil;
-using clSharedServices;
 
 namespace sellaRel.nAdmissions
 {

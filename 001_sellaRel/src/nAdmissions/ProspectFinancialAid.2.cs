@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using System;
 using System.Runtime.Serialization;
-using clCCProcessing.CCobj;
 using quateBex;
 using clEnum;
 using Newtonsoft.Json;

@@ -5,7 +5,6 @@ using System.Linq;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
-using clCCProcessing.CyberSource.Business_Objects;
 using System.Xml.Serialization;
 using System.Data;
 using Newtonsoft.Json;

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using System;
-using clCCProcessing.CCobj;
 using System.Runtime.Serialization;
 using quateBex;
 using System.Data.SqlClient;
-using clCCProcessing.Enum;
 using clEnum;
 using Newtonsoft.Json;
 

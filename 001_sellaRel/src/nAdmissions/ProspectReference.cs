@@ -1,8 +1,6 @@
-using clCache;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
-using clSharedServices;
 using sellaRel.nEnum;
 using sellaRel.nEnum.Admissions;
 using sellaRel.nTools;

@@ -1,9 +1,7 @@
-using clCache;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nBusObjInterfaces.nSchoolInfo;
-using clSharedServices;
 using sellaRel.nBlExceptions;
 using sellaRel.nEnum;
 using sellaRel.nEnum.Admissions;

@@ -2,7 +2,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nDalInterfaces;
-using clSharedServices;
 using System;
 using System.Collections.Generic;
 using System.Data;

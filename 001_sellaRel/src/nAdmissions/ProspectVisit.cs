@@ -6,7 +6,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nDalInterfaces;
-using clSharedServices;
 using System.Globalization;
 using sellaRel.nTools;
 using Newtonsoft.Json;

@@ -11,9 +11,7 @@ using System.Xml.Linq;
 using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
-using clSharedServices;
 using Newtonsoft.Json;
-using clUtilities;
 
 /* quateBex abbreviations:
  * op, OP - One Parameter

@@ -7,14 +7,11 @@ using System.Xml.Serialization;
 using Newtonsoft.Json;
 
 using clEnum;
-using clFileUtils;
 using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissionsChecklist;
 using sellaRel.nBlExceptions;
-using clMisc;
-using clCache;
 
 #endregion
 

@@ -12,13 +12,10 @@ using System.Xml.Serialization;
 using Newtonsoft.Json;
 
 using clEnum;
-using clFileUtils;
 using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using sellaRel.nBlExceptions;
-using clMisc;
-using clCache;
 
 #endregion
 

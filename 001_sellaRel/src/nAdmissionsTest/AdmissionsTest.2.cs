@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CCConnection;
-using CCFormatting;
 using clEnum;
 using System.Data.SqlClient;
 using System.Data;

@@ -4,7 +4,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissionsTest;
 using System.Runtime.Serialization;
-using clCache;
 namespace sellaRel.nAdmissionsTest
 {
     internal class Test : BaseObj, IAdmissionsTest

@@ -9,8 +9,6 @@ using System.Web;
 using System.Security.Cryptography.X509Certificates;
 using System.Xml.XPath;
 using System.Net.Mail;
-using clSharedServices;
-using clUtilities;
 
 namespace sellaRel.nAlumni
 {

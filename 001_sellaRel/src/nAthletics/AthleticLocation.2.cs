@@ -12,7 +12,6 @@ using System.Data;
 using System.Security.Cryptography;
 
 using clConn;
-using clFileUtils;
 using quateBex;
 using quateBex.nBusObjInterfaces.nAthletics;
 

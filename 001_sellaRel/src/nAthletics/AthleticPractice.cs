@@ -9,7 +9,6 @@
  */
 using quateBex;
 using quateBex.nDalInterfaces;
-using clSharedServices.DAL;
 using System.Collections.Generic;
 using System.IO;
 using System;

@@ -15,13 +15,10 @@ using sellaRel.Interfaces.nCommon;
 using sellaRel.Interfaces.nLogging;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAthletics;
-using clCache.nCache;
 using quateBex;
 using System.Linq.Expressions;
 using sellaRel.nMedia;
 using System.Xml;
-using clCache;
-using clSharedServices.DAL;
 using sellaRel.nAcademicPlan;
 
 namespace sellaRel.nAthletics

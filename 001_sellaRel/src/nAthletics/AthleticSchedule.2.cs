@@ -18,7 +18,6 @@ using quateBex;
 using clEnum;
 using sellaRel.nBlExceptions;
 using quateBex.nBusObjInterfaces;
-using clCCProcessing;
 using System.Xml;
 using System.Data;
 using quateBex.nBusObjInterfaces.nAthletics;

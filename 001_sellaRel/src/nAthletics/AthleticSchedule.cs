@@ -28,8 +28,6 @@ using quateBex.nBusObjInterfaces ;
 using quateBex.nBusObjInterfaces.nGroups ;
 using quateBex.nBusObjInterfaces.nAthletics;
 
-using clSharedServices.nSanitation;
-using clUtilities;
 
 using clEnum.cEnum ;
 

@@ -8,7 +8,6 @@ using System.Xml;
 using System.Data;
 using sellaRel.nBlExceptions;
 using sellaRel.nObsolete;
-using clCCProcessing.nCC;
 using quateBex;
 using quateBex.cBusObj;
 using quateBex.nDalInterfaces;

@@ -3,12 +3,9 @@
  */
 using System.Runtime.Serialization;
 using sellaRel.nSchool;
-using clCache.nCache;
 using quateBex.nDalInterfaces;
-using clSharedServices.Cache;
 using quateBex;
 using sellaRel.nMedia;
-using clSharedServices.DAL;
 
 namespace sellaRel.nAthletics
 {

@@ -6,7 +6,6 @@
  */
 using quateBex;
 using quateBex.nDalInterfaces;
-using clSharedServices.DAL;
 using System;
 using System.Data;
 using System.Runtime.Serialization;

@@ -19,8 +19,6 @@ using System.Xml;
 using System.Web;
 using System.IO;
 using System.Drawing.Imaging;
-using clSharedServices;
-using clUtilities;
 
 namespace sellaRel.nAthletics
 {

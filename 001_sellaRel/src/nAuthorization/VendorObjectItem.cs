@@ -5,7 +5,6 @@ using System.Security;
 using sellaRel.nBlExceptions;
 using clEnum;
 using sellaRel.clHelpers;
-using clFileUtils;
 
 namespace sellaRel.nAuthorization
 {

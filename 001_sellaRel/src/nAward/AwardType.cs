@@ -19,7 +19,6 @@ using quateBex.nDalInterfaces;
 using quateBex.nDalInterfaces.nAward;
 using quateBex.nDalInterfaces.nContact;
 using quateBex.nDalInterfaces.nStudent;
-using clUtilities.nExtensions;
 using sellaRel;
 
 

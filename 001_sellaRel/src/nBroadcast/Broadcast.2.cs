@@ -16,15 +16,11 @@ namespace sellaRel.nBroadcast
  using System.IO;
  using clEnum.nUtility;
  using sellaRel.nBlExceptions;
- using clFileUtils;
  using System.Configuration;
  using System.Globalization;
  using System.Xml;
  using System.Text;
  using System.Text.RegularExpressions;
- using clCCProcessing.nCCProcessingInterfaces;
- using clCache;
- using clEmail;
 
  [DataContract()]
  public class Broadcast : BaseObj, IBroadcast

@@ -22,10 +22,7 @@ using quateBex.nDalInterfaces;
 using quateBex.nDalInterfaces.nBroadcast;
 using sellaRel;
 using clUtilities.Storage;
-using clUtilities.nExtensions;
 using sellaRel.nBlExceptions;
-using clSharedServices;
-using clSharedServices.nMessageBox;
 
 namespace sellaRel.nBroadcast
 {

@@ -9,7 +9,6 @@
 using sellaRel.nBlExceptions;
 using sellaRel.nMessage;
 using sellaRel.nTools;
-using clCCProcessing.BBProcessing;
 using quateBex;
 using quateBex.nBusObjInterfaces.nBroadcast;
 using quateBex.nDalInterfaces;

@@ -16,7 +16,6 @@ using quateBex.nDalInterfaces;
 using quateBex.nDalInterfaces.nBroadcast;
 using sellaRel;
 using sellaRel.nBlExceptions;
-using clUtilities.nExtensions;
 
 
 namespace sellaRel.nBroadcast

@@ -7,10 +7,7 @@
 using quateBex;
 using quateBex.nBusObjInterfaces.nCCProcessing;
 using quateBex.nDalInterfaces;
-using clSharedServices;
-using clCache;
 using System.Runtime.Serialization;
-using clCCProcessing;
 
 namespace sellaRel.nCCProcessing
 {

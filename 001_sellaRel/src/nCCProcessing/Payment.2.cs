@@ -12,8 +12,6 @@ using System.Diagnostics.CodeAnalysis;
 
 using clCCProcessing.nUtils;
 using clCCProcessing.nPayment;
-using clCCProcessing.nGateway;
-using clCCProcessing;
 using quateBex;
 
 using sellaRel.nBlExceptions;

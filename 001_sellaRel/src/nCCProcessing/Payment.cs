@@ -22,7 +22,6 @@ using clCCProcessing.nUtils;
 using quateBex;
 using quateBex.nDalInterfaces;
 using clEnum;
-using clUtilities.nExtensions;
 
 namespace sellaRel.nCCProcessing
 {

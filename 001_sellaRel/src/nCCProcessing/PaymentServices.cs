@@ -13,7 +13,6 @@ using sellaRel.nBlExceptions;
 using quateBex;
 using quateBex.nDalInterfaces;
 using clEnum.nEnum;
-using clUtilities.nExtensions;
 
 namespace sellaRel.nCCProcessing
 {

@@ -9,8 +9,6 @@
 using System;
 using quateBex;
 using quateBex.nBusObjInterfaces.nCalendar;
-using clSharedServices;
-using clCache;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 

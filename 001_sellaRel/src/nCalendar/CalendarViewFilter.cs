@@ -11,8 +11,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces.nCalendar;
 using quateBex.nDalInterfaces;
 using Newtonsoft.Json;
-using clSharedServices;
-using clCache;
 using System.Runtime.Serialization;
 
 namespace sellaRel.nCalendar

@@ -7,8 +7,6 @@
  */
 using quateBex;
 using quateBex.nBusObjInterfaces.nCalendar;
-using clSharedServices;
-using clCache;
 using System;
 using System.Runtime.Serialization;
 using Scrypt;

@@ -12,7 +12,6 @@ using sellaRel.nBlExceptions;
 using sellaRel.nCommon;
 using quateBex.nBusObjInterfaces.nContent;
 using quateBex;
-using ClassesDAL;
 
 // ReSharper disable once CheckNamespace
 namespace sellaRel.nContent {

@@ -7,7 +7,6 @@ using quateBex.nDalExceptions;
 using System.Runtime.Serialization;
 using Microsoft.VisualBasic;
 using sellaRel.nCommon;
-using clFileUtils;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nContent;
 using quateBex.nDalInterfaces;

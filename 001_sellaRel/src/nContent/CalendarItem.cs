@@ -14,8 +14,6 @@ using System.Linq;
 using sellaRel.nAthletics;
 using quateBex;
 using clEnum;
-using clUtilities;
-using ClassesDAL;
 using cString = sellaRel.nTools.StringUtility;
 
 // ReSharper disable once CheckNamespace

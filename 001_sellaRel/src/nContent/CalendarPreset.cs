@@ -5,7 +5,6 @@
  */
 using System.Collections.Generic;
 using quateBex;
-using ClassesDAL;
 
 // ReSharper disable once CheckNamespace
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using System.Globalization;
-using clCCProcessing;
 using quateBex.nDalInterfaces;
 using System.Diagnostics.CodeAnalysis;
 using sellaRel.nTools;

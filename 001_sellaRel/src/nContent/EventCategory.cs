@@ -16,7 +16,6 @@ using System.Runtime.Serialization;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml.Serialization;
 
-using clGeneralLibrary;
 using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Runtime.Serialization;
 
-using clGeneralLibrary;
 using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;

@@ -10,7 +10,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Runtime.Serialization;
 
-using clGeneralLibrary;
 using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
@@ -18,7 +17,6 @@ using quateBex.nBusObjInterfaces.nContent;
 using sellaRel.nBlExceptions;
 using sellaRel.nCommon;
 using clEnum.cEnum;
-using clSecurityLibrary;
 
 namespace sellaRel.nContent
 {

@@ -14,7 +14,6 @@ using System.Runtime.Serialization;
 using System.IO;
 using System.Configuration;
 
-using clGeneralLibrary;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nContent;

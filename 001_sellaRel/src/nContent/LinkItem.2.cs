@@ -14,7 +14,6 @@ using sellaRel.nSchool;
 using System.Globalization;
 using sellaRel.nBlExceptions;
 using clFileUtils.nLocal;
-using clFileUtils.nLocal.nComponent;
 using sellaRel.nTools;
 using sellaRel.nFile;
 using quateBex.nDALDbProvider;

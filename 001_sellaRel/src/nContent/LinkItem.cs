@@ -28,7 +28,6 @@ using quateBex.nBusObjInterfaces.nContent;
 using quateBex.nBusObjInterfaces.nCommon; 
 using System.Data.SqlClient; 
 using sellaRel.nCommon; 
-using clFileUtils.nLocal.nComponent; 
 using sellaRel.nTools;
 using System.Runtime.Serialization;
 using System.Linq;

@@ -9,7 +9,6 @@ using System.Runtime.Serialization;
 
 using sellaRel.nBlExceptions;
 using sellaRel.nCommon;
-using clCC;
 using quateBex;
 using clEnum.cEnum;
 using quateBex.nBusObjInterfaces.nContent;

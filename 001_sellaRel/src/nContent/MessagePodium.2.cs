@@ -6,7 +6,6 @@ using System.Web;
 using System.Web.Script.Serialization;
 using System.Xml.Serialization;
 using sellaRel.nMedia;
-using clCCProcessing;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nContent;

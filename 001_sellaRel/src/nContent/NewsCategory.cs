@@ -23,7 +23,6 @@ using System.Configuration;
 using sellaRel.nBlExceptions;
 using sellaRel.nCommon;
 using sellaRel.nTools;
-using clSharedServices.nConfigFileData;
 
 namespace sellaRel.nContent
 {

@@ -8,7 +8,6 @@ using sellaRel;
 using sellaRel.nCommon;
 using sellaRel.nBlExceptions;
 using sellaRel.nTools;
-using clCC;
 using quateBex;
 using quateBex.SqlProvider;
 using clEnum.cEnum;

@@ -9,7 +9,6 @@ using sellaRel.nCommon;
 using sellaRel.nBlExceptions;
 using sellaRel.nTools;
 using clEnum;
-using clCC;
 using quateBex;
 using quateBex.SqlProvider;
 

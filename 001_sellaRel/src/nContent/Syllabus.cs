@@ -6,7 +6,6 @@
  */
 using System.Collections.Generic;
 using Eltelix.AppFx.Server;
-using clUtilities;
 using quateBex;
 using sellaRel.nBlExceptions;
 

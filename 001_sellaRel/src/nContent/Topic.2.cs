@@ -10,7 +10,6 @@ using quateBex.nDalInterfaces;
 using sellaRel.nBlExceptions;
 using sellaRel.nSchoolInfo;
 using quateBex.nBusObjInterfaces.nContent;
-using clEmail;
 
 
 namespace sellaRel.nContent

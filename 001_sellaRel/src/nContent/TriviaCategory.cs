@@ -13,7 +13,6 @@ using quateBex.nBusObjInterfaces.nContent;
 using quateBex.nDalInterfaces;
 using Eltelix.AppFx.Server;
 using sellaRel;
-using clUtilities;
 using quateBex;
 using sellaRel.nBlExceptions;
 

@@ -20,7 +20,6 @@ using System.Diagnostics.CodeAnalysis;
 using Eltelix.AppFx.Server;
 using sellaRel;
 using sellaRel.nCommon;
-using clUtilities;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nContent;

@@ -11,7 +11,6 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nContent;
 using quateBex.nMembershipProvider;
 using quateBex.nResource;
-using clEmail;
 using clEnum.nCommon;
 using clEnum.nContent;
 using clEnum.nMembershipProvider;

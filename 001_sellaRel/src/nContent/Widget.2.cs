@@ -9,7 +9,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nContent;
 
-using clEmail;
 
 using clEnum;
 using clEnum.nMembershipProvider;

@@ -10,7 +10,6 @@ using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nCustomFields;
 using clEnum;
-using clCache;
 using NLog;
 using quateBex;
 using sellaRel.nTools;

@@ -12,7 +12,6 @@ using System.Data;
 using quateBex.nDalInterfaces;
 using System.Runtime.Serialization;
 using System.Web;
-using clSharedServices.nLog;
 
 namespace sellaRel.nDemo
 {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Text;
 using sellaRel.nUserManagement;
-using clCache;
 using quateBex;
 using clEnum;
 using quateBex.nDalInterfaces;

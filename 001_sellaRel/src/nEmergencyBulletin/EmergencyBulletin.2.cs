@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using System.Text;
 using System.Xml;
 using System.Data;
-using clCache;
 using quateBex;
 using quateBex.nBusObjInterfaces.nEmergencyBulletin;
 using quateBex.nDalInterfaces;

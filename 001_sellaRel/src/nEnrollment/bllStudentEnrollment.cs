@@ -1,9 +1,6 @@
 using System;
 using System.Data;
 using System.Collections.Generic;
-using clCCProcessing.nCybersource;
-using clCCProcessing.nTouchnet;
-using clCCProcessing.nPaymentech;
 using System.Linq;
 
 namespace sellaRel.nEnrollment

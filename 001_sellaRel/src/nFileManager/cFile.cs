@@ -15,7 +15,6 @@ namespace sellaRel.nFileManager
     using quateBex.nDalInterfaces;
     using System.Data;
     using System.Runtime.Serialization;
-    using clUtilities;
     using clUtilities.Storage;
 
     [DataContract]

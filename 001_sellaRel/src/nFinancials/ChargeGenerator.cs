@@ -14,7 +14,6 @@ using System.Linq;
 using quateBex;
 using quateBex.nDalInterfaces;
 using clEnum;
-using clUtilities;
 
 namespace sellaRel.nFinancials
 {

@@ -18,14 +18,12 @@ using sellaRel.nPayment.nBBSP;
 using sellaRel.nPayment.nNMISP;
 using sellaRel.nTools;
 using sellaRel.nUserManagement;
-using clCCProcessing;
 using clCCProcessing.nUtils;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nFinancials;
 using quateBex.nDalInterfaces;
 using clEnum.cEnum;
-using clSharedServices.nErrors.nExceptions;
 
 namespace sellaRel.nFinancials
 {

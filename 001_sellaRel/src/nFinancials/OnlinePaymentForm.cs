@@ -15,7 +15,6 @@ using System.Runtime.Serialization;
 using sellaRel.nNotification;
 using sellaRel.nTools;
 using sellaRel.nUserManagement;
-using clCache;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nFinancials;

@@ -12,8 +12,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using sellaRel.nFinancials;
-using clSharedServices;
-using clSharedServices.Helpers;
 
 namespace sellaRel.nFinancials
 {

@@ -12,11 +12,9 @@ using clEnum;
 using quateBex.nDalInterfaces;
 using sellaRel.nAttachments;
 using sellaRel.nTools;
-using clCache;
 using NLog;
 using Scrypt;
 using sellaRel.nClientAccess;
-using clSharedServices.nMessagingService;
 using sellaRel.nExceptionTracker;
 
 namespace sellaRel.nFinancials

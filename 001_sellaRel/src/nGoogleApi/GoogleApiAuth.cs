@@ -20,8 +20,6 @@ using System.Runtime.Serialization.Json;
 using System.Xml;
 
 using quateBex;
-using clUtilities;
-using clUtilities.nSecurityManagement;
 
 using Newtonsoft.Json;
 

@@ -24,7 +24,6 @@ using quateBex.nDalInterfaces.nIntegration;
 using quateBex.Schema;
 using quateBex.Schema.nPlugIn;
 using clEnum.nServices;
-using clFileUtils;
 using DDay.iCal;
 using DDay.iCal.Serialization.iCalendar;
 using quateBex.Linq;

@@ -12,7 +12,6 @@ using quateBex;
 using System.Data;
 using System.Collections.Generic;
 using clUtility;
-using clUtilities;
 using clEnum;
 using sellaRel.nUserManagement;
 using System.Xml.Linq;

@@ -14,7 +14,6 @@ namespace sellaRel.nGroups
     using quateBex.nBusObjInterfaces.nGroups;
     using quateBex.nDalInterfaces;
     using clEnum;
-    using clUtilities;
     using System;
     using System.Collections.Generic;
     using System.Data;

@@ -6,7 +6,6 @@
 using System;
 using quateBex;
 using clUtility;
-using clUtilities;
 using clEnum;
 using sellaRel.nUserManagement;
 using System.Runtime.Serialization;

@@ -12,7 +12,6 @@ using System.Runtime.Serialization;
 using quateBex;
 using quateBex.nBusObjInterfaces.nLti;
 using quateBex.nDalInterfaces;
-using clUtilities;
 namespace sellaRel.nLti
 {
 	[DataContract]

@@ -8,7 +8,6 @@ using System.Text;
 using System.Globalization;
 using Newtonsoft.Json;
 using System.Xml.Serialization;
-using clCache;
 
 using sellaRel.nCommon;
 using sellaRel.nSchoolInfo;
@@ -21,7 +20,6 @@ using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nMedia;
 using clEnum.cEnum;
-using clFileUtils;
 
 namespace sellaRel.nMedia
 {

@@ -22,7 +22,6 @@ using quateBex.nBusObjInterfaces.nMedia;
 using sellaRel.nCommon;
 using sellaRel.nBlExceptions;
 using clEnum;
-using clSharedUtilities;
 using sellaRel.nSchoolInfo;
 
 namespace sellaRel.nMedia

@@ -38,7 +38,6 @@ using quateBex.nBusObjInterfaces.nMobile;
 using quateBex.nBusObjInterfaces;
 using clEnum.cEnum;
 
-using clSharedServices;
 using x = sellaRel;
 
 namespace sellaRel.nMobile

@@ -31,7 +31,6 @@ using quateBex.nBusObjInterfaces.nMobile;
 using quateBex.nBusObjInterfaces;
 using clEnum.cEnum;
 
-using clSharedServices;
 using x = sellaRel;
 
 namespace sellaRel.nMobile

@@ -13,9 +13,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using clUtilities;
-using clCCProcessing.cSStarted;
-using clCCProcessing.cSA;
 
 using clEnum;
 using System.ServiceModel.Activation;
@@ -25,7 +22,6 @@ using System.Web.Hosting;
 using DDay.iCal;
 
 
-using cWebSvcSchool;
 
 
 using sellaRel.Payment.Eltelix.InvoiceDataManager;
@@ -39,10 +35,8 @@ using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nMobile;
 
-using clCache;
 using clEnum.cEnum;
 
-using clSharedServices;
 
 namespace sellaRel.nMobile
 {

@@ -14,16 +14,12 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using clUtilities;
-using clCCProcessing.cSStarted;
-using clCCProcessing.cSA;
 
 using clEnum;
 using sellaRel.nMobile.nOld;
 using System.ServiceModel.Activation;
 using System.ServiceModel.Channels;
 using System.Web.Hosting;
-using clSharedServices;
 using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;

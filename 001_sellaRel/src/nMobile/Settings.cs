@@ -30,7 +30,6 @@ using quateBex.nBusObjInterfaces.General;
 using clEnum.cEnum;
 
 
-using clSharedServices;
 using x = sellaRel;
 
 namespace sellaRel.nMobile

@@ -9,7 +9,6 @@ using quateBex.nBusObjInterfaces.nMonitorTeam;
 using System.Xml;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
-using clFileUtils;
 
 namespace sellaRel.nMonitorTeam
 {

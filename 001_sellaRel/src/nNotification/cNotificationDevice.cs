@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using quateBex.nDalInterfaces;
 using quateBex;
-using clCache;
 using System.Runtime.Serialization;
 using clEmail.nComponent;
 using clEmail.nEmail;

@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using quateBex.nDalInterfaces;
 using System.Data;
-using clCache;
 using System.Runtime.Serialization;
 using quateBex;
 

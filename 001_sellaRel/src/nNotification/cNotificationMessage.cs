@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Text;
 using System.Xml;
 using quateBex;
-using clDBLibrary;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nNotification;
 using System.Xml.Linq;
 using clEnum;
-using clFileUtils;
 
 namespace sellaRel.nNotification
 {

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using clDBLibrary;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nNotification;
 using clEnum;
-using clFileUtils;
 
 namespace sellaRel.nNotification
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using quateBex;
-using clDBLibrary;
 using quateBex.nDalInterfaces;
 
 namespace sellaRel.nNotification

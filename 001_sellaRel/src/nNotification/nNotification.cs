@@ -17,7 +17,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces.nNotification;
 using quateBex.nDalInterfaces;
 using clEnum;
-using clCache;
 
 namespace sellaRel.nNotification
 {

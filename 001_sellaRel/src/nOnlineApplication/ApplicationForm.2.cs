@@ -20,15 +20,12 @@ using Newtonsoft.Json; //#183532 Gateway Data Source object could not be seriali
 
 using clEnum.nEmail.cEmail;
 using clEnum.nEmail;
-using clFileUtils;
 
 using clEnum;
 using clCCProcessing.nUtils;
 using sellaRel.nCCProcessing;
 using sellaRel.nEnrollmentContract;
-using clCache;
 using sellaRel.nRegistrationDataExtension;
-using clCCProcessing;
 using sellaRel.nUserManagement;
 
 namespace sellaRel.nOnlineApplication

@@ -14,8 +14,6 @@ using System.Runtime.Serialization;
 using quateBex.nBusObjInterfaces.nOnlineApplication;
 using quateBex;
 using sellaRel.nDataConn.Providers;
-using clUtilities.nUsefulObjects;
-using clUtilities.nMiscUtils;
 using System.Data;
 using sellaRel.nOnlineForm;
 using clEnum;

@@ -9,7 +9,6 @@ using sellaRel.nOnlineApplication;
 using sellaRel.nPayment;
 using sellaRel.nCCProcessing;
 using sellaRel.nUserManagement;
-using clCCProcessing;
 using clCCProcessing.nUtils;
 using sellaRel.nBlExceptions;
 

@@ -2,9 +2,7 @@
 
 using System;
 using System.Collections.Generic;
-using clCCProcessing.nCCProcessing;
 using quateBex;
-using clCache.nCache;
 using clEmail.nEmail;
 using clEnum.cEnum;
 

@@ -1,7 +1,6 @@
 #region
 
 using System;
-using clCCProcessing.nCCProcessing;
 using quateBex;
 using clEnum.cEnum;
 

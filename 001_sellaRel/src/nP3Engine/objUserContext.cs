@@ -13,7 +13,6 @@ using System.Threading.Tasks;
 using sellaRel.nUserManagement;
 using sellaRel.nContent;
 using sellaRel.nGroups;
-using clCache;
 using System.Runtime.Serialization;
 using sellaRel.nDirectory;
 using sellaRel.nAlumni;

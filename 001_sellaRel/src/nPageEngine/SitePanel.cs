@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Runtime.Serialization;
 using sellaRel.nBlExceptions;
-using clCache.nDistributed;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nPageEngine;

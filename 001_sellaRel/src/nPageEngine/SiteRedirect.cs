@@ -15,7 +15,6 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nPageEngine;
 using quateBex.nDalInterfaces;
 using quateBex.Queries.PageEngine;
-using clUtilities;
 
 namespace sellaRel.nPageEngine
 {

@@ -20,7 +20,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces.nPageEngine;
 using clEnum;
 using System.Text;
-using clUtilities;
 
 namespace sellaRel.nPageEngine
 {

@@ -6,7 +6,6 @@ namespace sellaRel.nPerformance
 {
     using quateBex;
     using sellaRel.nBlExceptions;
-    using clSharedServices;
     using quateBex.nDtoInterfaces.nPerformance;
     using System.Runtime.Serialization;
     using Newtonsoft.Json;

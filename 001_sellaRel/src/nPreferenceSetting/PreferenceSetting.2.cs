@@ -1,5 +1,3 @@
-using CCConnection;
-using CCFormatting;
 using clEnum;
 using sellaRel;
 using quateBex;

@@ -1,5 +1,3 @@
-using CCConnection;
-using CCFormatting;
 using clEnum;
 using System.Data.SqlClient;
 using System.Data;

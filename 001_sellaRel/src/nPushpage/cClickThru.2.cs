@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Text;
-using CCConnection;
-using CCFormatting;
 using clEnum;
 using System.Data.SqlClient;
 using System.IO;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using quateBex;
 using clEnum;
-using CCFormatting;
-using CCConnection;
 using quateBex.nDataAccessLayer;
 using quateBex.nDalInterfaces;
 

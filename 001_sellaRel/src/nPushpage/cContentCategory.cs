@@ -8,7 +8,6 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nDalInterfaces;
 using quateBex.ValueAssignment;
 using clEnum;
-using clSharedServices;
 using System.Collections.Generic;
 using System.Data;
 

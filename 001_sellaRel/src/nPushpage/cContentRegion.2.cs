@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using CCConnection;
-using CCFormatting;
 using clEnum;
 using System.Data.SqlClient;
 using quateBex;

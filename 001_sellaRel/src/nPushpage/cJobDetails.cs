@@ -8,7 +8,6 @@
  */
 using System;
 using clEnum.nDBEnum;
-using clSharedServices.nDataWrappers;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 

@@ -8,8 +8,6 @@
 using System;
 using clEnum.nDBEnum;
 using clEnum;
-using clSharedServices;
-using clSharedServices.nDataWrappers;
 
 namespace sellaRel.nPushpage
 {

@@ -8,8 +8,6 @@ using System;
 using System.Collections.Generic;
 using clEnum.nDBEnum;
 using clEnum;
-using clSharedServices;
-using clSharedServices.nDataWrappers;
 
 namespace sellaRel.nPushpage
 {

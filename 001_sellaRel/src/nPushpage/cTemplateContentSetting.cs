@@ -11,18 +11,14 @@ using System.Text;
 using quateBex;
 using clEnum;
 using clEnum.nDBEnum;
-using clSharedServices;
 using System.IO;
 using System.Xml;
 using System.Web;
 using sellaRel.nUser;
 using sellaRel.nConnect;
 using sellaRel.nSchool;
-using clUtilities;
 using System.Xml.Schema;
-using clUtilities.nXML;
 using System.Security.Cryptography;
-using clSharedServices.nDataWrappers;
 using clEnum.nSSEnum;
 
 namespace sellaRel.nPushpage

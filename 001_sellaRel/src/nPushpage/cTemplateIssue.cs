@@ -10,7 +10,6 @@ using System;
 using quateBex;
 using clEnum.nDBEnum;
 using clEnum;
-using clSharedServices.nDataWrappers;
 using System.Runtime.Serialization;
 using System.Collections.Generic;
 

@@ -5,9 +5,7 @@
  */
 using System.Collections.Generic;
 using clEnum = clEnum.cEnum;
-using clCache;
 using quateBex.nDalInterfaces;
-using clSharedServices;
 
 namespace sellaRel.nPushpage
 {

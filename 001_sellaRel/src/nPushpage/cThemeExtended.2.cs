@@ -8,11 +8,9 @@
 using System;
 using System.Collections.Generic;
 using quateBex;
-using clCBO;
 using sellaRel.nSite;
 using sellaRel.nSite.nStyle;
 using clEnum;
-using nContext;
 using nUtility;
 
 namespace sellaRel.nPushpage

@@ -5,7 +5,6 @@
 #pragma warning disable 1591
 
 using quateBex;
-using clSiteUtilities;
 using System.Collections.Generic;
 namespace sellaRel.nReport
 {

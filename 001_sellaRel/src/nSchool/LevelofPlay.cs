@@ -14,13 +14,9 @@ using System.Data;
 using Eltelix.AppFx.XmlTypes;
 using System.Runtime.Serialization;
 
-using clUtils;
-using clUtils.Logging;
 using quateBex;
-using clUtils.Xml;
 using clConn;
 using clEnum;
-using cus = clUtils.CommonUtils;
 using cDALSchool = quateBex.nDalInterfaces.IDbDataProviderForSchool;
 using nBusObjInterfaces = quateBex.nBusObjInterfaces;
 using System.Xml;

@@ -18,7 +18,6 @@ using clEnum.cEnum;
 using quateBex.nDalInterfaces;
 using System.Xml.Serialization;
 using sellaRel.nTools;
-using clCache;
 
 namespace sellaRel.nSchoolInfo
 {

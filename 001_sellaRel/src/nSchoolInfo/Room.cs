@@ -15,7 +15,6 @@ using System.Security.Cryptography;
 using timeZ = System.TimeZoneInfo;
 using System.Runtime.Serialization;
 using quateBex.nDalInterfaces;
-using clUtilities;
 
 namespace sellaRel.nSchoolInfo
 {

@@ -18,7 +18,6 @@ using System.Runtime.Serialization;
 using timeZ = System.TimeZoneInfo;
 using quateBex.nDalInterfaces;
 using System.Globalization;
-using clSharedServices.nUtilities;
 
 namespace sellaRel.nSchoolInfo
 {

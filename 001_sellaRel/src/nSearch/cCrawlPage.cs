@@ -11,11 +11,8 @@ using System.Linq;
 using Eltelix.AppFx.XmlTypes;
 using System.Runtime.Serialization;
 
-using clUtils;
-using clUtils.Logging;
 using quateBex;
 using quateBex.nDalInterfaces;
-using clUtils.Xml;
 using clConn;
 using clEnum;
 

@@ -14,14 +14,10 @@ using System.Data;
 using Eltelix.AppFx.XmlTypes;
 using System.Runtime.Serialization;
 
-using clUtils;
-using clUtils.Logging;
 using quateBex;
 using quateBex.nDalInterfaces;
-using clUtils.Xml;
 using clConn;
 using clEnum;
-using cus = clUtils.CommonUtils;
 using nBusObjInterfaces = quateBex.nBusObjInterfaces;
 using System.Xml;
 

@@ -10,7 +10,6 @@ using sellaRel.nService.nCC;
 using quateBex;
 using quateBex.nDalInterfaces;
 using clEnum;
-using clFileUtils;
 using Newtonsoft.Json.Linq;
 using CalreLio = sellaRel.calrelio.Service;
 using WHAuthentication = sellaRel.calrelio.Authentication;

@@ -3,7 +3,6 @@ using sellaRel.nBlExceptions;
 using sellaRel.nNotification;
 using sellaRel.nSchoolInfo;
 using sellaRel.calrelio;
-using clCache.nMemcache;
 using quateBex;
 using quateBex.nDalInterfaces;
 using clEnum;

@@ -1,12 +1,10 @@
 using System.Runtime.Serialization;
 using sellaRel.nSchoolInfo;
-using clCache.nMemcache;
 using quateBex;
 using quateBex.nDalInterfaces;
 using clEmail.nComponent;
 using clEmail.nEmail;
 using clEnum;
-using cUtils = clUtilities.cUtils;
 
 namespace sellaRel.nSecurity
 {

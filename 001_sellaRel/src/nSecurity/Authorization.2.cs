@@ -9,8 +9,6 @@ using Microsoft.VisualBasic;
 using System.Diagnostics;
 using quateBex;
 using quateBex.nDalInterfaces;
-using clEmail.nComponent;
-using clEmail.nEmail;
 using clEnum;
 using sellaRel;
 namespace sellaRel.nSecurity {   

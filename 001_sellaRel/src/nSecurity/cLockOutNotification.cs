@@ -1,6 +1,5 @@
 using quateBex;
 using clEmail.nComponent;
-using clEmail.nDataAccessLayer;
 using clEmail.nEmail;
 using System;
 

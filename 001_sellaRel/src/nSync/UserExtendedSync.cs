@@ -17,7 +17,6 @@ namespace sellaRel.nSync
     using System.Web;
     using System.Web.SessionState;
     using quateBex;
-    using clUtils;
     using sellaRel.nUserManagement;
     using clEnum;
 

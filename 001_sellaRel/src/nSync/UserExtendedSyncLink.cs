@@ -10,7 +10,6 @@ namespace sellaRel.nSync
     using sellaRel;
     using sellaRel.nUserManagement;
     using quateBex;
-    using clUtils;
     using System.Collections.Generic;
     using clEnum;
 

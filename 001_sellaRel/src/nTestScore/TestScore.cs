@@ -20,7 +20,6 @@ namespace sellaRel.nTestScore
     using sellaRel;
     using quateBex;
     using quateBex.nBusObjInterfaces.nTestScore;
-    using clUtils;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using quateBex.nBusObjInterfaces;

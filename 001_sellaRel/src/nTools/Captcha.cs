@@ -7,7 +7,6 @@ namespace sellaRel.nTools
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.Serialization;
     using quateBex;
-    using clUtils;
     using sellaRel;
 
     /// <summary>Represents the sellaRel.nTools.Captcha.</summary>

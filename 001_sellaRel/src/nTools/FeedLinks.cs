@@ -10,7 +10,6 @@ namespace sellaRel.nTools
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.Text;
-    using clUtils;
     using quateBex;
     using sellaRel;
     using sellaRel.nSchoolInfo;

@@ -6,7 +6,6 @@ namespace sellaRel.nTools
     using System.IO;
     using System.Web;
     using sellaRel;
-    using clUtils;
 
     /// <summary>Represents the sellaRel.nTools.FileSystem.</summary>
     public class FileSystem : IFileSystem

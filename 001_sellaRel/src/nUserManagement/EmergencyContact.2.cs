@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using clLookUp;
 using sellaRel.nBlExceptions;
 using quateBex;
 using quateBex.nDalInterfaces;

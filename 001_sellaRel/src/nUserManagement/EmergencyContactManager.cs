@@ -5,7 +5,6 @@ using System.Xml;
 using System.Xml.XPath;
 using System.Xml.Serialization;
 using System.IO;
-using clLookUp;
 using sellaRel.nBlExceptions;
 using quateBex;
 using quateBex.nDalInterfaces;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Runtime.Serialization;
 
-using clCCProcessing.nCC;
 using quateBex;
 using quateBex.cBusObj;
 using quateBex.nBusObjInterfaces;
@@ -13,7 +12,6 @@ using clEnum;
 using clEnum.nEnum;
 using sellaRel.nBlExceptions;
 using sellaRel.nTools;
-using clEmail;
 using sellaRel.nBlExceptions;
 
 

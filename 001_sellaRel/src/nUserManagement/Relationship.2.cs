@@ -3,7 +3,6 @@ using quateBex;
 using System;
 using clEnum.cEnum;
 using System.Runtime.Serialization;
-using clADO;
 using System.Web;
 using quateBex.nDalInterfaces;
 using sellaRel.nTools;

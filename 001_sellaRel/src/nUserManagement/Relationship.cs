@@ -14,7 +14,6 @@ using System.Web.Script.Serialization;
 using System.Runtime.Serialization;
 using BLL = quateBex;
 using DAL = quateBex;
-using clSharedServices;
 using clEnum.cEnum;
 using sellaRel.nBlExceptions;
 using quateBex.nDalInterfaces;

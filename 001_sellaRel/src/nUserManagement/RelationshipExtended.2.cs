@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using clADO;
-using clADO.Factories;
 using sellaRel.nAuthorization;
 using sellaRel.nBlExceptions;
-using clCache;
 using quateBex;
 using Newtonsoft.Json;
 using clEnum;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using sellaRel.nBlExceptions;
 using sellaRel.nTools;
-using clCCProcessing;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nDalInterfaces;

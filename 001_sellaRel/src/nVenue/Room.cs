@@ -9,7 +9,6 @@ using System.Data;
 using System.Runtime.Serialization;
 
 using quateBex;
-using clCache;
 using clEnum;
 using sellaRel.nGroups;
 using sellaRel.nTools;

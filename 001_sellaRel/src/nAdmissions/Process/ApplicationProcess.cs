@@ -7,8 +7,6 @@ using quateBex;
 using sellaRel.nBlExceptions;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nDalInterfaces;
-using clSharedServices.Interface.Payment.Models;
-using clInterfaces;
 using Newtonsoft.Json;
 
 namespace sellaRel.nAdmissions.Process

@@ -26,11 +26,9 @@ using quateBex;
 
 using clUtility;
 
-using clSharedServices;
 
 using sellaRel.nAdmissions.Support;
 
-using clCache;
 
 using clEnum;
 

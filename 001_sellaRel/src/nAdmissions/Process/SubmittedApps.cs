@@ -1,9 +1,7 @@
-using Common.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using quateBex;
-using Common;
 using System.Data.Common;
 using clEnum;
 using quateBex.nDalInterfaces;

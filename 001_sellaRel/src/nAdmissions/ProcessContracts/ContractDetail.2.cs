@@ -10,7 +10,6 @@ using clConn;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nDalInterfaces;
-using clFileUtils.nLocal;
 using sellaRel.nEnrollmentContract;
 
 using Newtonsoft.Json;

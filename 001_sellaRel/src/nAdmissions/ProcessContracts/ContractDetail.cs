@@ -10,16 +10,11 @@ using quateBex.nDalInterfaces;
 using sellaRel.nEnrollmentContract.ContractPayments;
 using sellaRel.nPayments;
 using sellaRel.nAccountConfig;
-using clFinancial.nFinancial;
 using System.Web.UI;
-using clCCProcessing.nBBPayElteLix;
-using clCCProcessing;
 
 using sellaRel.nEnrollmentContract.ContractDocuments;
 using Eltelix.AppFx.BBPay.WebServices;
 using quateBex.nBusObjInterfaces.nAdmissions;
-using clSharedServices.Interface.Payment.Models;
-using clInterfaces;
 
 namespace sellaRel.nAdmissions.ProcessContracts
 {

@@ -14,9 +14,7 @@ using quateBex.nDalFactory;
 using quateBex.nDalInterfaces;
 
 using clEnum = clEnum.cEnum;
-using cCCPUtils = clCCProcessing.nUtils.cCCUtils;
 
-using clCCProcessing;
 using clCCProcessing.nUtils;
 using clCCProcessing.nGateway;
 using sellaRel.nTools;

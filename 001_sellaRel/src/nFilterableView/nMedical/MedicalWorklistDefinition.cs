@@ -15,7 +15,6 @@ using sellaRel.nFilterableView.nFilter.nSchoolInfo;
 using sellaRel.nFilterableView.nFilter;
 using sellaRel.nFilterableView.nFilter.nUserManagement;
 using sellaRel.nFilterableView.nFilter.nMedical;
-using clSharedServices.nEnum;
 using sellaRel.nMedical;
 using sellaRel.nSchoolInfo;
 

@@ -13,7 +13,6 @@ using quateBex;
 using quateBex.nDalInterfaces;
 using System.Runtime.Serialization;
 using clEnum;
-using clUtilities;
 
 
 namespace sellaRel.nFormsCommerce.nStore

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Data;
 using sellaRel;
 using clConn;
-using clCCProcessing;
 using NLog;
 using quateBex;
 using quateBex.nDalInterfaces;

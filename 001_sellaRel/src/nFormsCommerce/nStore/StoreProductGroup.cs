@@ -8,10 +8,8 @@
 using System.Collections.Generic;
 using System.Data;
 
-using clUtilities;
 using quateBex;
 using quateBex.nDalInterfaces;
-using clFileUtils;
 using System.Runtime.Serialization;
 
 namespace sellaRel.nFormsCommerce.nStore

@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Runtime.Serialization;
-using clUtilities;
 using quateBex;
 using quateBex.nDalInterfaces;
 using clEnum;

@@ -5,7 +5,6 @@
  */
 using System.Runtime.Serialization;
 
-using clUtilities;
 using quateBex;
 using quateBex.nDalInterfaces;
 

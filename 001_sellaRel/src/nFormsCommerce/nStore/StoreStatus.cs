@@ -9,7 +9,6 @@ using System.Data;
 using System.Runtime.Serialization;
 using quateBex;
 using quateBex.nDalInterfaces;
-using clUtilities;
 
 namespace sellaRel.nFormsCommerce.nStore
 {

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using quateBex;
-using clUtilities;
 
 namespace sellaRel.nMedical.ContactCard
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using sellaRel.nMedical.ContactCard;
-using clUtilities;
 using quateBex;
 using quateBex.nDalInterfaces;
 

@@ -32,7 +32,6 @@ using quateBex.nBusObjInterfaces.nMobile.nOld;
 using quateBex.nBusObjInterfaces;
 using clEnum.cEnum;
 
-using clSharedServices;
 using x = sellaRel;
 
 namespace sellaRel.nMobile.nOld

@@ -29,7 +29,6 @@ using quateBex.nBusObjInterfaces.nMobile;
 using clEnum.cEnum;
 
 
-using clSharedServices;
 using x = sellaRel;
 
 namespace sellaRel.nMobile.nOld

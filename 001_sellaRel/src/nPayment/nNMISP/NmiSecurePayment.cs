@@ -19,7 +19,6 @@ using sellaRel.nDataDirect;
 using sellaRel.nSchoolInfo;
 using clCCProcessing.nUtils;
 using clEnum;
-using clUtilities.nUtilities;
 using NLog;
 
 namespace sellaRel.nPayment.nNMISP

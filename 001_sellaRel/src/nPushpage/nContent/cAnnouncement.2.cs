@@ -8,11 +8,8 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using sellaRel.nControl.nQuery;
 using quateBex;
-using clSiteUtilities;
-using clCBO;
 using clEnum;
 using nUtility;
-using nContext;
 
 namespace sellaRel.nPushpage.nContent
 {

@@ -3,11 +3,8 @@
  */
 using System.Data.SqlClient;
 using quateBex;
-using clSiteUtilities;
-using clCBO;
 using clEnum;
 using nUtility;
-using nContext;
 
 namespace sellaRel.nPushpage.nContent
 {
