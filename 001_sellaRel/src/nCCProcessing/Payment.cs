@@ -270,7 +270,7 @@ namespace sellaRel.nCCProcessing
 
                         case cEnum.CCGatewayEnum.BBMS:
                         {
-                            var paymentBbms = new cPaymentBBMS(ref ccpAcctInfo, ccpProcInfo);
+                            var paymentBbms = new Gateways.GatewayBBMS(ref ccpAcctInfo, ccpProcInfo);
                             paymentBbms.ProcessPayment(ref ccpAcctInfo, ccpProcInfo);
                             success = ccpAcctInfo.CCPTransComplete;
                             paymentBbms = null;

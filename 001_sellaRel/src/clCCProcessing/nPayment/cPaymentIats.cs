@@ -1,0 +1,22 @@
+/*
+ * Card and bank payments through the iATS gateway.
+ */
+using clCCProcessing.nGateway;
+using clCCProcessing.nUtils;
+
+namespace clCCProcessing.nPayment
+{
+    public class cPaymentIats : GatewayBase
+    {
+        public cPaymentIats(ref CCPAccountInfo acctInfo, CCPProcessingInfo proccInfo)
+            : base(ref acctInfo, proccInfo)
+        {
+        }
+
+        /// <summary>Sends the payment given to the constructor; the outcome is written into acctInfo.</summary>
+        public string ProcessPayment(ref CCPAccountInfo acctInfo)
+        {
+            return SendPayment(ref acctInfo, ProccInfo, "iATS");
+        }
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * The gateways on offer.
+ */
+namespace clSharedServices.nBBPS
+{
+    public class GatewayDetailListReply
+    {
+        public GatewayDetail[] Details { get; set; }
+    }
+}

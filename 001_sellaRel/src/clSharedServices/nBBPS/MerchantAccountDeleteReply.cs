@@ -1,0 +1,9 @@
+/*
+ * Answer to MerchantAccountDeleteRequest.
+ */
+namespace clSharedServices.nBBPS
+{
+    public class MerchantAccountDeleteReply
+    {
+    }
+}

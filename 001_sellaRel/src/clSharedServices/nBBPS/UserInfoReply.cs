@@ -1,0 +1,9 @@
+/*
+ * Answer to UserInfoRequest.
+ */
+namespace clSharedServices.nBBPS
+{
+    public class UserInfoReply
+    {
+    }
+}
