@@ -48,6 +48,7 @@ public class InstallTests {
         Assert.True(File.Exists(Path.Combine(custom, "BelraNorHost.tlb")));
         Assert.Contains(Directory.GetDirectories(Path.Combine(folder, "events", "Application")), d => Path.GetFileName(d) != "Application");
         Assert.Contains("installed in " + custom, output);
+        Directory.Delete(folder, true);
     }
 
     [Fact]
@@ -58,5 +59,6 @@ public class InstallTests {
         Assert.Equal(1, code);
         Assert.Contains("needs to be installed before this plugin.", output);
         Assert.False(Directory.Exists(Path.Combine(folder, "events")));
+        Directory.Delete(folder, true);
     }
 }
