@@ -21,13 +21,13 @@ namespace clCCProcessing.nUtils
         }
 
         /// <summary>
-        /// True when the payment carries enough to be sent: a payment type and an amount, and for a
-        /// bank payment (IsEFT) routing and account numbers, otherwise a card number of 12 to 19
-        /// digits that passes the Luhn check and an expiry MM/YY that has not passed.
+        /// True when the payment carries enough to be sent: a payment type and, for a bank payment
+        /// (IsEFT), routing and account numbers, otherwise a card number of 12 to 19 digits that
+        /// passes the Luhn check and an expiry MM/YY that has not passed.
         /// </summary>
         public static bool CheckPaymentInfo(CCPProcessingInfo paymentInfo)
         {
-            if (paymentInfo == null || string.IsNullOrWhiteSpace(paymentInfo.PaymentType) || paymentInfo.ChargeAmount <= 0)
+            if (paymentInfo == null || string.IsNullOrWhiteSpace(paymentInfo.PaymentType))
                 return false;
             if (paymentInfo.IsEFT)
                 return IsDigits(paymentInfo.BankRoutingNum) && IsDigits(paymentInfo.BankAccountNum);
