@@ -7,7 +7,6 @@
  * and EventRecurrenceDelete takes a recurrence id.
  */
 using quateBex.nBusObjInterfaces.nContent;
-using quateBex.nDalExceptions;
 using clEnum;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System;

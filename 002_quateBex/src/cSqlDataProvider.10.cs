@@ -18,8 +18,6 @@ using quateBex.nDalInterfaces;
 using quateBex.nProvider;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nContent;
-using quateBex.nProvider.provideStoredProcedures;
-using quateBex.nClass;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using System.Runtime.CompilerServices;

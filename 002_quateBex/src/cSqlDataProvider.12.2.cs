@@ -13,12 +13,7 @@ namespace quateBex
     using clConn;
     using quateBex.nBusObjInterfaces.nAthletics;
     using quateBex.nBusObjInterfaces.nCommon;
-    using quateBex.nBusObjInterfaces.nCommonEnrollment;
-    using quateBex.nBusObjInterfaces.nImport;
     using quateBex.nBusObjInterfaces.nSchool;
-    using quateBex.nBusObjInterfaces.nUser;
-    using quateBex.nConst.nAthletics;
-    using quateBex.nConst.nSchool;
     using quateBex.nDalInterfaces;
     using clGlobal.Security;
     using clUtility;

@@ -12,9 +12,6 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using quateBex.nInterfaces;
-using quateBex.nException;
-using quateBex.nBusObjInterfaces.nAuthorization;
 using quateBex.nBusObjInterfaces.nSecurity;
 using clEnum.nAuthorization;
 using clEnum.nCm;
@@ -30,7 +27,6 @@ using cnDataProvider;
 using clEnum.nAthletics;
 using clEnum.nUser;
 using quateBex.nBusObjInterfaces.nAthletics;
-using quateBex.nBusObjInterfaces.nUser;
 
 namespace quateBex
 {

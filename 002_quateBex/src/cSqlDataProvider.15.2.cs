@@ -15,8 +15,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using clEnum.nPushpage;
 
 using quateBex.nDalInterfaces;
-using quateBex.nDataMapping;
-using quateBex.nMapping;
 using quateBex.nBusObjInterfaces.nGradeBook;
 using quateBex.nBusObjInterfaces.nPushpage;
 

@@ -16,7 +16,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 
 using clEnum;
 using quateBex.nBusObjInterfaces.nPushpage;
-using quateBex.nBusObjInterfaces.nShared;
 using quateBex.nDalInterfaces;
 using clConn.ExceptionLogger;
 

@@ -19,14 +19,8 @@ using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 using quateBex.nDalInterfaces;
-using quateBex.nDBConnect;
 using quateBex.nBusObjInterfaces.nNotification;
-using quateBex.nMobile;
-using quateBex.nUser;
-using quateBex.nSchoolInfo;
 using quateBex.nBusObjInterfaces.nSearch;
-using quateBex.nFile;
-using quateBex.nBusObjInterfaces.nChannel;
 
 
 namespace quateBex

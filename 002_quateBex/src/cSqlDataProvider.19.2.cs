@@ -23,12 +23,9 @@ using clDTO;
 using cDatabaseExceptions;
 
 using clConn;
-using quateBex.nAploDalInterfaces;
-using quateBex.nBusObjInterfaces.nLogManager;
 using clDTO.nThread;
 using clDTO.nAploLogManager;
 
-using quateBex.nBusObjInterfaces.nGradingRubric;
 using clEnum;
 
 namespace quateBex

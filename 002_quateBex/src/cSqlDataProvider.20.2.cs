@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 using quateBex.nDalInterfaces;
-using clBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nCalendar;
 
 namespace quateBex

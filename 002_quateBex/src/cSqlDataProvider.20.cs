@@ -14,9 +14,6 @@ using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using quateBex.nConnectionMaster;
-using quateBex.nGlobal;
-using quateBex.nExceptionHandling;
 using quateBex.nDalInterfaces;
 using quateBex.nProvider;
 

@@ -21,20 +21,11 @@ using System.Xml.Serialization;
 using System.Web;
 using quateBex.nBusObjInterfaces.nMobile;
 using quateBex.nDalInterfaces;
-using quateBex.nBusObjInterfaces.nGroupPages;
 using quateBex.nBusObjInterfaces.nAdmissions;
-using quateBex.misc;
 using quateBex.nBusObjInterfaces.nLearningProfile;
-using quateBex.nBusObjInterfaces.nActivite;
-using quateBex.nBusObjInterfaces.nContracts;
 using quateBex.nBusObjInterfaces.nAward;
 using quateBex.nBusObjInterfaces.nMedical;
-using quateBex.nBusObjInterfaces.nAssessment;
-using quateBex.nBusObjInterfaces.nAdmProcessFile;
 using quateBex.nBusObjInterfaces.nIntegration;
-using quateBex.nBusObjInterfaces.nAdmIntegration;
-using quateBex.nBusObjInterfaces.nStudentTab;
-using quateBex.nBusObjInterfaces.nAwardCredit;
 
 namespace quateBex
 {

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nGradeBook;
-using quateBex.nParameters;
 using System.Data.SqlTypes;
 using clEnum;
 using clConn;

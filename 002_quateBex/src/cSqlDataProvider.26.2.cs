@@ -18,30 +18,10 @@ using System.Collections.Generic;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using clConn;
 using quateBex.nDalInterfaces;
-using quateBex.nUtility;
-using quateBex.nDalResult;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nContent;
 using quateBex.nBusObjInterfaces.nMessage;
-using quateBex.nWh;
-using quateBex.nWh.nWhConsoleAdapter;
-using quateBex.nWh.nWhConsoleAdapter.nWhQuery;
-using quateBex.nGradeBook;
-using quateBex.nSearch;
-using quateBex.nAssignmentCenter;
-using quateBex.nGrading;
-using quateBex.nGradeBook.nDataDirect;
 using quateBex.nDataDirect;
-using quateBex.nContent.nSyllabus;
-using quateBex.nContent.nGradingRubric;
-using quateBex.nContent.nExpectations;
-using quateBex.nContent.nFormContentType;
-using quateBex.nContent.nFormContent;
-using quateBex.nContent.nNewsComment;
-using quateBex.nMessage.nMessagePodium;
-using quateBex.nMessage.nMessage;
-using quateBex.nCss.nStyle;
-using quateBex.nUserFiles.nFile;
 
 
 

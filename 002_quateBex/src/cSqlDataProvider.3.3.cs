@@ -18,7 +18,6 @@ using System.Security.Cryptography;
 using clBusObj;
 using clBO.nQueryTools;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using quateBex.nBusObjInterfaces.nBskUser;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nUserManagement;
 namespace quateBex

@@ -29,16 +29,6 @@ using clEnum.nAttendance;
 using clEnum.nCalendar;
 using clEnum.nAssignment;
 using clEnum.nSecurity;
-using quateBex.nProvider.nSecurity;
-using quateBex.nProvider.nSchool;
-using quateBex.nProvider.nAffinity;
-using quateBex.nProvider.nGradeBook;
-using quateBex.nProvider.nDataDirect;
-using quateBex.nProvider.nSyllabus;
-using quateBex.nProvider.nGradingRubric;
-using quateBex.nProvider.nSearch;
-using quateBex.nProvider.nAdmissions;
-using quateBex.nProvider.nRssReader;
 
 
 namespace quateBex

@@ -11,10 +11,6 @@
 using System;
 using System.Data;
 using System.Data.Common;
-using quateBex.nBusInterfaces.nAccountInfo;
-using quateBex.nBusInterfaces.nCalendar;
-using quateBex.nBusInterfaces.nCoreP3Api;
-using quateBex.nBusInterfaces.nTask;
 using quateBex.nBusObjInterfaces.nP3Engine;
 using quateBex.nDalInterfaces;
 using quateBex.nProvider;
@@ -22,8 +18,6 @@ using clEnum.nAccountInfo.nAddress;
 using clEnum.nAccountInfo.nEmergencyContact;
 using clEnum.nAccountInfo.nPhone;
 using clEnum.nScholasticManager.wSpecific.nAssignment;
-using quateBex.SqlProvider.nP3Engine;
-using quateBex.SqlProvider.nGradeBook;
 using quateBex.nBusObjInterfaces.nGradeBook;
 
 

@@ -13,13 +13,11 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using System.Diagnostics.CodeAnalysis;
 using System.Collections.Generic;
-using quateBex.nBusObjInterfaces.nCode;
 using quateBex.nBusObjInterfaces.nContent;
 using quateBex.nBusObjInterfaces.nMessage;
 using quateBex.nDalInterfaces;
 using quateBex.nDataDirect;
 using quateBex.nProvider;
-using quateBex.nUtilityFactory;
 using clConn;
 using clConn.nAdp.nSqlServer;
 

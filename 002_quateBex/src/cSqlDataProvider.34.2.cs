@@ -9,7 +9,6 @@ using quateBex.nBusObjInterfaces.nNotification;
 using System.Xml;
 using quateBex.nBusObjInterfaces.nSearch;
 using System.Data.Common;
-using quateBex.nBusObjInterfaces.nReports;
 using quateBex.nBusObjInterfaces.nSchool;
 using quateBex.nBusObjInterfaces.nEmergencyBulletin;
 using quateBex.nBusObjInterfaces.nMonitorTeam;

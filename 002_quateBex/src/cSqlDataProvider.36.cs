@@ -14,7 +14,6 @@ using System.Data.Common;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using quateBex.nBusObj;
 using quateBex.nDalInterfaces;
 using clConn.SSDB;
 using clUtility;
@@ -22,7 +21,6 @@ using clUtility.nGrading;
 using clUtility.nWindow;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
-using quateBex.nBusObjInterfaces.nControls;
 using System.Xml;
 
 namespace quateBex

@@ -7,13 +7,12 @@ using quateBex.nDalInterfaces;
 using clEnum;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data;
-using quateBex.nBusinessObjects;
-using quateBex.nBusObjInterfaces.nTurn;
 using quateBex.nBusObjInterfaces.nSchedule;
 using quateBex.nBusObjInterfaces.nOnlineApplication;
 using quateBex.nBusObjInterfaces.nOnlineApplication.CreateAccount;
 using quateBex.nBusObjInterfaces.nSchool;
 using quateBex.nBusObjInterfaces.nVenue;
+using IBlock = quateBex.nBusObjInterfaces.nSchool.IBlock;
 
 namespace quateBex
 {

@@ -7,8 +7,6 @@ using clConn;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using quateBex.nBusObjInterfaces.nAssessment;
-using quateBex.nBusObjInterfaces.nAssignments;
 using quateBex.nBusObjInterfaces.nCalendar;
 using quateBex.nBusObjInterfaces.nInquiry;
 using quateBex.nBusObjInterfaces.nInterests;

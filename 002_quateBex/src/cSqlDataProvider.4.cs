@@ -16,10 +16,8 @@ using System.Diagnostics.CodeAnalysis;
 using quateBex.nDalInterfaces;
 using clEnum;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using quateBex.nExceptions;
 
 using nGlobal.Resources;
-using quateBex.nBusObjInterfaces.nMobileManagement;
 using quateBex.nBusObjInterfaces.nUserManagement;
 
 

@@ -16,9 +16,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Transactions;
 using quateBex.nDalInterfaces;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using quateBex.nGradBook;
 using quateBex.nDataDirect;
-using quateBex.nOnlAwards;
 
 namespace quateBex
 {

@@ -14,17 +14,9 @@ using System.Data;
 using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
 using quateBex.nBusObjInterfaces;
-using quateBex.nBusObjInterfaces.nAnnouncement;
-using quateBex.nBusObjInterfaces.nMessagePodium;
-using quateBex.nBusObjInterfaces.nPageCenter.nContent;
-using quateBex.nBusObjInterfaces.nPageCenter.nForm;
 using quateBex.nDalInterfaces;
-using quateBex.nDataParam;
-using quateBex.nSchool;
 using clConn.nConn;
-using quateBex.nDataParam.nUser;
 using quateBex.nBusObjInterfaces.nCCProcessing;
-using quateBex.nDataMapping;
 using quateBex.nProvider;
 using clEnum.nDataDirect;
 using clConn.nNoSql;
@@ -32,7 +24,6 @@ using System.Data.SqlClient;
 using System.Security.Principal;
 using System.Security.Cryptography;
 using clEnum.nEntity;
-using quateBex.nDalInterfaces.nSchoolForm;
 
 namespace quateBex
 {

@@ -19,7 +19,6 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nCCProcessing;
 using quateBex.nBusObjInterfaces.nSchool;
 using quateBex.nBusObjInterfaces.nContent;
-using quateBex.nBusObjInterfaces.nContentElementContainer;
 using quateBex.nBusObjInterfaces.nEmergencyBulletin;
 
 using quateBex.nDalInterfaces;

@@ -8,13 +8,10 @@
  * the command or sent as DBNull, and three default bulletin board methods share one procedure,
  * choosing its action by which parameters they add.
  */
-using quateBex.nBusObjInterfaces.nAffiliation;
 using quateBex.nBusObjInterfaces.nGroups;
 using quateBex.nBusObjInterfaces.nInquiry;
 using quateBex.nBusObjInterfaces.nLog;
 using quateBex.nBusObjInterfaces.nPortal;
-using quateBex.nBusObjInterfaces.nReports;
-using quateBex.nBusObjInterfaces.nReportService;
 using quateBex.nBusObjInterfaces.nUserManagement;
 using quateBex.nDalInterfaces;
 using quateBex.nProvider;

@@ -18,22 +18,15 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using clEnum;
 using clConn;
 
-using quateBex.nDalEnums;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nSecurity;
 using quateBex.nBusObjInterfaces.nGroups;
 using quateBex.nDalInterfaces;
 using quateBex.nProvider;
 using quateBex.nBusObjInterfaces.nEmergencyBulletin;
-using quateBex.nBusObjInterfaces.nEnrollment;
-using quateBex.nBusObjInterfaces.nForm;
-using quateBex.nBusObjInterfaces.nLearningManagement;
-using quateBex.nBusObjInterfaces.nNews;
-using quateBex.nBusObjInterfaces.nOnlineApp;
 using quateBex.nBusObjInterfaces.nSchool;
 using quateBex.nBusObjInterfaces.nSchoolInfo;
 using quateBex.nBusObjInterfaces.nSearch;
-using quateBex.nBusObjInterfaces.nSports;
 using System.Diagnostics.CodeAnalysis;
 
 namespace quateBex

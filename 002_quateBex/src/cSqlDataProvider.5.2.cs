@@ -17,33 +17,8 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using clConn;
 using clEnum;
 using quateBex.nDalInterfaces;
-using quateBex.nCallingDetailRecord;
-using quateBex.nContactCenter;
-using quateBex.nContest;
 using quateBex.nDataDirect;
-using quateBex.nDualEnrollment;
-using quateBex.nEmail;
-using quateBex.nFormsCommerce;
-using quateBex.nILP;
-using quateBex.nMedicalAlert;
-using quateBex.nP3Engine;
-using quateBex.nAdmAppTester;
-using quateBex.nData.nEmergencyBulletinBoard;
-using quateBex.nData.nResourceBoard;
-using quateBex.nData.nOfficialNote;
-using quateBex.nLogging;
-using quateBex.nAdmissionsTest;
-using quateBex.nAudit;
-using quateBex.nScheduleMaker;
-using quateBex.nPeopleFinder;
-using quateBex.nAssignmentCenter;
 using System.Web.UI.WebControls;
-using quateBex.nMediaFile;
-using quateBex.nAdmProcessFile;
-using quateBex.nData.nEE;
-using quateBex.nForm;
-using quateBex.nForm.nQuestionFile;
-using quateBex.nSqlDataProviderHelper;
 
 namespace quateBex
 {

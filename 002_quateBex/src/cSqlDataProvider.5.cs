@@ -16,11 +16,6 @@ using clConn;
 using clEnum;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
-using quateBex.nBusObjInterfaces.nEducationSearch;
-using quateBex.nBusObjInterfaces.nMessageBoard;
-using quateBex.nBusObjInterfaces.nCommunication;
-using quateBex.nBusObjInterfaces.nReceivedEmailNotification;
-using quateBex.nEducation;
 
 namespace quateBex
 {

@@ -18,37 +18,11 @@ using clUtility;
 using quateBex.nBusObjInterfaces.nGroups;
 using clUtility.nExceptions;
 using quateBex.nDalInterfaces;
-using quateBex.nDalInterfaces.nGroups;
-using quateBex.nDalInterfaces.nAccess;
 using quateBex.nBusObjInterfaces.nSecurity;
-using quateBex.nDalInterfaces.nSecurity;
 using quateBex.nBusObjInterfaces;
-using quateBex.nDalInterfaces.nAttendance;
 using quateBex.nBusObjInterfaces.nAttendance;
-using quateBex.nDalInterfaces.nCalendar;
 using quateBex.nBusObjInterfaces.nCalendar;
-using quateBex.nDalInterfaces.nContent;
 using quateBex.nBusObjInterfaces.nContent;
-using quateBex.nBusObjInterfaces.nPools;
-using quateBex.nDalInterfaces.nRegistration;
-using quateBex.nDalInterfaces.nAssignmentCenter;
-using quateBex.nBusObjInterfaces.nAssignmentCenter;
-using quateBex.nBusObjInterfaces.nSocial;
-using quateBex.nDalInterfaces.nGradeBook;
-using quateBex.nDalInterfaces.nAdvanced;
-using quateBex.nDalInterfaces.nFormsCommerce;
-using quateBex.nDalInterfaces.nDataDirect;
-using quateBex.nDalInterfaces.nSyllabus;
-using quateBex.nDalInterfaces.nDashboard;
-using quateBex.nDalInterfaces.nDiscussion;
-using quateBex.nBusObjInterfaces.nDashboard;
-using quateBex.nDalInterfaces.nRssReader;
-using quateBex.nDalInterfaces.nOnlineSignup;
-using quateBex.nDalInterfaces.nOnlineApplication;
-using quateBex.nDalInterfaces.nCategory;
-using quateBex.nDalInterfaces.nAdvertising;
-using quateBex.nDalInterfaces.nAutotask;
-using quateBex.nDalInterfaces.nSchoolAdministration;
 
 namespace quateBex
 {

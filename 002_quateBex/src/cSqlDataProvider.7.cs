@@ -19,8 +19,6 @@ using quateBex.nProvider;
 using quateBex.nDalInterfaces;
 using System.Data.SqlClient;
 using System.Xml;
-using quateBex.nBusObjInterfaces.nPerformanceHistory;
-using quateBex.nBusObjInterfaces.nLogging;
 using quateBex.nBusObjInterfaces.nSchoolInfo;
 using Database = Microsoft.Practices.EnterpriseLibrary.Data.Database;
 using IDataReader = System.Data.IDataReader;

@@ -14,7 +14,6 @@ using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using clEnum;
-using quateBex.nBusObjInterfaces.nApplication;
 using quateBex.nProvider;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nContent;

@@ -13,8 +13,6 @@ using System.Data.Common;
 
 using quateBex.nBusObjInterfaces.nAttendance;
 using quateBex.nBusObjInterfaces.nAthletics;
-using quateBex.nBusObjInterfaces.nAssessments;
-using quateBex.nConstants;
 using quateBex.nDalInterfaces;
 
 namespace quateBex

@@ -16,9 +16,6 @@ using nBusObjInterfaces = quateBex.nBusObjInterfaces;
 using System.Data.SqlTypes;
 using clConn;
 using quateBex.nDalInterfaces;
-using nBusObjClasses = quateBex.nBusObjClasses;
-using nBusObjInterfaces_old = quateBex.nBusObjInterfaces_old;
-using nBusObjClasses_old = quateBex.nBusObjClasses_old;
 
 
 namespace quateBex

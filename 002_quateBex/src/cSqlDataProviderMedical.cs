@@ -17,7 +17,6 @@ using clBusObj;
 using clBusObj.nSecurity;
 using clConn;
 
-using clBusObjInterfaces.nMedical;
 using quateBex.nBusObjInterfaces.nMedical;
 using clCommon;
 using clCommon.nTable;

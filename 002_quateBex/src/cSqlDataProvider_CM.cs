@@ -3,7 +3,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using quateBex.nBusObjInterfaces.nAdmissions;
-using quateBex.nTable;
 using Interfaces.Campus.Core;
 using quateBex.nDalInterfaces;
 using System.Web;
@@ -509,5 +508,22 @@ namespace quateBex
                 return _db.GetParameterValueOrDefault<int>( dbCommand, "@decision_id" );
             }
         }
+
+		public int ContractTypeSave(IContractType contractType)
+		{
+			using (DbCommand dbCommand = _db.GetStoredProcCommand( "dbo.si_adm_contract_type_save" ))
+			{
+				_db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+				_db.AddInOutParameter(dbCommand, "@contract_type_id", DbType.Int32, contractType.ContractTypeId);
+				_db.AddInParameter(dbCommand, "@short_description", DbType.String, contractType.ContractTypeName);
+				_db.AddInParameter(dbCommand, "@sort_order", DbType.Int32, contractType.SortOrder);
+				_db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, contractType.last_modify_user_id);
+				// The value written back to an in-out parameter is readable only after execution,
+				// which is why the read follows ExecuteNonQuery.
+				_db.ExecuteNonQuery(dbCommand);
+
+				return _db.GetParameterValueOrDefault<int>(dbCommand, "@contract_type_id");
+			}
+		}
     }
 }

@@ -3,7 +3,6 @@ using System;
 using System.Data;
 using clEnum.nEnum;
 using clEnum.cEnum;
-using quateBex.nBusObjInterfaces.nSection;
 #endregion
 namespace quateBex.nDalInterfaces {
     public interface IDbDataProviderForDV {

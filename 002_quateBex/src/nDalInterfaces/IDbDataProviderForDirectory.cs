@@ -11,8 +11,6 @@
 using System.Data;
 using System.Linq;
 using quateBex.nBusObjInterfaces.nDirectory;
-using quateBex.nBusObjInterfaces.nRole;
-using quateBex.nDataHelper;
 
 namespace quateBex.nDalInterfaces
 {

@@ -1,5 +1,4 @@
 using quateBex.nBusObjInterfaces.nContent;
-using quateBex.nDataHelper;
 using System;
 using System.Collections.Generic;
 using System.Data;

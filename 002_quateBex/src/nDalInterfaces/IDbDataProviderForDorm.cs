@@ -1,4 +1,3 @@
-using quateBex.nDataHelper;
 using System.Data;
 
 namespace quateBex.nDalInterfaces

@@ -7,6 +7,7 @@
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nBusObjInterfaces.nEnrollmentContract;
 using System.Data;
+using IContractType = quateBex.nBusObjInterfaces.nEnrollmentContract.IContractType;
 
 namespace quateBex.nDalInterfaces
 {

@@ -2,7 +2,6 @@
  * Declares the save and delete of playing fields; the save takes the room id, name, number,
  * capacity and directions, with capacity passed as a string.
  */
-using quateBex.nBusObjInterfaces.nRoom;
 
 namespace quateBex.nDalInterfaces
 {

@@ -1,5 +1,4 @@
 using System.Data;
-using quateBex.nBusObjInterfaces.nPoll;
 
 
 namespace quateBex.nDalInterfaces

@@ -11,8 +11,6 @@ using System;
 using System.Data;
 
 using clEnum;
-using quateBex.nDB;
-using dbg = quateBex.nDB.clDBGlobals;
 
 using clBOI = quateBex.nBusObjInterfaces;
 

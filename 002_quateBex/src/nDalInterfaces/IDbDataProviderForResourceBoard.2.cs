@@ -3,7 +3,6 @@
  * fetching, settling pending changes, deleting and reordering them. It also checks a link for a
  * user and IP address.
  */
-using quateBex.nBusObjInterfaces.nResourceBoard;
 using System.Data;
 
 namespace quateBex.nDalInterfaces

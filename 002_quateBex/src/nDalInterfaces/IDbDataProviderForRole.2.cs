@@ -7,7 +7,6 @@ using System.Data;
 using System.Data.SqlClient;
 using BPDataProvider;
 using System.Web;
-using quateBex.nDalParams;
 using clEnum;
 
 namespace quateBex.nDalInterfaces

@@ -6,8 +6,6 @@
  */
 using System.Data;
 
-using quateBex.nDalBase;
-using quateBex.nDalParams;
 using quateBex.nBusObjInterfaces.nSchool;
 using BPDataProvider;
 

@@ -11,7 +11,6 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using clEnum;
-using quateBex.nDalParams;
 using System.Web;
 
 namespace quateBex.nDalInterfaces

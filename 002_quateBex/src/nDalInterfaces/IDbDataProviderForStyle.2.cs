@@ -8,8 +8,6 @@ using BPDataProvider;
 using clEnum;
 using System.Web;
 
-using quateBex.nDalBase;
-using quateBex.nDalParams;
 
 namespace quateBex.nDalInterfaces
 {

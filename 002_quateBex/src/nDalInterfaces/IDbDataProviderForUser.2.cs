@@ -12,7 +12,6 @@ using System.Data;
 using quateBex.nBusObjInterfaces.nSchoolInfo;
 using quateBex.nBusObjInterfaces.nUserManagement;
 using quateBex.nBusObjInterfaces.nIntegration;
-using quateBex.nBusObjInterfaces.nIntegration.Vendor;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nSecurity;
 using clEnum.cEnum;

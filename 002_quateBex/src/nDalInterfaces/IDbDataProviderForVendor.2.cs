@@ -9,7 +9,6 @@ using System;
 using System.Data;
 
 using quateBex.nBusObjInterfaces.nSecurity;
-using quateBex.nBusObjInterfaces.nIntegration.Vendor;
 
 namespace quateBex.nDalInterfaces
 {

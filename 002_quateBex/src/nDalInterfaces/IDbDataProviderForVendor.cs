@@ -8,7 +8,6 @@
 using System;
 using System.Data;
 using clEnum.cEnum;
-using quateBex.nBusObjInterfaces.nIntg;
 using quateBex.nBusObjInterfaces.nGroups;
 
 namespace quateBex.nDalInterfaces

@@ -19,6 +19,7 @@ using quateBex.nBusObjInterfaces.nEnrollmentContract;
 using quateBex.nBusObjInterfaces.nIntermediateLM;
 using quateBex.nDalInterfaces;
 using clEnum;
+using IContractType = quateBex.nBusObjInterfaces.nEnrollmentContract.IContractType;
 
 #endregion
 

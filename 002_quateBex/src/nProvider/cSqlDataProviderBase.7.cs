@@ -19,7 +19,6 @@ using clEnum.nEnum;
 using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
-using quateBex.nBusObjInterfaces.nEnrollmentPlanner;
 using quateBex.nBusObjInterfaces.nSchedule;
 using quateBex.nBusObjInterfaces.nMedical;
 

@@ -22,7 +22,6 @@ using IAdmChecklist = quateBex.nBusObjInterfaces.nAdmissionsChecklist.IAdmCheckl
 using IAdmChecklistCandidateApply = quateBex.nBusObjInterfaces.nAdmissionsChecklist.IAdmChecklistCandidateApply;
 using IAdmChecklistStep = quateBex.nBusObjInterfaces.nAdmissionsChecklist.IAdmChecklistStep;
 using IAdmChecklistStepSort = quateBex.nBusObjInterfaces.nAdmissionsChecklist.IAdmChecklistStepSort;
-using IAdmChecklistItemSection = quateBex.nBusObjInterfaces.nAdmissionsChecklist.IAdmChecklistItemSection;
 using IAdmChecklistItem = quateBex.nBusObjInterfaces.nAdmissionsChecklist.IAdmChecklistItem;
 using clConn.nConn;
 using System.Data.Common;

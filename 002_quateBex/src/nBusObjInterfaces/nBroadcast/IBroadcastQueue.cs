@@ -3,7 +3,6 @@
  * send times and a transmission error flag and message.
  */
 using System;
-using quateBex.nBusObjs;
 using clEnum;
 
 namespace quateBex.nBusObjInterfaces.nBroadcast

@@ -2,7 +2,6 @@
  * Holds a whitelist entry that ties a user, and optionally an Ec user with name and relationship,
  * to a destination address or number.
  */
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nBroadcast
 {

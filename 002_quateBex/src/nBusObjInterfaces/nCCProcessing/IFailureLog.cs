@@ -3,7 +3,6 @@
  * optional links to an instance, transaction and Ps log, and card holder, last four, expiry and
  * IIN strings taken from a transaction response.
  */
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCCProcessing
 {

@@ -5,7 +5,6 @@
  * are non-nullable Guids, so every row carries a value for both.
  */
 using System;
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCCProcessing
 {

@@ -2,7 +2,6 @@
  * Holds the billing street, city, state, post code and country for one recurring payment, keyed by
  * RecurringPaymentId.
  */
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCCProcessing
 {

@@ -3,7 +3,6 @@
  * payment type, and expiry as separate month and year integers.
  */
 using System;
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCCProcessing
 {

@@ -5,7 +5,6 @@
  * address fields repeat those of IRecurringPaymentAddress on the same record.
  */
 using System;
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCCProcessing
 {

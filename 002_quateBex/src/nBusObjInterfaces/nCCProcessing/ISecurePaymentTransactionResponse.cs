@@ -4,7 +4,6 @@
  * address with phone and email, and a cart Guid.
  */
 using System;
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCCProcessing
 {

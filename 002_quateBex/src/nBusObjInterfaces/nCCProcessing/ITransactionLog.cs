@@ -3,7 +3,6 @@
  * handling date, client IP, and optional instance, Ps log and recurring payment links.
  */
 using System;
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCCProcessing
 {

@@ -5,7 +5,6 @@
  * absent.
  */
 using System;
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCalendar
 {

@@ -2,7 +2,6 @@
  * Holds a calendar category's id, name, description, sort position and two flags, AddInd and
  * SortInd.
  */
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCalendar
 {

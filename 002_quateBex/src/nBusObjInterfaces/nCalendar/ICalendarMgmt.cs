@@ -3,7 +3,6 @@
  * delete indicators, nav display, access and filter rules as XML with text descriptions, colours,
  * mode and a practice flag.
  */
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCalendar
 {

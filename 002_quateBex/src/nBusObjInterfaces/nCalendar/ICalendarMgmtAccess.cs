@@ -1,7 +1,6 @@
 /*
  * Pairs a persona and a role, each by id and description, with a sort order and a selected flag.
  */
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCalendar
 {

@@ -2,7 +2,6 @@
  * Set of flags for calendar actions: iCal use and adding events, games, practices, discussions,
  * assignments and assessments.
  */
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCalendar
 {

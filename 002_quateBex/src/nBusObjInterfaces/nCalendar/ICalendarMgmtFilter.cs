@@ -4,7 +4,6 @@
  * refresh date. PublicInd is an int, unlike the boolean flags beside it.
  */
 using System;
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCalendar
 {

@@ -1,7 +1,6 @@
 /*
  * Links a filter id to one role, given by id and description.
  */
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCalendar
 {

@@ -4,7 +4,6 @@
  * string.
  */
 using System;
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCalendar
 {

@@ -3,7 +3,6 @@
  * display name, colours, sort order, selected and fetched flags, filters as XML, and the child
  * name and photo it belongs to.
  */
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCalendar
 {

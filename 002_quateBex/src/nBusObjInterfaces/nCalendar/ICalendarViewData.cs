@@ -5,7 +5,6 @@
  * registration, assessment, drop box and grade fields are all optional.
  */
 using System;
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCalendar
 {

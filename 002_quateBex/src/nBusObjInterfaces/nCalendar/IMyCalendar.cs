@@ -3,7 +3,6 @@
  * keys, sort order, association, owner and photo, edit, owner, practice and selected flags, and
  * the calendar as XML.
  */
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCalendar
 {

@@ -1,7 +1,6 @@
 /*
  * Exposes a category id and name, both strings marked DBNotExposed.
  */
-using quateBex.nAttributes;
 
 namespace quateBex.nBusObjInterfaces.nCommon
 {

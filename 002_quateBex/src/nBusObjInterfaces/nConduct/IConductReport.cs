@@ -4,7 +4,6 @@
  * and status, and a send flag.
  */
 using System;
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nConduct
 {

@@ -1,7 +1,6 @@
 /*
  * Holds a level number, a points flag and the last modifying user id.
  */
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nConduct
 {

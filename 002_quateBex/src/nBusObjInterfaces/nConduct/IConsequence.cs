@@ -1,7 +1,6 @@
 /*
  * Holds a consequence's optional id, description, sort order and inactive flag.
  */
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nConduct
 {

@@ -3,7 +3,6 @@
  * faculty access flags, optional points, and grade level, access group and consequence lists as
  * XML strings.
  */
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nConduct
 {

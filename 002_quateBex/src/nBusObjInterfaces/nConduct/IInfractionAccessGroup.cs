@@ -1,7 +1,6 @@
 /*
  * Holds an infraction access group's id, name, description and sort order.
  */
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nConduct
 {

@@ -3,7 +3,6 @@
  * and expiry dates, a shared flag and a Timestamp string.
  */
 using System;
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nContent
 {

@@ -2,7 +2,6 @@
  * Holds one affinity member: first, last and member name, bio, sort order, and its category id and
  * name.
  */
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nContent
 {

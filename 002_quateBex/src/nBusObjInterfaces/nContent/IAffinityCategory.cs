@@ -3,7 +3,6 @@
  * URL, an int UsedIn, and security roles as XML.
  */
 using quateBex.nBusObjInterfaces.nCommon;
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nContent
 {

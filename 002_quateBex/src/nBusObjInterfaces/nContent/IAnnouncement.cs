@@ -2,7 +2,6 @@
  * Holds an announcement's id, headline, author and description, plus a flag for sending a
  * notification.
  */
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nContent
 {

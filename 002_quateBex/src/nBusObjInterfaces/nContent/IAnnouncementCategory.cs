@@ -3,7 +3,6 @@
  * XML.
  */
 using quateBex.nBusObjInterfaces.nCommon;
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nContent
 {

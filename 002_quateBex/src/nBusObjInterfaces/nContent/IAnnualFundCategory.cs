@@ -4,7 +4,6 @@
  */
 using System;
 using quateBex.nBusObjInterfaces.nCommon;
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nContent
 {

@@ -3,7 +3,6 @@
  * security roles XML.
  */
 using quateBex.nBusObjInterfaces.nCommon;
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nContent
 {

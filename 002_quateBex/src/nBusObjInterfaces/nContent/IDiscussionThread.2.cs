@@ -1,5 +1,4 @@
 using System;
-using quateBex.nBusObjs.nContent;
 using clEnum.cEnum;
 
 namespace quateBex.nBusObjInterfaces.nContent

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using quateBex.nBusObjs.nContent;
 using quateBex.nBusObjInterfaces.nContent;
 
 namespace quateBex.nBusObjInterfaces.nContent

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using quateBex.nBusObjs.nContent;
 
 namespace quateBex.nBusObjInterfaces.nContent
 {

@@ -1,5 +1,4 @@
 using System;
-using quateBex.nBusObjs.nContent;
 
 namespace quateBex.nBusObjInterfaces.nContent
 {

@@ -1,4 +1,3 @@
-using quateBex.nBusObjs.nContent;
 
 namespace quateBex.nBusObjInterfaces.nContent
 {

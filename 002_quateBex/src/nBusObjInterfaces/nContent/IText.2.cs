@@ -1,4 +1,3 @@
-using quateBex.nBusObjs.nContent;
 using quateBex.nBusObjInterfaces.nContent;
 
 namespace quateBex.nBusObjInterfaces.nContent

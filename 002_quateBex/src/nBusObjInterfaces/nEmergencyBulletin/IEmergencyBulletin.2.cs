@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using quateBex.nBusObjInterfaces.nContent;
-using quateBex.nBusObjs.nEmergencyBulletin;
 
 namespace quateBex.nBusObjInterfaces.nEmergencyBulletin
 {

@@ -1,5 +1,4 @@
 using System;
-using quateBex.nBusObjs.nEnrollmentContract;
 using quateBex.nBusObjInterfaces.nEnrollmentContract;
 
 namespace quateBex.nBusObjInterfaces.nEnrollmentContract

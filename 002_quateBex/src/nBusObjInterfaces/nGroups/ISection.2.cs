@@ -1,5 +1,4 @@
 using System;
-using quateBex.nBusObjs.nGroups;
 using quateBex.nBusObjInterfaces.nSchoolInfo;
 using clEnum.cEnum;
 

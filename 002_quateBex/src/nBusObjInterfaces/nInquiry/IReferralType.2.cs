@@ -1,4 +1,3 @@
-using quateBex.nBusObjs.nInquiry;
 
 namespace quateBex.nBusObjInterfaces.nInquiry
 {

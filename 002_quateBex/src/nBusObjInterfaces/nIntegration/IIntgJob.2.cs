@@ -1,5 +1,4 @@
 using System;
-using quateBex.nBusObjs.nIntegration;
 
 namespace quateBex.nBusObjInterfaces.nIntegration
 {

@@ -1,4 +1,3 @@
-using quateBex.nBusObjs.nInterests;
 
 namespace quateBex.nBusObjInterfaces.nInterests
 {

@@ -1,4 +1,3 @@
-using quateBex.nBusObjs.nIntermediateLM;
 
 namespace quateBex.nBusObjInterfaces.nIntermediateLM
 {

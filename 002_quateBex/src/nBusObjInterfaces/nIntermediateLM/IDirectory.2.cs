@@ -1,5 +1,4 @@
 using System;
-using quateBex.nBusObjs.nIntermediateLM;
 
 namespace quateBex.nBusObjInterfaces.nIntermediateLM {
     public interface IDirectory : IBaseObj

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using quateBex.nBusObjs.nIntermediateLM;
 
 namespace quateBex.nBusObjInterfaces.nIntermediateLM
 {

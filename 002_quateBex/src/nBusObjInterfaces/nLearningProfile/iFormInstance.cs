@@ -10,7 +10,7 @@ namespace   quateBex.nBusObjInterfaces.nLearningProfile
 {
 
 
-    public  interface IFormInstance : quateBex.nBusObjInterfaces.nCommon.IBaseObj
+    public  interface IFormInstance : quateBex.nBusObjInterfaces.IBaseObj
     {
 
         int UserId {get;set;}

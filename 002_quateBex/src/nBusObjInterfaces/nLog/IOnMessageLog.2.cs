@@ -1,5 +1,4 @@
 using System;
-using quateBex.nBusObjs.nLog;
 
 namespace quateBex.nBusObjInterfaces.nLog
 {

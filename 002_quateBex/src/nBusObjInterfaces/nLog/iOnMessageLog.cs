@@ -8,7 +8,7 @@ namespace   quateBex.nBusObjInterfaces.nLog
 {
 
 
-    public interface IOnMessageLog : quateBex.nBusObjInterfaces.nCommon.IBaseObj
+    public interface IOnMessageLog : quateBex.nBusObjInterfaces.IBaseObj
     {
 
         int Id {get;set;}

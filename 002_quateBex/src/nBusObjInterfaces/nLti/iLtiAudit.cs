@@ -4,7 +4,7 @@
  */
 namespace quateBex.nBusObjInterfaces.nLti
 {
-    public interface ILtiAudit : quateBex.nBusObjInterfaces.nCommon.IBaseObj
+    public interface ILtiAudit : quateBex.nBusObjInterfaces.IBaseObj
     {
 
         int auditLogId { get; set; }

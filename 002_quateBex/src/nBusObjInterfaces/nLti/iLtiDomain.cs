@@ -9,7 +9,7 @@ namespace   quateBex.nBusObjInterfaces.nLti
     /// <summary>
     /// This provides domain level settings for ltp Tool Providers and Tool Consumers
     /// </summary>
-    public interface ILtiDomain : quateBex.nBusObjInterfaces.nCommon.IBaseObj
+    public interface ILtiDomain : quateBex.nBusObjInterfaces.IBaseObj
     {
 
         int DomainId { get; set; }

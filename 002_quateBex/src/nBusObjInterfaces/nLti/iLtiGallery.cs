@@ -12,7 +12,7 @@ namespace   quateBex.nBusObjInterfaces.nLti
     /// <summary>
     /// This is the super passport gallery used to configure/define settings around Tool Providers and Tool Consumers
     /// </summary>
-    public interface ILtiGallery : quateBex.nBusObjInterfaces.nCommon.IBaseObj
+    public interface ILtiGallery : quateBex.nBusObjInterfaces.IBaseObj
     {
         int GalleryId { get; set; }
         bool ActiveInd { get; set; }

@@ -12,7 +12,7 @@ namespace   quateBex.nBusObjInterfaces.nLti
     /// <summary>
     /// Holds the data for a specific LTI launch
     /// </summary>
-    public interface ILtiLaunchData : quateBex.nBusObjInterfaces.nCommon.IBaseObj
+    public interface ILtiLaunchData : quateBex.nBusObjInterfaces.IBaseObj
     {
         int ToolId { get; set; }
         /// <summary>

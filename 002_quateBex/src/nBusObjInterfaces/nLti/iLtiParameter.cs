@@ -10,7 +10,7 @@ namespace quateBex.nBusObjInterfaces.nLti
     /// PName is the parameter name ex: LtiOutcome<br/>
     /// PVal stores the parameter value ex: ActiveInd|CreatedDate|ModifiedDate
     /// </summary>
-    public interface ILtiParameter : quateBex.nBusObjInterfaces.nCommon.IBaseObj
+    public interface ILtiParameter : quateBex.nBusObjInterfaces.IBaseObj
     {
         int ParameterId { get; set; }
         int ToolId { get; set; }

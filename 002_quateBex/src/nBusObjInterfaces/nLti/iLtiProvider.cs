@@ -12,7 +12,7 @@ namespace   quateBex.nBusObjInterfaces.nLti
     /// This holds data regardign a tool provider which technically is a kind of "mini" gallery. <br/>
     /// It holds the default properites for the tools it contains, just like the ltiGallery.
     /// </summary>
-    public interface ILtiProvider : quateBex.nBusObjInterfaces.nCommon.IBaseObj
+    public interface ILtiProvider : quateBex.nBusObjInterfaces.IBaseObj
     {
 
         int ProviderId { get; set; }

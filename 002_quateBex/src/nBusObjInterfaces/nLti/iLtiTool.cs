@@ -12,7 +12,7 @@ namespace quateBex.nBusObjInterfaces.nLti
     /// The base level LTI tool object. While this is a beast of an object, a good deal
     /// of it is simply carry-forward settings from domains, providers or the gallery.
     /// </summary>
-    public interface ILtiTool : quateBex.nBusObjInterfaces.nCommon.IBaseObj
+    public interface ILtiTool : quateBex.nBusObjInterfaces.IBaseObj
     {
         int ToolId { get; set; }
         string ToolTitle { get; set; }

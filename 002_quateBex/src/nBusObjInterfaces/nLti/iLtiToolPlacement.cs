@@ -10,7 +10,7 @@ namespace quateBex.nBusObjInterfaces.nLti
     /// Each tool can be placed is various areas of the site. This base object stores these placements<br/>
     /// and the inherited default setting
     /// </summary>
-    public interface ILtiToolPlacement : quateBex.nBusObjInterfaces.nCommon.IBaseObj
+    public interface ILtiToolPlacement : quateBex.nBusObjInterfaces.IBaseObj
     {
         /// <summary>
         /// Every id here is nullable, so a placement can exist with any of gallery, provider, tool

@@ -6,7 +6,7 @@ using System;
 
 namespace quateBex.nBusObjInterfaces.nMedia
 {
-    public interface IAlbum : quateBex.nBusObjInterfaces.nCommon.IBaseObj
+    public interface IAlbum : quateBex.nBusObjInterfaces.IBaseObj
     {
         int album_id { get; set; }
         string album_name { get; set; }

@@ -6,7 +6,7 @@ using System;
 
 namespace quateBex.nBusObjInterfaces.nMedical
 {
-    public interface IMedicalAttachment : quateBex.nBusObjInterfaces.nCommon.IBaseObj 
+    public interface IMedicalAttachment : quateBex.nBusObjInterfaces.IBaseObj 
     {
         Nullable<int> Id { get; set; }
         string OriginalFileName { get; set; }

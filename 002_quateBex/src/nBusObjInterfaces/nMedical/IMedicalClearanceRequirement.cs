@@ -3,7 +3,7 @@
  */
 namespace quateBex.nBusObjInterfaces.nMedical
 {
-    public interface IMedicalClearanceRequirement : quateBex.nBusObjInterfaces.nMedical.IMedicalTableEntry, quateBex.nBusObjInterfaces.nCommon.IBaseObj 
+    public interface IMedicalClearanceRequirement : quateBex.nBusObjInterfaces.nMedical.IMedicalTableEntry, quateBex.nBusObjInterfaces.IBaseObj 
     {
         clEnum.cEnum.MedicalClearanceFrequency FrequencyCode { get; set; }
     }

@@ -3,7 +3,7 @@
  */
 namespace quateBex.nBusObjInterfaces.nMedical
 {
-    public interface IMedicalImmunizationRequirement : quateBex.nBusObjInterfaces.nMedical.IMedicalTableEntry, quateBex.nBusObjInterfaces.nCommon.IBaseObj 
+    public interface IMedicalImmunizationRequirement : quateBex.nBusObjInterfaces.nMedical.IMedicalTableEntry, quateBex.nBusObjInterfaces.IBaseObj 
     {
         bool Required { get; set; }
 

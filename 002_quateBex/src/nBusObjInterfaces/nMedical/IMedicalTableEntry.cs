@@ -6,7 +6,7 @@ using System;
 
 namespace quateBex.nBusObjInterfaces.nMedical
 {
-    public interface IMedicalTableEntry : quateBex.nBusObjInterfaces.nCommon.IBaseObj
+    public interface IMedicalTableEntry : quateBex.nBusObjInterfaces.IBaseObj
     {
         Nullable<int> Id { get; set; }
         string Description { get; set; }

@@ -9,7 +9,7 @@ using clEnum;
 
 namespace quateBex.nBusObjInterfaces.nMedical
 {
-    public interface IMedicalVisit : quateBex.nBusObjInterfaces.nCommon.IBaseObj
+    public interface IMedicalVisit : quateBex.nBusObjInterfaces.IBaseObj
     {
         Nullable<int> Id { get; set; }
         int StudentId { get; set; }

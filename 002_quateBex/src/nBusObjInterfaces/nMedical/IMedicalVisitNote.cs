@@ -7,7 +7,7 @@ using clEnum;
 
 namespace quateBex.nBusObjInterfaces.nMedical
 {
-    public interface IMedicalVisitNote : quateBex.nBusObjInterfaces.nCommon.IBaseObj
+    public interface IMedicalVisitNote : quateBex.nBusObjInterfaces.IBaseObj
     {
         Nullable<int> Id { get; set; }
         int MedicalVisitId { get; set; }

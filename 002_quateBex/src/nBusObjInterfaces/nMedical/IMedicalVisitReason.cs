@@ -5,7 +5,7 @@ using clEnum;
 
 namespace quateBex.nBusObjInterfaces.nMedical
 {
-    public interface IMedicalVisitReason : quateBex.nBusObjInterfaces.nMedical.IMedicalTableEntry, quateBex.nBusObjInterfaces.nCommon.IBaseObj 
+    public interface IMedicalVisitReason : quateBex.nBusObjInterfaces.nMedical.IMedicalTableEntry, quateBex.nBusObjInterfaces.IBaseObj 
     {
         cEnum.MedicalVisitType MedicalVisitTypeId { get; set; }
 

@@ -7,7 +7,7 @@ using System;
 
 namespace quateBex.nBusObjInterfaces.nMedical
 {
-    public interface IStudentMedicalAllergy : quateBex.nBusObjInterfaces.nCommon.IBaseObj 
+    public interface IStudentMedicalAllergy : quateBex.nBusObjInterfaces.IBaseObj 
     {
         Nullable<int> Id { get; set; }
         int StudentId { get; set; }

@@ -7,7 +7,7 @@ using clEnum;
 
 namespace quateBex.nBusObjInterfaces.nMedical
 {
-    public interface IStudentMedicalClearanceRequirement : quateBex.nBusObjInterfaces.nCommon.IBaseObj 
+    public interface IStudentMedicalClearanceRequirement : quateBex.nBusObjInterfaces.IBaseObj 
     {
         int Id { get; set; }
         string Requirement { get; set; }

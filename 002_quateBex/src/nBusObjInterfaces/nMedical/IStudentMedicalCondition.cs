@@ -6,7 +6,7 @@ using System;
 
 namespace quateBex.nBusObjInterfaces.nMedical
 {
-    public interface IStudentMedicalCondition : quateBex.nBusObjInterfaces.nCommon.IBaseObj 
+    public interface IStudentMedicalCondition : quateBex.nBusObjInterfaces.IBaseObj 
     {
         Nullable<int> Id { get; set; }
         int StudentId { get; set; }

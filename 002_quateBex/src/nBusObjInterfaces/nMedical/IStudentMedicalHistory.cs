@@ -6,7 +6,7 @@ using System;
 
 namespace quateBex.nBusObjInterfaces.nMedical
 {
-    public interface IStudentMedicalHistory : quateBex.nBusObjInterfaces.nCommon.IBaseObj 
+    public interface IStudentMedicalHistory : quateBex.nBusObjInterfaces.IBaseObj 
     {
         Nullable<int> Id { get; set; }
         DateTime Date { get; set; }

@@ -6,7 +6,7 @@ using System;
 
 namespace quateBex.nBusObjInterfaces.nMedical
 {
-    public interface IStudentMedicalImmunizationRequirement : quateBex.nBusObjInterfaces.nCommon.IBaseObj
+    public interface IStudentMedicalImmunizationRequirement : quateBex.nBusObjInterfaces.IBaseObj
     {
         int Id { get; set; }
         string Requirement { get; set; }

@@ -9,7 +9,7 @@ namespace quateBex.nBusObjInterfaces.nMedical
     /// <summary>
     /// This is a dudmy interface to get the "serializeXml" method from base obj
     /// </summary>
-    public interface IStudentMedicalImmunizationRequirementTracking : quateBex.nBusObjInterfaces.nCommon.IBaseObj 
+    public interface IStudentMedicalImmunizationRequirementTracking : quateBex.nBusObjInterfaces.IBaseObj 
     {
         bool Enabled { get; set; }
 

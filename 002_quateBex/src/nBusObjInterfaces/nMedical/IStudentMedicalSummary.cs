@@ -8,7 +8,7 @@ using System;
 
 namespace quateBex.nBusObjInterfaces.nMedical
 {
-    public interface IStudentMedicalSummary : quateBex.nBusObjInterfaces.nCommon.IBaseObj 
+    public interface IStudentMedicalSummary : quateBex.nBusObjInterfaces.IBaseObj 
     {
         int StudentId { get; set; }
         bool MedicalFormReceived { get; set; }

@@ -9,7 +9,7 @@ using clEnum;
 
 namespace quateBex.nBusObjInterfaces.nMedical
 {
-    public interface IStudentMedication : quateBex.nBusObjInterfaces.nCommon.IBaseObj 
+    public interface IStudentMedication : quateBex.nBusObjInterfaces.IBaseObj 
     {
         Nullable<int> Id { get; set; }
         int StudentId { get; set; }
