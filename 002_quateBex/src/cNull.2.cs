@@ -793,7 +793,7 @@ namespace quateBex {
 		/// <typeparam name="T"></typeparam>
 		/// <param name="list"></param>
 		/// <returns></returns>
-		public static string ConvertToCommaSepString<T>(System.Collections.Generic.IEnumerable<T> list) {  
+		public static string ConvertToCommaSepString<T>(this System.Collections.Generic.IEnumerable<T> list) {  
 			if( list == null ) {
 				return "";
 			}
@@ -805,7 +805,7 @@ namespace quateBex {
 		/// </summary>
 		/// <param name="list"></param>
 		/// <returns></returns>
-		public static string ConvertToCommaSepString(System.Collections.Generic.IEnumerable<string> list) {  
+		public static string ConvertToCommaSepString(this System.Collections.Generic.IEnumerable<string> list) {  
 			if( list == null ) {
 				return "";
 			}

@@ -156,6 +156,10 @@ namespace quateBex
         IDbDataProviderForSmartTuition,
         IDbDataProviderForSsatb
     {
+        // Prefix of the stored procedure names and size of the numeric output parameters used below.
+        private const string strSchemaPrefix = "dbo.";
+        private const int DEFAULT_NUMERIC_SIZE = 4;
+
         #region IDbDataProviderForAffinity Members
 
         // Inserts or updates an affinity group and returns its key. The key that identifies the

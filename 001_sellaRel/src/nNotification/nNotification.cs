@@ -1211,7 +1211,7 @@ namespace sellaRel.nNotification
         /// attribute when this has no value.
         /// </summary>
         [DataMember]
-        [DALColumnAttribute("reminder_option")]
+        [DALColumn("reminder_option")]
         public int? ReminderOption { get; set; }
     }
     /// <summary>

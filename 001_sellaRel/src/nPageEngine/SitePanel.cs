@@ -47,7 +47,7 @@ namespace sellaRel.nPageEngine
         /// MakeNew and CreateObject both write it through this setter.
         /// </summary>
         [DataMember]
-        [DALColumnAttribute("site_panel_id")]
+        [DALColumn("site_panel_id")]
         public int? SitePanelId
         {
             set
@@ -59,7 +59,7 @@ namespace sellaRel.nPageEngine
         }
 
         [DataMember]
-        [DALColumnAttribute("pending_ind")]
+        [DALColumn("pending_ind")]
         public bool PendingInd
         {
             set
@@ -71,7 +71,7 @@ namespace sellaRel.nPageEngine
         }
 
         [DataMember]
-        [DALColumnAttribute("site_id")]
+        [DALColumn("site_id")]
         public int SiteId
         {
             set
@@ -83,7 +83,7 @@ namespace sellaRel.nPageEngine
         }
 
         [DataMember]
-        [DALColumnAttribute("description")]
+        [DALColumn("description")]
         public string Description
         {
             set
@@ -94,7 +94,7 @@ namespace sellaRel.nPageEngine
             get { return _description; }
         }
         [DataMember]
-        [DALColumnAttribute("used_count")]
+        [DALColumn("used_count")]
         public int? UsedCount
         {
             set
@@ -106,7 +106,7 @@ namespace sellaRel.nPageEngine
         }
 
         [DataMember]
-        [DALColumnAttribute("page_used_count")]
+        [DALColumn("page_used_count")]
         public int? PageUsedCount
         {
             set
@@ -118,7 +118,7 @@ namespace sellaRel.nPageEngine
         }
 
         [DataMember]
-        [DALColumnAttribute("layout_used_count")]
+        [DALColumn("layout_used_count")]
         public int? LayoutUsedCount
         {
             set
@@ -130,7 +130,7 @@ namespace sellaRel.nPageEngine
         }
 
         [DataMember]
-        [DALColumnAttribute("display_columns")]
+        [DALColumn("display_columns")]
         public int? DisplayColumns
         {
             set
@@ -142,7 +142,7 @@ namespace sellaRel.nPageEngine
         }
 
         [DataMember]
-        [DALColumnAttribute("column_number")]
+        [DALColumn("column_number")]
         public int? ColumnNumber
         {
             set
@@ -160,7 +160,7 @@ namespace sellaRel.nPageEngine
         public List<Region> PageRegions { get; set; }
 
         [DataMember]
-        [DALColumnAttribute("has_pending_version_ind")]
+        [DALColumn("has_pending_version_ind")]
         public bool HasPendingVersionInd
         {
             set
@@ -172,7 +172,7 @@ namespace sellaRel.nPageEngine
         }
 
         /// <summary>
-        /// Has neither DataMember nor DALColumnAttribute, so it is left out of the data contract;
+        /// Has neither DataMember nor DALColumn, so it is left out of the data contract;
         /// SitePanelDetail reads site_style_id per content block, not into this property.
         /// </summary>
         public int? SiteStyleId

@@ -34,7 +34,7 @@ namespace sellaRel.nPageEngine
         /// Only Id calls MakeDirty; the other properties are plain auto-properties.
         /// </summary>
         [DataMember]
-        [DALColumnAttribute("redirect_id")]
+        [DALColumn("redirect_id")]
         public int? Id
         {
             set
@@ -46,35 +46,35 @@ namespace sellaRel.nPageEngine
         }
 
         [DataMember]
-        [DALColumnAttribute("old_url")]
+        [DALColumn("old_url")]
         public string FromUrl { get; set; }
 
         [DataMember]
-        [DALColumnAttribute("redirect_to_site_id")]        
+        [DALColumn("redirect_to_site_id")]        
         public int? ToSiteId { get; set; }
 
         [DataMember]
-        [DALColumnAttribute("redirect_to_task_id")]        
+        [DALColumn("redirect_to_task_id")]        
         public int? ToPageTaskId { get; set; }
 
         [DataMember]
-        [DALColumnAttribute("redirect_to_url")]        
+        [DALColumn("redirect_to_url")]        
         public string ToUrl { get; set; }
 
         [DataMember]
-        [DALColumnAttribute("active_ind")]        
+        [DALColumn("active_ind")]        
         public bool Active { get; set; }
 
         [DataMember]
-        [DALColumnAttribute("site_name")]        
+        [DALColumn("site_name")]        
         public string ToSiteName { get; set; }
 
         [DataMember]
-        [DALColumnAttribute("page_name")]        
+        [DALColumn("page_name")]        
         public string ToPageName { get; set; }
 
         [DataMember]
-        [DALColumnAttribute("page_url")]        
+        [DALColumn("page_url")]        
         public string ToPageUrl { get; set; }
         #endregion
 

@@ -1,6 +1,6 @@
 /*
  * Describes one URL of a site: its description, sort position and whether it is the primary one,
- * each mapped through DALColumnAttribute to a column of the matching name.
+ * each mapped through DALColumn to a column of the matching name.
  */
 using System.Runtime.Serialization;
 using quateBex;
@@ -23,7 +23,7 @@ namespace sellaRel.nPageEngine
 
         #region properties
         [DataMember]
-        [DALColumnAttribute("site_id")]
+        [DALColumn("site_id")]
         public int SiteId
         {
             get { return _siteId; }
@@ -31,7 +31,7 @@ namespace sellaRel.nPageEngine
         }
 
         [DataMember]
-        [DALColumnAttribute("url_description")]
+        [DALColumn("url_description")]
         public string UrlDescription
         {
             get { return _urlDescription; }
@@ -39,7 +39,7 @@ namespace sellaRel.nPageEngine
         }
 
         [DataMember]
-        [DALColumnAttribute("sort_order")]
+        [DALColumn("sort_order")]
         public int SortOrder
         {
             get { return _sortOrder; }
@@ -47,7 +47,7 @@ namespace sellaRel.nPageEngine
         }
 
         [DataMember]
-        [DALColumnAttribute("primary_ind")]
+        [DALColumn("primary_ind")]
         public bool PrimaryInd
         {
             get { return _primaryInd; }

@@ -32,8 +32,6 @@ namespace quateBex.nBusObjInterfaces.nEmergencyBulletin {
         }
 
         #endregion Constructors
-
-        private int _roleId;
     }
 
     #endregion Roles List Item

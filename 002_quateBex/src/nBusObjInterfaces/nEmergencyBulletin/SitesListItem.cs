@@ -32,8 +32,6 @@ namespace quateBex.nBusObjInterfaces.nEmergencyBulletin {
         }
 
         #endregion Constructors
-
-        private int _siteId;
     }
 
     #endregion Sites List Item

@@ -34,8 +34,6 @@ namespace quateBex.nBusObjInterfaces.nOfficialNote {
         }
 
         #endregion Constructors
-
-        private int _placeholderId;
     }
 
     #endregion Place Holder Item
