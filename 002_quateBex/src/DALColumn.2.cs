@@ -22,14 +22,14 @@ namespace quateBex
         private readonly Primary _primaryName = Primary.DontCare;
         private int _sort_order;
 
-        public DALColumn(string column_name)
+        public DALColumn(string columnName)
         {
-            _column_name = column_name;
+            _column_name = columnName;
         }
 
-        public DALColumn(string column_name, Primary primaryName)
+        public DALColumn(string columnName, Primary primaryName)
         {
-            _column_name = column_name;
+            _column_name = columnName;
             _primaryName = primaryName;
         }
 

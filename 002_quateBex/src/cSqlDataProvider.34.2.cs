@@ -516,17 +516,6 @@ namespace quateBex
                 return _db.ExecuteReader(dbCommand);
             }
         }
-
-        public DataSet EnrollmentList(int durationId, int studentId)
-        {
-            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.available_enrollment_view"))
-            {
-                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(dbCommand, "@duration_id", DbType.Int32, durationId);
-                _db.AddInParameter(dbCommand, "@student_user_id", DbType.Int32, studentId);
-                return _db.ExecuteDataSet(dbCommand);
-            }
-        }
         #endregion
 
 

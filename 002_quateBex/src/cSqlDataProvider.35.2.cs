@@ -504,21 +504,6 @@ namespace quateBex
 
         }
 
-        public int ContractFormCopy(int applicationFormId, string applicationFormName, int contractTypeId, string schoolYearLabel)
-        {
-            using (var command = _db.GetStoredProcCommand("dbo.em_contract_form_copy"))
-            {
-                _db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(command, "@oa_application_form_id", DbType.Int32, applicationFormId);
-                _db.AddInParameter(command, "@new_contract_type_id", DbType.Int32, contractTypeId);
-                _db.AddInParameter(command, "@new_school_year_label", DbType.String, schoolYearLabel);
-                _db.AddInParameter(command, "@new_description", DbType.String, applicationFormName);
-                _db.AddOutParameter(command, "@new_application_form_id", DbType.Int32, 4);
-                _db.ExecuteNonQuery(command);
-                return Convert.ToInt32(_db.GetParameterValue(command, "@new_application_form_id"));
-            }
-        }
-
         public IDataReader ContractTypeGet(int? contractTypeId, bool? active)
         {
             using (var command = _db.GetStoredProcCommand("dbo.em_contract_type_get"))
@@ -563,14 +548,6 @@ namespace quateBex
                 _db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(command, "@contract_type_id", DbType.Int32, id);
                 _db.ExecuteNonQuery(command);
-            }
-        }
-        public IDataReader PaymentPlanGet()
-        {
-            using (var command = _db.GetStoredProcCommand("dbo.em_payment_plan_get"))
-            {
-                _db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
-                return _db.ExecuteReader(command);
             }
         }
         #endregion

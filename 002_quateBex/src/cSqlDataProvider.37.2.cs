@@ -235,41 +235,6 @@ namespace quateBex
             return (list != null) ? string.Join(",", list.Select(n => (int)n)) : "";
         }
 
-        public int BuildingAdd(int loggedInUser, IBuilding building)
-        {
-            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.pd_building_add"))
-            {
-                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(cmd, "@building_name", DbType.String, building.BuildingName);
-                _db.AddInParameter(cmd, "@building_type_list", DbType.String, BuildTypeList(building.BuildingTypes));
-                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUser);
-                _db.AddOutParameter(cmd, "@output_param", DbType.Int32, 4);
-
-                _db.ExecuteNonQuery(cmd);
-                int result = Convert.ToInt32(_db.GetParameterValue(cmd, "@output_param"));
-                return result;
-            }
-        }
-
-        public int BuildingSave(int loggedInUser, IBuilding building)
-        {
-            int returnValue;
-            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.pd_building_save"))
-            {
-                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(cmd, "@building_id", DbType.Int32, building.BuildingId);
-                _db.AddInParameter(cmd, "@building_name", DbType.String, building.BuildingName);
-                _db.AddInParameter(cmd, "@building_type_list", DbType.String, BuildTypeList(building.BuildingTypes));
-                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUser);
-                _db.AddInParameter(cmd, "@offering_type", DbType.Int32, building.OfferingType);
-                _db.AddInParameter(cmd, "@rooms_xml", DbType.String, building.RoomListXml);
-
-                _db.ExecuteNonQuery(cmd);
-                returnValue = 0;
-            }
-            return returnValue;
-        }
-
         public int BuildingDelete(int loggedInUser, IBuilding building)
         {
             int returnValue;

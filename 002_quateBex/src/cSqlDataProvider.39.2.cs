@@ -327,29 +327,6 @@ namespace quateBex
             }
         }
 
-        public int SchoolFormSave(ISchoolForm form)
-        {
-            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_oa_application_form_save"))
-            {
-                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(dbCommand, "@oa_application_form_id", DbType.Int32, form.ApplicationFormId);
-                _db.AddInParameter(dbCommand, "@effdate", DbType.DateTime, cNull.GetNull(form.EffectiveDate));
-                _db.AddInParameter(dbCommand, "@enddate", DbType.DateTime, cNull.GetNull(form.EndDate));
-                _db.AddInParameter(dbCommand, "@due_date", DbType.DateTime, cNull.GetNull(form.DueDate));
-                _db.AddInParameter(dbCommand, "@description", DbType.String, cNull.GetNull((object)form.Name));
-                _db.AddInParameter(dbCommand, "@active_ind", DbType.Boolean, cNull.GetNull_Obsolete<bool>(form.ActiveInd));
-                _db.AddInParameter(dbCommand, "@oa_form_type_id", DbType.Int32, form.FormType);
-                _db.AddInParameter(dbCommand, "@persona_id", DbType.Int32, form.PersonaId);
-                _db.AddInParameter(dbCommand, "@eSig_nbr_required", DbType.Int32, cNull.GetNull(form.ESigNbr));
-                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, cNull.GetNull(form.last_modify_user_id));
-                _db.AddInParameter(dbCommand, "@recipients_xml", DbType.String, form.RecipientsXml);
-                _db.AddOutParameter(dbCommand, "@return_id", DbType.Int32, 4);
-                _db.ExecuteNonQuery(dbCommand);
-
-                return (Convert.ToInt32(_db.GetParameterValue(dbCommand, "@return_id")));
-            }
-        }
-
         public DataSet OnlineFormNotificationsGet(int loggedInUserId, int onlineFormId)
         {
             using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.oa_notif_messages_get"))
@@ -357,37 +334,6 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(dbCommand, "@oa_application_form_id", DbType.Int32, onlineFormId);
                 return (_db.ExecuteDataSet(dbCommand));
-            }
-        }
-
-        public IDataReader SchoolFormRecipientsGet(int loggedInUserId, int? onlineFormId, int? personaId)
-        {
-            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.oa_form_recipient_get"))
-            {
-                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(dbCommand, "@oa_application_form_id", DbType.Int32, onlineFormId);
-                _db.AddInParameter(dbCommand, "@persona_id", DbType.Int32, personaId);
-
-                return (_db.ExecuteReader(dbCommand));
-            }
-        }
-
-        public IDataReader SchoolFormRecipientsFinder(int loggedInUserId, int? onlineFormId,
-            int? roleId, string schoolYearLabel, int? gradeId, int? groupId, int? associationId, string searchText)
-        {
-            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.oa_form_recipient_finder"))
-            {
-                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(dbCommand, "@viewer_id", DbType.Int32, loggedInUserId);
-                _db.AddInParameter(dbCommand, "@role_id", DbType.Int32, roleId);
-                _db.AddInParameter(dbCommand, "@school_year_label", DbType.String, schoolYearLabel);
-                _db.AddInParameter(dbCommand, "@grade_id", DbType.Int32, gradeId);
-                _db.AddInParameter(dbCommand, "@search_text", DbType.String, searchText);
-                _db.AddInParameter(dbCommand, "@group_id", DbType.Int32, groupId);
-                _db.AddInParameter(dbCommand, "@association_id", DbType.Int32, associationId);
-                _db.AddInParameter(dbCommand, "@oa_application_form_id", DbType.Int32, onlineFormId);
-
-                return (_db.ExecuteReader(dbCommand));
             }
         }
 
@@ -467,43 +413,6 @@ namespace quateBex
             }
         }
 
-        public IDataReader StudentMedicalNoteList(int studentId)
-        {
-            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.student_medical_note_list"))
-            {
-                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(dbCommand, "@student_id", DbType.Int32, studentId);
-                return _db.ExecuteReader(dbCommand);
-            }
-        }
-
-        public void StudentMedicalNotePrep(int noteId, IStudentMedicalNote note)
-        {
-            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.student_medical_note_prep"))
-            {
-                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(dbCommand, "@id", DbType.Int32, noteId);
-                _db.AddOutParameter(dbCommand, "@student_id", DbType.Int32, 4);
-                _db.AddOutParameter(dbCommand, "@medical_note_type_id", DbType.Int32, 4);
-                _db.AddOutParameter(dbCommand, "@date", DbType.Date, 4);
-                _db.AddOutParameter(dbCommand, "@title", DbType.String, 256);
-                _db.AddOutParameter(dbCommand, "@comments", DbType.String, 3840);
-                _db.AddOutParameter(dbCommand, "@description", DbType.String, 3840);
-                _db.AddOutParameter(dbCommand, "@last_modify_user_id", DbType.Int32, 4);
-
-                _db.ExecuteNonQuery(dbCommand);
-
-                note.StudentId = _db.GetParameterValueOrDefault<int>(dbCommand, "@student_id");
-                note.MedicalNoteTypeId = _db.GetParameterValueOrDefault<int>(dbCommand, "@medical_note_type_id");
-                note.Date = _db.GetParameterValueOrDefault<DateTime>(dbCommand, "@date");
-                note.TitleEncrypted = _db.GetParameterValueOrDefault<string>(dbCommand, "@title");
-                note.CommentsEncrypted = _db.GetParameterValueOrDefault<string>(dbCommand, "@comments");
-                note.DescriptionEncrypted = _db.GetParameterValueOrDefault<string>(dbCommand, "@description");
-                note.last_modify_user_id = _db.GetParameterValueOrDefault<int?>(dbCommand, "@last_modify_user_id");
-                note.Id = noteId;
-            }
-        }
-
         public int StudentMedicalNoteSave(int loggedInUser, IStudentMedicalNote note)
         {
             using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.student_medical_note_save"))
@@ -537,43 +446,7 @@ namespace quateBex
             }
         }
         #endregion
-
         #region IDbDataProviderForMedical Members
-
-        public IDataReader StudentMedicalHistoryList(int studentId)
-        {
-            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.student_medical_history_list"))
-            {
-                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(dbCommand, "@student_id", DbType.Int32, studentId);
-                return _db.ExecuteReader(dbCommand);
-            }
-        }
-
-        public void StudentMedicalHistoryPrep(int historyId, IStudentMedicalHistory history)
-        {
-            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.student_medical_history_prep"))
-            {
-                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(dbCommand, "@id", DbType.Int32, historyId);
-                _db.AddOutParameter(dbCommand, "@student_id", DbType.Int32, 4);
-                _db.AddOutParameter(dbCommand, "@medical_history_category_id", DbType.Int32, 4);
-                _db.AddOutParameter(dbCommand, "@date", DbType.Date, 4);
-                _db.AddOutParameter(dbCommand, "@comments", DbType.String, 3840);
-                _db.AddOutParameter(dbCommand, "@description", DbType.String, 3840);
-                _db.AddOutParameter(dbCommand, "@last_modify_user_id", DbType.Int32, 4);
-
-                _db.ExecuteNonQuery(dbCommand);
-
-                history.StudentId = _db.GetParameterValueOrDefault<int>(dbCommand, "@student_id");
-                history.MedicalHistoryCategoryId = _db.GetParameterValueOrDefault<int>(dbCommand, "@medical_history_category_id");
-                history.Date = _db.GetParameterValueOrDefault<DateTime>(dbCommand, "@date");
-                history.CommentsEncrypted = _db.GetParameterValueOrDefault<string>(dbCommand, "@comments");
-                history.DescriptionEncrypted = _db.GetParameterValueOrDefault<string>(dbCommand, "@description");
-                history.last_modify_user_id = _db.GetParameterValueOrDefault<int?>(dbCommand, "@last_modify_user_id");
-                history.Id = historyId;
-            }
-        }
 
         public int StudentMedicalHistorySave(int loggedInUser, IStudentMedicalHistory history)
         {

@@ -22,5 +22,7 @@ namespace quateBex.nDalInterfaces
         DataSet EnrollmentList(int durationId, int studentId, bool requestedInd);
 
         IDataReader ManageStudentEnrollmentGet(int studentId, int schoolLevelId, string schoolYearLabel, int loggedInUserId);
+
+        DataSet EnrollmentList(int durationId, int studentId);
     }
 }

@@ -8,6 +8,7 @@ using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nBusObjInterfaces.nEnrollmentContract;
 using System.Data;
 using IContractType = quateBex.nBusObjInterfaces.nEnrollmentContract.IContractType;
+using System;
 
 namespace quateBex.nDalInterfaces
 {
@@ -79,5 +80,35 @@ namespace quateBex.nDalInterfaces
         /// Takes only keyId and the acting user, with no applicationFormId.
         /// </summary>
         void ContractRenderAccept(int keyId, int loggedInUserId);
+
+        IDataReader PaymentPlanGet();
+
+        void PaymentPlanSave(string plansXml, Int32 loggedInUserId);
+
+        IDataReader ContractPaymentPlanGet(int applicationFormId, bool? includeEligible);
+
+        void ContractPaymentPlanSave(int applicationFormId, string plansXml, Int32 loggedInUserId);
+
+        void ContractPaymentPlanDelete(int applicationFormId, int? paymentPlanId);
+
+        /// <summary>
+        /// Creates a copy of the selected form.
+        /// </summary>
+        /// <param name="applicationFormId">The application form Id.</param>
+        /// <param name="applicationFormName">New name for the form.</param>
+        /// <param name="contractTypeId">The contract type Id.</param>
+        /// <param name="schoolYearLabel">The school year for the form.</param>
+        int ContractFormCopy(int applicationFormId, string applicationFormName, int contractTypeId, string schoolYearLabel);
+
+        IDataReader ContractDepositGet(int? applicationFormId, int? depositId, bool? includeEligibleGrades);
+
+        /// <summary>
+        /// Saves a user's selected apply for financial aid setting.
+        /// </summary>
+        /// <param name="schoolId">The site's Id.</param>
+        /// <param name="contractId">The Contract Id.</param>
+        /// <param name="applyForAidInd">Is the contract to apply for aid.</param>
+        /// <param name="loggedInUserId">The user's Id.</param>
+        void ContractRenderApplyForAidIndUpdate(int schoolId, int contractId, bool applyForAidInd, Int32 loggedInUserId);
     }
 }

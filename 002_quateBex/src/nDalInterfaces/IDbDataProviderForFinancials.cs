@@ -538,7 +538,7 @@ namespace quateBex.nDalInterfaces {
         /// Saves many charges from one chargesXml string and returns a reader. A single nullable
         /// dueDate is passed per call rather than one per charge.
         /// </summary>
-        IDataReader ChargeBulkSave(int loggedInUserId, string chargesXml, DateTime? dueDate);
+        IDataReader ChargeBulkSave(int loggedInUserId, string chargesXml, DateTime? dueDate = null);
 
         /// <summary>
         /// Void bulk save of charge sources from XML; no per-row result comes back.

@@ -175,5 +175,29 @@ namespace quateBex.nDalInterfaces {
         /// </summary>
         int MedicationLocationSave(int loggedInUserId, IMedicationLocation location);
         int MedicationLocationDelete(int loggedInUserId, IMedicationLocation location);
+
+        IDataReader StudentMedicalNoteList(int studentId);
+
+        void StudentMedicalNotePrep(int noteId, nBusObjInterfaces.nMedical.IStudentMedicalNote note);
+
+        IDataReader StudentMedicalHistoryList(int studentId);
+
+        void StudentMedicalHistoryPrep(int historyId, nBusObjInterfaces.nMedical.IStudentMedicalHistory history);
+
+        IDataReader StudentMedicalAllergyList(int studentId);
+
+        void StudentMedicalAllergyPrep(int id, nBusObjInterfaces.nMedical.IStudentMedicalAllergy allergy);
+
+        IDataReader StudentMedicalConditionList(int studentId);
+
+        void StudentMedicalConditionPrep(int id, nBusObjInterfaces.nMedical.IStudentMedicalCondition condition);
+
+        IDataReader StudentMedicationList(int studentId);
+
+        void StudentMedicationPrep(int id, nBusObjInterfaces.nMedical.IStudentMedication medication);
+
+        IDataReader MedicalVisitList(int studentId);
+
+        IDataReader MedicalVisitGet(int id, nBusObjInterfaces.nMedical.IMedicalVisit visit);
     }
 }

@@ -6,6 +6,7 @@
 using System.Data;
 
 using clBOI = quateBex.nBusObjInterfaces;
+using quateBex.nBusObjInterfaces.nOnlineForm;
 
 namespace quateBex.nDalInterfaces
 {
@@ -33,7 +34,7 @@ namespace quateBex.nDalInterfaces
 
         IDataReader OnlineFormExportGet(int loggedInUserId, int onlineFormId);
 
-        IDataReader OnlineFormTypeGet(int? formTypeId, int? onlineFormId);
+        IDataReader OnlineFormTypeGet(int? formTypeId = null, int? onlineFormId = null);
 
         /// <summary>
         /// Adds a contact from a business object and returns rows.
@@ -41,5 +42,11 @@ namespace quateBex.nDalInterfaces
         IDataReader SchoolFormEmergencyContactAdd(clBOI.nOnlineForm.IFormEmergencyContactAdd contact);
 
         void MedicalFormOverride(clBOI.nOnlineForm.IOnlineFormData formData);
+
+        int SchoolFormSave(ISchoolForm form);
+
+        IDataReader SchoolFormRecipientsGet(int loggedInUserId, int? onlineFormId, int? personaId);
+
+        IDataReader SchoolFormRecipientsFinder(int loggedInUserId, int? onlineFormId, int? roleId, string schoolYearLabel, int?gradeId, int? groupId, int? associationId, string searchText);
     }
 }

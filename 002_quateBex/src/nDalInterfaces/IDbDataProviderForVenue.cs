@@ -35,5 +35,12 @@ namespace quateBex.nDalInterfaces
 		int RoomDelete(int loggedInUser, IRoom room);
 
 		#endregion
+
+        int BuildingAdd(int loggedInUser, IBuilding building);
+
+        /// <summary>
+        /// Add and save are separate calls for buildings, but rooms have a single save.
+        /// </summary>
+        int BuildingSave(int loggedInUser, IBuilding building);
 	}
 }

@@ -745,5 +745,112 @@ namespace quateBex.nProvider
         }
 
         #endregion
+
+        public DataSet EnrollmentList(int durationId, int studentId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.available_enrollment_view"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@duration_id", DbType.Int32, durationId);
+                _db.AddInParameter(dbCommand, "@student_user_id", DbType.Int32, studentId);
+                return _db.ExecuteDataSet(dbCommand);
+            }
+        }
+
+        public IDataReader PaymentPlanGet()
+        {
+            using (var command = _db.GetStoredProcCommand("dbo.em_payment_plan_get"))
+            {
+                _db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
+                return _db.ExecuteReader(command);
+            }
+        }
+
+        public void PaymentPlanSave(string plansXml, int loggedInUserId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.em_payment_plan_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@xml_list", DbType.Xml, plansXml);
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUserId);
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        public IDataReader ContractPaymentPlanGet(int applicationFormId, bool? includeEligible)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.em_payment_plan_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@oa_application_form_id", DbType.Int32, applicationFormId);
+                _db.AddInParameter(cmd, "@include_eligible_ind", DbType.Int32, includeEligible ?? false);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        public void ContractPaymentPlanSave(int applicationFormId, string plansXml, int loggedInUserId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.em_payment_plan_form_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@oa_application_form_id", DbType.Int32, applicationFormId);
+                _db.AddInParameter(cmd, "@xml_list", DbType.Xml, plansXml);
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUserId);
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
+
+        public void ContractPaymentPlanDelete(int applicationFormId, int? paymentPlanId)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.em_payment_plan_form_delete"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@oa_application_form_id", DbType.Int32, applicationFormId);
+                if (paymentPlanId != null)
+                {
+                    _db.AddInParameter(cmd, "@em_payment_plan_id", DbType.Int32, paymentPlanId.Value);
+                }
+                _db.ExecuteNonQuery(cmd);
+            }
+        }        
+
+        public int ContractFormCopy(int applicationFormId, string applicationFormName, int contractTypeId, string schoolYearLabel)
+        {
+            using (var command = _db.GetStoredProcCommand("dbo.em_contract_form_copy"))
+            {
+                _db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(command, "@oa_application_form_id", DbType.Int32, applicationFormId);
+                _db.AddInParameter(command, "@new_contract_type_id", DbType.Int32, contractTypeId);
+                _db.AddInParameter(command, "@new_school_year_label", DbType.String, schoolYearLabel);
+                _db.AddInParameter(command, "@new_description", DbType.String, applicationFormName);
+                _db.AddOutParameter(command, "@new_application_form_id", DbType.Int32, 4);
+                _db.ExecuteNonQuery(command);
+                return Convert.ToInt32(_db.GetParameterValue(command, "@new_application_form_id"));
+            }
+        }
+
+        public IDataReader ContractDepositGet(int? applicationFormId, int? depositId, bool? includeEligibleGrades)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.em_deposit_get"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                if (applicationFormId != null) _db.AddInParameter(cmd, "@oa_application_form_id", DbType.Int32, applicationFormId.Value);
+                if (depositId != null) _db.AddInParameter(cmd, "@em_deposit_id", DbType.Int32, depositId.Value);
+                _db.AddInParameter(cmd, "@include_eligible_ind", DbType.Int32, includeEligibleGrades == null ? false : includeEligibleGrades);
+                return _db.ExecuteReader(cmd);
+            }
+        }
+
+        public void ContractRenderApplyForAidIndUpdate(int schoolId, int contractId, bool applyForAidInd, int loggedInUserId)
+        {
+            using (var cmd = _db.GetStoredProcCommand("dbo.si_adm_contract_apply_for_aid_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, schoolId);
+                _db.AddInParameter(cmd, "@contract_id", DbType.Int32, contractId);
+                _db.AddInParameter(cmd, "@apply_for_financial_aid_ind", DbType.Boolean, applyForAidInd);
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUserId);
+                _db.ExecuteNonQuery(cmd);
+            }
+        }
     }
 }

@@ -779,5 +779,94 @@ namespace quateBex.nProvider
                 return Convert.ToInt32(_db.GetParameterValue(cmd, "@output_param"));
             }
         }
+
+        public int SchoolFormSave(ISchoolForm form)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_oa_application_form_save"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@oa_application_form_id", DbType.Int32, form.ApplicationFormId);
+                _db.AddInParameter(dbCommand, "@effdate", DbType.DateTime, cNull.GetNull(form.EffectiveDate));
+                _db.AddInParameter(dbCommand, "@enddate", DbType.DateTime, cNull.GetNull(form.EndDate));
+                _db.AddInParameter(dbCommand, "@due_date", DbType.DateTime, cNull.GetNull(form.DueDate));
+                _db.AddInParameter(dbCommand, "@description", DbType.String, cNull.GetNull((object)form.Name));
+                _db.AddInParameter(dbCommand, "@active_ind", DbType.Boolean, cNull.GetNull_Obsolete<bool>(form.ActiveInd));
+                _db.AddInParameter(dbCommand, "@oa_form_type_id", DbType.Int32, form.FormType);
+                _db.AddInParameter(dbCommand, "@persona_id", DbType.Int32, form.PersonaId);
+                _db.AddInParameter(dbCommand, "@eSig_nbr_required", DbType.Int32, cNull.GetNull(form.ESigNbr));
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, cNull.GetNull(form.last_modify_user_id));
+                _db.AddInParameter(dbCommand, "@recipients_xml", DbType.String, form.RecipientsXml);
+                _db.AddOutParameter(dbCommand, "@return_id", DbType.Int32, 4);
+                _db.ExecuteNonQuery(dbCommand);
+
+                return (Convert.ToInt32(_db.GetParameterValue(dbCommand, "@return_id")));
+            }
+        }
+
+        public IDataReader SchoolFormRecipientsGet(int loggedInUserId, int? onlineFormId, int? personaId)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.oa_form_recipient_get"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@oa_application_form_id", DbType.Int32, onlineFormId);
+                _db.AddInParameter(dbCommand, "@persona_id", DbType.Int32, personaId);
+
+                return (_db.ExecuteReader(dbCommand));
+            }
+        }
+
+        public IDataReader SchoolFormRecipientsFinder(int loggedInUserId, int? onlineFormId,
+            int? roleId, string schoolYearLabel, int? gradeId, int? groupId, int? associationId, string searchText)
+        {
+            using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.oa_form_recipient_finder"))
+            {
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@viewer_id", DbType.Int32, loggedInUserId);
+                _db.AddInParameter(dbCommand, "@role_id", DbType.Int32, roleId);
+                _db.AddInParameter(dbCommand, "@school_year_label", DbType.String, schoolYearLabel);
+                _db.AddInParameter(dbCommand, "@grade_id", DbType.Int32, gradeId);
+                _db.AddInParameter(dbCommand, "@search_text", DbType.String, searchText);
+                _db.AddInParameter(dbCommand, "@group_id", DbType.Int32, groupId);
+                _db.AddInParameter(dbCommand, "@association_id", DbType.Int32, associationId);
+                _db.AddInParameter(dbCommand, "@oa_application_form_id", DbType.Int32, onlineFormId);
+
+                return (_db.ExecuteReader(dbCommand));
+            }
+        }
+
+        public int BuildingAdd(int loggedInUser, IBuilding building)
+        {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.pd_building_add"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@building_name", DbType.String, building.BuildingName);
+                _db.AddInParameter(cmd, "@building_type_list", DbType.String, BuildTypeList(building.BuildingTypes));
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUser);
+                _db.AddOutParameter(cmd, "@output_param", DbType.Int32, 4);
+
+                _db.ExecuteNonQuery(cmd);
+                int result = Convert.ToInt32(_db.GetParameterValue(cmd, "@output_param"));
+                return result;
+            }
+        }
+
+        public int BuildingSave(int loggedInUser, IBuilding building)
+        {
+            int returnValue;
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.pd_building_save"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@building_id", DbType.Int32, building.BuildingId);
+                _db.AddInParameter(cmd, "@building_name", DbType.String, building.BuildingName);
+                _db.AddInParameter(cmd, "@building_type_list", DbType.String, BuildTypeList(building.BuildingTypes));
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUser);
+                _db.AddInParameter(cmd, "@offering_type", DbType.Int32, building.OfferingType);
+                _db.AddInParameter(cmd, "@rooms_xml", DbType.String, building.RoomListXml);
+
+                _db.ExecuteNonQuery(cmd);
+                returnValue = 0;
+            }
+            return returnValue;
+        }
     }
 }
