@@ -15,7 +15,7 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nDalInterfaces;
 using clEnum;
-using static clEnum.cEnum;
+using clEnum.cEnum;
 
 using sellaRel.nBlExceptions;
 using sellaRel.nTools;

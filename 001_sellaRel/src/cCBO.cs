@@ -1,3 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Data;
+using System.Reflection;
+using System.Diagnostics.CodeAnalysis;
+using System.Collections;
+using System.Xml;
+using System.Xml.Serialization;
+using System.IO;
+using System.Collections.Concurrent;
+using quateBex;
 #pragma warning disable 1591
 namespace sellaRel {
 	using System;
@@ -392,5 +405,55 @@ namespace sellaRel {
 			}
 			return hasColumn;
 		}
+
+	    // Members that only cCBO.2.cs had (that copy stays out of the build).
+        /// <summary>
+        /// Sets every writable property to the null value cNull.SetNull gives for its type and
+        /// returns the same instance it was given.
+        /// </summary>
+        public static object InitializeObject(object objObject, Type objType)
+        {
+            // check which properties are not marked ReadOnly
+            PropertyInfo[] objProperties = GetPropertyInfo(objType);
+            for (int index = 0; index <= objProperties.Length - 1; index++)
+            {
+                PropertyInfo objPropertyInfo = objProperties[index];
+                if (objPropertyInfo.CanWrite)
+                {
+                    object propValue = quateBex.cNull.SetNull(objPropertyInfo);
+                    objPropertyInfo.SetValue(objObject, propValue, null);
+                }
+            }
+            return objObject;
+        }
+        /// <summary>
+        /// Serializes with XmlSerializer, loads that XML into a DataSet and returns the DataSet's
+        /// own XML rendering, so the result follows DataSet's structure rather than the raw
+        /// serializer output.
+        /// </summary>
+        public static XmlDocument Serialize(object objObject)
+        {
+            XmlSerializer xmlSerializer = new XmlSerializer(objObject.GetType());
+
+            StringBuilder objSB = new StringBuilder();
+
+            using (TextWriter writer = new StringWriter(objSB))
+            {
+                xmlSerializer.Serialize(writer, objObject);
+                using (StringReader reader = new StringReader(writer.ToString()))
+                {
+                    using (DataSet ds = new DataSet())
+                    {
+                        // ReadXml infers tables and columns from the serialized elements.
+                        ds.ReadXml(reader);
+
+                        XmlDocument xmlDoc = new XmlDocument();
+                        xmlDoc.LoadXml(ds.GetXml());
+                        return xmlDoc;
+                    }
+                }
+            }
+        }
+        public const string ResultSetColumnName = "recordset_name";
 	}
 }

@@ -14,6 +14,9 @@ using System.Xml;
 using quateBex.nBusObjInterfaces.nAcademics;
 using quateBex.nDalInterfaces;
 using System.Text;
+using System.Data;
+using cCBO = clCache.CacheBus;
+using System.Runtime.Serialization;
 
 namespace sellaRel.nAcademics
 {
@@ -462,6 +465,17 @@ namespace sellaRel.nAcademics
 
        
 
+
+        // Members that only Assessment.2.cs had (that copy stays out of the build).
+        public static Assessment AssessmentGet(int schoolId, int assessmentId, bool includeCorrectAnswers, bool studentPreview)
+        {
+            IDataReader reader = null;
+            Assessment ass = null;
+            reader = DbProviderFactory.GetDbProvider(schoolId).AssessmentGet(assessmentId);
+            ass = cCBO.FillType<Assessment>(reader);
+            Assessment.populateQuestions(ass, includeCorrectAnswers);
+            return ass;
+        }
     }
 
     /// <summary>

@@ -21,6 +21,7 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nDalInterfaces;
 using Newtonsoft.Json;
+using clEnum=clEnum.cEnum;
 
 namespace sellaRel.nAdmissions
 {
@@ -293,6 +294,17 @@ namespace sellaRel.nAdmissions
         }
 
         #endregion
+
+        // Members that only ProspectApplication.2.cs had (that copy stays out of the build).
+        public static void ProspectApplicationDelete(int schoolId, int loggedInUserId, int prospectApplicationId)
+        {
+            cLogger.LogBLAction(
+                schoolId, loggedInUserId,
+                "ProspectApplication.DeleteObject",
+                clEnum.ActionType.Add);
+
+            DbProviderFactory.GetDbProvider(schoolId).ProspectApplicationDelete(prospectApplicationId, loggedInUserId);
+        }
     }//EoC
 
     /// <summary>

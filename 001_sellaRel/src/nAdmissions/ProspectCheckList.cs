@@ -1,3 +1,15 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+using quateBex;
+using quateBex.nBusObjInterfaces;
+using quateBex.nBusObjInterfaces.nAdmissions;
+using quateBex.nDalInterfaces;
+using sellaRel.nUserManagement;
+using quateBex.nBusObjInterfaces.nUserManagement;
+using clEnum;
+using Newtonsoft.Json;
 namespace sellaRel.nAdmissions
 {
     using System;
@@ -144,5 +156,42 @@ namespace sellaRel.nAdmissions
             return result;
         }
         #endregion
+
+        // Members that only ProspectCheckList.2.cs had (that copy stays out of the build).
+        public static ProspectCheckList ProspectCheckListGet(int schoolId,int loggedInUserId,int prospectInstanceId,int? publishInd)
+        {
+            ProspectCheckList c = new ProspectCheckList();
+
+            var ds = ((IDbDataProviderForAdmissions)DbProviderFactory.GetDbProvider(schoolId)).ProspectChecklistGet(prospectInstanceId, publishInd);
+            c.ProspectChecklistStep = cCBO.FillList<ProspectChecklistStep>(ds.Tables[0].CreateDataReader());
+            var items = cCBO.FillList<ProspectChecklistItem>(ds.Tables[1].CreateDataReader());
+            var uploads = cCBO.FillList<ProspectChecklistUpload>(ds.Tables[2].CreateDataReader());
+          
+            c.CheckList = new CheckList();
+            if (c.ProspectChecklistStep != null && c.ProspectChecklistStep.Count > 0)
+            {
+                c.CheckList.CheckListId = c.ProspectChecklistStep[0].ChecklistId;
+                c.CheckList.Name = c.ProspectChecklistStep[0].ChecklistName;
+                c.ProspectUserId = c.ProspectChecklistStep[0].ProspectUserId;
+            }
+
+            if (uploads != null && uploads.Count > 0)
+            {
+                foreach (var item in items)
+                {
+                    var up = uploads.Find(u => u.ChecklistItemId == item.ChecklistItemId.Value);
+                    if (up != null)
+                        item.ProspectChecklistUpload = up;
+                }
+            }
+
+            foreach (var step in c.ProspectChecklistStep)
+            {
+                 step.ProspectChecklistItem = new List<ProspectChecklistItem>();
+                 step.ProspectChecklistItem.AddRange(items.Where(i => i.CheckListStepId == step.ChecklistStepId));
+            }
+
+            return c;
+        }
     }
 }

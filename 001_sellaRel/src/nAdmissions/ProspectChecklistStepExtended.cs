@@ -9,7 +9,6 @@ using clFileUtils.nLocal;
 using sellaRel.nAdmissions;
 using sellaRel.nBlExceptions;
 using clUtility = sellaRel.nTools.FileUtility;
-using cEnum = clEnum.cEnum;
 
 namespace sellaRel.nAdmissions
 {

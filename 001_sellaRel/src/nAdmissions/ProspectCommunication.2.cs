@@ -6,7 +6,6 @@ using sellaRel.nBlExceptions;
 using quateBex;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nDalInterfaces;
-using cEnum = clEnum.cEnum;
 using clUtility = sellaRel.nTools.FileUtility;
 using System.Globalization;
 using Newtonsoft.Json;

@@ -3,7 +3,6 @@ using sellaRel.nTools;
 using quateBex;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nDalInterfaces;
-using cEnum = clEnum.cEnum;
 using clUtility = sellaRel.nTools.FileUtility;
 using Newtonsoft.Json;
 using System.Runtime.Serialization;

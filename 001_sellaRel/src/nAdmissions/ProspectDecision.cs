@@ -20,6 +20,9 @@ using clUtilities.nTypeLibUtil;
 using clSharedServices;
 
 using sellaRel.nTools;
+using System.Data.Common;
+using System.Globalization;
+using clCommon.dbProvider;
 
 namespace sellaRel.nAdmissions
 {
@@ -274,6 +277,25 @@ namespace sellaRel.nAdmissions
 
                 o.MakeDirty();
                 o.Update(loggedInUserId);
+            }
+        }
+
+        // Members that only ProspectDecision.2.cs had (that copy stays out of the build).
+        public static List<ProspectDecision> ProspectDecisionGet(int schoolId, int loggedInUserId, int prospectInstanceId, int? DecisionId, int? publishInd, int? userId)
+        {
+            return cCBO.FillList<ProspectDecision>(DbProviderFactory.GetDbProvider(schoolId).ProspectDecisionGet(prospectInstanceId, DecisionId, publishInd, userId));
+        }
+        public static void ProspectCandidateDecisionUpdate(int schoolId, int loggedInUserId, int userId, int prospectInstanceId, int decisionId, int candDecisionId, DateTime candDecisionDate)
+        {
+            List<ProspectDecision> list = ProspectDecisionGet(schoolId, loggedInUserId, prospectInstanceId, decisionId, 1, userId);
+            if (list != null && list.Count == 1)
+            {
+                var decision = list[0];
+                decision.school_id = schoolId;
+                decision.CandDecisionId = candDecisionId;
+                decision.CandDecisionDate = candDecisionDate;
+                decision.MakeDirty();
+                decision.Update(loggedInUserId);
             }
         }
     }

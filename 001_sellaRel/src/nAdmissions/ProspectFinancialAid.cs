@@ -14,6 +14,8 @@ using sellaRel.nTools;
 using sellaRel.nFinancials;
 using sellaRel.nBlExceptions;
 using System.Runtime.Serialization;
+using clCCProcessing.CCobj;
+using clEnum;
 
 namespace sellaRel.nAdmissions
 {
@@ -655,5 +657,12 @@ namespace sellaRel.nAdmissions
             }
         }
 
+
+        // Members that only ProspectFinancialAid.2.cs had (that copy stays out of the build).
+        public static List<ProspectFinancialAid> ProspectFinancialAidGet(int schoolId, int loggedInUserId, int userId, int? FinaidId)
+        {
+
+            return cCBO.FillList<ProspectFinancialAid>(DbProviderFactory.GetDbProvider(schoolId).ProspectFinancialAidGet(userId, FinaidId));
+        }
     }
 }

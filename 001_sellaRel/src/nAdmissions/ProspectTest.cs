@@ -345,5 +345,12 @@ namespace sellaRel.nAdmissions
 
 		}
 		#endregion
+
+	    // Members that only ProspectTest.2.cs had (that copy stays out of the build).
+        public ProspectTest()
+            : base()
+        {
+
+        }
 	}
 }

@@ -14,6 +14,11 @@ using quateBex.nBusObjInterfaces.nAdmissions;
 using clSharedServices;
 using Newtonsoft.Json;
 using clUtilities;
+using System;
+using System.Linq;
+using System.Runtime.Serialization;
+using clConn;
+using clEnum;
 
 /* quateBex abbreviations:
  * op, OP - One Parameter
@@ -195,6 +200,37 @@ namespace sellaRel.nAdmissions
 
 		#endregion Methods
 		#endregion Properties
+
+	    // Members that only cBLLAdmissions.cs had (that copy stays out of the build).
+        public static void ProspectInterestSave(int schoolId, int loggedInUserId, int userId, List<UserInterest> interestList)
+        {
+            if (interestList.Count <= 0)
+            {
+                return;
+            }
+
+            var interestElement = new XElement("interest");
+            XElement iElement;
+
+            foreach (var element in interestList)
+            {
+                if (element.Interest.InterestShown)
+                {
+                    iElement = new XElement("i");
+                    iElement.SetAttributeValue("iid", element.Interest.InterestId.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    iElement.SetAttributeValue("confirmed", element.Confirmed ? "1" : "0");
+                    if (element.CriticalRating.HasValue) iElement.SetAttributeValue("critical_rating", element.CriticalRating.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    if (element.AdeptRating.HasValue) iElement.SetAttributeValue("adept_rating", element.AdeptRating.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    iElement.SetAttributeValue("contact_advisor_ind", (element.ContactAdvisorInd.HasValue && element.ContactAdvisorInd.Value) ? "1" : "0");
+                    iElement.SetAttributeValue("comment_school", element.CommentSchool);
+                    iElement.SetAttributeValue("comment_candidate", element.CommentCandidate);
+                    interestElement.Add(iElement);
+                }
+            }
+
+            cLogger.LogBLAction(schoolId, loggedInUserId, "ProspectInterestSave", cEnum.ActionType.Admins);
+            ((quateBex.nDalInterfaces.IDbDataProviderForAdmissions)DbProviderFactory.GetDbProvider(schoolId)).ProspectInterestSave(userId, interestElement.ToString(), loggedInUserId);
+        }
 	}
 	#endregion UserInterest
 

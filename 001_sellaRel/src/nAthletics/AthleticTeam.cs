@@ -29,6 +29,9 @@ using clEnum;
 using System.Text;
 
 using System.Xml;
+using sellaRel.nAthletics;
+using ActionType = clEnum.cEnum.ActionType;
+using OfferingTypeEnum = clEnum.cEnum.OfferingTypeEnum;
 
 namespace sellaRel.nAthletics
 {
@@ -447,6 +450,25 @@ namespace sellaRel.nAthletics
             public string SchoolYearLabel;
         }
 
+
+	    // Members that only AthleticTeam.2.cs had (that copy stays out of the build).
+        /// <summary>
+        /// Gets the teams of a school year
+        /// </summary>
+        public static List<T> TeamList<T>(int schoolId, int loggedInUserId, string schoolYearLabel) where T : AthleticTeam
+        {
+            cLogger.LogBLAction(schoolId, loggedInUserId, "Team_List", ActionType.Read);
+
+            IDataReader reader = DbProviderFactory.GetDbProvider(schoolId).TeamsGet(loggedInUserId, schoolYearLabel);
+            cList<T> teams = cCBO.FillList<T>(reader);
+
+            foreach (T team in teams)
+            {
+                team.school_id = schoolId;
+            }
+
+            return teams;
+        }
 	}
 
 }

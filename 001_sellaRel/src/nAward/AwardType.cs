@@ -21,6 +21,12 @@ using quateBex.nDalInterfaces.nContact;
 using quateBex.nDalInterfaces.nStudent;
 using clUtilities.nExtensions;
 using sellaRel;
+using System.Data.SqlClient;
+using System.Web.Configuration;
+using clEnum;
+using sellaRel.nBlExceptions;
+using sellaRel.nAuthorization;
+using sellaRel.nSystem;
 
 
 namespace sellaRel.nAward
@@ -132,5 +138,13 @@ namespace sellaRel.nAward
         }
             
         #endregion
+
+        // Members that only AwardType.2.cs had (that copy stays out of the build).
+        [DataMember, DALColumn("offering_type")]
+        public int OfferingType { get; set; }
+        [DataMember, DALColumn("short_description")]
+        public string ShortDescription { get; set; }
+        [DataMember, DALColumn("long_description")]
+        public string LongDescription { get; set; }
     }
 }

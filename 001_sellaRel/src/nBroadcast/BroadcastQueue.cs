@@ -18,6 +18,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Web.UI;
+using clEnum;
 
 namespace sellaRel.nBroadcast
 {
@@ -251,5 +252,8 @@ namespace sellaRel.nBroadcast
             ((IDbDataProviderForBroadcast)DbProviderFactory.GetDbProvider(schoolId)).BroadcastBounceSave(BroadcastQueueId, BounceType, BounceMessage, BroadcastBounceId);
         }
         #endregion public methods
+
+        // Members that only BroadcastQueue.2.cs had (that copy stays out of the build).
+        public BroadcastQueue() { }
     }
 }

@@ -376,5 +376,13 @@ namespace sellaRel.nCCProcessing {
          return DbProviderFactory.GetDbProvider(schoolId).RecurringPaymentStop(recurringPaymentId, userId);
       }
    #endregion
+
+        // Members that only RecurringPayment.2.cs had (that copy stays out of the build).
+        [DALColumn("firstname")]
+        [DataMember]
+        public string FirstName { get; set; }
+        [DALColumn("lastname")]
+        [DataMember]
+        public string LastName { get; set; }
     }
 }

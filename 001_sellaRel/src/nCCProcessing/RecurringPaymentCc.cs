@@ -10,6 +10,20 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nCCProcessing;
 using quateBex.nDalInterfaces;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using quateBex.nDalInterfaces.nCCProcessing;
+using sellaRel.nCCProcessing;
+using sellaRel.nFundraiser;
+using clCCProcessing.nGateway;
+using clCCProcessing.nUtils;
+using sellaRel.nAccount;
+using clConn;
+using sellaRel.nSchool;
 
 namespace sellaRel.nCCProcessing {
    [DataContract]
@@ -136,5 +150,13 @@ namespace sellaRel.nCCProcessing {
       }  
 
       #endregion
+
+        // Members that only RecurringPaymentCC.2.cs had (that copy stays out of the build).
+        [DALColumn("firstname")]
+        [DataMember]
+        public string FirstName { get; set; }
+        [DALColumn("lastname")]
+        [DataMember]
+        public string LastName { get; set; }
     }
 }

@@ -12,6 +12,38 @@ using System.Xml;
 using Newtonsoft.Json;
 using quateBex;
 using clEnum;
+using System.IO;
+using Crocodoc;
+using sellaRel.nBlExceptions;
+using quateBex.nBusObjInterfaces.nPagination;
+using quateBex.nBusObjInterfaces.nProfile;
+using quateBex.nBusObjInterfaces.nCalendar;
+using quateBex.nDalInterfaces;
+using quateBex.nBusObjInterfaces;
+using clEmail;
+using clEnum.nAttendance;
+using clEnum.nCommon;
+using clEnum.nCommunication;
+using clFileUtils.nCloudStorage.nCommon;
+using clFileUtils;
+using clFileUtils.nFileStorage;
+using sellaRel.nSchoolServices;
+using sellaRel.nAcademics;
+using sellaRel.nForms;
+using sellaRel.nHealth;
+using sellaRel.nConduct;
+using sellaRel.nPagination;
+using sellaRel.nScoringService;
+using sellaRel.nAbsenceTardy;
+using sellaRel.nCrm;
+using sellaRel.nAthletics;
+using sellaRel.nDataExchange;
+using sellaRel.nDataExchange.nExternal;
+using clEnum.nAcademics;
+using clFileUtils.nVolatileStorage;
+using sellaRel.nAdvisory;
+using sellaRel.nNutrition;
+using sellaRel.nProfile;
 
 namespace sellaRel.nCalendar
 {
@@ -1478,5 +1510,610 @@ namespace sellaRel.nCalendar
             // The result is a single line with no declaration, ready to be stored in FiltersXml.
             return (sb.ToString());
         }
+
+        // Members that only CalendarView.2.cs had (that copy stays out of the build).
+  [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1804:RemoveUnusedLocals", MessageId = "presetTypeIdsUsingAthleticsItems")]
+  public static List<CalendarView> CalendarViewListGet(int schoolId, int loggedInUserId, DateTime startDate, DateTime endDate, bool iCalInd, int? zoneNumber, int? calendarUserId, int? presetId, bool forICal)
+  {
+   IDataReader reader;
+   cList<CalendarViewData> groupItemList = null;
+   cList<CalendarViewData> groupFilterList = null;
+   cList<CalendarViewData> schoolItemList = null;
+   cList<CalendarViewData> scheduleItemList = null;
+   cList<AthleticSchedule> athleticList = null;
+   cList<CalendarViewData> athleticsFilterList = null;
+   bool groupItemsLoaded = false;
+   bool athleticsFiltersLoaded = false;
+   bool groupFiltersLoaded = false;
+   bool schoolItemsLoaded = false;
+   bool scheduleItemsLoaded = false;
+   bool athleticsLoaded = false;
+   bool selectedOnly = forICal;
+   var groupPresetTypeIds = new List<int> {7, 8};
+   var schoolPresetTypeIds = new List<int> {1};
+   var presetTypeIdsUsingAthleticsItems = new List<int> {6, 9};
+   var presetType8AssociationIds = new List<int> {3, 4, 7, 8, 10};
+   var presetType7AssociationIds = new List<int> {1, 9};
+   var schoolItemAssociationIds = new List<int> {0, 1, 2, 3, 4, 6, 7, 8, 9, 10, 11, 12};
+   var assignmentAssociationIds = new List<int> {1};
+   var scheduleAssociationIds = new List<int> {-1, 0, 1, 3, 4, 7, 8, 9, 10, 12};
+   var athleticGroupAssociationIds = new List<int> {2};
+   var athleticTeamAssociationIds = new List<int> {2};
+
+   reader = ((IDbDataProviderForCalendar)DbProviderFactory.GetDbProvider(schoolId)).CalendarViewListGet(loggedInUserId, startDate, endDate, zoneNumber, calendarUserId, presetId);
+   var calendarList = cCBO.FillList<CalendarView>(reader);
+
+   reader = ((IDbDataProviderForCalendar)DbProviderFactory.GetDbProvider(schoolId)).CalendarViewSettingsGet(loggedInUserId);
+   var savedSettings = cCBO.FillList<CalendarViewFilter>(reader);
+
+
+   var calendarUserIds = new List<int>();
+   foreach (CalendarView calendar in calendarList)
+   {
+    if (calendarUserIds.Find(x => x == calendar.UserId) == 0)
+    {
+     calendarUserIds.Add(calendar.UserId);
+    }
+   }
+
+
+   foreach(int calendarUserIdLoop in calendarUserIds)
+   { 
+    groupItemsLoaded = false;
+    groupFiltersLoaded = false;
+    schoolItemsLoaded = false;
+    scheduleItemsLoaded = false;
+    athleticsLoaded = false;
+    athleticsFiltersLoaded = false;
+    groupItemList = null;
+    schoolItemList = null;
+    scheduleItemList = null;
+    athleticList = null;
+
+
+    foreach (CalendarView calendar in calendarList)
+    {
+     if (calendar.UserId == calendarUserIdLoop)
+     {
+      calendar.Filters = new List<CalendarViewFilter>();
+
+      if (groupPresetTypeIds.Contains(calendar.PresetTypeId))
+      {
+       if (groupFiltersLoaded == false)
+       {
+        reader = ((IDbDataProviderForCalendar)DbProviderFactory.GetDbProvider(schoolId)).CalendarViewDataGroupFilterListGet(loggedInUserId, calendarUserIdLoop, startDate, endDate);
+        groupFilterList = cCBO.FillList<CalendarViewData>(reader);
+        groupFiltersLoaded = true;
+       }
+       foreach (CalendarViewData row in groupFilterList)
+       {
+        if (presetType7AssociationIds.Contains(row.AssociationId) && calendar.PresetTypeId == 7 || presetType8AssociationIds.Contains(row.AssociationId) && calendar.PresetTypeId == 8)
+        {
+         var theFilter = createFilter(row, calendar, savedSettings, loggedInUserId, selectedOnly);
+        }
+       }
+     
+       if(calendar.Filters.Count>0)
+       {
+        if (groupItemsLoaded == false)
+        {
+         reader = ((IDbDataProviderForCalendar)DbProviderFactory.GetDbProvider(schoolId)).CalendarViewDataGroupItemListGet(loggedInUserId, calendarUserIdLoop, startDate, endDate);
+         groupItemList = cCBO.FillList<CalendarViewData>(reader);
+         groupItemsLoaded = true;
+        }
+        foreach (CalendarViewData row in groupItemList)
+        {
+         if (presetType7AssociationIds.Contains(row.AssociationId) && calendar.PresetTypeId == 7 || presetType8AssociationIds.Contains(row.AssociationId) && calendar.PresetTypeId == 8)
+         {
+          var theFilter = createFilter(row, calendar, savedSettings, loggedInUserId, selectedOnly);
+          if(theFilter != null)
+          {
+           if(row.ItemId!=null)
+           {
+            var theItem = createItem(row, calendar);
+            theFilter.Items.Add(theItem);
+           }
+          }
+         }
+        }
+       }
+
+      }
+
+      if (schoolPresetTypeIds.Contains(calendar.PresetTypeId))
+      {
+       if (schoolItemsLoaded == false)
+       {
+        reader = ((IDbDataProviderForCalendar)DbProviderFactory.GetDbProvider(schoolId)).CalendarViewDataSchoolItemListGet(loggedInUserId, calendarUserIdLoop, startDate, endDate);
+        schoolItemList = cCBO.FillList<CalendarViewData>(reader);
+        schoolItemsLoaded = true;
+       }
+       foreach(CalendarViewData row in schoolItemList)
+       { 
+        if (schoolItemAssociationIds.Contains(row.AssociationId) && calendar.PresetId == row.PresetId)
+        {
+         var theFilter = createFilter(row, calendar, savedSettings, loggedInUserId, selectedOnly);
+          if(theFilter != null)
+          {
+           if(row.ItemId!=null)
+           {
+            var theItem = createItem(row, calendar);
+            theFilter.Items.Add(theItem);
+           }
+          }
+        }
+       }
+      }
+
+      if (calendar.PresetTypeId == 4)
+      {
+       if (groupFiltersLoaded == false)
+       {
+        reader = ((IDbDataProviderForCalendar)DbProviderFactory.GetDbProvider(schoolId)).CalendarViewDataGroupFilterListGet(loggedInUserId, calendarUserIdLoop, startDate, endDate);
+        groupFilterList = cCBO.FillList<CalendarViewData>(reader);
+        groupFiltersLoaded = true;
+       }
+       foreach (CalendarViewData row in groupFilterList)
+       {
+        if (assignmentAssociationIds.Contains(row.AssociationId))
+        {
+         var theFilter = createFilter(row, calendar, savedSettings, loggedInUserId, selectedOnly);
+        }
+       }
+
+
+       if (calendar.SelectedInd && !calendar.FetchedInd)
+       {
+        if(calendar.Filters.Count>0)
+        {
+         reader = ((IDbDataProviderForAssignmentCenter)DbProviderFactory.GetDbProvider(schoolId)).AssignmentCenterGet(loggedInUserId,calendar.UserId,(int)calendar.PersonaId,startDate,endDate,1);
+         var assignmentList = cCBO.FillList<AssignmentCenter>(reader);
+         foreach(CalendarViewFilter filter in calendar.Filters)
+         {
+
+          foreach (AssignmentCenter currentAssignment in assignmentList)
+          {
+           var filterIdPieces = calendar.CalId + '[' + calendar.UserId + "|" + "1" + "|" + currentAssignment.SectionId + ']';
+           if (filter.FilterId == filterIdPieces)
+           {
+            var assignmentItem = new CalendarViewItem();
+            assignmentItem.ItemTitle = currentAssignment.ShortDescription;
+            assignmentItem.ItemDateAssigned = currentAssignment.DateAssigned;
+            assignmentItem.ItemDateDue = Convert.ToDateTime(currentAssignment.DateDue);
+            assignmentItem.HasGrade = Convert.ToBoolean(currentAssignment.HasGrade);
+            assignmentItem.AssignmentIndexId = currentAssignment.AssignmentIndexId;
+            assignmentItem.AssessmentLockedInd = (int?)currentAssignment.AssessmentLocked;
+
+            switch (calendar.ViewMode)
+             {
+              case (int)cCenterEnum.AssessmentCenterViewMode.Due:
+               assignmentItem.ItemDateStart = currentAssignment.DateDue.Date;
+               assignmentItem.ItemDateEnd = currentAssignment.DateDue.Date;
+               break;
+              case (int)cCenterEnum.AssessmentCenterViewMode.Assigned:
+               assignmentItem.ItemDateStart = currentAssignment.DateAssigned.Date;
+               assignmentItem.ItemDateEnd = currentAssignment.DateDue.Date;
+               break;
+              default:
+               assignmentItem.ItemDateStart = currentAssignment.DateAssigned.Date;
+               assignmentItem.ItemDateEnd = currentAssignment.DateAssigned.Date;
+               break;
+             }
+
+            assignmentItem.AllDay = true;
+            assignmentItem.ItemType = currentAssignment.AssignmentType;
+            assignmentItem.ItemSection = currentAssignment.GroupName;
+            assignmentItem.ItemDesc = currentAssignment.LongDescription;
+            if (currentAssignment.IncGradeBook == 1 && calendar.PersonaId == (int)cCenterEnum.PersonaType.Faculty)
+            {
+             assignmentItem.ItemCounter = currentAssignment.GradedCount + " of " + currentAssignment.EnrollCount;
+            }
+            assignmentItem.ItemStatus = (int?)currentAssignment.AssignmentStatus;
+            assignmentItem.AssociationId = (int)cCenterEnum.AssociationType.Section;
+            assignmentItem.FilterId = filter.FilterId;
+            assignmentItem.ItemId = currentAssignment.AssignmentId;
+            assignmentItem.AssessmentInd = (currentAssignment.AssessmentInd == 1) ? true : false;
+            assignmentItem.DiscussionInd = (currentAssignment.DiscussionInd == 1) ? true : false;
+            assignmentItem.DropBoxInd = (currentAssignment.DropBoxInd == 1) ? true : false;
+           
+            if ((bool)assignmentItem.AssessmentInd && assignmentItem.AssessmentInd != null)
+            {
+             if (currentAssignment.AssessmentId > 0 && currentAssignment.AssessmentId != null)
+             {
+              if (calendar.PersonaId == (int)cCenterEnum.PersonaType.Faculty && (bool)filter.IsOwnerInd)
+              {
+               assignmentItem.DetailLink = "#assessmentsectiondetail/" + assignmentItem.ItemId + "/" + currentAssignment.AssignmentIndexId + "/0";
+              }
+              else
+              {
+               if ((currentAssignment.PublishGrade == 1 || currentAssignment.IncGradeBook != 1) && (currentAssignment.HasGrade == 1 || currentAssignment.ShowReport == 1) && (currentAssignment.AssignmentStatus == 1 || currentAssignment.AssignmentStatus == 3 || currentAssignment.AssignmentStatus == 4) && (currentAssignment.AssessmentLocked != 1))
+               {
+                assignmentItem.DetailLink = "#assessmentdetail/" + assignmentItem.ItemId + "/" + currentAssignment.AssignmentIndexId + "/0/" + calendar.UserId + "/0";
+               }
+              }
+
+             }
+            }
+            else if ((bool)assignmentItem.DiscussionInd && assignmentItem.DiscussionInd != null)
+            {
+             if (assignmentItem.ItemId > 0 && assignmentItem.ItemId != null && currentAssignment.AssignmentIndexId > 0)
+             {
+              if (calendar.PersonaId == (int)cCenterEnum.PersonaType.Faculty && (bool)filter.IsOwnerInd)
+              {
+               assignmentItem.DetailLink = "#discussionsectiondetail/" + assignmentItem.ItemId + "/" + currentAssignment.AssignmentIndexId + "/0";
+              }
+              else
+              {
+               if (calendar.PersonaId == (int)cCenterEnum.PersonaType.Educator)
+               {
+                assignmentItem.DetailLink = "#discussiondetail/" + assignmentItem.ItemId + "/" + currentAssignment.AssignmentIndexId;
+               }
+               else
+               {
+                if (calendar.PersonaId == (int)cCenterEnum.PersonaType.Student)
+                {
+                 assignmentItem.DetailLink = "#assignmentdetail/" + assignmentItem.ItemId + "/" + currentAssignment.AssignmentIndexId + "/0";
+                }
+               }
+              }
+             }
+            }
+            else
+            {
+             if (!(  !(currentAssignment.LongDescription != "" && currentAssignment.LongDescription != null)
+               &&  (currentAssignment.HasLink != 1 && currentAssignment.HasDownload != 1 && currentAssignment.DropBoxInd != 1)
+               && !(currentAssignment.IncGradeBook == 1 && calendar.PersonaId == (int)cCenterEnum.PersonaType.Faculty && (bool)filter.IsOwnerInd)
+               &&  (currentAssignment.IncGradeBook != 1 || currentAssignment.PublishGrade != 1 || (calendar.PersonaId == (int)cCenterEnum.PersonaType.Faculty && (bool)filter.IsOwnerInd))
+               ))
+                assignmentItem.DetailLink = "#assignmentdetail/" + assignmentItem.ItemId + "/" + currentAssignment.AssignmentIndexId + "/0";
+            }
+
+
+            assignmentItem.CanEditInd = filter.CanEditInd;
+
+            if (assignmentItem.CanEditInd == true)
+             {
+              // Edit link
+              if (currentAssignment.AssessmentInd == 1)
+               {
+                assignmentItem.EditLink = "#assessmentedit/" + currentAssignment.AssignmentId + "/" + currentAssignment.AssignmentIndexId + "/" + currentAssignment.AssessmentLocked;
+               }
+              else if (currentAssignment.DiscussionInd == 1)
+               {
+                assignmentItem.EditLink = "#discussionedit/" + assignmentItem.ItemId + "/" + currentAssignment.AssignmentIndexId + "/" + currentAssignment.AssessmentLocked;
+               }
+             }
+
+            filter.Items.Add(assignmentItem);
+           }
+          }
+         }
+        }
+        calendar.FetchedInd = true;
+       }
+      }
+
+      if (calendar.PresetTypeId == 5)
+      {
+       if (calendar.SelectedInd && !calendar.FetchedInd)
+       {
+        var theFilter = new CalendarViewFilter();
+        theFilter.Items = new List<CalendarViewItem>();
+        theFilter.PresetId = calendar.PresetId;
+        theFilter.AssociationPk = -1;
+        theFilter.AssociationId = -1;
+        theFilter.CalenderUserId = calendar.UserId;
+        theFilter.ViewerUserId = loggedInUserId;
+        theFilter.CalId = calendar.CalId;
+        theFilter.FilterId = calendar.CalId;
+        theFilter.FilterDesc = "x";
+        theFilter.FilterDateStart = startDate;
+        theFilter.FilterDateEnd = endDate;
+        theFilter.ExposedInd = false;
+        theFilter.SelectedInd = true;
+        theFilter.ActiveInd = true;
+        theFilter.IsOwnerInd = false;
+        theFilter.CanEditInd = false;
+
+        if (scheduleItemsLoaded==false)
+        {
+         int myPersonaId;
+         if(calendar.UserId ==loggedInUserId)
+         {
+          myPersonaId = (int)calendar.PersonaId;
+         } 
+         else
+         {
+          myPersonaId = (int)cCenterEnum.PersonaType.Educator;
+         }
+
+         int theirPersonaId;
+         if(calendar.UserId ==loggedInUserId)
+         {
+          theirPersonaId = (int)calendar.PersonaId;
+         } 
+         else {
+          theirPersonaId = (int)cCenterEnum.PersonaType.Student;
+         };
+
+         reader = ((IDbDataProviderForCalendar)DbProviderFactory.GetDbProvider(schoolId)).CalendarViewDataScheduleItemListGet(loggedInUserId, calendar.UserId, startDate, endDate,myPersonaId,theirPersonaId);
+         scheduleItemList = cCBO.FillList<CalendarViewData>(reader);
+         scheduleItemsLoaded = true;
+        }
+        int tieBreakerIteration = 0;
+        int associationIdIncrement = 0;
+        foreach(CalendarViewData schedule in scheduleItemList)
+        {
+         if (scheduleAssociationIds.Contains(schedule.AssociationId))
+         {
+          var scheduleItem = new CalendarViewItem();
+          if (schedule.AssociationId != (int)cCenterEnum.AssociationType.AttendanceCategoryItem)
+          {
+            tieBreakerIteration++;
+            scheduleItem.ItemId = tieBreakerIteration;
+            if (schedule.DropBoxInd == true && schedule.AssociationId == (int)cCenterEnum.AssociationType.Section)
+            {
+             scheduleItem.DetailLink = "#academicclass/" + schedule.FilterLeadPk + "/0/bulletinboard";
+            }
+            if (schedule.AssociationId == (int)cCenterEnum.AssociationType.Advisory)
+            {
+             scheduleItem.DetailLink = "#advisorypage/" + schedule.FilterLeadPk + "/bulletinboard";
+            }
+          }
+          else
+          {
+            associationIdIncrement--;
+            scheduleItem.ItemId = associationIdIncrement;
+          }
+          scheduleItem.ItemTitle = schedule.ItemTitle;
+          scheduleItem.ItemDateStart = schedule.ItemDateStart;
+          scheduleItem.ItemDateEnd = schedule.ItemDateEnd;
+          if (scheduleItem.ItemDateStart.Hour == 0 && scheduleItem.ItemDateStart.Minute  == 0 && scheduleItem.ItemDateStart.Second  == 0)
+          {
+           scheduleItem.AllDay = true;
+          }
+          else {
+           scheduleItem.AllDay = schedule.AllDay.HasValue ? schedule.AllDay : false;
+          };
+
+          scheduleItem.AssociationId = schedule.AssociationId;
+          scheduleItem.AttendanceDesc = schedule.AttendanceDesc;
+          scheduleItem.AttendanceInd = schedule.AttendanceInd;
+          scheduleItem.TieBreaker = schedule.TieBreaker;
+          scheduleItem.SectionId = schedule.FilterLeadPk;
+
+          scheduleItem.FilterId = calendar.CalId;
+          if(!theFilter.Items.Any(i => i.ItemTitle == schedule.ItemTitle && i.ItemDateStart == schedule.ItemDateStart))
+          {
+            theFilter.Items.Add(scheduleItem);
+          }
+          
+         }
+        }
+         
+        calendar.Filters.Add(theFilter);
+        calendar.FetchedInd = true;
+       }
+      }
+
+     
+      if (calendar.PresetTypeId == 6)
+      {
+       if (groupFiltersLoaded == false)
+       {
+        reader = ((IDbDataProviderForCalendar)DbProviderFactory.GetDbProvider(schoolId)).CalendarViewDataGroupFilterListGet(loggedInUserId, calendarUserIdLoop, startDate, endDate);
+        groupFilterList = cCBO.FillList<CalendarViewData>(reader);
+        groupFiltersLoaded = true;
+       }
+       foreach (CalendarViewData row in groupFilterList)
+       {
+        if (athleticGroupAssociationIds.Contains(row.AssociationId))
+        {
+         var theFilter = createFilter(row, calendar, savedSettings, loggedInUserId, selectedOnly);
+        }
+       }
+     
+       if (calendar.SelectedInd && !calendar.FetchedInd)
+       {
+
+        if(calendar.Filters.Count>0)
+        {
+         if(athleticsLoaded == false)
+         {
+          reader = ((IDbDataProviderForAthletics)DbProviderFactory.GetDbProvider(schoolId)).AthleticCalendarGet(startDate,0,calendar.UserId,null,endDate);
+          athleticList = cCBO.FillList<AthleticSchedule>(reader);
+          athleticsLoaded = true;
+         }
+         foreach(CalendarViewFilter filter in calendar.Filters)
+         {
+          foreach (AthleticSchedule currentAthletic in athleticList)
+          {
+           
+           var filterIdPieces = calendar.CalId + '[' + calendar.UserId + "|" + (int)cCenterEnum.AssociationType.SectionPlan + "|" + currentAthletic.SectionId + ']';
+           if (filter.FilterId == filterIdPieces)
+           {
+            var athleticItem = new CalendarViewItem();
+
+            if(iCalInd) 
+             {
+              if(currentAthletic.RescheduledInd)
+               {
+                athleticItem.ItemTitle = "RESCHEDULED: " + currentAthletic.TeamName + " - " + currentAthletic.ScheduleTypeText + (string.IsNullOrEmpty(currentAthletic.HomeAway) ? "" : " (" + currentAthletic.HomeAway + ") ") + (string.IsNullOrEmpty(currentAthletic.OpponentNames) ? "" : "VS " + currentAthletic.OpponentNames);
+               }
+              else if(currentAthletic.CancelledInd)
+               {
+                athleticItem.ItemTitle = "CANCELED: " + currentAthletic.TeamName + " - " + currentAthletic.ScheduleTypeText + (string.IsNullOrEmpty(currentAthletic.HomeAway) ? "" : " (" + currentAthletic.HomeAway + ") ") + (string.IsNullOrEmpty(currentAthletic.OpponentNames) ? "" : "VS " + currentAthletic.OpponentNames);
+               }
+              else 
+               {
+                athleticItem.ItemTitle = currentAthletic.TeamName + " - " + currentAthletic.ScheduleTypeText + (string.IsNullOrEmpty(currentAthletic.HomeAway) ? "" : " (" + currentAthletic.HomeAway + ") ") + (string.IsNullOrEmpty(currentAthletic.OpponentNames) ? "" : "VS " + currentAthletic.OpponentNames);
+               }
+             }
+            else
+             {
+              athleticItem.ItemTitle = currentAthletic.TeamName + " - " + currentAthletic.ScheduleTypeText + (string.IsNullOrEmpty(currentAthletic.HomeAway) ? "" : " (" + currentAthletic.HomeAway + ") ") + (string.IsNullOrEmpty(currentAthletic.OpponentNames) ? "" : "VS " + currentAthletic.OpponentNames);
+             }
+            athleticItem.AllDay = false;
+            athleticItem.ItemType = currentAthletic.ScheduleTypeText;
+            if (currentAthletic.ScheduleTypeText == "Practice")
+            {
+             athleticItem.ItemDateStart = currentAthletic.Gamedate.Add(currentAthletic.StartTime);
+             athleticItem.ItemDateEnd = currentAthletic.Gamedate.Add(currentAthletic.EndTimeSpan);
+            }
+            else
+            {
+             athleticItem.ItemDateStart = currentAthletic.Gamedate.Add(currentAthletic.StartTime);
+            }
+            
+            if (currentAthletic.ShowDetails && !currentAthletic.RescheduledInd && !currentAthletic.CancelledInd)
+            {
+             athleticItem.DetailLink = "#";
+            }
+
+            athleticItem.ItemType2 = currentAthletic.HomeAway;
+            athleticItem.ItemSection = currentAthletic.GroupName;
+            athleticItem.ItemLocation = (currentAthletic.location.Length == 0 ? "" : currentAthletic.location + " ") + (currentAthletic.BuildingName.Length == 0 ? "" : currentAthletic.BuildingName + " ") +
+              (currentAthletic.RoomName.Length == 0 ? "" : currentAthletic.RoomName + " ");
+            athleticItem.Opponent = currentAthletic.OpponentNames;
+            athleticItem.RescheduledInd = currentAthletic.RescheduledInd;
+            athleticItem.RescheduledNote = currentAthletic.RescheduledNote;
+            athleticItem.CanceledInd = currentAthletic.CancelledInd;
+            if(!currentAthletic.RescheduledInd)
+            {
+             athleticItem.CanEditInd = currentAthletic.CanEdit;
+            }
+            
+            athleticItem.AssociationId = filter.AssociationId;
+            athleticItem.FilterId = filter.FilterId;
+            athleticItem.ItemId = currentAthletic.ScheduleId;
+            athleticItem.SectionId = currentAthletic.SectionId;
+            filter.Items.Add(athleticItem);
+            
+           }
+          }
+         }
+        }
+        calendar.FetchedInd = true;
+       }
+      }
+
+     
+      if (calendar.PresetTypeId == 9)
+      {
+       if (athleticsFiltersLoaded == false)
+        {
+         reader = ((IDbDataProviderForCalendar)DbProviderFactory.GetDbProvider(schoolId)).CalendarViewDataAthleticsFilterListGet(loggedInUserId, calendarUserIdLoop, startDate, endDate);
+         athleticsFilterList = cCBO.FillList<CalendarViewData>(reader);
+         athleticsFiltersLoaded = true;
+        }
+        foreach (CalendarViewData row in athleticsFilterList)
+        {
+         if (athleticTeamAssociationIds.Contains(row.AssociationId))
+         {
+          var theFilter = createFilter(row, calendar, savedSettings, loggedInUserId, selectedOnly);
+         }
+        }
+     
+       if (calendar.SelectedInd && !calendar.FetchedInd)
+       {
+
+        if(calendar.Filters.Count>0)
+        {
+         if(athleticsLoaded == false)
+         {
+          reader = ((IDbDataProviderForAthletics)DbProviderFactory.GetDbProvider(schoolId)).AthleticCalendarGet(startDate,0,calendar.UserId,null,endDate);
+          athleticList = cCBO.FillList<AthleticSchedule>(reader);
+          athleticsLoaded = true;
+         }
+         foreach(CalendarViewFilter filter in calendar.Filters)
+         {
+          foreach (AthleticSchedule currentAthletic in athleticList)
+          {
+           if (currentAthletic.ScheduleTypeText == "Game" || currentAthletic.ScheduleTypeText == "Practice" && calendar.IncPractice)
+           {
+            var filterIdPieces = calendar.CalId + '[' + calendar.UserId + "|" + (int)cCenterEnum.AssociationType.SectionPlan + "|" + currentAthletic.SectionId + ']';
+            if (filter.FilterId == filterIdPieces)
+            {
+             var athleticItem = new CalendarViewItem();
+             athleticItem.ItemTitle = currentAthletic.TeamName + " - " + currentAthletic.ScheduleTypeText;
+             athleticItem.AllDay = false;
+             athleticItem.ItemType = currentAthletic.ScheduleTypeText;
+             if (currentAthletic.ScheduleTypeText == "Practice")
+              {
+               athleticItem.ItemDateStart = currentAthletic.Gamedate.Add(currentAthletic.StartTime);
+               athleticItem.ItemDateEnd = currentAthletic.Gamedate.Add(currentAthletic.EndTimeSpan);
+              }
+             else
+              {
+               athleticItem.ItemDateStart = currentAthletic.Gamedate.Add(currentAthletic.StartTime);
+              }
+            
+             if (currentAthletic.ShowDetails && !currentAthletic.RescheduledInd && !currentAthletic.CancelledInd)
+              {
+               athleticItem.DetailLink = "#";
+              }
+
+             athleticItem.ItemType2 = currentAthletic.HomeAway;
+             athleticItem.ItemSection = currentAthletic.GroupName;
+             athleticItem.ItemLocation = (currentAthletic.location.Length == 0 ? "" :  currentAthletic.location + " ") + (currentAthletic.BuildingName.Length == 0 ? "" : currentAthletic.BuildingName + " ") +
+              (currentAthletic.RoomName.Length == 0 ? "" : currentAthletic.RoomName + " "); 
+
+             athleticItem.Opponent = currentAthletic.OpponentNames;
+             athleticItem.RescheduledInd = currentAthletic.RescheduledInd;
+             athleticItem.RescheduledNote = currentAthletic.RescheduledNote;
+
+             if(!currentAthletic.RescheduledInd)
+             {
+              athleticItem.CanEditInd = currentAthletic.CanEdit;
+             }
+            
+             athleticItem.AssociationId = filter.AssociationId;
+             athleticItem.FilterId = filter.FilterId;
+             athleticItem.ItemId = currentAthletic.ScheduleId;
+             filter.Items.Add(athleticItem);
+            }
+           }
+          }
+         }
+        }
+
+        calendar.FetchedInd = true;
+       }
+      }
+
+      if (calendar.Filters.Count() > 0)
+      {
+       calendar.Filters = calendar.Filters.OrderBy(x=>x.FilterDesc).ThenBy(x=>x.FilterId).ToList();
+      }
+     }
+    }
+   }
+
+   var tieBreakerIterator = 0;
+   foreach (CalendarView calendar in calendarList)
+   {
+    foreach(CalendarViewFilter filter in calendar.Filters)
+    {
+     tieBreakerIterator++;
+     foreach(CalendarViewItem item in filter.Items)
+     {
+      if(item.TieBreaker != null)
+      {
+       item.TieBreaker = item.TieBreaker + tieBreakerIterator.ToString("D6");
+      }
+      else if(calendar.PresetTypeId == 4)
+      {
+       item.TieBreaker = "Z";
+      }
+      else
+      {
+       item.TieBreaker = "Y" + tieBreakerIterator.ToString("D6");
+      }
+     }
+    }
+    calendar.FetchedInd = calendar.SelectedInd;
+   }
+   return calendarList;
+  }
     }
 }

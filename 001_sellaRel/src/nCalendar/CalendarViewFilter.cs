@@ -14,6 +14,7 @@ using Newtonsoft.Json;
 using clSharedServices;
 using clCache;
 using System.Runtime.Serialization;
+using System.Data;
 
 namespace sellaRel.nCalendar
 {
@@ -113,6 +114,15 @@ namespace sellaRel.nCalendar
             cList<CalendarViewFilter> data = cCBO.FillList<CalendarViewFilter>(reader);
 
             return data;
+        }
+
+        // Members that only CalendarViewFilter.2.cs had (that copy stays out of the build).
+        public static List<CalendarViewFilter> CalendarViewSettingsGet(int schoolId, int loggedInUserId)
+        {
+            IDataReader idr = ((IDbDataProviderForCalendar)DbProviderFactory.GetDbProvider(schoolId)).CalendarViewSettingsGet(loggedInUserId);
+
+            cList<CalendarViewFilter> filters = cCBO.FillList<CalendarViewFilter>(idr);
+            return filters;
         }
     }
 }

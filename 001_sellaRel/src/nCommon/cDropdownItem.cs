@@ -8,6 +8,7 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nCommon;
 using quateBex.nDalInterfaces;
 using clEnum.nCommon;
+using sellaRel;
 
 namespace sellaRel.nCommon {
    [DataContract]
@@ -26,5 +27,11 @@ namespace sellaRel.nCommon {
          set;
       }
 #endregion
+
+       // Members that only cDropdownItem.2.cs had (that copy stays out of the build).
+        public cDropdownItem() : base()
+        {       
+
+        }
    }
 }

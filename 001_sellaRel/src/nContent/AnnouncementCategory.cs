@@ -267,5 +267,9 @@ namespace sellaRel.nContent
             return group_id;
         }
         #endregion
+
+        // Members that only AnnouncementCategory.2.cs had (that copy stays out of the build).
+        //Need to have a constructor that takes no params so the list created below can be created correctly
+        public AnnouncementCategory() { }
     }
 }

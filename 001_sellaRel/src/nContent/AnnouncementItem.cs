@@ -23,6 +23,8 @@ using quateBex.nBusObjInterfaces.nContent;
 using sellaRel.nBlExceptions;
 using sellaRel.nSchoolInfo;
 using sellaRel.nTools;
+using sellaRel.nCommon;
+using quateBex.nBusObjInterfaces;
 
 namespace sellaRel.nContent
 {
@@ -691,5 +693,9 @@ namespace sellaRel.nContent
             }
         }
         #endregion
+
+        // Members that only AnnouncementItem.2.cs had (that copy stays out of the build).
+        //Need to have a constructor that takes no params so the list created below can be created correctly
+        public AnnouncementItem() { }
     }
 }

@@ -28,6 +28,14 @@ using quateBex.nDalInterfaces;
 using sellaRel.nTools;
 using sellaRel.nBlExceptions;
 using clEnum.cEnum;
+using clCCProcessing;
+using quateBex.nBusObjInterfaces;
+using clEnum;
+using Aspose.iCalendar;
+using WebResource;
+using System.Xml.XPath;
+using AssociationEnum = clEnum.cEnum.AssociationEnum;
+using ActionType = clEnum.cEnum.ActionType;
 
 namespace sellaRel.nContent
 {
@@ -816,6 +824,20 @@ namespace sellaRel.nContent
             Current = 2,
             Future = 3,
             Past = 4
+        }
+
+        // Members that only Event.cs had (that copy stays out of the build).
+        public static List<Event> EventManageGet(int schoolId, int userId, int accessLevel, int groupId,
+          int contextLabelId, int contextValue,
+            DateTime? fromDate, DateTime? toDate, string title, string desc, string location, string searchAll)
+        {
+            if (contextLabelId > 0)
+            {
+                groupId = EventGroupIDGet(schoolId, contextLabelId);
+            }
+
+            return cCBO.FillList<Event>(cSqlDataProvider.Instance(schoolId).EventManageGet(userId, accessLevel, groupId,
+                contextLabelId, contextValue, fromDate, toDate, title, desc, location, searchAll));
         }
     }
 

@@ -16,6 +16,8 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nContent;
 using sellaRel.nBlExceptions;
 using sellaRel.nCommon;
+using System.Xml.XPath;
+using sellaRel.nDGenCBOs;
 
 namespace sellaRel.nContent
 {
@@ -77,6 +79,26 @@ namespace sellaRel.nContent
                 Expectations expectations = cCBO.FillType<Expectations>(reader);
                 return expectations;
             
+        }
+
+        // Members that only Expectations.2.cs had (that copy stays out of the build).
+        private string _AttachmentUrl;
+        public string AttachmentUrl
+        {
+            get
+            {
+                _AttachmentUrl = string.Empty;
+
+                if (!string.IsNullOrEmpty(this.Attachment))
+                {
+                    _AttachmentUrl = "/ftpimages/" + this.school_id + "/expectations/" + this.Attachment;
+                }
+                return _AttachmentUrl;
+            }
+            set
+            {
+                _AttachmentUrl = value;
+            }
         }
     }
 }

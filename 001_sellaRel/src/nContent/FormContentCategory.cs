@@ -29,7 +29,6 @@ using BaseObj = sellaRel.BaseObj;
 using cCBO = sellaRel.nCommon.cCBO;
 using cCrocodoc = sellaRel.nCommon.cCrocodoc;
 using cDbProviderFactory = quateBex.nDalInterfaces.cDbProviderFactory;
-using cEnum = clEnum.cEnum;
 using BBPayServicesProxy =Eltelix.AppFx.BBPay.ServiceProxy;
 
 namespace sellaRel.nContent

@@ -19,6 +19,8 @@ using sellaRel.nBlExceptions;
 using sellaRel.nCommon;
 using clEnum.cEnum;
 using clSecurityLibrary;
+using sellaRel.nDGenCBOs;
+using System.Xml.XPath;
 
 namespace sellaRel.nContent
 {
@@ -79,6 +81,26 @@ namespace sellaRel.nContent
                 GradingRubric gradingRubric = cCBO.FillType<GradingRubric>(reader);
                 return gradingRubric;
             
+        }
+
+        // Members that only GradingRubric.2.cs had (that copy stays out of the build).
+        private string _AttachmentUrl;
+        public string AttachmentUrl
+        {
+            get
+            {
+                _AttachmentUrl = string.Empty;
+
+                if (!string.IsNullOrEmpty(this.Attachment))
+                {
+                    _AttachmentUrl = "/ftpimages/" + this.school_id + "/gradingrubric/" + this.Attachment;
+                }
+                return _AttachmentUrl;
+            }
+            set
+            {
+                _AttachmentUrl = value;
+            }
         }
     }
 }

@@ -24,6 +24,9 @@ using sellaRel.nBlExceptions;
 using sellaRel.nCommon;
 using sellaRel.nTools;
 using clSharedServices.nConfigFileData;
+using System.Data.SqlTypes;
+using System.Web.Services;
+using quateBex.nDalInterfaces;
 
 namespace sellaRel.nContent
 {
@@ -861,6 +864,12 @@ namespace sellaRel.nContent
             }
         }
 
+
+        // Members that only NewsCategory.2.cs had (that copy stays out of the build).
+        [DataMember]
+        [DALColumn("group_name")]
+        [WebApiNotExposed]
+        public string GroupName { get; set; }
     }
 
 }

@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using quateBex.nBusObjInterfaces;
 using clEnum;
-using static clEnum.cEnum;
+using clEnum.cEnum;
 
 namespace sellaRel.nContent
 {

@@ -25,7 +25,7 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nContent;
 using quateBex.nDalInterfaces;
 using clEnum;
-using static clEnum.cEnum;
+using clEnum.cEnum;
 
 namespace sellaRel.nContent
 {

@@ -7,6 +7,8 @@ using sellaRel;
 using sellaRel.nCommon;
 using System.Data;
 using System.Runtime.Serialization;
+using System.Data.SqlClient;
+using clEnum;
 
 namespace sellaRel.nContent
 {
@@ -129,6 +131,14 @@ namespace sellaRel.nContent
             return id;
         }
 
+
+        // Members that only cPoll.cs had (that copy stays out of the build).
+        [DataMember]
+        [DALColumn("poll_group_id")]
+        public int GroupId { get; set; }
+        [DataMember]
+        [DALColumn("groupname")]
+        public int GroupName { get; set; }
     }
 
     public class PollItemAnswer : BaseObj, quateBex.nBusObjInterfaces.nContent.IPollItemAnswer

@@ -9,6 +9,11 @@ using Eltelix.AppFx.Server;
 using clUtilities;
 using quateBex;
 using sellaRel.nBlExceptions;
+using System;
+using sellaRel.nCommon;
+using quateBex.nDalInterfaces;
+using quateBex.nBusObjInterfaces.nContent;
+using sellaRel.nDistrib;
 
 namespace sellaRel.nContent
 {
@@ -49,6 +54,22 @@ namespace sellaRel.nContent
         public static Syllabus GetSyllabus(int schoolId, int sectionID, int id)
         {
             return cCBO.FillType<Syllabus>(DbProviderFactory.GetDbProvider(schoolId).SyllabusGet(sectionID, id));
+        }
+
+        // Members that only Syllabus.2.cs had (that copy stays out of the build).
+        private string _AttachmentUrl;
+        public string AttachmentUrl
+        {
+            get
+            {
+                _AttachmentUrl = String.Empty;
+                if (!String.IsNullOrEmpty(base.Attachment))
+                {
+                    _AttachmentUrl = @"/ftpimages/" + school_id + @"/syllabus/" + base.Attachment;
+                }
+                return _AttachmentUrl;
+            }
+            set { _AttachmentUrl = value; }
         }
     }
 }

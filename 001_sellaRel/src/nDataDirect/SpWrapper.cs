@@ -326,5 +326,62 @@ namespace sellaRel.nDataDirect
                     {"api_key","ApiKey" }
                 });
         }
+
+        // Members that only SpWrapper.2.cs had (that copy stays out of the build).
+        /// <summary>
+        /// Gets all list of DataDirect data
+        /// </summary>
+        /// <param name="schoolId">School Id</param>
+        /// <param name="deptOrGradeId">Department ID</param>
+        /// <returns></returns>
+        public static List<DataDirectResult> DepartmentFaculty(int schoolId, int deptOrGradeId)
+        {
+            //procedure name
+            string cmdText = "dbo.pd_curriculum_faculty_view";
+
+            //parameters
+            List<InputParameter> parms = new List<InputParameter>()
+            {
+                 new InputParameter { Name = "@school_id", DbType = DbType.Int32, Value = schoolId }
+                 ,new InputParameter { Name = "@dept_or_grade_id", DbType = DbType.Int32, Value = deptOrGradeId }
+            };
+
+            //columns returned
+            OutputColumnList outputColumnList = new OutputColumnList
+            {
+                 {"char_ind","ChairInd"}
+                 , {"affinity_id","AffinityId" }
+                 , {"Full Name","FullName" }
+                 , {"First Name","FirstName" }
+                 , {"Last Name", "LastName"}
+                 , {"Prefix", "Prefix" }
+                 , {"Suffix", "Suffix" }
+                 , {"Middle Name", "MiddleName" }
+                 , {"Maiden Name", "MaidenName" }
+                 , {"Grad Year", "GradYear" }
+                 , {"Nick Name", "NickName" }
+                 , {"email","Email" }
+                 , {"email_bad","EmailBad" }
+                 , {"bio","Bio" }
+                 , {"thumb_filename","ThumbFileName" }
+                 , {"thumb_height","ThumbHeight" }
+                 , {"thumb_width","ThumbWidth" }
+                 , {"large_filename","LargeFileName" }
+                 , {"large_height","LargeHeight" }
+                 , {"large_width","LargeWidth" }
+                 , {"department","Department" }
+                 , {"appointed_year","AppointedYear" }
+                 , {"education","Education" }
+                 , {"job_title","JobTitle" }
+                 , {"phone_number","BusinessPhone" }
+            };
+
+            // Only the department or grade id is sent. There is no level number and no
+            // dept_or_grade string as in the course methods. The procedure's "char_ind" is read as
+            // ChairInd and "phone_number" as BusinessPhone. Keys differ from vAffinity even where
+            // the readable names match: "Grad Year" with a space here against "grad_year" there,
+            // and "appointed_year" mapped to AppointedYear.
+            return DataDirectResult.GetList(schoolId, cmdText, parms, outputColumnList);
+        }
     }
 }

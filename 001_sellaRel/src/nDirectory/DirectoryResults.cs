@@ -28,6 +28,8 @@ using System.DirectoryServices.Protocols;
 using Newtonsoft.Json;
 using quateBex.nDalInterfaces;
 using System.Linq;
+using sellaRel.nDirectory;
+using clAuthorization = sellaRel.nAuthorization;
 #endregion
 
 namespace sellaRel.nDirectory {
@@ -213,6 +215,15 @@ namespace sellaRel.nDirectory {
 				return r;
 			}
 
+
+		    // Members that only DirectoryResults.2.cs had (that copy stays out of the build).
+            private bool _useMaiden = false;
+            public ResultsComparer(SortColumns sortColumn, SortType sort, bool useMaiden)
+            {
+                this.lSort = sort;
+                this.lProperty = sortColumn;
+                this._useMaiden = useMaiden;
+            }
 		}
 
 		#endregion
@@ -1521,6 +1532,15 @@ namespace sellaRel.nDirectory {
 			// here.
 			provider.AddressGeocodeSave(addressXml, lastModify);
 		}
+
+	    // Members that only DirectoryResults.2.cs had (that copy stays out of the build).
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        public DirectoryResults()
+        {
+
+        }
 	}
 
 }

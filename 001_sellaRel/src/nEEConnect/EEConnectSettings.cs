@@ -18,6 +18,11 @@ using clEnum;
 using quateBex.nDalInterfaces;
 using System.Xml;
 using sellaRel.nAuthorization;
+using System.Data;
+using System.Data.Common;
+using sellaRel.nUserManagement;
+using clCache;
+using System.Web.UI.WebControls;
 
 namespace sellaRel.nEEConnect
 {
@@ -565,6 +570,26 @@ namespace sellaRel.nEEConnect
             get
             {
                 return !String.IsNullOrWhiteSpace(ApiUrl) && (DataBaseId > 0) && !String.IsNullOrWhiteSpace(DatabaseKey) && !String.IsNullOrWhiteSpace(ApiVendorKey);
+            }
+        }
+
+        // Members that only EEConnectSettings.2.cs had (that copy stays out of the build).
+        public static void SyncSave(int schoolId, string userXML, string courseXML, string rosterXML, string classXML, string departmentXML)
+        {
+            if (!String.IsNullOrEmpty(userXML))
+            {
+                IDbDataProviderForEEConnect dbProvider = (IDbDataProviderForEEConnect)DbProviderFactory.GetDbProvider(schoolId);
+                dbProvider.EEConnectUserSync(userXML);
+            }
+            if (!String.IsNullOrEmpty(courseXML) || !String.IsNullOrEmpty(classXML))
+            {
+                IDbDataProviderForEEConnect dbProvider = (IDbDataProviderForEEConnect)DbProviderFactory.GetDbProvider(schoolId);
+                dbProvider.EEConnectCourseSync(courseXML, classXML, departmentXML);
+            }
+            if (!String.IsNullOrEmpty(rosterXML))
+            {
+                IDbDataProviderForEEConnect dbProvider = (IDbDataProviderForEEConnect)DbProviderFactory.GetDbProvider(schoolId);
+                dbProvider.EEConnectRosterSync(rosterXML);
             }
         }
     }

@@ -5,6 +5,17 @@ using clCCProcessing.nCybersource;
 using clCCProcessing.nTouchnet;
 using clCCProcessing.nPaymentech;
 using System.Linq;
+using System.Runtime.Serialization;
+using System.Web;
+using quateBex;
+using quateBex.nDalInterfaces;
+using sellaRel.nBlExceptions;
+using sellaRel.nBase;
+using sellaRel.nEnum;
+using sellaRel.nTools;
+using sellaRel.nUtilities;
+using sellaRel.nConn;
+using System.Resources;
 
 namespace sellaRel.nEnrollment
 {
@@ -47,6 +58,43 @@ namespace sellaRel.nEnrollment
             return enrolled;
         }
 
+
+        // Members that only Enrollment.cs had (that copy stays out of the build).
+        /// <summary>
+        /// Builds the department view of a student's enrollments for one duration. requestedInd is
+        /// passed through to the provider unchanged.
+        /// </summary>
+        public static System.Collections.Generic.List<StudentDepartmentEnrollment> EnrollmentList(int schoolId, int loggedInUserId, int durationId, int studentId, bool requestedInd)
+        {
+            List<StudentDepartmentEnrollment> deptList = new List<StudentDepartmentEnrollment>();
+            IDbDataProviderForEnrollment d = DbProviderFactory.GetDbProvider(schoolId) as IDbDataProviderForEnrollment;
+            // The DataSet is disposed when the using block ends, so both readers over it must be
+            // created and fully read inside the block.
+            using (System.Data.DataSet data = d.EnrollmentList(durationId, studentId, requestedInd))
+            {
+                // Each CreateDataReader call gives a fresh reader over the same tables, so the
+                // same rows are mapped twice: as StudentEnrollment here, and as
+                // StudentDepartmentEnrollment in the loop below. In the loop the department rows
+                // are grouped by DepartmentId and only the first row of each group is kept, so
+                // department name and id come from that first row. For example, rows for
+                // departments 3, 3 and 5 give two departments, 3 and 5.
+                List<StudentEnrollment> allCoursesOffered = cCBO.FillList<StudentEnrollment>(data.CreateDataReader());
+                //create a list of departments:
+                foreach (StudentDepartmentEnrollment dept in (from x in cCBO.FillList<StudentDepartmentEnrollment>(data.CreateDataReader())
+                                                              group x by x.DepartmentId into groupedDepartment
+                                                              select groupedDepartment.FirstOrDefault()))
+                {
+                    //for each department, create a list of enrollment courses within that department
+                    dept.CourseList = new List<StudentEnrollment>(from x in allCoursesOffered where (x.SectionId > 0 && dept.DepartmentId == x.DepartmentId) select x);
+                    // A department is added even when none of its rows has SectionId greater than
+                    // zero. In that case its CourseList is empty rather than null.
+                    deptList.Add(dept);
+                }
+            }
+            // Enumerable.GroupBy yields groups in the order their keys first appear, so
+            // departments keep the order of the provider's rows.
+            return deptList;
+        }
     }
 
     public class StudentEnrollment : BaseObj

@@ -16,6 +16,8 @@ using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nEnrollmentContract;
+using clEnum;
+using clEnum.nConstant;
 
 namespace sellaRel.nEnrollmentContract {
 	#region ContractDeposit
@@ -100,6 +102,15 @@ namespace sellaRel.nEnrollmentContract {
 			return result;
 		}
 		#endregion
+
+	    // Members that only ContractDeposit.2.cs had (that copy stays out of the build).
+        private int m_GradeLevel;
+        [DALColumn("grade_level"), DataMember]
+        public int GradeLevel
+        {
+            get { return m_GradeLevel; }
+            set { m_GradeLevel = value; }
+        }
 	}
 	#endregion
 }

@@ -12,6 +12,12 @@ using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nEnrollmentContract;
+using System.Text;
+using System.Xml;
+using sellaRel.nBlExceptions;
+using clEnum;
+using clEnum.nConstant;
+using System.Globalization;
 
 namespace sellaRel.nEnrollmentContract {
 	#region ContractPaymentPlan
@@ -109,6 +115,81 @@ namespace sellaRel.nEnrollmentContract {
 					loggedInUserId);
 		}
 		#endregion
+
+	    // Members that only ContractPaymentPlan.2.cs had (that copy stays out of the build).
+        public static List<ContractPaymentPlan> PaymentPlanGet(int schoolId, int loggedInUserId)
+        {
+            IDbDataProviderForEnrollmentContract dbProvider = (IDbDataProviderForEnrollmentContract)DbProviderFactory.GetDbProvider(schoolId);
+            List<ContractPaymentPlan> planList = cCBO.FillList<ContractPaymentPlan>(dbProvider.PaymentPlanGet());
+            return planList;
+        }
+        public static List<ContractPaymentPlan> ContractPaymentPlanGet(int schoolId, int loggedInUserId, int id, bool? includeEligible)
+        {
+            IDbDataProviderForEnrollmentContract dbProvider = (IDbDataProviderForEnrollmentContract)DbProviderFactory.GetDbProvider(schoolId);
+            List<ContractPaymentPlan> planList = cCBO.FillList<ContractPaymentPlan>(dbProvider.ContractPaymentPlanGet(id, includeEligible));
+            return planList;
+        }
+        public static void PaymentPlanUpdate(int schoolId, int loggedInUserId, List<ContractPaymentPlan> plans)
+        {
+            if (plans.Count == 0)
+                return;
+            cLogger.LogBLAction(schoolId, loggedInUserId, "ContractPaymentPlan.PaymentPlanUpdate", cEnum.ActionType.Modify);
+            IDbDataProviderForEnrollmentContract dbProvider = (IDbDataProviderForEnrollmentContract)DbProviderFactory.GetDbProvider(schoolId);
+            dbProvider.PaymentPlanSave(GeneratePlansXml(plans), loggedInUserId);
+        }
+        public static void ContractPaymentPlanUpdate(int schoolId, int loggedInUserId, int applicationFormId, List<ContractPaymentPlan> plans)
+        {
+            if (plans.Count == 0)
+                return;
+            cLogger.LogBLAction(schoolId, loggedInUserId, "ContractPaymentPlan.ContractPaymentPlanUpdate", cEnum.ActionType.Modify);
+            IDbDataProviderForEnrollmentContract dbProvider = (IDbDataProviderForEnrollmentContract)DbProviderFactory.GetDbProvider(schoolId);
+            dbProvider.ContractPaymentPlanSave(applicationFormId, GeneratePlansXml(plans), loggedInUserId);
+        }
+        public static void ContractPaymentPlanDelete(int schoolId, int loggedInUserId, int applicationFormId, int paymentPlanId)
+        {
+            cLogger.LogBLAction(schoolId, loggedInUserId, "ContractPaymentPlan.ContractPaymentPlanDelete", cEnum.ActionType.Modify);
+            IDbDataProviderForEnrollmentContract dbProvider = (IDbDataProviderForEnrollmentContract)DbProviderFactory.GetDbProvider(schoolId);
+            dbProvider.ContractPaymentPlanDelete(applicationFormId, paymentPlanId);
+        }
+        private static string GeneratePlansXml(List<ContractPaymentPlan> plans)
+        {
+            StringBuilder sb = new StringBuilder();
+            XmlWriterSettings xmlSettings = new XmlWriterSettings();
+            xmlSettings.CheckCharacters = true;
+            xmlSettings.CloseOutput = true;
+            xmlSettings.OmitXmlDeclaration = true;
+            XmlWriter xmlWriter = XmlWriter.Create(sb, xmlSettings);
+            xmlWriter.WriteStartDocument();
+            xmlWriter.WriteStartElement("plans");
+            foreach (ContractPaymentPlan cp in plans)
+            {
+                xmlWriter.WriteStartElement("plan");
+                if (cp.PaymentPlanId.HasValue)
+                {
+                    xmlWriter.WriteAttributeString("id", cp.PaymentPlanId.Value.ToString(CultureInfo.InvariantCulture));
+                }
+                xmlWriter.WriteAttributeString("name", cp.Name);
+                xmlWriter.WriteAttributeString("nbr_payments", cp.NbrPayments.ToString(CultureInfo.InvariantCulture));
+                xmlWriter.WriteAttributeString("active_ind", Convert.ToInt32(cp.Active).ToString(CultureInfo.InvariantCulture));
+                xmlWriter.WriteAttributeString("used_on_form_ind", Convert.ToInt32(cp.InUseOnForm).ToString(CultureInfo.InvariantCulture));
+                xmlWriter.WriteAttributeString("delete_ind", Convert.ToInt32(cp.DeleteInd).ToString(CultureInfo.InvariantCulture));
+                if (cp.TuitionInsInd.HasValue)
+                {
+                    xmlWriter.WriteAttributeString("tuition_ins_ind", cp.TuitionInsInd.Value.ToString(CultureInfo.InvariantCulture));
+                }
+                if (cp.ExpireDate.HasValue)
+                {
+                    xmlWriter.WriteAttributeString("expire_date", cp.ExpireDate.Value.ToString(CultureInfo.InvariantCulture));
+                }
+                xmlWriter.WriteEndElement();
+            }
+            xmlWriter.WriteEndElement();
+            xmlWriter.WriteEndDocument();
+            xmlWriter.Close();
+            string sortOrderXml = sb.ToString();
+
+            return sortOrderXml;
+        }
 	}
 	#endregion
 }

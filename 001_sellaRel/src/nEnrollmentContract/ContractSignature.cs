@@ -111,6 +111,15 @@ namespace sellaRel.nEnrollmentContract {
 			}
 		}
 		#endregion
+
+	    // Members that only ContractSignature.2.cs had (that copy stays out of the build).
+        private int _contractId;
+        [DALColumn("contract_id"),
+         DataMember]
+        public int ContractId {
+            get { return _contractId; }
+            set { _contractId = value; }
+        }
 	}
 	#endregion
 }

@@ -10,7 +10,7 @@
 using quateBex;
 using quateBex.nBusObjInterfaces.nFinancials;
 using clEnum;
-using static clEnum.cEnum;
+using clEnum.cEnum;
 using sellaRel.nBlExceptions;
 using sellaRel.nTools;
 using System;

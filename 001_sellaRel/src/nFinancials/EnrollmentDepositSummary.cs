@@ -8,7 +8,7 @@
 using quateBex;
 using quateBex.nBusObjInterfaces.nFinancials;
 using clEnum;
-using static clEnum.cEnum;
+using clEnum.cEnum;
 using sellaRel.nTools;
 using System;
 using System.Collections.Generic;

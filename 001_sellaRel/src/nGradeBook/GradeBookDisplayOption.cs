@@ -14,6 +14,9 @@ using System.Runtime.Serialization.Json;
 using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
+using sellaRel;
+using quateBex.nBusObjInterfaces.nGradeBook;
+using quateBex.nDalInterfaces.nGradeBook;
 
 namespace sellaRel.nGradeBook
 {
@@ -167,5 +170,11 @@ namespace sellaRel.nGradeBook
                 viewableByStudent, viewableByParent, viewableByMyAdvisor, displayCumGradeYear, displayYearCum);
         }
 
+
+        // Members that only GradeBookDisplayOption.2.cs had (that copy stays out of the build).
+        public static void GradeBookDisplayOptionSave(int schoolId, int sectionId, int markingPeriodId, int userId, string orderby, string aord, string weeks, string dfrom, string dto, bool displayCumGrade, decimal? highlightCumGrade, int groupBy, bool viewableByAdvisor, bool viewableByDormsup, bool viewableByStudent, bool viewableByParent, bool viewableByMyAdvisor, bool displayCumGradeYear)
+        {
+            ((IDbDataProviderForGradeBook)DbProviderFactory.GetDbProvider(schoolId)).GradeBookDisplayOptionSave(schoolId, sectionId, markingPeriodId, userId, orderby, aord, weeks, dfrom, dto, displayCumGrade, highlightCumGrade, groupBy, viewableByAdvisor, viewableByDormsup, viewableByStudent, viewableByParent, viewableByMyAdvisor, displayCumGradeYear);
+        }
     }
 }

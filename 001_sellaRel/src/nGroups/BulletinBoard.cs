@@ -1,3 +1,15 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Xml;
+using quateBex;
+using clEnum;
+using quateBex.nDalInterfaces;
+using sellaRel;
+using sellaRel.nBlServices;
+using sellaRel.nBlExceptions;
+using sellaRel.nContent;
+using quateBex.nBusObjInterfaces.nGroups;
 /*
  * Stores the bulletin board layout of a group: which content items sit in which row, column and
  * cell. LayoutSave and DefaultLayoutSave turn ContentItems into a BulletinBoard XML document with
@@ -183,6 +195,51 @@ namespace sellaRel.nGroups
                 }
             }
             return output.ToString();
+        }
+
+        // Members that only BulletinBoard.2.cs had (that copy stays out of the build).
+         
+
+        protected string BuildLayoutXML()
+        {
+            StringBuilder sb = new StringBuilder("");
+            XmlWriter xmlWriter = null;
+            XmlWriterSettings settings = new System.Xml.XmlWriterSettings();
+            settings.CheckCharacters = true;
+            settings.CloseOutput = true;
+            settings.OmitXmlDeclaration = true;
+
+            xmlWriter = XmlWriter.Create(sb, settings);
+            try
+            {
+                // Build Xml String with XmlWriter object: writestartelement, attr, endattr, / writeendelement
+                // Attributes need to be encoded
+                xmlWriter.WriteStartDocument();
+                xmlWriter.WriteStartElement("BulletinBoard");
+
+                foreach (ContentItem iItem in ContentItems)
+                {
+                    xmlWriter.WriteStartElement("Data");
+                    xmlWriter.WriteAttributeString("content_id", iItem.ContentId.ToString());
+                    xmlWriter.WriteAttributeString("content_index_id", iItem.ContentIndexId.ToString());
+                    xmlWriter.WriteAttributeString("row_index", iItem.RowIndex.ToString());
+                    xmlWriter.WriteAttributeString("col_index", iItem.ColumnIndex.ToString());
+                    xmlWriter.WriteAttributeString("cell_index", iItem.CellIndex.ToString());
+                    if (!string.IsNullOrEmpty(iItem.GenericSettings))
+                    {
+                        xmlWriter.WriteAttributeString("generic_settings", iItem.GenericSettings);
+                    }
+                    xmlWriter.WriteEndElement();
+                }
+                xmlWriter.WriteEndElement();
+                xmlWriter.WriteEndDocument();
+                xmlWriter.Close();
+            }
+            catch (Exception)
+            {
+                sb.Remove(0, sb.Length);
+            }
+            return sb.ToString();
         }
     }
 }

@@ -18,6 +18,8 @@ using sellaRel.nUserManagement;
 using System.Xml.Linq;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Data.SqlClient;
+using quateBex.nDalInterfaces;
 
 namespace sellaRel.nGroups
 {
@@ -260,6 +262,28 @@ namespace sellaRel.nGroups
             return record;
         }
 
+
+        // Members that only GroupsProvider_Sql.cs had (that copy stays out of the build).
+        /// <summary>
+        /// Update the roster members of the section: update/insert owners then update/insert members
+        /// </summary>
+        public static void RosterManagementSave(int schoolId
+            , int sectionId
+            , int lastModifyUserId
+            , IEnumerable<RosterMember> users
+            )
+        {
+            IList<RosterMember> userList = users as IList<RosterMember> ?? users.ToList();
+            IEnumerable<RosterMember> members = userList.Where(u => u.OwnerType == null);
+            IEnumerable<RosterMember> owners = userList.Where(u => u.OwnerType != null);
+
+            ((IDbDataProviderForGroups)DbProviderFactory.GetDbProvider(schoolId)).RosterManagementSave(
+                sectionId
+            , lastModifyUserId
+            , RosterManagementOwnersSaveXml(owners)
+            , RosterManagementMembersSaveXml(members) 
+            );
+        }
     }
 
     /// <summary>

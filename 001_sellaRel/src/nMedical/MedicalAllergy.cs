@@ -10,6 +10,8 @@ using quateBex.nBusObjInterfaces.nMedical;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using clEnum;
+using quateBex.nDalInterfaces;
 
 namespace sellaRel.nMedical
 {
@@ -90,6 +92,15 @@ namespace sellaRel.nMedical
                 .MedicalAllergyDelete(loggedInUserId, this);
             return 0;
         }
+
+        // Members that only MedicalAllergy.2.cs had (that copy stays out of the build).
+		public static List<MedicalAllergy> MedicalAllergyList(int schoolId, int loggedInUserId)
+		{
+			cLogger.LogBLAction(schoolId, loggedInUserId, "MedicalAllergy.MedicalAllergyList", clEnum.cEnum.ActionType.view);
+
+			IDbDataProviderForMedical data = (IDbDataProviderForMedical)DbProviderFactory.GetDbProvider(schoolId);
+			return cCBO.FillList<MedicalAllergy>(data.MedicalAllergyList());
+		}
     }
 
 }

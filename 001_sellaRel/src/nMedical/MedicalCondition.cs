@@ -12,6 +12,8 @@ using quateBex;
 using quateBex.nBusObjInterfaces.nMedical;
 using sellaRel.nBlExceptions;
 using clEnum.cEnum;
+using clEnum;
+using quateBex.nDalInterfaces;
 
 namespace sellaRel.nMedical
 {
@@ -97,6 +99,15 @@ namespace sellaRel.nMedical
 			);
 
 			return 0;
+		}
+
+	    // Members that only MedicalCondition.2.cs had (that copy stays out of the build).
+		public static List<MedicalCondition> MedicalConditionList(int schoolId, int loggedInUserId)
+		{
+			cLogger.LogBLAction(schoolId, loggedInUserId, "MedicalCondition.MedicalConditionList", clEnum.cEnum.ActionType.view);
+
+			IDbDataProviderForMedical data = (IDbDataProviderForMedical)DbProviderFactory.GetDbProvider(schoolId);
+			return cCBO.FillList<MedicalCondition>(data.MedicalConditionList());
 		}
 	}
 }

@@ -11,6 +11,8 @@ using quateBex.nBusObjInterfaces.nMedical;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using clEnum;
+using quateBex.nDalInterfaces;
 
 namespace sellaRel.nMedical
 {
@@ -91,5 +93,14 @@ namespace sellaRel.nMedical
                 .MedicalHistoryCategoryDelete(loggedInUserId, this);
             return 0;
         }
+
+        // Members that only MedicalHistoryCategory.2.cs had (that copy stays out of the build).
+		public static List<MedicalHistoryCategory> MedicalHistoryCategoryList(int schoolId, int loggedInUserId)
+		{
+			cLogger.LogBLAction(schoolId, loggedInUserId, "MedicalHistoryCategory.MedicalHistoryCategoryList", clEnum.cEnum.ActionType.view);
+
+			IDbDataProviderForMedical data = (IDbDataProviderForMedical)DbProviderFactory.GetDbProvider(schoolId);
+			return cCBO.FillList<MedicalHistoryCategory>(data.MedicalHistoryCategoryList());
+		}
     }
 }

@@ -11,6 +11,8 @@ using quateBex;
 using quateBex.nBusObjInterfaces.nMedical;
 using sellaRel.nBlExceptions;
 using clEnum.cEnum;
+using clEnum;
+using quateBex.nDalInterfaces;
 
 namespace sellaRel.nMedical
 {
@@ -94,6 +96,15 @@ namespace sellaRel.nMedical
 			);
 
 			return 0;
+		}
+
+	    // Members that only MedicalMedication.2.cs had (that copy stays out of the build).
+		public static List<MedicalMedication> MedicalMedicationList(int schoolId, int loggedInUserId)
+		{
+			cLogger.LogBLAction(schoolId, loggedInUserId, "MedicalMedication.MedicalMedicationList", clEnum.cEnum.ActionType.view);
+
+			IDbDataProviderForMedical data = (IDbDataProviderForMedical)DbProviderFactory.GetDbProvider(schoolId);
+			return cCBO.FillList<MedicalMedication>(data.MedicalMedicationList());
 		}
 	}
 }

@@ -10,6 +10,8 @@ using quateBex.nBusObjInterfaces.nMedical;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using clEnum;
+using quateBex.nDalInterfaces;
 
 namespace sellaRel.nMedical
 {
@@ -89,5 +91,14 @@ namespace sellaRel.nMedical
                 .MedicalNoteTypeDelete(loggedInUserId, this);
             return 0;
         }
+
+        // Members that only MedicalNoteType.2.cs had (that copy stays out of the build).
+		public static List<MedicalNoteType> MedicalNoteTypeList(int schoolId, int loggedInUserId)
+		{
+			cLogger.LogBLAction(schoolId, loggedInUserId, "MedicalNoteType.MedicalNoteTypeList", clEnum.cEnum.ActionType.view);
+
+			IDbDataProviderForMedical data = (IDbDataProviderForMedical)DbProviderFactory.GetDbProvider(schoolId);
+			return cCBO.FillList<MedicalNoteType>(data.MedicalNoteTypeList());
+		}
     }
 }

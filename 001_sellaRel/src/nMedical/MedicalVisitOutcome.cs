@@ -11,6 +11,8 @@ using quateBex;
 using quateBex.nBusObjInterfaces.nMedical;
 using sellaRel.nBlExceptions;
 using clEnum.cEnum;
+using clEnum;
+using quateBex.nDalInterfaces;
 
 namespace sellaRel.nMedical
 {
@@ -95,6 +97,15 @@ namespace sellaRel.nMedical
 			);
 
 			return 0;
+		}
+
+	    // Members that only MedicalVisitOutcome.2.cs had (that copy stays out of the build).
+		public static List<MedicalVisitOutcome> MedicalVisitOutcomeList(int schoolId, int loggedInUserId)
+		{
+			cLogger.LogBLAction(schoolId, loggedInUserId, "MedicalVisitOutcome.MedicalVisitOutcomeList", clEnum.cEnum.ActionType.view);
+
+			IDbDataProviderForMedical data = (IDbDataProviderForMedical)DbProviderFactory.GetDbProvider(schoolId);
+			return cCBO.FillList<MedicalVisitOutcome>(data.MedicalVisitOutcomeList());
 		}
 	}
 }

@@ -13,6 +13,8 @@ using quateBex;
 using quateBex.nBusObjInterfaces.nMedical;
 using sellaRel.nBlExceptions;
 using clEnum.cEnum;
+using quateBex.nDalInterfaces;
+using clEnum;
 
 namespace sellaRel.nMedical
 {
@@ -98,6 +100,15 @@ namespace sellaRel.nMedical
 			);
 
 			return 0;
+		}
+
+	    // Members that only MedicalVisitReason.2.cs had (that copy stays out of the build).
+		public static List<MedicalVisitReason> MedicalVisitReasonList(int schoolId, int loggedInUserId)
+		{
+			cLogger.LogBLAction(schoolId, loggedInUserId, "MedicalVisitReason.MedicalVisitReasonList", clEnum.cEnum.ActionType.view);
+
+			IDbDataProviderForMedical data = (IDbDataProviderForMedical)DbProviderFactory.GetDbProvider(schoolId);
+			return cCBO.FillList<MedicalVisitReason>(data.MedicalVisitReasonList());
 		}
 	}
 }

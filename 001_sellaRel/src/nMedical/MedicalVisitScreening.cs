@@ -7,6 +7,8 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using quateBex;
 using sellaRel.nTools;
+using quateBex.nDalInterfaces;
+using clEnum;
 
 namespace sellaRel.nMedical
 {
@@ -25,6 +27,15 @@ namespace sellaRel.nMedical
 		{
 			List<MedicalVisitScreening> list = cCBO.FillList<MedicalVisitScreening>(DbProviderFactory.GetDbProvider(schoolId).MedicalVisitScreeningList());
 			return list;
+		}
+
+	    // Members that only MedicalVisitScreening.2.cs had (that copy stays out of the build).
+		public static List<MedicalVisitScreening> MedicalVisitScreeningList(int schoolId, int loggedInUserId)
+		{
+			cLogger.LogBLAction(schoolId, loggedInUserId, "MedicalVisitScreening.MedicalVisitScreeningList", clEnum.cEnum.ActionType.view);
+
+			IDbDataProviderForMedical data = (IDbDataProviderForMedical)DbProviderFactory.GetDbProvider(schoolId);
+			return cCBO.FillList<MedicalVisitScreening>(data.MedicalVisitScreeningList());
 		}
 	}
 }

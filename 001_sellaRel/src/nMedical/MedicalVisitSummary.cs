@@ -13,6 +13,9 @@ using System.Runtime.Serialization;
 using quateBex;
 using sellaRel.nTools;
 using clEnum.cEnum;
+using clEnum;
+using quateBex.nBusObjInterfaces;
+using quateBex.nDalInterfaces;
 
 namespace sellaRel.nMedical
 {
@@ -182,6 +185,18 @@ namespace sellaRel.nMedical
 			}
 
 			return list;
+		}
+
+	    // Members that only MedicalVisitSummary.2.cs had (that copy stays out of the build).
+		private string _type;
+		[DALColumn("visit_type"), DataMember(Name="Type")]
+		public string MedicalVisitType
+		{
+			get { return _type; }
+			set
+			{
+				_type = !string.IsNullOrWhiteSpace(value) ? value.Trim() : null;
+			}
 		}
 	}
 }

@@ -9,6 +9,8 @@ using quateBex.nBusObjInterfaces.nNotification;
 using System.Xml.Linq;
 using clEnum;
 using clFileUtils;
+using System.Runtime.Serialization;
+using clCache;
 
 namespace sellaRel.nNotification
 {
@@ -556,6 +558,14 @@ namespace sellaRel.nNotification
             public int PK;
             public bool rmv;
             public bool Checked;
+
+            // Members that only nNotification.cs had (that copy stays out of the build).
+            /// <summary>
+            /// Plain holder read by SaveNotificationXML: PK becomes the pk attribute, rmv the
+            /// removal flag, and Checked decides whether the item is written at all.
+            /// </summary>
+            public sendItem()
+            { }
         }
 
         public static string SaveNotificationXML(int actionID, List<sendItem> items)

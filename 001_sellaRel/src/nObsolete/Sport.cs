@@ -12,6 +12,9 @@ using System.Runtime.Serialization;
 using quateBex;
 using sellaRel;
 using sellaRel.nObsolete;
+using quateBex.nDalInterfaces;
+using cXBO;
+using cCBO = quateBex.cCBO;
 
 
 
@@ -193,6 +196,93 @@ namespace sellaRel.nObsolete
                 }
                 return cList;
             }
+        }
+
+    }
+
+
+    [Serializable]
+    [DataContract()]
+    public class Team : BaseObj
+    {
+        [DataMemberAttribute()]
+        [DALColumn("team_id", DALColumn.Primary.Yes)]
+        [DALColumn("athletic_team_id")]
+        public int team_id
+        {
+            get
+            {
+                return (internal_id ?? 0);
+            }
+            set
+            {
+                internal_id = value;
+            }
+        }
+
+        string _team_name;
+        [DataMemberAttribute()]
+        public string team_name
+        {
+            get { return _team_name; }
+            set { _team_name = value; }
+        }
+
+        int _level_id;
+
+        [DataMemberAttribute()]
+        [DALColumn("level_id"  , DALColumn.Primary.Yes)]
+        [DALColumn("levelofplay_id")]
+        public int level_id
+        {
+            get { return _level_id; }
+            set { _level_id = value; }
+        }
+        int _sport_id;
+
+        [DataMemberAttribute()]
+        public int sport_id
+        {
+            get { return _sport_id; }
+            set { _sport_id = value; }
+        }
+
+
+
+
+        public static List<T> Team_List<T>(int schoolId, int loggedInUserId, string schoolYearLabel) where T : Team
+        {
+            cLogger.LogBLAction(schoolId, loggedInUserId, "Team_List", clEnum.cEnum.ActionType.ViewAction);
+            IDataReader dataReader = DbProviderFactory.GetDbProvider(schoolId).TeamsGet(loggedInUserId, schoolYearLabel);
+
+            cList<T> fList = cCBO.FillList<T>(dataReader);
+
+            foreach (T f in fList)
+                f.school_id = schoolId;
+
+            return fList;
+
+        }
+
+        public static List<T> Team_PublicList<T>(int schoolId, int loggedInUserId, List<int> sportList) where T : Team
+        {
+            cLogger.LogBLAction(schoolId, loggedInUserId, "Team_PublicList", clEnum.cEnum.ActionType.ViewAction);
+            System.Text.StringBuilder sportXml = new System.Text.StringBuilder();
+            sportXml.Append("<d>");
+            foreach (int s in sportList)
+            {
+                sportXml.Append("<s>");
+                sportXml.Append(s.ToString());
+                sportXml.Append("</s>");
+            }
+            sportXml.Append("</d>");
+            IDataReader dataReader = DbProviderFactory.GetDbProvider(schoolId).TeamsPublicGet(loggedInUserId, sportXml.ToString());
+            cList<T> fList = cCBO.FillList<T>(dataReader);
+
+            foreach (T f in fList)
+                f.school_id = schoolId;
+
+            return fList;
         }
 
     }

@@ -1,3 +1,13 @@
+using sellaRel.nTools;
+using quateBex;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Xml;
+using System.Xml.Serialization;
+using clEnum;
+using quateBex.nDalInterfaces;
 /*
  * Creates and updates official notes on students, and queues a notification message for each
  * affected note when email is requested. OfficialNoteCreate decrypts an optional conversation id
@@ -246,6 +256,78 @@ namespace sellaRel.nOfficialNote
                 objNotifyMessage.ContextValue = commentTypeId;
                 objNotifyMessage.last_modify_user_id = masterUserId;
                 objNotifyMessage.NotificationMessageQueueSave();
+            }
+        }
+
+        // Members that only OfficialNoteSave.2.cs had (that copy stays out of the build).
+        /// <summary>
+        /// This function is used to Update an Official Note
+        /// </summary>
+        /// <param name="schoolId">The ID of the school in which we need to create an official note.</param>
+        /// <param name="commentId">The ID of the Comment</param>
+        /// <param name="commentTypeId">The ID of the Official Note type.</param>
+        /// <param name="subjectLine">Contains the subject Line.</param>
+        /// <param name="comment">Contains the Comment or the body of the note.</param>
+        /// <param name="statusInd">Contains the status of the note.</param>
+        /// <param name="accessGroup">Contains a list of Access Groups for whom to create the note.</param>
+        /// <param name="reviewed">Contains whether a note was reviewed or not.</param>
+        /// <param name="deleted">Specifies whether the note was deleted or not.</param>
+        /// <param name="masterUserId">The user Id by whom the note is being created.</param>
+        /// <param name="sendEmail">Specifies whether an email needs to be sent or not..</param>
+        /// <param name="loggedInUserId">The Id of the User performing this action.</param>
+
+        public static void OfficialNoteUpdate(int schoolId, string commentId, int commentTypeId, string subjectLine, string comment, byte statusInd,
+            List<OfficialNoteSave> accessGroup, bool reviewed, bool deleted, int masterUserId, bool sendEmail, int loggedInUserId)
+        {
+            int id = Convert.ToInt32(cEncryption.DecryptAPIParameter("OfficialNoteInboxDetail", loggedInUserId, commentId));
+
+            //Getting the Access Group List xml
+            XmlWriterSettings accessGroupXMLWriterSettings = new XmlWriterSettings();
+            accessGroupXMLWriterSettings.CheckCharacters = true;
+            accessGroupXMLWriterSettings.CloseOutput = true;
+            accessGroupXMLWriterSettings.OmitXmlDeclaration = true;
+            StringBuilder accessGroupSB = new StringBuilder(string.Empty);
+
+            if (accessGroup != null)
+            {
+                XmlWriter writerAccessGroup = XmlWriter.Create(accessGroupSB, accessGroupXMLWriterSettings);
+                writerAccessGroup.WriteStartElement("groups");
+
+                foreach (OfficialNoteSave objAccessGroup in accessGroup)
+                {
+                    writerAccessGroup.WriteStartElement("group");
+                    writerAccessGroup.WriteAttributeString("id", objAccessGroup.GroupId.ToString());
+                    writerAccessGroup.WriteEndElement();
+                }
+                writerAccessGroup.WriteEndElement();
+                writerAccessGroup.Close();
+            }
+
+            ((IDbDataProviderForOfficialNote)DbProviderFactory.GetDbProvider(schoolId)).OfficialNoteUpdate(id,
+                commentTypeId, subjectLine, comment, statusInd, accessGroupSB.ToString(), reviewed, deleted, masterUserId);
+
+            if (sendEmail)
+            {
+
+                StringBuilder MessageXML = new StringBuilder("<notif_details><notif_detail pk=\"");
+
+                MessageXML.Append(id.ToString());
+                MessageXML.Append("\" type=\"3\" rmv=\"0\" date=\"");
+                MessageXML.Append("1/1/1900");
+                MessageXML.Append("\"></notif_detail>");
+
+                MessageXML.Append("</notif_details>");
+
+                sellaRel.nNotification.cNotificationMessage objOfficialNote = new sellaRel.nNotification.cNotificationMessage();
+                objOfficialNote.school_id = schoolId;
+                objOfficialNote.ActionID = 9;
+                objOfficialNote.MessageXML = MessageXML.ToString();
+                objOfficialNote.ContextLabelID = 20;
+                objOfficialNote.ContextValue = commentTypeId;
+                objOfficialNote.last_modify_user_id = masterUserId;
+                objOfficialNote.NotificationMessageQueueSave();
+
+
             }
         }
     }

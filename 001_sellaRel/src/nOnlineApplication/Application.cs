@@ -1,3 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using quateBex;
+using clEnum;
+using Newtonsoft.Json;
 /*
  * Lists online applications with their payer, address, payment and handling fields, and records
  * whether one has been handled. Both ApplicationGet overloads call the same provider method. The
@@ -175,6 +181,27 @@ namespace sellaRel.nOnlineApplication
         public static int UpdateHandled(int schoolId, int loggedInUserId, int applicationDataId, int handledInd)
         {
             ((IDbDataProviderForOnlineApplication)DbProviderFactory.GetDbProvider(schoolId)).ApplicationSave(applicationDataId, handledInd);
+            return applicationDataId;
+        }
+
+        // Members that only Application.2.cs had (that copy stays out of the build).
+        [DALColumn("oa_application_id")]
+        [DataMember]
+        public int? ApplicationDataId { get; set; }
+        [DataMember]
+        [DALColumn("cc_status")]
+        public int? CCStatus { get; set; }
+        public static List<Application> ApplicationGet(int schoolId, int loggedInUserId, bool? handledInd, int? reconcileType)
+        {
+            var retValue = cCBO.FillList<Application>(DbProviderFactory.GetDbProvider(schoolId).ApplicationGet(null, handledInd, loggedInUserId, reconcileType));
+            return retValue;
+        }
+        public static int UpdateHandled(int schoolId, int loggedInUserId, int applicationDataId, bool handledInd)
+        {
+            quateBex.cLogger.LogBLAction(schoolId, loggedInUserId, "Application.UpdateObject", cEnum.ActionType.UPDATE);
+            DbProviderFactory.GetDbProvider(schoolId).ApplicationSave(
+                    applicationDataId,
+                    handledInd);
             return applicationDataId;
         }
     }

@@ -21,6 +21,8 @@ using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nOnlineApplication;
 using sellaRel.nNotification;
+using sellaRel.nTools;
+using clEnum;
 
 namespace sellaRel.nOnlineApplication
 {
@@ -246,6 +248,31 @@ namespace sellaRel.nOnlineApplication
             }
 
             return sb.ToString();
+        }
+
+        // Members that only ApplicationSection.2.cs had (that copy stays out of the build).
+        public static List<ApplicationSection> ApplicationSectionGet(int schoolId, int loggedInUserId, int applicationFormId, int? keyId)
+        {
+            var retValue = cCBO.FillList<ApplicationSection>(DbProviderFactory.GetDbProvider(schoolId).ApplicationSectionGet(applicationFormId, null, keyId, loggedInUserId));
+            return retValue;
+        }
+        public static ApplicationSection ApplicationSectionGet(int schoolId, int loggedInUserId, int applicationFormId, int applicationSectionId)
+        {
+            var retValue = cCBO.FillType<ApplicationSection>(DbProviderFactory.GetDbProvider(schoolId).ApplicationSectionGet(applicationFormId, applicationSectionId, null, loggedInUserId));
+            return retValue;
+        }
+        public static List<ApplicationSection> ApplicationSectionValidate(int schoolId, int loggedInUserId, int applicationId, bool? submit, int applicationFormId)
+        {
+            var retValue = cCBO.FillList<ApplicationSection>(DbProviderFactory.GetDbProvider(schoolId).ApplicationSectionValidate(applicationId, submit, loggedInUserId));
+
+            ApplicationForm applicationForm = ApplicationForm.ApplicationFormGet(schoolId, loggedInUserId, applicationFormId, null);
+
+            if (applicationForm != null && !(applicationForm.Fee > 0) && (submit ?? false) && (retValue.Count == 0))
+            {
+                QueueNotificationOnlineAppSubmit(schoolId, loggedInUserId, applicationId);
+            }
+
+            return retValue;
         }
     }
     #endregion

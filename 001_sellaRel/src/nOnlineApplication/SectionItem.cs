@@ -20,6 +20,11 @@ using quateBex.nDataDirect;
 using quateBex.nDalInterfaces;
 using sellaRel.nDataDirect;
 using sellaRel.nAdmissions;
+using System.IO;
+using sellaRel.nTools;
+using clEnum;
+using System.Runtime;
+using quateBex.nBusObjInterfaces.nAdmissions;
 
 #endregion
 
@@ -708,5 +713,342 @@ namespace sellaRel.nOnlineApplication
 			}
 			return items;
 		}
+
+        // Members that only SectionItem.2.cs had (that copy stays out of the build).
+        public override DateTime? insert_date
+        {
+            get
+            {
+                return  _insert_date;
+            }
+            set
+            {
+                _insert_date = value;
+            }
+        }
+        public override DateTime? modified_date
+        {
+            get
+            {
+                return  _modified_date;
+            }
+            set
+            {
+                _modified_date = value;
+            }
+        }
+        public override int? last_modify_user_id
+        {
+            get
+            {
+                return _last_modify_user_id;
+            }
+            set
+            {
+                _last_modify_user_id = value;
+            }
+        }
+        public override List<string> FieldsToNull
+        {
+            get
+            {
+                return _fieldsToNull;
+            }
+            set
+            {
+                _fieldsToNull = value;
+            }
+        }
+        public string vendor_external_id
+        {
+            get { return _vendorExternalId; }
+            set { _vendorExternalId = StringUtility.ScrubText(value); }
+        }
+        public static List<SectionItem> SectionItemGet(int schoolId, int loggedInUserId, int applicationFormId,bool? builder, int? sectionId, int? sectionItemId, int? keyId)
+        {
+            List<SectionItem> retVal;
+
+            DataSet dsResults = ((IDbDataProviderForOnlineApplication)DbProviderFactory.GetDbProvider(schoolId)).ApplicationSectionItemGet(applicationFormId, sectionId, sectionItemId, keyId);
+            retVal = cCBO.FillList<SectionItem>(dsResults.Tables[0].CreateDataReader(), false);
+            nAdmissions.AttachmentFile sia = new AttachmentFile();
+           
+            foreach (DataRow dr in dsResults.Tables[0].Rows)
+            {
+                if (!DBNull.Value.Equals(dr["attachment"]))
+                {
+                    sia.Attachment = dr["attachment"].ToString().Trim();
+                }
+                retVal.Find(i => i.SectionItemId == Convert.ToInt32(dr["oa_section_item_id"])).ElementItem.AttachmentFile = sia;
+                sia = new AttachmentFile();
+            }
+
+            int? sectionEditId = 0;
+            Dictionary<string, List<DataDirectResult>> dbCalls = new Dictionary<string, List<DataDirectResult>>();
+            
+            foreach (DataRow dr in dsResults.Tables[1].Rows)
+            {
+                FieldElementItem fieldElementItem = new FieldElementItem();
+                FieldItem fieldItem = new FieldItem();
+                ElementItem elementItem = new ElementItem();
+                AttachmentFile ai = new AttachmentFile();
+                AttachmentFile aiCase = new AttachmentFile();
+
+                FieldData data = new FieldData();
+
+                fieldElementItem.ApplicationFormId = Convert.ToInt32(dr["oa_application_form_id"]);
+                fieldElementItem.SectionItemId = Convert.ToInt32(dr["oa_section_item_id"]);
+                fieldElementItem.FieldElementItemId = Convert.ToInt32(dr["oa_field_block_item_id"]);
+                fieldElementItem.Position = Convert.ToInt32(dr["block_item_position"]);
+                if (!DBNull.Value.Equals(dr["oa_field_block_id"])) fieldElementItem.FieldBlockId = Convert.ToInt32(dr["oa_field_block_id"]);
+
+                if (!DBNull.Value.Equals(dr["oa_element_id"])) elementItem.Id = Convert.ToByte(dr["oa_element_id"]);
+                if (!DBNull.Value.Equals(dr["el_display_as"])) elementItem.DisplayAs = dr["el_display_as"].ToString();
+                if (!DBNull.Value.Equals(dr["el_setting_1"])) elementItem.Setting1 = dr["el_setting_1"].ToString();
+                if (!DBNull.Value.Equals(dr["el_setting_2"])) elementItem.Setting2 = dr["el_setting_2"].ToString();
+                if (!DBNull.Value.Equals(dr["element_name"])) elementItem.Name = dr["element_name"].ToString();
+                if (!DBNull.Value.Equals(dr["logo_filename"])) elementItem.LogoFilename = dr["logo_filename"].ToString();
+
+                if (!DBNull.Value.Equals(dr["oa_field_id"])) fieldItem.Id = Convert.ToInt32(dr["oa_field_id"]);
+                if (!DBNull.Value.Equals(dr["f_display_as"])) fieldItem.DisplayAs = dr["f_display_as"].ToString();
+                if (!DBNull.Value.Equals(dr["f_required"])) fieldItem.Required = Convert.ToBoolean(dr["f_required"]);
+                if (!DBNull.Value.Equals(dr["visible"])) fieldItem.Visible = Convert.ToBoolean(dr["visible"]);
+                if (!DBNull.Value.Equals(dr["field_locked"])) fieldItem.Locked = Convert.ToBoolean(dr["field_locked"]);
+                if (!DBNull.Value.Equals(dr["field_name"])) fieldItem.Name = dr["field_name"].ToString();
+                if (!DBNull.Value.Equals(dr["field_block_group"])) fieldItem.BlockGroup = Convert.ToByte(dr["field_block_group"]);
+                if (!DBNull.Value.Equals(dr["field_parent_id"])) fieldItem.Parent = Convert.ToInt32(dr["field_parent_id"]);
+                if (!DBNull.Value.Equals(dr["display_only_ind"])) fieldItem.DisplayOnly = Convert.ToBoolean(dr["display_only_ind"]);          
+                if (!DBNull.Value.Equals(dr["allow_ddlb_selection"])) fieldItem.AllowDdlbSelection = Convert.ToBoolean(dr["allow_ddlb_selection"]);
+                if (!DBNull.Value.Equals(dr["mutex_group"])) fieldItem.MutexGroup = Convert.ToInt32(dr["mutex_group"]);
+                if (!DBNull.Value.Equals(dr["datatype"])) fieldItem.DataType = dr["datatype"].ToString();
+                if (!DBNull.Value.Equals(dr["datalen"])) fieldItem.DataLength = Convert.ToInt32(dr["datalen"].ToString());
+                if (!DBNull.Value.Equals(dr["htmltype"])) fieldItem.UIType = dr["htmltype"].ToString();
+                if (!DBNull.Value.Equals(dr["field_control_type"])) fieldItem.FieldControlType = dr["field_control_type"].ToString();        
+                if (!DBNull.Value.Equals(dr["sp_name"])) fieldItem.SPName = dr["sp_name"].ToString();
+                if (!DBNull.Value.Equals(dr["setting_1"])) fieldItem.Setting1 = dr["setting_1"].ToString();
+                if (!DBNull.Value.Equals(dr["setting_2"])) fieldItem.Setting2 = dr["setting_2"].ToString();
+
+                if (!string.IsNullOrEmpty(dr["data"].ToString())) data.Data = dr["data"];
+                if (!DBNull.Value.Equals(dr["ordinal"])) data.Ordinal = Convert.ToInt32(dr["ordinal"]);
+                if (!DBNull.Value.Equals(dr["can_remove"])) data.CanRemove = Convert.ToInt32(dr["can_remove"]);
+                if (!DBNull.Value.Equals(dr["interest"])) data.Interest = Convert.ToInt32(dr["interest"]);
+                if (!DBNull.Value.Equals(dr["oa_application_id"])) data.ApplicantDataId = Convert.ToInt32(dr["oa_application_id"]);
+                if (!DBNull.Value.Equals(dr["prospect_instance_id"])) data.ApplicantProspectId = Convert.ToInt32(dr["prospect_instance_id"]);
+                if (!DBNull.Value.Equals(dr["contract_id"])) data.ContractId = Convert.ToInt32(dr["contract_id"]);
+                if (!DBNull.Value.Equals(dr["oa_application_form_id"])) data.ApplicationFormId = Convert.ToInt32(dr["oa_application_form_id"]);
+                if (!DBNull.Value.Equals(dr["oa_field_id"])) data.FieldId = Convert.ToInt32(dr["oa_field_id"]);
+                if (!DBNull.Value.Equals(dr["isDirty"])) data.IsDirty = Convert.ToBoolean(dr["isDirty"]);
+
+                data.FieldBlockId = fieldElementItem.FieldBlockId;
+                data.DataType = fieldItem.DataType;
+
+                if (data.XMLElement == null)
+                {
+                    data.XMLElement = "data";  // default
+                }
+
+                if ((fieldItem.UIType == "IMG" && data.Data != null) || (fieldItem.UIType == "DOC" && data.Data != null))
+                {
+                    aiCase.Attachment = data.Data.ToString();
+                }
+
+                data.AttachmentFile = aiCase;
+
+                fieldItem.FieldData = data;
+
+                if (fieldItem.SPName != null)
+                {
+                    List<InputParameter> inputs = new List<InputParameter>();
+                    
+                    quateBex.nDataDirect.InputParameter ipSchool = new quateBex.nDataDirect.InputParameter
+                    {
+                        Name = "@school_id",
+                        DbType = DbType.Int32,
+                        Value = schoolId
+                    };
+
+                    inputs.Add(ipSchool);
+                    OutputColumnList outputColumnList = null;
+                    var cache = true;
+                    List<DataDirectResult> dataDirect = new List<DataDirectResult>();
+
+                    switch (fieldItem.SPName)
+                    { 
+
+                        case "ddlb_oa_payment_options":
+                            InputParameter ipOaAppFormId = new InputParameter
+                            {
+                                Name = "@oa_application_form_id",
+                                DbType = DbType.Int32,
+                                Value = data.ApplicationFormId
+                            };
+                            inputs.Add(ipOaAppFormId);
+                            break;
+                        case "ddlb_transfer_school":
+                            InputParameter ipChosenInq = new InputParameter
+                            {
+                                Name = "@chosen_inq",
+                                DbType = DbType.Int32,
+                                Value = 0
+                            };
+                            inputs.Add(ipChosenInq);
+                            break;
+                        case "ddlb_adm_school_years":
+                            InputParameter ipPublishInd = new InputParameter
+                            {
+                                Name = "@publish_ind",
+                                DbType = DbType.Int32,
+                                Value = 1
+                            };
+                            inputs.Add(ipPublishInd);
+                            break;
+                      
+                        case "si_adm_ddlb_connections_rel_type":
+                            InputParameter ipOaApp = new InputParameter
+                            {
+                                Name = "@oa_app",
+                                DbType = DbType.Int32,
+                                Value = (fieldElementItem.FieldBlockId == 149) ? 1 : 0
+                            };
+                            inputs.Add(ipOaApp);
+                            InputParameter ipOaBlockId = new InputParameter
+                            {
+                                Name = "@oa_block_id",
+                                DbType = DbType.Int32,
+                                Value = (fieldElementItem.FieldBlockId == 32 || fieldElementItem.FieldBlockId == 59) ? 2 : Convert.ToInt32(null)
+                            };
+                            inputs.Add(ipOaBlockId);
+                            cache = false;
+                            break;
+                        case "ddlb_school_year_current":
+                            InputParameter ipDisplay = new InputParameter
+                            {
+                                Name = "@display",
+                                DbType = DbType.Int32,
+                                Value = (fieldElementItem.FieldBlockId == 425) ? 9 : 0
+                            };
+                            inputs.Add(ipDisplay);
+                            cache = false;
+                            break;
+                        case "fc_inq_interest_get":
+                            InputParameter ipOnBoardIng = new InputParameter
+                            {
+                                Name = "@onBoard_inq",
+                                DbType = DbType.Int32,
+                                Value = 1
+                            };
+                            inputs.Add(ipOnBoardIng);
+                            break;
+                        case "si_adm_admission_programs_get":
+                        case "in_application_current_grade_get":
+                        case "si_adm_tests_get":
+                            outputColumnList = new OutputColumnList
+                            {
+                                { "pk", "dd_id" },
+                                { "short_description", "dd_description" }
+                            };
+                            break;
+                        case "ddlb_province":
+                            outputColumnList = new OutputColumnList
+                            {
+                                { "state_province_code", "dd_id" },
+                                {"state_province_name", "dd_description"},
+                                {"country_name", "dd_data"}
+                            };
+                            break;
+
+                    }
+
+                    dataDirect = new List<DataDirectResult>();
+         
+                    if (fieldItem.SPName == "ddlb_account_type")
+                    {
+                        dataDirect = GetAccountType(schoolId, loggedInUserId, applicationFormId);
+                    }
+                    else if (fieldItem.SPName == "ddlb_account_holder_type")
+                    {
+                        dataDirect = GetAccountHolderType();
+                    }
+                    else
+                    {
+                        if (fieldItem.AllowDdlbSelection)
+                        {
+                            //don't cache special interest lists such as prior houses
+                            if (fieldItem.SPName != "fc_inq_interest_get") cache = false;
+                            InputParameter ipOaBlockItemId = new InputParameter
+                            {
+                                Name = "@oa_field_block_item_id",
+                                DbType = DbType.Int32,
+                                Value = fieldElementItem.FieldElementItemId
+                            };
+                            inputs.Add(ipOaBlockItemId);
+
+                            quateBex.nDataDirect.InputParameter ipSelectedInd = new quateBex.nDataDirect.InputParameter
+                            {
+                                Name = "@selected_ind",
+                                DbType = DbType.Int32,
+                                Value = (builder??false) ? 0 : 1
+                            };
+                            inputs.Add(ipSelectedInd);
+
+                            outputColumnList = new OutputColumnList
+                            {
+                                { "dd_id", "dd_id" },
+                                { "dd_description", "dd_description" },
+                                { "dd_selected", "dd_selected" },
+                                { "dd_default", "dd_default" },
+                            };
+
+                            if (fieldElementItem.FieldBlockId == 452)
+                            {
+                                outputColumnList.Add("category", "category");
+                            }
+                        }
+
+                        if (fieldElementItem.SectionItemId == sectionEditId &&
+                           fieldItem.SPName == "fc_inq_interest_get" &&
+                           dbCalls.ContainsKey(fieldItem.SPName))
+                        {
+                            List<DataDirectResult> baseList = dbCalls[fieldItem.SPName];
+                            dataDirect = baseList.Where(i => Convert.ToInt32(i["dd_id"]) == data.Interest).ToList();
+                        }
+                        else if (cache && dbCalls.ContainsKey(fieldItem.SPName))
+                            dataDirect = dbCalls[fieldItem.SPName];
+                        else
+                        {
+                            dataDirect = DataDirectResult.GetList(schoolId, fieldItem.SPName, inputs, outputColumnList);
+                            if(cache)
+                                dbCalls.Add(fieldItem.SPName, dataDirect);
+                        }
+                    }
+
+                    fieldItem.LookUpList = dataDirect;
+                }
+
+                if (elementItem.Id == 3 && !DBNull.Value.Equals(dr["attachment"]))
+                {
+                    ai.Attachment = dr["attachment"].ToString();
+                }
+                elementItem.AttachmentFile = ai;
+
+                fieldElementItem.FieldItem = fieldItem;
+                fieldElementItem.ElementItem = elementItem;
+                foreach (SectionItem i in retVal)
+                {
+                    if (i.SectionItemId == fieldElementItem.SectionItemId)
+                    {
+                        if (i.FieldElementItems == null)
+                        {
+                            i.FieldElementItems = new List<FieldElementItem>();
+                        }
+                        i.FieldElementItems.Add(fieldElementItem);
+                    }
+                }
+
+                sectionEditId = fieldElementItem.SectionItemId;
+
+            }
+
+            return retVal;
+        }
     }
 }

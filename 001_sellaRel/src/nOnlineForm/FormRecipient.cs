@@ -2,6 +2,13 @@ using System;
 using System.Runtime.Serialization;
 
 using quateBex;
+using System.Data;
+using System.Xml.Linq;
+using System.Collections.Generic;
+using System.Linq;
+using quateBex.nDalInterfaces;
+using clGlobal;
+using clEnum;
 
 namespace sellaRel.nOnlineForm
 {
@@ -105,5 +112,8 @@ namespace sellaRel.nOnlineForm
 		/// </summary>
 		[DALColumn("recipient_name")]
 		public string Name { get; set; }
+
+	    // Members that only tFormRecipient.cs had (that copy stays out of the build).
+        public FormRecipient() { }
 	}
 }

@@ -17,6 +17,8 @@ using System.Runtime.Serialization;
 using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nOnlineForm;
+using clGlobal;
+using clEnum;
 
 
 namespace sellaRel.nOnlineForm
@@ -235,5 +237,24 @@ namespace sellaRel.nOnlineForm
 			}
 			return recipientsXml;
 		}
+
+	    // Members that only tFormRecipient.cs had (that copy stays out of the build).
+        /// <summary>
+        /// Fetch All Recipients for the specified school and application form.  If no
+        ///     applicationFormId is provided, it fetches all recipients on the system
+        ///     this user may send an online form to.
+        /// </summary>
+        public static List<FormRegarding> FormRecipientsFinder(int schoolId, int loggedInUserId, int? onlineFormId,
+                                                                int? roleId, string schoolYearLabel, int? gradeId,
+                                                                int? groupId, int? associationId, string searchText)
+        {
+            cList<FormRecipient> recipients =
+                cCBO.FillList<FormRecipient>(((IDbDataProviderForSchoolForm)DbProviderFactory.GetDbProvider(schoolId))
+                                            .SchoolFormRecipientsFinder(loggedInUserId, onlineFormId,
+                                                                        roleId, schoolYearLabel, gradeId,
+                                                                        groupId, associationId, searchText));
+
+            return ParseRecipients(recipients, onlineFormId);
+        }
 	}
 }

@@ -18,6 +18,15 @@ using quateBex;
 using sellaRel.nP3Engine;
 using sellaRel.nAuthorization;
 using sellaRel.nBlExceptions;
+using System;
+using sellaRel.nPortfolio;
+using quateBex.SPBase;
+using quateBex.nDalInterfaces;
+using clEnum;
+using quateBex.nBusObjInterfaces;
+using clGlobal;
+using clGlobal.Validation;
+using quateBex.nBusObjInterfaces.nOnlineForm;
 
 namespace sellaRel.nOnlineSignup
 {
@@ -350,5 +359,110 @@ namespace sellaRel.nOnlineSignup
             }
         }
 
+
+        // Members that only OnlineSignupSave.2.cs had (that copy stays out of the build).
+        public static void OnlineSignupBulkSave(int schoolId, List<OnlineSignupSave> studentUserId, List<OnlineSignupSave> gradeId, List<OnlineSignupSave> sectionId, List<OnlineSignupSave> addSectionId, int loggedInUserId, int masterUserId, int? levelNum)
+        {
+            var settings = new XmlWriterSettings
+            {
+                CheckCharacters = true
+                ,
+                CloseOutput = true
+                ,
+                OmitXmlDeclaration = true
+            };
+
+            StringBuilder students = new StringBuilder(String.Empty);
+            if (studentUserId != null)
+            {
+                XmlWriter xw = XmlWriter.Create(students, settings);
+                xw.WriteStartElement("students");
+                foreach (OnlineSignupSave item in studentUserId)
+                {
+                    xw.WriteStartElement("student");
+                    xw.WriteAttributeString("id", item.StudentId.ToString());
+                    xw.WriteEndElement();
+                }
+                xw.WriteEndElement();
+                xw.Close();
+            }
+
+            var settings2 = new XmlWriterSettings
+            {
+                CheckCharacters = true
+                ,
+                CloseOutput = true
+                ,
+                OmitXmlDeclaration = true
+            };
+
+            StringBuilder grades = new StringBuilder(String.Empty);
+            if (gradeId != null)
+            {
+                XmlWriter xw = XmlWriter.Create(grades, settings2);
+                xw.WriteStartElement("grades");
+                foreach (OnlineSignupSave item in gradeId)
+                {
+                    xw.WriteStartElement("grade");
+                    xw.WriteAttributeString("id", item.GradeId.ToString());
+                    xw.WriteEndElement();
+                }
+                xw.WriteEndElement();
+                xw.Close();
+            }
+            
+            var settingsSections = new XmlWriterSettings
+            {
+                CheckCharacters = true
+                ,
+                CloseOutput = true
+                ,
+                OmitXmlDeclaration = true
+            };
+
+            StringBuilder sections = new StringBuilder(String.Empty);
+            if (sectionId != null)
+            {
+                XmlWriter xw = XmlWriter.Create(sections, settingsSections);
+                xw.WriteStartElement("sections");
+                foreach (OnlineSignupSave item in sectionId)
+                {
+                    xw.WriteStartElement("section");
+                    xw.WriteAttributeString("id", item.LeadSectionId.ToString());
+                    xw.WriteEndElement();
+                }
+                xw.WriteEndElement();
+                xw.Close();
+            }
+
+            var settings3 = new XmlWriterSettings
+            {
+                CheckCharacters = true
+                ,
+                CloseOutput = true
+                ,
+                OmitXmlDeclaration = true
+            };
+
+            StringBuilder addsections = new StringBuilder(String.Empty);
+            if (addSectionId != null)
+            {
+                XmlWriter xw = XmlWriter.Create(addsections, settings3);
+                xw.WriteStartElement("addsections");
+                foreach (OnlineSignupSave item in addSectionId)
+                {
+                    xw.WriteStartElement("addsection");
+                    xw.WriteAttributeString("id", item.LeadSectionId.ToString());
+                    xw.WriteAttributeString("addtype", item.AddType.ToString());
+                    xw.WriteAttributeString("note", item.RequestNote);
+                    xw.WriteEndElement();
+                }
+                xw.WriteEndElement();
+                xw.Close();
+            }
+
+            ((IDbDataProviderForOnlineSignup)DbProviderFactory.GetDbProvider(schoolId))
+                             .OnlineSignupBulkSave(students.ToString(), grades.ToString(), sections.ToString(), addsections.ToString(), loggedInUserId, masterUserId, levelNum);
+        }
     }
 }

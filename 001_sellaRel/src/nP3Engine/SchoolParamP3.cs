@@ -12,6 +12,9 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using quateBex;
 using clEmail.nEmail;
+using clCCProcessing.nCCProcessing;
+using clCache.nCache;
+using clEnum.cEnum;
 
 namespace sellaRel.nP3Engine
 {
@@ -290,5 +293,18 @@ namespace sellaRel.nP3Engine
                HelplinkText = "Forgot login or First time logging in?";
            return HelplinkText;
        }
+
+        // Members that only SchoolParamP3.2.cs had (that copy stays out of the build).
+        public static SchoolCulture GetSchoolCulture(Int32 schoolId)
+        {
+            SchoolCulture schoolCulture = cCBO.FillType<SchoolCulture>(DbProviderFactory.GetDbProvider(schoolId).GetSchoolCulture());
+            return schoolCulture;
+        }
+        public static int SetSchoolCulture(int schoolId, int loggedInUserId, int culture, int hoursFromServer, string timezone)
+        {
+            var rtn = DbProviderFactory.GetDbProvider(schoolId).SetSchoolCulture(loggedInUserId, culture, hoursFromServer, timezone);
+
+            return rtn;
+        }
     }  
 }

@@ -9,6 +9,9 @@ using sellaRel.nGroups;
 using clEnum;
 using quateBex.nDALProviders;
 using sellaRel.nDirectory;
+using System;
+using System.Threading.Tasks;
+using clCache;
 
 namespace sellaRel.nP3Engine
 {
@@ -149,5 +152,11 @@ namespace sellaRel.nP3Engine
         }
 
         #endregion
+
+        // Members that only objUserContext.cs had (that copy stays out of the build).
+        [DataMember(Name = "PodiumCalendars")]
+        public List<CalendarView> PodiumCalendars { get; set; }
+        [DataMember(Name = "InboxSettings")]
+        public InboxSettings InboxSettings { get; set; }
     }
 }

@@ -3,6 +3,14 @@ using System;
 using System.Runtime.Serialization;
 using quateBex.nDALProviders;
 using clEnum;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using sellaRel.nUserManagement;
+using sellaRel.nContent;
+using sellaRel.nGroups;
+using clCache;
+using sellaRel.nDirectory;
+using sellaRel.nAlumni;
 
 namespace sellaRel.nP3Engine
 {
@@ -32,5 +40,11 @@ namespace sellaRel.nP3Engine
         {
             return (UserStatus)cCBO.FillType<UserStatus>(((quateBex.nDalInterfaces.IDbDataProviderForP3Engine)DbProviderFactory.GetDbProvider(schoolId)).P3UserStatus(token));
         }
+
+        // Members that only objUserContext.cs had (that copy stays out of the build).
+        
+        [DataMember]
+        [quateBex.DALColumn("schedule_failed_count")]
+        public int ScheduleFailedCount { get; set; }
     }
 }

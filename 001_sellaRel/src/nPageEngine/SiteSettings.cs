@@ -702,6 +702,41 @@ namespace sellaRel.nPageEngine
 
 			return menuXml;
 		}
+
+	    // Members that only SiteSettings.2.cs had (that copy stays out of the build).
+		protected string GetUrlXml()
+		{
+			string actionXML = string.Empty;
+
+			if (this.UrlList != null && this.UrlList.Count > 0)
+			{
+				StringBuilder sb = new StringBuilder();
+				XmlWriterSettings xws = new XmlWriterSettings();
+				xws.CheckCharacters = true;
+				xws.CloseOutput = true;
+				xws.OmitXmlDeclaration = true;
+
+				XmlWriter xw = XmlWriter.Create(sb, xws);
+				xw.WriteStartDocument();
+				xw.WriteStartElement("SiteURLs");
+				int sortOrder = 0;
+				foreach (SiteUrl sLoc in this.UrlList)
+				{
+					sortOrder++;
+					xw.WriteStartElement("URL");
+					xw.WriteAttributeString("url_description", sLoc.UrlDescription);
+					xw.WriteAttributeString("sort_order", sortOrder.ToString(System.Globalization.CultureInfo.InvariantCulture));
+					xw.WriteAttributeString("primary_ind", (sLoc.PrimaryInd ? "1" : "0"));
+					xw.WriteEndElement();
+				}
+				xw.WriteEndElement();
+				xw.WriteEndDocument();
+				xw.Close();
+
+				actionXML = sb.ToString();
+			}
+			return actionXML;
+		}
 	}
 
 	/// <summary>

@@ -26,6 +26,10 @@ using quateBex.nBusObjInterfaces.nPageEngine;
 using quateBex.nBusObjInterfaces;
 using sellaRel.nDefaults;
 using quateBex.nDalInterfaces;
+using System.Web;
+using System.Data.SqlClient;
+using cDic = quateBex.cPropertyMetadata;
+using System.IO;
 
 namespace sellaRel.nPageEngine
 {
@@ -663,6 +667,30 @@ namespace sellaRel.nPageEngine
             public static List<SiteStyleTemplate> SiteStyleTemplatesGet(Int32 schoolId, int? styleTypeId, int? styleModeId)
             {
                 return sellaRel.cCBO.FillList<SiteStyleTemplate>(DbProviderFactory.GetDbProvider(schoolId).SiteStyleTemplatesGet(styleTypeId, styleModeId));
+            }
+
+            // Members that only SiteStyle.2.cs had (that copy stays out of the build).
+            string _templatePath;
+            StyleTemplateTypes _styleTemplateType;
+            [DataMember]
+            [DALColumn("template_path")]
+            public string TemplatePath  { get { return _templatePath; } set { _templatePath = value; } }
+            [DataMember]
+            [DALColumn("style_template_type_id")]
+            public StyleTemplateTypes StyleTemplateType { get { return _styleTemplateType; } set { _styleTemplateType = value; } }
+            [DataMember]
+            public string SampleDataFullPath
+            {
+                get
+                {
+                    switch (this.StyleTemplateType)
+                    {
+                        case StyleTemplateTypes.Handlebars:
+                            return String.Format("/page/pagesrc/{0}sample.json", this.TemplatePath);
+                        default:
+                            return null;
+                    }
+                }
             }
         }
         #endregion

@@ -12,6 +12,9 @@ using System.Data;
 using System.Runtime.Serialization;
 using System.Web;
 using quateBex;
+using System;
+using clEnum.cEnum;
+using quateBex.nDalInterfaces;
 
 
 namespace sellaRel.nPushpage
@@ -334,5 +337,11 @@ namespace sellaRel.nPushpage
 
 
 
+
+      // Members that only cDistributionGroup.2.cs had (that copy stays out of the build).
+        public cDistributionGroup()
+        {
+
+        }
   }
 }

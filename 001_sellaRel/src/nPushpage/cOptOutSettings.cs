@@ -7,6 +7,8 @@
 using System.Runtime.Serialization;
 using quateBex;
 using quateBex.nDalInterfaces;
+using clEnum.cEnum;
+using System.Data;
 
 
 namespace sellaRel.nPushpage
@@ -53,5 +55,11 @@ namespace sellaRel.nPushpage
     {
       ((IDbDataProviderForPushpage)DbProviderFactory.GetDbProvider(schoolID)).OptOutSettingsUpdate(loggedInuserID, this);
     }
+
+      // Members that only cOptOutSettings.2.cs had (that copy stays out of the build).
+        public cOptOutSettings()
+        {
+
+        }
   }
 }

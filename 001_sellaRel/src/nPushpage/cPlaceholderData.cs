@@ -10,6 +10,8 @@ using clEnum.nDBEnum;
 using clEnum;
 using clSharedServices;
 using clSharedServices.nDataWrappers;
+using quateBex;
+using quateBex.nDalInterfaces;
 
 namespace sellaRel.nPushpage
 {
@@ -151,5 +153,11 @@ namespace sellaRel.nPushpage
         }
 
         #endregion
+
+        // Members that only cPlaceholderData.2.cs had (that copy stays out of the build).
+        public cPlaceholderData()
+        {
+
+        }
     }
 }

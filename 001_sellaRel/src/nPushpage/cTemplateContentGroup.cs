@@ -10,6 +10,9 @@ using clEnum.nDBEnum;
 using clEnum;
 using clSharedServices;
 using clSharedServices.nDataWrappers;
+using quateBex;
+using clEnum.cEnum;
+using quateBex.nDalInterfaces;
 
 namespace sellaRel.nPushpage
 {
@@ -129,5 +132,11 @@ namespace sellaRel.nPushpage
 
         #endregion
 
+
+        // Members that only cTemplateContentGroup.2.cs had (that copy stays out of the build).
+        public cTemplateContentGroup()
+        {
+
+        }
     }
 }

@@ -1,3 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Text;
+using System.Runtime.Serialization;
+using System.Xml;
+using System.Diagnostics.CodeAnalysis;
+using clEnum;
+using quateBex;
+using quateBex.nDalInterfaces;
+using sellaRel.nContent;
 /*
  * Represents a resource board container and moves it between the portal and the school database.
  * Static methods load containers by persona, level set or id, and instance methods save, reorder
@@ -656,5 +667,9 @@ namespace sellaRel.nResourceBoard
         }
 
         #endregion
+
+        // Members that only ResourceBoardContainer.2.cs had (that copy stays out of the build).
+		public ResourceBoardContainer()
+		{ }
     }
 }

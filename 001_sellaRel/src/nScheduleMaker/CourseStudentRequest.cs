@@ -70,6 +70,9 @@ namespace sellaRel.nScheduleMaker
 
         #endregion
 
+
+        // Members that only StudentRequestView.cs had (that copy stays out of the build).
+        public CourseStudentRequest() { }
     }
 
     [DataContract]

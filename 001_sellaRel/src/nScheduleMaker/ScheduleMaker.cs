@@ -17,6 +17,10 @@ using quateBex;
 using quateBex.nDalInterfaces;
 using System.Xml;
 using sellaRel.nSchedule;
+using quateBex.nBusObjInterfaces;
+using clEnum;
+using clUtility.Web;
+using System.Xml.Schema;
 
 namespace sellaRel.nScheduleMaker
 {
@@ -459,5 +463,12 @@ namespace sellaRel.nScheduleMaker
         }
     }
     #endregion
+
+        // Members that only ScheduleMaker.2.cs had (that copy stays out of the build).
+        public static void ScheduleMakerJobSave(Int32 schoolId, String schoolYearlabel, Int32 offeringTypeId, Int32 levelNum,Int32 durationId, int masterUserId)
+        {
+            var dp = (IDbDataProviderForScheduleMaker)DbProviderFactory.GetDbProvider(schoolId);
+            dp.ScheduleMakerJobSave(schoolYearlabel, offeringTypeId, levelNum, durationId, masterUserId);
+        }
     }
 }

@@ -6,6 +6,8 @@ using clEnum;
 using clUtility;
 using quateBex.nBusObjInterfaces;
 using quateBex.nDalInterfaces;
+using quateBex.nBusObjInterfaces.nSchedule;
+using sellaRel.nTools;
 
 namespace sellaRel.nScheduleSet
 {
@@ -57,6 +59,16 @@ namespace sellaRel.nScheduleSet
             [DataMember]
             [DALColumn("end_time")]
             public DateTime EndTime { get; set; }
+
+            // Members that only SchduleSet.cs had (that copy stays out of the build).
+            [DataMember]
+            [DALColumn("has_attendance")]
+            public bool HasAttendance { get; set; }
         }
+
+        // Members that only SchduleSet.cs had (that copy stays out of the build).
+        [DataMember]
+        [DALColumn("has_attendance")]
+        public bool HasAttendance { get; set; }
     }
 }

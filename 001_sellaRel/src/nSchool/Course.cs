@@ -18,6 +18,12 @@ using quateBex.nBusObjInterfaces.nSchool;
 using nBlUserHelper;
 using nDalUserHelper;
 using sellaRel.nBlExceptions;
+using System.Text;
+using Microsoft.VisualBasic;
+using System.Xml;
+using Newtonsoft.Json;
+using System.IO;
+using clEnum;
 
 namespace sellaRel.nSchool
 {
@@ -580,6 +586,81 @@ namespace sellaRel.nSchool
             }
 
             return savedOffering;
+        }
+
+        // Members that only Course.2.cs had (that copy stays out of the build).
+        public void GenerateLevelXml()
+        {
+            StringBuilder sb = new StringBuilder();
+            if (Departments != null)
+            {
+                XmlWriterSettings settings = new XmlWriterSettings();
+                settings.CheckCharacters = true;
+                settings.CloseOutput = true;
+                settings.OmitXmlDeclaration = true;
+                XmlWriter xw = XmlWriter.Create(sb, settings);
+                xw.WriteStartDocument();
+                xw.WriteStartElement("departments");
+                foreach (DepartmentsListItem item in Departments)
+                {
+                    xw.WriteStartElement("department");
+                    xw.WriteAttributeString("id", JsonConvert.SerializeObject(item.DepartmentId));
+                    xw.WriteAttributeString("rec_type", JsonConvert.SerializeObject(item.RecType));
+                    xw.WriteEndElement();
+                }
+                xw.WriteEndElement();
+                xw.WriteEndDocument();
+                xw.Close();
+            }
+            this.DepartmentListXml = sb.ToString();
+        }
+        public void GenerateBlockXml()
+        {
+            StringBuilder sb = new StringBuilder();
+            if (Blocks != null)
+            {
+                XmlWriterSettings settings = new XmlWriterSettings();
+                settings.CheckCharacters = true;
+                settings.CloseOutput = true;
+                settings.OmitXmlDeclaration = true;
+                XmlWriter xw = XmlWriter.Create(sb, settings);
+                xw.WriteStartDocument();
+                xw.WriteStartElement("blocks");
+                foreach (BlocksListItem item in Blocks)
+                {
+                    xw.WriteStartElement("block");
+                    xw.WriteAttributeString("id", JsonConvert.SerializeObject(item.BlockId));
+                    xw.WriteEndElement();
+                }
+                xw.WriteEndElement();
+                xw.WriteEndDocument();
+                xw.Close();
+            }
+            this.BlockListXml = sb.ToString();
+        }
+        public void GenerateTiedCourseXml()
+        {
+            StringBuilder sb = new StringBuilder();
+            if (TiedCourses != null)
+            {
+                XmlWriterSettings settings = new XmlWriterSettings();
+                settings.CheckCharacters = true;
+                settings.CloseOutput = true;
+                settings.OmitXmlDeclaration = true;
+                XmlWriter xw = XmlWriter.Create(sb, settings);
+                xw.WriteStartDocument();
+                xw.WriteStartElement("courses");
+                foreach (string item in TiedCourses)
+                {
+                    xw.WriteStartElement("course");
+                    xw.WriteAttributeString("offering_id", item);
+                    xw.WriteEndElement();
+                }
+                xw.WriteEndElement();
+                xw.WriteEndDocument();
+                xw.Close();
+            }
+            this.TiedCourseListXml = sb.ToString();
         }
     }
 }

@@ -25,6 +25,12 @@ using cDALSchool = quateBex.nDalInterfaces.IDbDataProviderForSchool;
 using nBusObjInterfaces = quateBex.nBusObjInterfaces;
 using System.Xml;
 using Newtonsoft.Json;
+using System.Data.SqlClient;
+using quateBex.nDalInterfaces;
+using System.Data.SqlTypes;
+using quateBex.nBusObjInterfaces.nSchool;
+using clConn.nConn;
+using quateBex.nBusObjInterfaces;
 
 namespace sellaRel.nSchool
 {
@@ -350,6 +356,50 @@ namespace sellaRel.nSchool
         {
             ((cDALSchool)(DbProviderFactory.GetDbProvider(this.school_id.Value))).SportDelete(loggedInUserId, this);
             return 0;
+        }
+
+        // Members that only Sport.cs had (that copy stays out of the build).
+        public static bool CanEditSeasonCheck(int schoolId, int departmentId, int seasonId)
+        {
+            bool canEdit = true;
+
+            SqlConnection conn;
+            SqlCommand cmd;
+
+            conn = new SqlConnection(new cConnection(schoolId).DBConnectionString);
+            cmd = new SqlCommand("dbo.pd_department_check_season", conn);
+            cmd.CommandType = CommandType.StoredProcedure;
+
+            cmd.Parameters.Add(new SqlParameter("@school_id", SqlDbType.Int)).Value = schoolId;
+            cmd.Parameters.Add(new SqlParameter("@department_id", SqlDbType.Int)).Value = departmentId;
+            cmd.Parameters.Add(new SqlParameter("@season_id", SqlDbType.Int)).Value = seasonId;
+
+            try
+            {
+                conn.Open();
+                IDataReader reader = cmd.ExecuteReader();
+
+                if (reader != null)
+                {
+                    canEdit = false;
+                }
+
+                reader.Close();
+                reader = null;
+            }
+            catch (Exception)
+            {
+                //default to true
+            }
+            finally
+            {
+                if (conn.State == ConnectionState.Open)
+                {
+                    conn.Close();
+                }
+            }
+
+            return canEdit;
         }
     }
 

@@ -20,6 +20,9 @@ using System.Xml.Serialization;
 
 using sellaRel;
 using quateBex;
+using sellaRel.nEmail;
+using sellaRel.nLookupData;
+using System.Net.Mail;
 
 
 namespace sellaRel.nSchoolInfo
@@ -223,6 +226,9 @@ namespace sellaRel.nSchoolInfo
 
 
 
+
+        // Members that only CustomText.2.cs had (that copy stays out of the build).
+        public CustomText() { }
     }///classend
 
 

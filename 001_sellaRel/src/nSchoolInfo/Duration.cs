@@ -19,6 +19,12 @@ using quateBex.nDalInterfaces;
 using System.Xml.Serialization;
 using sellaRel.nTools;
 using clCache;
+using System.Web.UI;
+using clEnum;
+using System.Collections;
+using sellaRel.nContacts;
+using sellaRel.nAgenda;
+using sellaRel.nFSD;
 
 namespace sellaRel.nSchoolInfo
 {
@@ -216,6 +222,15 @@ namespace sellaRel.nSchoolInfo
                 );
 
             return 0;
+        }
+
+        // Members that only Duration.2.cs had (that copy stays out of the build).
+        //Gets a list of Durations.
+        public static List<T> DurationsGet<T>(int schoolId, int loggedInUserId, string schoolYearLabel) where T : Duration
+        {
+            cLogger.LogBLAction(schoolId, loggedInUserId, "DurationsGet", cEnum.ActionType.Read);
+            IDataReader result = DbProviderFactory.GetDbProvider(schoolId).TermsGet(schoolYearLabel);
+            return cCBO.FillList<T>(result);
         }
     }
 

@@ -22,6 +22,8 @@ using quateBex.nDalInterfaces;
 using clEnum.cEnum;
 using sellaRel.nTools;
 using System.Linq;
+using clEnum;
+using sellaRel.nMessageCenter;
 
 
 namespace sellaRel.nSchoolInfo
@@ -188,5 +190,8 @@ namespace sellaRel.nSchoolInfo
 
 
 
+
+        // Members that only Department.cs had (that copy stays out of the build).
+        public Department() { }
     }//classend
 }

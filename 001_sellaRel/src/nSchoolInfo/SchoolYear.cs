@@ -4,6 +4,12 @@ using System.Linq;
 using System.Runtime.Serialization;
 using sellaRel.nTools;
 using quateBex;
+using System.Data;
+using System.Text;
+using System.Xml;
+using clEnum;
+using quateBex.nDalInterfaces;
+using sellaRel.nBlExceptions;
 
 namespace sellaRel.nSchoolInfo
 {
@@ -94,6 +100,13 @@ namespace sellaRel.nSchoolInfo
                 admInd,
                 admCurrentYearInd
                 );
+        }
+
+        // Members that only SchoolYear.2.cs had (that copy stays out of the build).
+        public static T SchoolYearGet<T>(int schoolId, int loggedInUserId, string schoolYearLabel, bool? published)
+            where T : class, IEnumerable<SchoolYear>
+        {
+            return SchoolYearGet(schoolId, loggedInUserId, schoolYearLabel, published) as T;
         }
     }
 }

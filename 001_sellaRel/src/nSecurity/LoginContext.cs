@@ -12,6 +12,10 @@ using quateBex.nDalInterfaces;
 using clEnum;
 using System;
 using System.Runtime.Serialization;
+using System.Data;
+using System.Text;
+using System.Data.SqlClient;
+using sellaRel.nBlExceptions;
 
 namespace sellaRel.nSecurity
 {
@@ -226,6 +230,53 @@ namespace sellaRel.nSecurity
                 LastAccessDate = DateTime.Now,
                 Token = token
             };
+        }
+
+        // Members that only nSecurity.cs had (that copy stays out of the build).
+        public static LoginContext Validate(int schoolId, string token, string deviceKey, string os, string browser, string ipAddress)
+        {
+            var retrievedContext = cCBO.FillType<LoginContext>(cSqlDataProvider.Instance(schoolId).AuthenticationTokenValidate(token));
+            
+            // If not validated as a token, validate as a device
+            if (retrievedContext == null && !string.IsNullOrEmpty(deviceKey))
+            {
+                retrievedContext = LoginContext.DeviceValidate(schoolId, deviceKey, os, browser, ipAddress);
+            }
+
+            if (retrievedContext == null)
+                throw new cBLAuthorizationException("Failed to retrive LoginContext.", ExceptionCode.InvalidPassword);
+
+            retrievedContext.SchoolId = schoolId;
+
+            if (!retrievedContext.FromDevice)
+            {
+                retrievedContext.Token = token;
+            }
+
+            if (retrievedContext.VendorId != cEnum.IntgVendor.None)
+            {
+                retrievedContext.Vendor = nAuthorization.Vendor.VendorGet(schoolId, (int)retrievedContext.VendorId);
+            }
+
+            return retrievedContext;
+        }
+        public static LoginContext DeviceValidate(int schoolId, string deviceKey, string os, string browser, string ipAddress)
+        {
+            LoginContext loginContext = null;
+
+            if (!string.IsNullOrEmpty(deviceKey))
+            {
+                var userLoginDevice = UserLoginDevice.UserLoginDeviceValidate(schoolId, deviceKey, os, browser, ipAddress, true);
+
+                if (userLoginDevice != null)
+                {
+                    var tokenValue = GenerateLoginToken();
+                    loginContext = Save(schoolId, userLoginDevice.UserId, cEnum.IntgVendor.None, tokenValue, ipAddress, false);
+                    loginContext.FromDevice = true;
+                }
+            }
+
+            return loginContext;
         }
     }
 }

@@ -8,6 +8,10 @@ using sellaRel.nBlExceptions;
 using sellaRel.nUserManagement;
 using Microsoft.VisualBasic;
 using sellaRel.nTools;
+using System.Linq;
+using quateBex;
+using clEnum;
+using System.Web;
 
 
 namespace sellaRel.nSecurity
@@ -442,5 +446,11 @@ namespace sellaRel.nSecurity
         }
         #endregion
 
+
+        // Members that only SsoHelper.2.cs had (that copy stays out of the build).
+        protected virtual void LogBLAction(string pMethodName)
+        {
+            cLogger.LogBLAction(0, 0, pMethodName, cEnum.ActionType.READ);
+        }
     }
 }

@@ -3,6 +3,16 @@ using System.Linq;
 using System.Text;
 using System.Security.Cryptography;
 using System.IO;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Scrypt;
+using System.Collections.Generic;
+using System.Data;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Xml.XPath;
 
 
 namespace sellaRel.nTools {
@@ -381,6 +391,64 @@ namespace sellaRel.nTools {
                 }
                 return sReturn;
             }
+        }
+
+        // Members that only Blocks_Records_Controls_c_record_Head_header.ascx_1x1__fr-CA_.cs.cs had (that copy stays out of the build).
+        public static byte[] DecryptRJ256(byte[] sEncrypted, byte[] key, byte[] IV) {
+            if (sEncrypted.Length == 0)
+                return sEncrypted;
+            using (System.Security.Cryptography.RijndaelManaged rj = new System.Security.Cryptography.RijndaelManaged()) {
+                rj.Padding = System.Security.Cryptography.PaddingMode.Zeros;
+                rj.Mode = System.Security.Cryptography.CipherMode.CBC;
+                rj.KeySize = 256;
+                rj.BlockSize = 256;
+                using (System.Security.Cryptography.ICryptoTransform decryptor = rj.CreateDecryptor(key, IV)) {
+                    byte[] out_Renamed = new byte[sEncrypted.Length + 1];
+                    using (System.IO.MemoryStream msDecrypt = new System.IO.MemoryStream(sEncrypted)) {
+                        using (System.Security.Cryptography.CryptoStream csDecrypt = new System.Security.Cryptography.CryptoStream(msDecrypt, decryptor, System.Security.Cryptography.CryptoStreamMode.Read)) {
+                            csDecrypt.Read(out_Renamed, 0, out_Renamed.Length);
+                            return TrimNullBytes(out_Renamed);
+                        }
+                    }
+                }
+            }
+        }
+        public static byte[] DecryptRJ256(byte[] sEncrypted, string prm_key, string prm_iv) {
+            return DecryptRJ256(sEncrypted, System.Text.Encoding.ASCII.GetBytes(prm_key), System.Text.Encoding.ASCII.GetBytes(prm_iv));
+        }
+        public static byte[] EncryptRJ256(byte[] toEncrypt, byte[] key, byte[] IV) {
+            if (toEncrypt.Length == 0)
+                return toEncrypt;
+            using (System.Security.Cryptography.RijndaelManaged rj = new System.Security.Cryptography.RijndaelManaged()) {
+                rj.Padding = System.Security.Cryptography.PaddingMode.Zeros;
+                rj.Mode = System.Security.Cryptography.CipherMode.CBC;
+                rj.KeySize = 256;
+                rj.BlockSize = 256;
+                byte[] array;
+
+                using (System.Security.Cryptography.ICryptoTransform encryptor = rj.CreateEncryptor(key, IV)) {
+                    using (System.IO.MemoryStream msEncrypt = new System.IO.MemoryStream()) {
+                        using (System.Security.Cryptography.CryptoStream csEncrypt = new System.Security.Cryptography.CryptoStream(msEncrypt, encryptor, System.Security.Cryptography.CryptoStreamMode.Write)) {
+                            csEncrypt.Write(toEncrypt, 0, toEncrypt.Length);
+                            csEncrypt.FlushFinalBlock();
+                            array = msEncrypt.ToArray();
+                            return array;
+                        }
+                    }
+                }
+            }
+        }
+        public static byte[] EncryptRJ256(byte[] toEncrypt, string prm_key, string prm_iv) {
+            return EncryptRJ256(toEncrypt, System.Text.Encoding.ASCII.GetBytes(prm_key), System.Text.Encoding.ASCII.GetBytes(prm_iv));
+        }
+        private static byte[] TrimNullBytes(byte[] array) {
+            int i = array.Length - 1;
+            int j;
+            for (j = i; array[j] == 0; j += -1) {
+            }
+            byte[] trimmed = new byte[j + 1];
+            System.Array.Copy(array, trimmed, j + 1);
+            return trimmed;
         }
     }
 }

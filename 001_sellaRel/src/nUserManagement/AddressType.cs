@@ -1,3 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
+using sellaRel.nBlExceptions;
+using quateBex;
+using quateBex.nDalInterfaces;
+using clEnum;
+using sellaRel.nAuthorization;
+using quateBex.nBusObjInterfaces.nUserManagement;
 #pragma warning disable 1591
 
 namespace sellaRel.nUserManagement {
@@ -31,5 +42,10 @@ namespace sellaRel.nUserManagement {
 			return cCBO.FillList<AddressType>(dr);
 		}
 
+
+	    // Members that only AddressType.2.cs had (that copy stays out of the build).
+        public AddressType()
+        {
+        }
 	}
 }

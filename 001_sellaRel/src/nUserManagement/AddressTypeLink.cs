@@ -1,3 +1,19 @@
+using System;
+using System.IO;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Data.SqlClient;
+using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
+using sellaRel.nBlExceptions;
+using sellaRel.nUserManagement;
+using quateBex;
+using quateBex.nDalInterfaces;
+using clEnum;
+using sellaRel.nAuthorization;
+using quateBex.nBusObjInterfaces;
+using quateBex.nBusObjInterfaces.nUserManagement;
 #pragma warning disable 1591
 
 namespace sellaRel.nUserManagement {
@@ -139,5 +155,10 @@ namespace sellaRel.nUserManagement {
 			IDataReader dr = db.AddressTypeGet(userId, addressTypeId, addressId);
 			return cCBO.FillList<AddressTypeLink>(dr);
 		}
+
+	    // Members that only AddressTypeLink.2.cs had (that copy stays out of the build).
+        public AddressTypeLink()
+        {
+        }
 	}
 }

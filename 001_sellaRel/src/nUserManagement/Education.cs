@@ -10,6 +10,9 @@ using clEnum;
 using System.Collections.Generic;
 using quateBex.nBusObjInterfaces;
 using System.Runtime.Serialization;
+using System.Data;
+using System.Configuration;
+using System.Security.Permissions;
 
 
 namespace sellaRel.nUserManagement
@@ -334,6 +337,12 @@ namespace sellaRel.nUserManagement
             }
 
             public Factory() { }
+
+            // Members that only Education.2.cs had (that copy stays out of the build).
+            public IBaseObj getById(int SchoolId, int loggedInUserId, object objId, cEnum.eTypeOfPermission ePermission, List<string> requestedProperties)
+            {
+                throw new NotSupportedException();
+            }
         } 
         #endregion
 	}

@@ -12,6 +12,16 @@ using System.Collections.Generic;
 using sellaRel.nBlExceptions;
 using sellaRel.nTools;
 using quateBex;
+using System.Data;
+using System.Runtime.Serialization;
+using clCCProcessing.nCC;
+using quateBex.cBusObj;
+using quateBex.nBusObjInterfaces;
+using quateBex.nBusObjInterfaces.nUserManagement;
+using quateBex.nDalInterfaces;
+using clEnum;
+using clEnum.nEnum;
+using clEmail;
 
 namespace sellaRel.nUserManagement 
 {
@@ -198,5 +208,11 @@ namespace sellaRel.nUserManagement
             DbProviderFactory.GetDbProvider(schoolId).PhoneIndexDelete(userId, phoneTypeId, phoneId);
         }
         public PhoneTypeLink() {}
+
+        // Members that only PhoneTypeLink.2.cs had (that copy stays out of the build).
+        protected override int UpdateObject(int loggedInUserId)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -2246,6 +2246,13 @@ namespace sellaRel.nUserManagement
                 return User.UserDetailsGet(schoolId, loggedInUserId, objId, ePermission);
             }
             #endregion
+
+            // Members that only User.2.cs had (that copy stays out of the build).
+            public IBaseObj getById(int schoolId, int loggedInUserId, object objId, cEnum.eTypeOfPermission ePermission,
+                List<string> requestedProperties)
+            {
+                throw new NotSupportedException("Users can only be looked up by an integer id.");
+            }
         }
         #endregion
     }

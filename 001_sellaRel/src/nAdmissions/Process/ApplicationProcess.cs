@@ -10,6 +10,13 @@ using quateBex.nDalInterfaces;
 using clSharedServices.Interface.Payment.Models;
 using clInterfaces;
 using Newtonsoft.Json;
+using System.Globalization;
+using System.Web;
+using System.Xml.Linq;
+using sellaRel.nMedia;
+using sellaRel.nUserManagement;
+using clEnum.nProcessAnomaly;
+using ProcessAnomaly = clEnum.nProcessAnomaly.ProcessAnomaly;
 
 namespace sellaRel.nAdmissions.Process
 {
@@ -238,5 +245,171 @@ namespace sellaRel.nAdmissions.Process
       }
       return xmlOut.ToString();
     }    
+
+      // Members that only ApplicationProcess.2.cs had (that copy stays out of the build).
+        public void ProcessCandidateApplication(int appId, int loggedInUserId)
+        {
+            if (Relationships.Count <= 0 && Anomalies.Count <= 0)
+                return;
+
+            _useFieldsToNull = true;
+
+            cLogger.LogBLAction(school_id.Value, last_modify_user_id.Value, "ApplicationProcessSave",
+                clEnum.cEnum.ActionType.Update);
+
+            List<object> res =
+                ((IDbDataProviderForAdmissions) DbProviderFactory.GetDbProvider(school_id.Value))
+                    .ApplicationProcessSave(GenerateRelXML(Relationships), GenerateAnomalyXML(Anomalies),
+                        last_modify_user_id.Value, appId);
+
+            int? userId = 0;
+            int? appformId = 0;
+            const int fieldIndexForUserId = 0;
+            const int fieldIndexForAppformId = 2;
+            // List of file names that need to be handled
+            List<int> indexesForFilesTobeMoved = new List<int> {1, 3};
+            string fileName = null;
+
+
+
+            int j = 0;
+            foreach (object item in res)
+            {
+                if (j == fieldIndexForUserId)
+                {
+                    if (item != null)
+                        userId = Convert.ToInt32(item);
+                }
+                else if (indexesForFilesTobeMoved.Contains(j))
+                {
+                    if (item != null && !string.IsNullOrEmpty(item.ToString()))
+                        fileName = item.ToString();
+                }
+                else if (j == fieldIndexForAppformId)
+                {
+                    if (item != null)
+                        appformId = Convert.ToInt32(item);
+                }
+
+
+
+                if (fileName != null)
+                {
+                    // We now need to move the file from local temp folder to the cDN
+                    clFileUtils.nLocal.cFile clFile = new clFileUtils.nLocal.cFile(school_id.Value, loggedInUserId);
+                    string ftptemp = @"admissions\onlineapp";
+                    clFile.MoveToTemp(fileName, ftptemp);
+                    if (j == 1)
+                    {
+                        var item1 = new PhotoItem
+                        {
+                            large_filename = fileName,
+                            large_filename_URL = "/ftpimages/pdTemp/" + fileName
+                        };
+                        var user = new User
+                        {
+                            user_id = userId,
+                            school_id = school_id.Value,
+                            profile_photo = item1
+                        };
+                        user.UpdateUserPhoto(loggedInUserId, 53116);
+                    }
+                    else
+                    {
+                        var photoItem = new AdmissionPhotoItem {large_filename = fileName};
+                        var smallItem = new AdmissionPhotoItem();
+                        var pro = new Prospect
+                        {
+                            ProspectInstanceId = appformId,
+                            school_id = school_id.Value,
+                            FamilyPhotoNew = photoItem
+                        };
+
+                        pro.ProcessSinglePhoto(last_modify_user_id.Value, smallItem, photoItem);
+                    }
+
+                    // We are done uploading the file to CDN, remove it from local store.
+                    clFile.DeleteFromTemp(fileName);
+                    fileName = null;
+                }
+                j++;
+            }
+        }
+        private static string GenerateRelXML(List<CandidateRelationships> candidateRels)
+        {
+            var xRoot = new XElement("rel");
+
+            foreach (CandidateRelationships relMapObj in candidateRels)
+            {
+                if (relMapObj.Selected == 1f || relMapObj.Attribute.Contains("REL_"))
+                {
+                    XElement xParent = new XElement("i");
+                    xParent.SetAttributeValue("rel_ind", relMapObj.RelInd.ToString(CultureInfo.InvariantCulture));
+                    // Relationship ID is NULL only if NA option is selected
+                    if (relMapObj.RelId != null)
+                        xParent.SetAttributeValue("rel_id",
+                            relMapObj.RelId.Value.ToString(CultureInfo.InvariantCulture));
+                    if (relMapObj.Ordinal != null)
+                        xParent.SetAttributeValue("ordinal",
+                            relMapObj.Ordinal.Value.ToString(CultureInfo.InvariantCulture));
+                    if (relMapObj.RelUserId != null)
+                        xParent.SetAttributeValue("user_id",
+                            relMapObj.RelUserId.Value.ToString(CultureInfo.InvariantCulture));
+                    xParent.SetAttributeValue("attribute", relMapObj.Attribute);
+
+                    if (relMapObj.Changed > 0)
+                    {
+                        // Person details have changed
+                        if ((Convert.ToUInt32(relMapObj.Changed) & ChangedUser) == ChangedUser)
+                        {
+                            XElement rel = new XElement("user");
+                            if (relMapObj.RelUserId != null)
+                                rel.SetAttributeValue("user_id",
+                                    relMapObj.RelUserId.Value.ToString(CultureInfo.InvariantCulture));
+                            rel.SetAttributeValue("firstname", relMapObj.Firstname);
+                            rel.SetAttributeValue("lastname", relMapObj.Lastname);
+                            rel.SetAttributeValue("email", relMapObj.ContactInfo.EMail);
+
+                            xParent.Add(rel);
+                        }
+
+                        // User's Home phone number changed
+                        if ((Convert.ToUInt32(relMapObj.Changed) & ChangedPhone) == ChangedPhone)
+                        {
+                            XElement rel = new XElement("phone");
+                            if (relMapObj.ContactInfo.HPhoneId > 0 && relMapObj.ContactInfo.HPhoneId != null)
+                                rel.SetAttributeValue("hphone_id",
+                                    relMapObj.ContactInfo.HPhoneId.Value.ToString(CultureInfo.InvariantCulture));
+                            rel.SetAttributeValue("home_phone", relMapObj.ContactInfo.HomePhone);
+
+                            xParent.Add(rel);
+                        }
+
+                        // User's address changed
+                        if ((Convert.ToUInt32(relMapObj.Changed) & ChangedAddress) == ChangedAddress)
+                        {
+                            XElement rel = new XElement("address");
+                            if (relMapObj.ContactInfo.AddressId > 0 && relMapObj.ContactInfo.AddressId != null)
+                                rel.SetAttributeValue("address_id",
+                                    relMapObj.ContactInfo.AddressId.Value.ToString(CultureInfo.InvariantCulture));
+                            rel.SetAttributeValue("addressline1", relMapObj.ContactInfo.AddressLine1);
+                            rel.SetAttributeValue("addressline2", relMapObj.ContactInfo.AddressLine2);
+                            rel.SetAttributeValue("addressline3", relMapObj.ContactInfo.AddressLine3);
+                            rel.SetAttributeValue("city", relMapObj.ContactInfo.City);
+                            rel.SetAttributeValue("state", relMapObj.ContactInfo.State);
+                            rel.SetAttributeValue("province", relMapObj.ContactInfo.Province);
+                            rel.SetAttributeValue("zip", relMapObj.ContactInfo.Zip);
+                            rel.SetAttributeValue("country", relMapObj.ContactInfo.Country);
+                            rel.SetAttributeValue("region", relMapObj.ContactInfo.Region);
+
+                            xParent.Add(rel);
+                        }
+                    }
+
+                    xRoot.Add(xParent);
+                }
+            }
+            return xRoot.ToString();
+        }
   }
 }

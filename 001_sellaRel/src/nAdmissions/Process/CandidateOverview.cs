@@ -63,5 +63,15 @@ namespace sellaRel.nAdmissions.Process
             return candidateOverview;
         }
         #endregion
+
+        // Members that only CandidateOverview.2.cs had (that copy stays out of the build).
+        string _entering_grade;
+        [DataMember]
+        [DALColumn("entering_grade")]
+        public string entering_grade
+        {
+            get { return _entering_grade; }
+            set { _entering_grade = value; }
+        }
     }
 }

@@ -12,6 +12,11 @@ using System.Xml;
 using System.Xml.Linq;
 using nBusObjInterfaces = quateBex.nBusObjInterfaces.nAdmissions;
 using nProcessInterfaces = quateBex.nBusObjInterfaces.nAdmissions.Process;
+using quateBex.nBusObjInterfaces.nAdmissions.Process;
+using quateBex.nBusObjInterfaces;
+using System.Data.SqlClient;
+using System.Data;
+using System.Globalization;
 
 namespace sellaRel.nAdmissions.Process
 {
@@ -259,5 +264,37 @@ namespace sellaRel.nAdmissions.Process
             }
         }
         #endregion
+
+        // Members that only CandidateRelationships.2.cs had (that copy stays out of the build).
+        public static List<CandidateRelationships> CandidateRelationshipsGet(int schoolId, int loggedInUserId, int? userId, int appFormId, int appId)
+        {
+            List<CandidateRelationships> relationships = cCBO.FillList<CandidateRelationships>(DbProviderFactory.GetDbProvider(schoolId).CandidateRelationshipsGet(userId, appFormId, appId, loggedInUserId));
+
+            FillRelationships(relationships);
+
+            return relationships;
+        }
+        public static List<CandidateRelationships> CandidateRelationshipsGet(int schoolId, int loggedInUserId, int prospectInstanceId)
+        {
+            List<CandidateRelationships> relationships = cCBO.FillList<CandidateRelationships>(DbProviderFactory.GetDbProvider(schoolId).ChecklistCandidateGet(prospectInstanceId, loggedInUserId));
+
+            FillRelationships(relationships);
+
+            return relationships;
+
+        }
+        public static void ParseRelationships(List<CandidateRelationships> relationships, List<CandidateRelationships> applicant, List<CandidateRelationships> newUsers, List<List<CandidateRelationships>> dupUsers)
+        {
+            applicant.AddRange(relationships.Where(r => r.RelId == 0 && r.Attribute == "A"));
+            applicant.AddRange(relationships.Where(r => r.RelId == 0 && r.Attribute == "ADUP"));
+            newUsers.AddRange(relationships.Where(r => (r.RelId != 0)
+                                                       && r.RelInd == 2));
+            foreach (CandidateRelationships duplicate in relationships.Where(r => (r.RelId != 0) && r.RelInd == 3))
+            {
+                List<CandidateRelationships> addUser = new List<CandidateRelationships>{duplicate};
+                addUser.AddRange(relationships.Where(r => r.RelInd == 4 && r.RowNumber == duplicate.RowNumber));
+                dupUsers.Add(addUser);
+            }
+        }
     }
 }

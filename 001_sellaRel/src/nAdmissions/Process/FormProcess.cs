@@ -18,6 +18,11 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions.Process;
 using quateBex.nDalInterfaces;
 using quateBex.nEnum;
+using System.ComponentModel;
+using System.Runtime.Serialization;
+using System.Web.Script.Serialization;
+using clEnum.nProcessAnomaly;
+using Newtonsoft.Json;
 
 namespace sellaRel.nAdmissions.Process
 {
@@ -461,6 +466,40 @@ namespace sellaRel.nAdmissions.Process
                 });
             }
             return anomalies;
+        }
+
+        // Members that only FormProcess.2.cs had (that copy stays out of the build).
+        // Method:	FormProcessGet
+        // Arguments:
+        //      schoolId = Id of the school where this record belongs to
+        //      loggedInUserId = User Id of the user who is logged in currently
+        //      appFormId = Application form Id
+        //      appId = Person for whom the details need to be read
+        //      useInOnBoard = 1 to also read the inquiry anomalies
+        // Returns:
+        //      Detail object
+        // Description: Read the relationships and, if requested, the anomalies of the form
+
+        public static FormProcess FormProcessGet(int schoolId, int loggedInUserId, int appFormId, int appId,
+            int useInOnBoard)
+        {
+            FormProcess formProcess = new FormProcess {AppFormId = appFormId, AppId = appId};
+
+            // Read list of form details
+            List<CandidateRelationships> relations =
+                CandidateRelationships.CandidateRelationshipsGet(schoolId, loggedInUserId, appFormId: appFormId,
+                    appId: appId);
+
+            CandidateRelationships.ParseRelationships(relations, formProcess.Applicant, formProcess.NewUsers,
+                formProcess.DupUsers);
+
+            if (useInOnBoard == 1)
+            {
+                formProcess.AnomalyGroups = ProcessAnomaly.ProcessInquiryAnomalyGet(schoolId, loggedInUserId,
+                    appId: appId);
+            }
+
+            return formProcess;
         }
     }//EoC
 

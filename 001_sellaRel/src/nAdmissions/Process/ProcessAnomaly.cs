@@ -9,6 +9,14 @@ using Common.Extensions;
 using quateBex.nDalInterfaces;
 using Microsoft.VisualBasic.CompilerServices;
 using Newtonsoft.Json;
+using System;
+using System.ComponentModel;
+using System.Diagnostics.CodeAnalysis;
+using clUtility;
+using clSharedServices;
+using sellaRel.nAdmissions.Support;
+using clCache;
+using Eltelix.AppFx.BBPay.ServiceProxy;
 
 namespace sellaRel.nAdmissions.Process
 {
@@ -145,5 +153,44 @@ namespace sellaRel.nAdmissions.Process
             return anomolies;
         }
         #endregion
+
+        // Members that only PROSubmitApps.cs had (that copy stays out of the build).
+        /// <summary>
+
+        /// Retrieves Anomalies along with well named Anomaly Grouped by Group Id
+
+        /// The method is SP agnostic
+
+        /// </summary>
+
+        /// <param name="schoolId"></param>
+
+        /// <param name="loggedInUserId"></param>
+
+        /// <param name="existingUserId"></param>
+
+        /// <param name="appId"></param>
+
+        /// <returns></returns>
+
+        public static List<ProcessAnomalyGroup> ProcessAnomalyGroupGet(int schoolId, int loggedInUserId, int? existingUserId, int appId)
+
+        {
+
+
+
+            // existingUserId is passed as the provider's first argument. The flat rows are then
+            // handed to BuildAnomalyGroups, which returns the grouped form staff review.
+            List<ProcessAnomaly> retVal = cCBO.FillList<ProcessAnomaly>((DbProviderFactory.GetDbProvider(schoolId).ProcessAnomalyGet(existingUserId, appId)));
+
+
+
+            return ProcessAnomalyGroup.BuildAnomalyGroups(retVal);
+
+
+
+
+
+        }
     }
 }

@@ -5,6 +5,10 @@ using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 using quateBex;
+using System.Data;
+using System.Data.SqlClient;
+using clEnum = clEnum.cEnum;
+using quateBex.nDalInterfaces;
 
 namespace sellaRel.nFormsCommerce.nStore
 {
@@ -591,5 +595,12 @@ namespace sellaRel.nFormsCommerce.nStore
             return true;
         }
         #endregion
+
+        // Members that only StoreCart.2.cs had (that copy stays out of the build).
+        public static int StoreOrderSave(int schoolId, string cart_guid, string orderinfo_xml, string iteminfo_xml, bool multi_order, int category_id)
+        {
+            int RetStgPK = (DbProviderFactory.GetDbProvider(schoolId) as IDbDataProviderForFormsCommerce).StoreOrderSave(cart_guid, orderinfo_xml, iteminfo_xml, multi_order, category_id);
+            return RetStgPK;
+        }
     }
 }

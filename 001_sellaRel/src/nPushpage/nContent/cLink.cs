@@ -1,3 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using quateBex;
+using clSiteUtilities;
+using clCBO;
+using clEnum;
+using nUtility;
+using nContext;
 /*
  * Holds one link entry for a newsletter page, with an optional image and a new-window flag. It
  * loads lists of links for a school by category, by context label and value, or from click-through
@@ -155,6 +164,38 @@ namespace sellaRel.nPushpage.nContent
 			return null;
 		}
 		#endregion
+
+	    // Members that only cLink.2.cs had (that copy stays out of the build).
+		/// <summary>
+		/// Resolves the provider by SchoolID and passes CategoryID and the date range through
+		/// unchanged.
+		/// </summary>
+		public static List<cLink> PushpageLinksGet(int SchoolID, int CategoryID, System.DateTime StartDate, System.DateTime EndDate)
+		{
+			var provider = (quateBex.nDalInterfaces.IDbDataProviderForPushpage)DbProviderFactory.GetDbProvider(SchoolID);
+			return (List<cLink>)cCBO.FillList<cLink>(provider.PushpageLinksGet(CategoryID, StartDate, EndDate));
+		}
+        public static List<cLink> PushpageLinksGet(int SchoolID, int ContextLabelID, int ContextValue, System.DateTime StartDate, System.DateTime EndDate)
+        {
+            var provider = (quateBex.nDalInterfaces.IDbDataProviderForPushpage)DbProviderFactory.GetDbProvider(SchoolID);
+            return (List<cLink>)cCBO.FillList<cLink>(provider.PushpageLinksGet(ContextLabelID, ContextValue, StartDate, EndDate));
+        }
+        public static List<cLink> PushpageLinksGet(int SchoolID, cClickThru ClickThru)
+        {
+            // GetDataXML runs before any null check, so ClickThru itself must not be null.
+            String ClickThruXML = ClickThru.GetDataXML();
+            if (!String.IsNullOrEmpty(ClickThruXML))
+            {
+                var provider = (quateBex.nDalInterfaces.IDbDataProviderForPushpage)DbProviderFactory.GetDbProvider(SchoolID);
+                return (List<cLink>)cCBO.FillList<cLink>(provider.PushpageLinksGet(ClickThruXML));
+            }
+            else
+            {
+                // Empty XML means nothing to look up, so the method returns null without a
+                // database call; callers must check for null before iterating.
+                return null;
+            }
+        }
 	}
 
 }

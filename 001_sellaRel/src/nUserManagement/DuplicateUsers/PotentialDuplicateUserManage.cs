@@ -58,6 +58,13 @@ namespace sellaRel.nUserManagement.DuplicateUsers
         }
 
 
+
+        // Members that only PotentialDuplicateUsers.3.cs had (that copy stays out of the build).
+	public static void DuplicateUserManage(int schoolId, int loggedInUserId, int userId1, int userId2)
+	{
+		cLogger.LogBLAction(schoolId, loggedInUserId, "DuplicateUserManage", cEnum.ActionType.EditInsert);
+		DbProviderFactory.GetDbProvider(schoolId).DuplicateUserManage(loggedInUserId, userId1, userId2);
+	}
     } // end of class
 
 }
