@@ -879,6 +879,21 @@ namespace sellaRel
         #endregion
 
         #region Repository Item Retrieval
+        /// <summary>
+        /// The text the repository browser shows for this object; a subclass with a better name
+        /// overrides it (User shows its display name).
+        /// </summary>
+        public virtual string RepoBrowserDisplay()
+        {
+            return ToString();
+        }
+
+        /// <summary>The repository browser's tooltip; by default the display text itself.</summary>
+        public virtual string RepoBrowserTooltip()
+        {
+            return RepoBrowserDisplay();
+        }
+
 
         /// <summary>
         /// Returns a List of Repository items which are stored specifically in the other-vendor data area.

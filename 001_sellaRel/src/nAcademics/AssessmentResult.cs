@@ -7,9 +7,7 @@ using clUtility;
 using clFileUtils;
 using System.Xml;
 using clEnum;
-using sellaRel.nHelpers;
 using System.Runtime.Serialization;
-using sellaRel.nAcademics.Assignments;
 
 namespace sellaRel.nAcademics
 {

@@ -13,17 +13,11 @@ using sellaRel.nBlExceptions;
 using cde = sellaRel.nBlExceptions;
 using sellaRel.nSchool;
 using sellaRel.nGroups;
-using sellaRel.nCC;
 using sellaRel.nSchoolInfo;
 using System.IO;
 using System.Configuration;
-using sellaRel.nErrorLogging;
 using sellaRel.nNotification;
-using sellaRel.nNotifications;
-using sellaRel.nAcademics.nAssessment;
 using clEmail;
-using sellaRel.nAccess;
-using sellaRel.nAcademics.nGrades;
 
 namespace sellaRel.nAcademics
 {

@@ -14,7 +14,6 @@ using clConn._data;
 using clEnum;
 using clSharedServices.nSharedServices;
 using sellaRel.nAlumni;
-using sellaRel.nModuleContent;
 
 namespace sellaRel.nAcademics
 {

@@ -13,19 +13,11 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 using System.Data;
 using clSharedServices.nSharedServices;
-using sellaRel.nModuleContent;
 using clEnum;
 using sellaRel.nMedia;
-using sellaRel.nRules;
 using quateBex;
 using quateBex.nDalInterfaces;
-using sellaRel.Services;
-using sellaRel.nReportCardSettings;
 using Newtonsoft.Json;
-using sellaRel.nMyGroup;
-using sellaRel.nGradeStyle;
-using sellaRel.nCourseTranscript;
-using sellaRel.nAssessment;
 using sellaRel.nBlExceptions;
 namespace sellaRel.nAcademics
 {

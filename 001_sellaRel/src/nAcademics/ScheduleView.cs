@@ -5,7 +5,6 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
-using sellaRel.nModuleContent;
 using clEnum;
 using quateBex;
 using quateBex.nDalInterfaces;

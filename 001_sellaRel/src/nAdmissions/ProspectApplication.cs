@@ -13,7 +13,6 @@ using System.Data;
 using System.Globalization;
 using sellaRel.nOnlineForm;
 using sellaRel.nTools;
-using sellaRel.nUtilities;
 using clCache;
 using clCache.nCachableItem;
 using quateBex;

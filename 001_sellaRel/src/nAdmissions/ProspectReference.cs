@@ -3,8 +3,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using clSharedServices;
-using sellaRel.nEnum;
-using sellaRel.nEnum.Admissions;
 using sellaRel.nTools;
 using Newtonsoft.Json;
 using System;

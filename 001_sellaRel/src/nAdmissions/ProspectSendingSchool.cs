@@ -5,8 +5,6 @@ using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nBusObjInterfaces.nSchoolInfo;
 using clSharedServices;
 using sellaRel.nBlExceptions;
-using sellaRel.nEnum;
-using sellaRel.nEnum.Admissions;
 using sellaRel.nSchoolInfo;
 using sellaRel.nTools;
 using Newtonsoft.Json;

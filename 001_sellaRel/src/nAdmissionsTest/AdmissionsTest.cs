@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Runtime.Serialization;
-using sellaRel.cDBConnHandler;
 using sellaRel.nBlExceptions;
 using quateBex;
 using quateBex.nBusObjInterfaces.nAdmissionsTest;

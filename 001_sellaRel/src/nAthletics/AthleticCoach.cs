@@ -19,7 +19,6 @@ using sellaRel.nBlExceptions;
 using sellaRel.nUserManagement;
 using quateBex;
 using quateBex.nBusObjInterfaces.nAthletics;
-using sellaRel.nEvents;
 
 namespace sellaRel.nAthletics
 {

@@ -8,7 +8,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAthletics;
 using quateBex.nDalInterfaces;
-using sellaRel.nCurr;
 
 namespace sellaRel.nAthletics
 {

@@ -11,8 +11,6 @@ using System.Runtime.Serialization;
 using quateBex.nDalInterfaces;
 using System.Data.Common;
 using System.IO;
-using sellaRel.Interfaces.nCommon;
-using sellaRel.Interfaces.nLogging;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAthletics;
 using clCache.nCache;
@@ -22,7 +20,6 @@ using sellaRel.nMedia;
 using System.Xml;
 using clCache;
 using clSharedServices.DAL;
-using sellaRel.nAcademicPlan;
 
 namespace sellaRel.nAthletics
 {

@@ -34,7 +34,6 @@ using clUtilities;
 using clEnum.cEnum ;
 
 using sellaRel.nBlExceptions  ;
-using sellaRel.nUsers;
 using sellaRel.nGroups;
 using System.Web.Services;
 

@@ -4,7 +4,6 @@ using quateBex;
 using System.Security;
 using sellaRel.nBlExceptions;
 using clEnum;
-using sellaRel.clHelpers;
 using clFileUtils;
 
 namespace sellaRel.nAuthorization

@@ -26,7 +26,6 @@ using System.Web.Configuration;
 using clEnum;
 using sellaRel.nBlExceptions;
 using sellaRel.nAuthorization;
-using sellaRel.nSystem;
 
 
 namespace sellaRel.nAward

@@ -18,10 +18,8 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using quateBex.nDalInterfaces.nCCProcessing;
 using sellaRel.nCCProcessing;
-using sellaRel.nFundraiser;
 using clCCProcessing.nGateway;
 using clCCProcessing.nUtils;
-using sellaRel.nAccount;
 using clConn;
 using sellaRel.nSchool;
 

@@ -27,23 +27,12 @@ using clEnum.nCommunication;
 using clFileUtils.nCloudStorage.nCommon;
 using clFileUtils;
 using clFileUtils.nFileStorage;
-using sellaRel.nSchoolServices;
 using sellaRel.nAcademics;
-using sellaRel.nForms;
-using sellaRel.nHealth;
 using sellaRel.nConduct;
-using sellaRel.nPagination;
-using sellaRel.nScoringService;
-using sellaRel.nAbsenceTardy;
-using sellaRel.nCrm;
 using sellaRel.nAthletics;
-using sellaRel.nDataExchange;
-using sellaRel.nDataExchange.nExternal;
 using clEnum.nAcademics;
 using clFileUtils.nVolatileStorage;
 using sellaRel.nAdvisory;
-using sellaRel.nNutrition;
-using sellaRel.nProfile;
 
 namespace sellaRel.nCalendar
 {

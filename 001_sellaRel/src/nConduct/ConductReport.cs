@@ -16,7 +16,6 @@ using System.Xml;
 
 using sellaRel;
 using quateBex;
-using sellaRel.nUserData;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using sellaRel.nConduct;

@@ -8,12 +8,10 @@ using System.Runtime.Serialization;
 using System.Web;
 
 using sellaRel;
-using sellaRel.nClassroomLessons;
 using sellaRel.nTools;
 using quateBex;
 using quateBex.nBusObjInterfaces.nConduct;
 
-using sellaRel.Components.myClassroom.Lessons;
 
 
 namespace sellaRel.nConduct

@@ -17,7 +17,6 @@ using quateBex.nBusObjInterfaces.nContent;
 using sellaRel.nBlExceptions;
 using sellaRel.nCommon;
 using System.Xml.XPath;
-using sellaRel.nDGenCBOs;
 
 namespace sellaRel.nContent
 {

@@ -19,7 +19,6 @@ using sellaRel.nBlExceptions;
 using sellaRel.nCommon;
 using clEnum.cEnum;
 using clSecurityLibrary;
-using sellaRel.nDGenCBOs;
 using System.Xml.XPath;
 
 namespace sellaRel.nContent

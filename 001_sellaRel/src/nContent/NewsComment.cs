@@ -20,7 +20,6 @@ using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nContent;
 using sellaRel.nSchoolInfo;
 using sellaRel.nNotification;
-using sellaRel.nUsers;
 
 namespace sellaRel.nContent
 {

@@ -13,7 +13,6 @@ using System;
 using sellaRel.nCommon;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nContent;
-using sellaRel.nDistrib;
 
 namespace sellaRel.nContent
 {

@@ -12,14 +12,12 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Runtime.Serialization;
 using quateBex;
-using sellaRel.nBlResults;
 using sellaRel.nBlExceptions;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nContent;
 using quateBex.nDalInterfaces;
 using sellaRel.nContent;
 using System.Text;
-using sellaRel.nApplication;
 
 namespace sellaRel.nContent
 {

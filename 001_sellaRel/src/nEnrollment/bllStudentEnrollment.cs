@@ -10,11 +10,7 @@ using System.Web;
 using quateBex;
 using quateBex.nDalInterfaces;
 using sellaRel.nBlExceptions;
-using sellaRel.nBase;
-using sellaRel.nEnum;
 using sellaRel.nTools;
-using sellaRel.nUtilities;
-using sellaRel.nConn;
 using System.Resources;
 
 namespace sellaRel.nEnrollment

@@ -10,10 +10,7 @@ using System.Web;
 using quateBex;
 using quateBex.nDalInterfaces;
 using sellaRel.nBlExceptions;
-using sellaRel.nBase;
-using sellaRel.nEnum;
 using sellaRel.nTools;
-using sellaRel.nUtilities;
 using System.Resources;
 using sellaRel.nOnlineApplication;
 namespace sellaRel.nEnrollmentContract

@@ -13,7 +13,6 @@ namespace sellaRel.nFinancials
     using System.Collections.Generic;
     using System.Linq;
     using quateBex;
-    using sellaRel.nTransactions;
     using sellaRel.nFinancials;
     using clEnum.nEnums;
     using System.Runtime.Serialization;

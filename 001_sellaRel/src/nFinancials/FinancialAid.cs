@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using sellaRel.nBlExceptions;
-using sellaRel.nErrors;
 using sellaRel.nTools;
 using quateBex;
 using quateBex.nBusObjInterfaces;

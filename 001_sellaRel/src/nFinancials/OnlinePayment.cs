@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Web;
 using sellaRel.nBlExceptions;
-using sellaRel.nErrors;
 using sellaRel.nPayment;
 using sellaRel.nPayment.nBBSP;
 using sellaRel.nPayment.nNMISP;

@@ -11,14 +11,11 @@ using System.Runtime.Serialization;
 using quateBex;
 using clEnum;
 using quateBex.nDalInterfaces;
-using sellaRel.nAttachments;
 using sellaRel.nTools;
 using clCache;
 using NLog;
 using Scrypt;
-using sellaRel.nClientAccess;
 using clSharedServices.nMessagingService;
-using sellaRel.nExceptionTracker;
 using sellaRel.nBlExceptions;
 
 namespace sellaRel.nFinancials

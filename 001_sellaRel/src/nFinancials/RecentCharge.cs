@@ -13,7 +13,6 @@ using clEnum;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nFinancials;
 using sellaRel.nTools;
-using sellaRel.nClientAccess;
 using sellaRel.nFilterableView;
 using sellaRel.nFilterableView.nRecentCharges;
 

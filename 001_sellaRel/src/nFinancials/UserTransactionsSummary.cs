@@ -10,14 +10,11 @@ using clEnum;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nFinancials;
-using sellaRel.nAttachments;
 using sellaRel.nTools;
 using clCache;
 using NLog;
 using Scrypt;
-using sellaRel.nClientAccess;
 using clSharedServices.nMessagingService;
-using sellaRel.nExceptionTracker;
 
 namespace sellaRel.nFinancials
 {

@@ -19,7 +19,6 @@ using System.Xml.Serialization;
 using System.Xml.XPath;
 using sellaRel.nTools;
 using System.IO;
-using sellaRel.nYearEndProcessing;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 

@@ -6,7 +6,6 @@ using quateBex;
 using clEnum;
 using quateBex.nDalInterfaces;
 using sellaRel;
-using sellaRel.nBlServices;
 using sellaRel.nBlExceptions;
 using sellaRel.nContent;
 using quateBex.nBusObjInterfaces.nGroups;

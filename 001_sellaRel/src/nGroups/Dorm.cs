@@ -16,10 +16,8 @@ using quateBex.nDalInterfaces;
 using quateBex.Schema.nGroups;
 using clEnum.cEnum;
 using clEnum.nGroups.Report;
-using sellaRel.nIntegration.Moodle;
 using BLResults = sellaRel.nReports.nGroups.BLResults;
 using sellaRel.nTools;
-using sellaRel.nUtilities;
 using quateBex.nDalInterfaces.nIntegration;
 using quateBex.Schema;
 using quateBex.Schema.nPlugIn;
@@ -28,9 +26,7 @@ using clFileUtils;
 using DDay.iCal;
 using DDay.iCal.Serialization.iCalendar;
 using quateBex.Linq;
-using sellaRel.nGroups.nLMS.Caliper;
 using clEnum.nOrganization;
-using sellaRel.nOrganizations;
 
 namespace sellaRel.nGroups
 {

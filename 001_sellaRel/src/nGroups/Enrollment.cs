@@ -10,10 +10,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Xml.Linq;
-using sellaRel.nGroups.Report;
-using sellaRel.nGroups.nLMS.Caliper;
-using sellaRel.nIntegration.Moodle;
-using sellaRel.nReports.nGroups;
 using sellaRel.nTools;
 using quateBex;
 using quateBex.nBusObjInterfaces.nGroups;
@@ -25,7 +21,6 @@ using clEnum;
 using clEnum.cEnum;
 using clEnum.nGroups;
 using System.Runtime.Serialization;
-using sellaRel.nUtilities;
 using quateBex.Schema;
 
 namespace sellaRel.nGroups

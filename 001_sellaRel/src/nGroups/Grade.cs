@@ -10,7 +10,6 @@ using quateBex.Schema;
 using System.Data.SqlTypes;
 using quateBex.nBusObjInterfaces.nGroups;
 using quateBex.nDalInterfaces;
-using sellaRel.nGroups.nLMS.Caliper;
 using clEnum.nGroups;
 using clEnum.nUsers;
 using quateBex.Schema.nGroups;

@@ -5,12 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using sellaRel.nPlugs.SCL;
-using sellaRel.nPlugs.SCL.od;
-using sellaRel.nGroups.Report;
-using sellaRel.nReports.nGroups;
 using sellaRel.nTools;
-using sellaRel.nUtilities;
 using quateBex;
 using quateBex.nBusObjInterfaces.nGroups;
 using quateBex.nBusObjInterfaces.nVenue;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using clEnum;
 using sellaRel.nTools;
 using sellaRel.nCommon;
-using sellaRel.nFileUtils;
 
 namespace sellaRel.nMedia
 {

@@ -5,9 +5,7 @@ using System.Linq;
 using System.Text;
 
 using quateBex;
-using sellaRel.nCms;
 using clEnum.cEnum;
-using sellaRel.nComponentModelInterfaces;
 using sellaRel.nCommon;
 using sellaRel.nBlExceptions;
 using quateBex.nDalInterfaces;

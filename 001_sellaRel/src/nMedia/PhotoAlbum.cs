@@ -10,9 +10,7 @@ using System.Globalization;
 using quateBex.nDalInterfaces;
 using quateBex;
 using clEnum.cEnum;
-using sellaRel.nCms;
 
-using sellaRel.nComponentModelInterfaces;
 using sellaRel.nCommon;
 using sellaRel.nBlExceptions;
 

@@ -28,10 +28,7 @@ using DDay.iCal;
 using cWebSvcSchool;
 
 
-using sellaRel.Payment.Eltelix.InvoiceDataManager;
 
-using sellaRel.Finance.Eltelix.InvoiceDataManager;
-using sellaRel.Finance.Eltelix.FinanceImportSoapClient;
 
 
 using quateBex;

@@ -17,7 +17,6 @@ using System.Web;
 using System.Runtime.Serialization;
 using System.Collections.Generic;
 using sellaRel.nOnlineApplication;
-using sellaRel.nDataConn.Providers;
 using sellaRel.nBlExceptions;
 using quateBex;
 using quateBex.nBusObjInterfaces.nOnlineApplication;

@@ -19,7 +19,6 @@ using sellaRel.nP3Engine;
 using sellaRel.nAuthorization;
 using sellaRel.nBlExceptions;
 using System;
-using sellaRel.nPortfolio;
 using quateBex.SPBase;
 using quateBex.nDalInterfaces;
 using clEnum;

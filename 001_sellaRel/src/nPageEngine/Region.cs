@@ -15,7 +15,6 @@ using System.Text;
 using System.Xml;
 using System.Web;
 using sellaRel;
-using sellaRel.nSysSite;
 using Newtonsoft.Json;
 
 namespace sellaRel.nPageEngine

@@ -7,7 +7,6 @@ using System.Runtime.Serialization;
 
 namespace sellaRel.nPortal
 {
-    using sellaRel.cDBConnHandler;
     using sellaRel.nBlExceptions;
     using quateBex;
     using quateBex.nDalInterfaces;

@@ -15,8 +15,6 @@ using clSharedServices;
 using System.IO;
 using System.Xml;
 using System.Web;
-using sellaRel.nUser;
-using sellaRel.nConnect;
 using sellaRel.nSchool;
 using clUtilities;
 using System.Xml.Schema;

@@ -14,8 +14,6 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nSchedule;
 using quateBex.nDalInterfaces;
 using sellaRel;
-using sellaRel.nScheduleRotations;
-using sellaRel.nRoles;
 
 namespace sellaRel.nScheduleSet
 {

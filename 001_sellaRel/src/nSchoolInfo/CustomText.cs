@@ -20,8 +20,6 @@ using System.Xml.Serialization;
 
 using sellaRel;
 using quateBex;
-using sellaRel.nEmail;
-using sellaRel.nLookupData;
 using System.Net.Mail;
 
 

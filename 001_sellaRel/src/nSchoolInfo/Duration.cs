@@ -22,9 +22,6 @@ using clCache;
 using System.Web.UI;
 using clEnum;
 using System.Collections;
-using sellaRel.nContacts;
-using sellaRel.nAgenda;
-using sellaRel.nFSD;
 
 namespace sellaRel.nSchoolInfo
 {

@@ -23,7 +23,6 @@ using clEnum.cEnum;
 using sellaRel.nTools;
 using System.Linq;
 using clEnum;
-using sellaRel.nMessageCenter;
 
 
 namespace sellaRel.nSchoolInfo

@@ -11,7 +11,6 @@ using quateBex;
 using sellaRel.nBlExceptions;
 using System.Web;
 using System.Data;
-using sellaRel.nAuth;
 using clEnum;
 using System.Security.Cryptography;
 using System.Runtime.Serialization;

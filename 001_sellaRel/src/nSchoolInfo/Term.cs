@@ -12,7 +12,6 @@ using quateBex;
 using sellaRel.nBlExceptions;
 using System.Web;
 using System.Data;
-using sellaRel.nAuth;
 using clEnum;
 using System.Security.Cryptography;
 using timeZ = System.TimeZoneInfo;

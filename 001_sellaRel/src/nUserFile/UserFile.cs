@@ -22,7 +22,6 @@ using quateBex;
 using sellaRel.nTools;
 using sellaRel.nUserManagement;
 using quateBex.nDalInterfaces;
-using sellaRel.Exceptions;
 using quateBex.nBusObjInterfaces.nUserFile;
 using sellaRel.nSecurity;
 

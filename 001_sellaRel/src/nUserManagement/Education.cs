@@ -1,6 +1,5 @@
 using System;
 using DDay.iCal;
-using sellaRel.DataObjects.Factories;
 using sellaRel.nAuthorization;
 using sellaRel.nBlExceptions;
 using quateBex;

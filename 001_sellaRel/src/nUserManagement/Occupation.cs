@@ -12,10 +12,7 @@ using quateBex.nBusObjInterfaces;
 
 using sellaRel.nTools;
 using sellaRel.nBlExceptions;
-using sellaRel.nUserManagement.UserProfile.Contract;
 using clEnum;
-using sellaRel.Loggers;
-using sellaRel.Services;
 using System.Runtime.CompilerServices;
 
 namespace sellaRel.nUserManagement

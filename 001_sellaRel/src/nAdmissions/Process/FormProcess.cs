@@ -12,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using sellaRel.nUtilities;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions.Process;

@@ -14,7 +14,6 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using clUtility;
 using clSharedServices;
-using sellaRel.nAdmissions.Support;
 using clCache;
 using Eltelix.AppFx.BBPay.ServiceProxy;
 

@@ -7,15 +7,11 @@ using quateBex;
 using Newtonsoft.Json;
 using sellaRel.nEnrollmentContract;
 using quateBex.nDalInterfaces;
-using sellaRel.nEnrollmentContract.ContractPayments;
-using sellaRel.nPayments;
-using sellaRel.nAccountConfig;
 using clFinancial.nFinancial;
 using System.Web.UI;
 using clCCProcessing.nBBPayElteLix;
 using clCCProcessing;
 
-using sellaRel.nEnrollmentContract.ContractDocuments;
 using Eltelix.AppFx.BBPay.WebServices;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using clSharedServices.Interface.Payment.Models;

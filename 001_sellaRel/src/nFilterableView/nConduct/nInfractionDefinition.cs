@@ -18,7 +18,6 @@ using System.Data.SqlClient;
 using quateBex;
 using sellaRel.nFilterableView.nFilter.nConduct;
 using sellaRel.nFilterableView.nFilter;
-using sellaRel.nBehavior;
 
 namespace sellaRel.nFilterableView.nConduct
 {

@@ -10,9 +10,7 @@ using System.Linq;
 using System.Web;
 using Eltelix.AppFx.BBPay.ServiceProxy;
 using sellaRel.nFilterableView.nFilter;
-using sellaRel.nFilterableView.nFilter.nAcademics;
 using sellaRel.nFilterableView.nFilter.nFinancial;
-using sellaRel.nFilterableView.nFilter.nPersonal;
 using quateBex;
 using clEnum.Financial;
 

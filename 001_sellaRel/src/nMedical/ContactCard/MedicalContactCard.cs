@@ -12,8 +12,6 @@ using System.Data;
 using System.Linq;
 using System.Runtime.Serialization;
 using clUtilities;
-using sellaRel.nCaching;
-using sellaRel.nCommonMessages;
 using clEmail;
 using quateBex;
 using quateBex.nBusObjInterfaces.nMedical;

@@ -11,7 +11,6 @@ using System.Globalization;
 using System.Runtime.Serialization;
 
 using sellaRel.nSchoolInfo;
-using sellaRel.nSchoolYear;
 using quateBex;
 using quateBex.nBusObjInterfaces.nOnlineApplication.CreateAccount;
 using quateBex.nDalInterfaces;

@@ -13,7 +13,6 @@ using System.Xml.Serialization;
 using quateBex;
 using System.Data.SqlClient;
 using quateBex.nDalInterfaces;
-using sellaRel.whinternal;
 using System.Web.Services.Protocols;
 
 namespace sellaRel.nSite.nStyle
