@@ -210,11 +210,11 @@ namespace sellaRel {
 			FillList<cList<T>, T>(dr, callback, manageReader);
 		}
 
-		public static cList<T> FillList<T>(IDataReader dr) {
+		public static cList<T> FillList<T>(this IDataReader dr) {
 			return FillList<T>(dr, true);
 		}
 
-		public static cList<T> FillList<T>(IDataReader dr, Boolean manageReader) {
+		public static cList<T> FillList<T>(this IDataReader dr, Boolean manageReader) {
 			return FillList<cList<T>, T>(dr, null, manageReader);
 		}
 

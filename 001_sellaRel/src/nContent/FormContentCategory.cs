@@ -26,8 +26,7 @@ using clUtilities.DataTransformations;
 using DDay.iCal;
 using NLog;
 using BaseObj = sellaRel.BaseObj;
-using cCBO = sellaRel.nCommon.cCBO;
-using cCrocodoc = sellaRel.nCommon.cCrocodoc;
+using cCBO = sellaRel.cCBO;
 using cDbProviderFactory = quateBex.nDalInterfaces.cDbProviderFactory;
 using BBPayServicesProxy =Eltelix.AppFx.BBPay.ServiceProxy;
 

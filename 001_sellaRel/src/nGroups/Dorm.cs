@@ -16,7 +16,6 @@ using quateBex.nDalInterfaces;
 using quateBex.Schema.nGroups;
 using clEnum.cEnum;
 using clEnum.nGroups.Report;
-using BLResults = sellaRel.nReports.nGroups.BLResults;
 using sellaRel.nTools;
 using quateBex.nDalInterfaces.nIntegration;
 using quateBex.Schema;

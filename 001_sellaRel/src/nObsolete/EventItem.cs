@@ -20,7 +20,7 @@ using sellaRel.nBlExceptions;
 using sellaRel.nContent;
 using sellaRel.nTools;
 
-using cXBO;
+using static sellaRel.cXBO;
 
 
 

@@ -13,8 +13,8 @@ using quateBex;
 using sellaRel;
 using sellaRel.nObsolete;
 using quateBex.nDalInterfaces;
-using cXBO;
-using cCBO = quateBex.cCBO;
+using static sellaRel.cXBO;
+using cCBO = sellaRel.cCBO;
 
 
 

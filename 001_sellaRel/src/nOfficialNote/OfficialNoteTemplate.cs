@@ -11,7 +11,6 @@ namespace sellaRel.nOfficialNote
 {
     using System.Collections.Generic;
     using System.Data;
-    using System.Data.Common;
     using System.Runtime.Serialization;
     using System.Text;
     using System.Xml;

@@ -7,7 +7,6 @@
 namespace sellaRel.nOnlineForm
 {
     using System.Data;
-    using System.Data.Common;
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.Serialization;
     using quateBex;

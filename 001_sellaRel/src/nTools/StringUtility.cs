@@ -10,7 +10,7 @@ namespace sellaRel.nTools
     public static class StringUtility
     {
         #region Scrubajubb
-        public static string ScrubText(string text)
+        public static string ScrubText(this string text)
         {
             string txtscrub;
             if (text != null)
@@ -89,7 +89,7 @@ namespace sellaRel.nTools
             }
 
         }
-        public static bool CaseInsensitiveMatch(string name, string expectedName)
+        public static bool CaseInsensitiveMatch(this string name, string expectedName)
         {
             return string.Compare(name, expectedName, StringComparison.OrdinalIgnoreCase) == 0;
         }
