@@ -878,6 +878,17 @@ namespace sellaRel
 
         #endregion
 
+        #region Load Helpers
+        /// <summary>
+        /// Fills a list of T from a data reader the way cCBO.FillList does; the subclasses call it
+        /// unqualified.
+        /// </summary>
+        protected static cList<T> FillList<T>(IDataReader dr)
+        {
+            return cCBO.FillList<T>(dr);
+        }
+        #endregion
+
         #region Repository Item Retrieval
         /// <summary>
         /// The text the repository browser shows for this object; a subclass with a better name

@@ -32,7 +32,6 @@ using clCCProcessing;
 using quateBex.nBusObjInterfaces;
 using clEnum;
 using Aspose.iCalendar;
-using WebResource;
 using System.Xml.XPath;
 using AssociationEnum = clEnum.cEnum.AssociationEnum;
 using ActionType = clEnum.cEnum.ActionType;

@@ -25,7 +25,6 @@ using System.Web.Hosting;
 using DDay.iCal;
 
 
-using cWebSvcSchool;
 
 
 

@@ -15,8 +15,6 @@ using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nSchool;
-using nBlUserHelper;
-using nDalUserHelper;
 using sellaRel.nBlExceptions;
 using System.Text;
 using Microsoft.VisualBasic;

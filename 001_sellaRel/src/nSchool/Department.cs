@@ -11,8 +11,6 @@ using System.Runtime.Serialization;
 using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nSchool;
-using nBlUserHelper;
-using nDalUserHelper;
 using sellaRel.nTools;
 using System.Text;
 using System.Xml;
