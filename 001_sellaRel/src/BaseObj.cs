@@ -887,6 +887,12 @@ namespace sellaRel
         {
             return cCBO.FillList<T>(dr);
         }
+
+        /// <summary>Fills one T from a data reader the way cCBO.FillType does.</summary>
+        protected static T FillType<T>(IDataReader dr) where T : class
+        {
+            return cCBO.FillType<T>(dr);
+        }
         #endregion
 
         #region Repository Item Retrieval

@@ -47,6 +47,14 @@ namespace sellaRel
         }
 
         /// <summary>
+        /// The school's provider seen as one of the data interfaces it implements.
+        /// </summary>
+        public static T GetDbProvider<T>(int schoolId) where T : class
+        {
+            return (T)(object)GetDbProvider(schoolId);
+        }
+
+        /// <summary>
         /// Same lazy setup, but the provider is picked by database location instead of school.
         /// </summary>
         public static IDbDataProvider GetDbProvider(string dbLoc)
