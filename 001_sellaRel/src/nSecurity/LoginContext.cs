@@ -96,7 +96,7 @@ namespace sellaRel.nSecurity
         /// </summary>
         public static LoginContext Create(int schoolId, cEnum.IntgVendor vendor, string ipAddress, Authentication authnResult)
         {
-            if (authnResult.AuthenticationResult == Authentication.ReturnValue.Success)
+            if (authnResult.AuthenticationResult == Authentication.AuthenticationResultEnum.Success)
             {
                 bool unique = false;
                 LoginContext loginContext = null;
