@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using quateBex;
 using nBusObjInterfaces = quateBex.nBusObjInterfaces;
+using nDalInterfaces = quateBex.nDalInterfaces;
 
 namespace sellaRel.nConduct
 {

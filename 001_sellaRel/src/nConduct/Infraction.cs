@@ -5,6 +5,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 using quateBex;
+using nDalInterfaces = quateBex.nDalInterfaces;
 using System.Xml.Linq;
 using sellaRel.nP3Engine;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using quateBex;
+using nDalInterfaces = quateBex.nDalInterfaces;
 using sellaRel.nP3Engine;
 using sellaRel.nAuthorization;
 using sellaRel.nBlExceptions;

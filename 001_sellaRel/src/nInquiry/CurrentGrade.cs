@@ -1,6 +1,7 @@
 namespace sellaRel.nInquiry
 {
     using quateBex;
+    using quateBex.nBusObjInterfaces;
     using quateBex.nBusObjInterfaces.nInquiry;
     using clEnum;
     using System;

@@ -1,6 +1,7 @@
 namespace sellaRel.nIntegration
 {
     using quateBex;
+    using quateBex.nBusObjInterfaces;
     using quateBex.nBusObjInterfaces.nIntegration;
     using clEnum;
     using System;

@@ -1,6 +1,7 @@
 namespace sellaRel.nInterests
 {
     using quateBex;
+    using quateBex.nBusObjInterfaces;
     using quateBex.nBusObjInterfaces.nInterests;
     using clEnum;
     using System.Runtime.Serialization;

@@ -11,6 +11,7 @@ namespace sellaRel.nTestScore
 {
     using System;
     using System.Collections.Generic;
+    using System.Data;
     using System.Globalization;
     using System.IO;
     using System.Linq;

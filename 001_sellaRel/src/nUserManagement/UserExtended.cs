@@ -14,6 +14,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 
 using quateBex;
+using quateBex.nBusObjInterfaces;
 using clEnum;
 using quateBex.nDalInterfaces;
 using sellaRel.nBlExceptions;
