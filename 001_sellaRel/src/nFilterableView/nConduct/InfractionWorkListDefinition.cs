@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using clEnum;
-using clEnum.nFilterableView.nFilter;
+using sellaRel.nFilterableView.nFilter;
 
 namespace sellaRel.nFilterableView.nConduct
 {
