@@ -142,7 +142,7 @@ namespace sellaRel.nFilterableView
         /// <summary>
         /// Get results from view to return to list control
         /// </summary>
-        public virtual ViewResult GetListResult<T>(int schoolId, int viewerId, int? userId)
+        public virtual ViewResult GetListResult<T>(int schoolId, int viewerId, int? userId = null)
         {
             var listResult = new ViewResult();
 

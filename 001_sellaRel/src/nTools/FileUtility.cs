@@ -41,7 +41,7 @@ namespace sellaRel.nTools
 
         #region Constructors and Destructor
 
-        public FileUtility(int schoolId, int userId, List<PhotoItem> photosIn)
+        public FileUtility(int schoolId, int userId, List<PhotoItem> photosIn = null)
         {
             //// Form the data layer.
             this.fileFuncs = new cFile(schoolId, userId);
