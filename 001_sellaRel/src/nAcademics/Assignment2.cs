@@ -17,7 +17,6 @@ using sellaRel.nSchoolInfo;
 using System.IO;
 using System.Configuration;
 using sellaRel.nNotification;
-using clEmail;
 
 namespace sellaRel.nAcademics
 {

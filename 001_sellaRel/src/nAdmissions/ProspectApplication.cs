@@ -13,8 +13,6 @@ using System.Data;
 using System.Globalization;
 using sellaRel.nOnlineForm;
 using sellaRel.nTools;
-using clCache;
-using clCache.nCachableItem;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;

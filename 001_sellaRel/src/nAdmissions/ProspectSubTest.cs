@@ -1,8 +1,6 @@
-using clCache;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
-using clSharedServices;
 using sellaRel.nTools;
 using Newtonsoft.Json;
 using System.Collections.Generic;

@@ -13,13 +13,10 @@ using System.Data.Common;
 using System.IO;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAthletics;
-using clCache.nCache;
 using quateBex;
 using System.Linq.Expressions;
 using sellaRel.nMedia;
 using System.Xml;
-using clCache;
-using clSharedServices.DAL;
 
 namespace sellaRel.nAthletics
 {

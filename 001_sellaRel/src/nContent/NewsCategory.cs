@@ -23,7 +23,6 @@ using System.Configuration;
 using sellaRel.nBlExceptions;
 using sellaRel.nCommon;
 using sellaRel.nTools;
-using clSharedServices.nConfigFileData;
 using System.Data.SqlTypes;
 using System.Web.Services;
 using quateBex.nDalInterfaces;

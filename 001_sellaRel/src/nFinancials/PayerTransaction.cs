@@ -11,10 +11,8 @@ using quateBex;
 using clEnum;
 using quateBex.nDalInterfaces;
 using sellaRel.nTools;
-using clCache;
 using NLog;
 using Scrypt;
-using clSharedServices.nMessagingService;
 
 namespace sellaRel.nFinancials
 {

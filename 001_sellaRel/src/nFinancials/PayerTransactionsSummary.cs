@@ -14,10 +14,8 @@ using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nFinancials;
 using sellaRel.nTools;
-using clCache;
 using NLog;
 using Scrypt;
-using clSharedServices.nMessagingService;
 
 namespace sellaRel.nFinancials
 {

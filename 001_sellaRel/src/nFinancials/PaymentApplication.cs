@@ -12,10 +12,8 @@ using quateBex;
 using clEnum;
 using quateBex.nDalInterfaces;
 using sellaRel.nTools;
-using clCache;
 using NLog;
 using Scrypt;
-using clSharedServices.nMessagingService;
 using sellaRel.nBlExceptions;
 
 namespace sellaRel.nFinancials

@@ -13,9 +13,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using clUtilities;
-using clCCProcessing.cSStarted;
-using clCCProcessing.cSA;
 
 using clEnum;
 using System.ServiceModel.Activation;
@@ -35,10 +32,8 @@ using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nMobile;
 
-using clCache;
 using clEnum.cEnum;
 
-using clSharedServices;
 
 namespace sellaRel.nMobile
 {

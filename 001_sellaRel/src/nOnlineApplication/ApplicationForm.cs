@@ -13,8 +13,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using quateBex.nBusObjInterfaces.nOnlineApplication;
 using quateBex;
-using clUtilities.nUsefulObjects;
-using clUtilities.nMiscUtils;
 using System.Data;
 using sellaRel.nOnlineForm;
 using clEnum;

@@ -8,8 +8,6 @@ using System;
 using System.Collections.Generic;
 using clEnum.nDBEnum;
 using clEnum;
-using clSharedServices;
-using clSharedServices.nDataWrappers;
 using quateBex;
 using clEnum.cEnum;
 using quateBex.nDalInterfaces;

@@ -7,15 +7,10 @@ using quateBex;
 using Newtonsoft.Json;
 using sellaRel.nEnrollmentContract;
 using quateBex.nDalInterfaces;
-using clFinancial.nFinancial;
 using System.Web.UI;
-using clCCProcessing.nBBPayElteLix;
-using clCCProcessing;
 
 using Eltelix.AppFx.BBPay.WebServices;
 using quateBex.nBusObjInterfaces.nAdmissions;
-using clSharedServices.Interface.Payment.Models;
-using clInterfaces;
 
 namespace sellaRel.nAdmissions.ProcessContracts
 {

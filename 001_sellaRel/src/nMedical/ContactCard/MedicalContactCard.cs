@@ -11,8 +11,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Runtime.Serialization;
-using clUtilities;
-using clEmail;
 using quateBex;
 using quateBex.nBusObjInterfaces.nMedical;
 using quateBex.nDalInterfaces;
