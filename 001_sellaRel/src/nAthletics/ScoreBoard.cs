@@ -9,7 +9,6 @@ using System.Data;
 using sellaRel.nBlExceptions;
 using sellaRel.nObsolete;
 using quateBex;
-using quateBex.cBusObj;
 using quateBex.nDalInterfaces;
 using clEnum;
 using clEnum.nEnum;

@@ -54,7 +54,7 @@ namespace sellaRel.nConduct
 
         public static List<Consequence> ConsequenceList(int schoolId, int loggedInUserId) {
             nDalInterfaces.IDbDataProviderForConduct dp = DbProviderFactory.GetDbProvider(schoolId) as nDalInterfaces.IDbDataProviderForConduct;
-            return quateBex.cCBO.FillList<Consequence>(dp.ConsequenceList());
+            return sellaRel.cCBO.FillList<Consequence>(dp.ConsequenceList());
         }
 
         protected override int CreateObject(int loggedInUserId)
@@ -78,7 +78,7 @@ namespace sellaRel.nConduct
         public static List<Consequence> ConsequenceInfractionList(int schoolId, int loggedInUserId, int? infractionId, int? reportedInfractionId)
         {
             nDalInterfaces.IDbDataProviderForConduct dp = DbProviderFactory.GetDbProvider(schoolId) as nDalInterfaces.IDbDataProviderForConduct;
-            return quateBex.cCBO.FillList<Consequence>(dp.ConsequenceInfractionList(infractionId, reportedInfractionId));
+            return sellaRel.cCBO.FillList<Consequence>(dp.ConsequenceInfractionList(infractionId, reportedInfractionId));
         }
 
     }

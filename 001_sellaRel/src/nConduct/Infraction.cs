@@ -198,7 +198,7 @@ namespace sellaRel.nConduct
             
             dr = dp.ConductInfractionTypeGet(sbXml.ToString(), viewerId);
             
-            return quateBex.cCBO.FillList<Infraction>(dr); 
+            return sellaRel.cCBO.FillList<Infraction>(dr); 
 
         }
 
@@ -235,12 +235,12 @@ namespace sellaRel.nConduct
             {
                 //we got a value so the user only wants the 'approval required' or the 'no approval needed
                 //do the filtering here due to the complex grouping of the query
-                List<sellaRel.nConduct.Infraction> lInfraction = quateBex.cCBO.FillList<sellaRel.nConduct.Infraction>(dp.ConductInfractionList(levelNum, gradeLevel));
+                List<sellaRel.nConduct.Infraction> lInfraction = sellaRel.cCBO.FillList<sellaRel.nConduct.Infraction>(dp.ConductInfractionList(levelNum, gradeLevel));
                 return lInfraction.FindAll(delegate(Infraction x) { return x.ApprovalRequired == approvalRequired.Value; });
             }
             else
             {
-                return quateBex.cCBO.FillList<sellaRel.nConduct.Infraction>(dp.ConductInfractionList(levelNum, gradeLevel));
+                return sellaRel.cCBO.FillList<sellaRel.nConduct.Infraction>(dp.ConductInfractionList(levelNum, gradeLevel));
             }
         }
 

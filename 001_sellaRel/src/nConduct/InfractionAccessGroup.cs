@@ -33,7 +33,7 @@ namespace sellaRel.nConduct
 
         public static List<InfractionAccessGroup> ConductInfractionAccessGroupGet(int schoolId, int loggedInUserId, int? infractionId, int? reportedInfractionId) {
             nDalInterfaces.IDbDataProviderForConduct dp = DbProviderFactory.GetDbProvider(schoolId) as nDalInterfaces.IDbDataProviderForConduct;
-            return quateBex.cCBO.FillList<InfractionAccessGroup>(dp.ConductInfractionAccessGroupGet(infractionId, reportedInfractionId)); 
+            return sellaRel.cCBO.FillList<InfractionAccessGroup>(dp.ConductInfractionAccessGroupGet(infractionId, reportedInfractionId)); 
         }
     }
 }

@@ -67,7 +67,7 @@ namespace sellaRel.nConduct
         public static InfractionDetail InfractionDetailGet(int schoolId, int loggedInUserId, int infractionId) {
 
             nDalInterfaces.IDbDataProviderForConduct dp = DbProviderFactory.GetDbProvider(schoolId) as nDalInterfaces.IDbDataProviderForConduct;
-            return quateBex.cCBO.FillType<sellaRel.nConduct.InfractionDetail>(dp.InfractionDetailGet(infractionId));
+            return sellaRel.cCBO.FillType<sellaRel.nConduct.InfractionDetail>(dp.InfractionDetailGet(infractionId));
         }
 
         public static List<InfractionDetail> InfractionStudentDetail(int schoolId, int loggedInUserId, List<Persona> personas, int studentUserId, int viewerPersonaId, String schoolYearLabel, String search, DateTime? fromDate, DateTime? toDate, Int32? startNum)
@@ -86,7 +86,7 @@ namespace sellaRel.nConduct
                 //sp to fetch the list of approved infractions and consequences
                 nDalInterfaces.IDbDataProviderForConduct dp = DbProviderFactory.GetDbProvider(schoolId) as nDalInterfaces.IDbDataProviderForConduct;
 
-                return quateBex.cCBO.FillList<InfractionDetail>(dp.InfractionStudentDetail(studentUserId, loggedInUserId, viewerPersonaId, schoolYearLabel, search, fromDate, toDate, startNum));
+                return sellaRel.cCBO.FillList<InfractionDetail>(dp.InfractionStudentDetail(studentUserId, loggedInUserId, viewerPersonaId, schoolYearLabel, search, fromDate, toDate, startNum));
 
             }
 

@@ -93,7 +93,7 @@ namespace sellaRel.nContent {
                 throw new cBLException(
                         "Message ID is Required for Delete: " + this.GetType().Name,
                         sellaRel.nBlExceptions.ExceptionCode.MANDITORY_FIELD);
-            (quateBex.BusObj.DbProviderFactory.GetDbProvider((int)school_id) as IDbDataProviderForDiscussion).DiscussionThreadDelete(
+            (sellaRel.DbProviderFactory.GetDbProvider((int)school_id) as IDbDataProviderForDiscussion).DiscussionThreadDelete(
                 loggedInUserId, MessageId, ContextLabelId, ContextValue);
             return 0;
         }
@@ -109,7 +109,7 @@ namespace sellaRel.nContent {
                 insertedDownloads = new Dictionary<string, int>();
                 // The provider fills insertedDownloads through the ref parameter, keyed by
                 // attachment filename.
-                new_id = (quateBex.BusObj.DbProviderFactory.GetDbProvider((int)school_id) as IDbDataProviderForDiscussion).DiscussionThreadSave(
+                new_id = (sellaRel.DbProviderFactory.GetDbProvider((int)school_id) as IDbDataProviderForDiscussion).DiscussionThreadSave(
                     loggedInUserId,
                     this,
                     this.GetAttachmentXML(),
@@ -132,7 +132,7 @@ namespace sellaRel.nContent {
             Dictionary<string, int> insertedDownloads;
             if (school_id != null) {
                 insertedDownloads = new Dictionary<string, int>();
-                (quateBex.BusObj.DbProviderFactory.GetDbProvider((int)school_id) as IDbDataProviderForDiscussion).DiscussionThreadSave(
+                (sellaRel.DbProviderFactory.GetDbProvider((int)school_id) as IDbDataProviderForDiscussion).DiscussionThreadSave(
                     loggedInUserId,
                     this,
                     this.GetAttachmentXML(),
@@ -150,13 +150,13 @@ namespace sellaRel.nContent {
         public static DiscussionThread DiscussionMessageGet(int schoolId, int messageId, bool topicMessage, int viewerId) {
             // Attachments are built only when the loaded row carries DownloadData; otherwise the
             // list is left as loaded.
-            DiscussionThread item = cCBO.FillType<DiscussionThread>((quateBex.BusObj.DbProviderFactory.GetDbProvider(schoolId) as IDbDataProviderForDiscussion).DiscussionMessageGet(messageId,topicMessage,viewerId));
+            DiscussionThread item = cCBO.FillType<DiscussionThread>((sellaRel.DbProviderFactory.GetDbProvider(schoolId) as IDbDataProviderForDiscussion).DiscussionMessageGet(messageId,topicMessage,viewerId));
             populateAttachments(item);
             return item;
         }
         public static List<DiscussionThread> DiscussionItemsGet(int schoolId, int contentId, int contentIndexId, int viewerId, DateTime? viewDate, int? userId, bool? sectionView) {
             List<DiscussionThread> items = cCBO.FillList<DiscussionThread>(
-                (quateBex.BusObj.DbProviderFactory.GetDbProvider(schoolId) as IDbDataProviderForDiscussion).DiscussionItemsGet(contentId, contentIndexId, viewerId, viewDate, userId, sectionView)
+                (sellaRel.DbProviderFactory.GetDbProvider(schoolId) as IDbDataProviderForDiscussion).DiscussionItemsGet(contentId, contentIndexId, viewerId, viewDate, userId, sectionView)
             );
             populateAttachmentList(items);
             return items;
@@ -164,7 +164,7 @@ namespace sellaRel.nContent {
         public static List<DiscussionThread> DiscussionItemsRefresh(int schoolId, int contentId, int contentIndexId, int viewerId, DateTime viewDate, int? userId, bool? sectionView)
         {
            List<DiscussionThread> items = cCBO.FillList<DiscussionThread>(
-               (quateBex.BusObj.DbProviderFactory.GetDbProvider(schoolId) as IDbDataProviderForDiscussion).DiscussionItemsRefresh(contentId, contentIndexId, viewerId, viewDate, userId, sectionView)
+               (sellaRel.DbProviderFactory.GetDbProvider(schoolId) as IDbDataProviderForDiscussion).DiscussionItemsRefresh(contentId, contentIndexId, viewerId, viewDate, userId, sectionView)
            );
            populateAttachmentList(items);
            return items;

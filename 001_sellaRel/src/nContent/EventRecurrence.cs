@@ -102,7 +102,7 @@ namespace sellaRel.nContent
             EventRecurrence result = new EventRecurrence();
 
             string pattern = string.Empty;
-            IDataReader dataReader = ((IDbDataProviderForEvents)(quateBex.BusObj.DbProviderFactory.GetDbProvider(schoolId))).EventRecurrenceView(recurrenceId);
+            IDataReader dataReader = ((IDbDataProviderForEvents)(sellaRel.DbProviderFactory.GetDbProvider(schoolId))).EventRecurrenceView(recurrenceId);
             if (dataReader != null)
             {
                 // Only the first row is read, and both pattern and duration come from it.

@@ -27,12 +27,12 @@ namespace sellaRel.nContent
         /// Always passes 0 as the reader id, whereas UpdateObject passes ReaderId.
         /// </summary>
         protected override int CreateObject(int loggedInUserId) {
-            (quateBex.BusObj.DbProviderFactory.GetDbProvider((int)school_id) as quateBex.nDalInterfaces.IDbDataProviderForRssReader).RssReaderSave(loggedInUserId, 0, this.Url, this.NumberOfItems, this.ContextLabelId, this.ContextValue);
+            (sellaRel.DbProviderFactory.GetDbProvider((int)school_id) as quateBex.nDalInterfaces.IDbDataProviderForRssReader).RssReaderSave(loggedInUserId, 0, this.Url, this.NumberOfItems, this.ContextLabelId, this.ContextValue);
             return 0;
         }
         protected override int UpdateObject(int loggedInUserId)
         {
-            (quateBex.BusObj.DbProviderFactory.GetDbProvider((int)school_id) as quateBex.nDalInterfaces.IDbDataProviderForRssReader).RssReaderSave(loggedInUserId, this.ReaderId, this.Url, this.NumberOfItems, this.ContextLabelId, this.ContextValue);
+            (sellaRel.DbProviderFactory.GetDbProvider((int)school_id) as quateBex.nDalInterfaces.IDbDataProviderForRssReader).RssReaderSave(loggedInUserId, this.ReaderId, this.Url, this.NumberOfItems, this.ContextLabelId, this.ContextValue);
             return 0;
         }
         /// <summary>
@@ -40,10 +40,10 @@ namespace sellaRel.nContent
         /// contextLabelId then contextValue, so keep that order when editing either side.
         /// </summary>
         public static RssReader ReaderGet(int schoolId, int contextValue, int contextLabelId) {
-            return cCBO.FillType<RssReader>((quateBex.BusObj.DbProviderFactory.GetDbProvider(schoolId) as quateBex.nDalInterfaces.IDbDataProviderForRssReader).RssReaderGet(contextLabelId, contextValue));
+            return cCBO.FillType<RssReader>((sellaRel.DbProviderFactory.GetDbProvider(schoolId) as quateBex.nDalInterfaces.IDbDataProviderForRssReader).RssReaderGet(contextLabelId, contextValue));
         }
         protected override int DeleteObject(int loggedInUserId) {
-            (quateBex.BusObj.DbProviderFactory.GetDbProvider((int)school_id) as quateBex.nDalInterfaces.IDbDataProviderForRssReader).RssReaderDelete(loggedInUserId, this.ReaderId);
+            (sellaRel.DbProviderFactory.GetDbProvider((int)school_id) as quateBex.nDalInterfaces.IDbDataProviderForRssReader).RssReaderDelete(loggedInUserId, this.ReaderId);
             return 0;
         }
     }

@@ -6,7 +6,6 @@ using System;
 using sellaRel.nAuthorization;
 using sellaRel.nBlExceptions;
 using quateBex;
-using quateBex.BusObjHelper;
 using clEnum.cEnum;
 using BLL = quateBex;
 using DAL = quateBex;

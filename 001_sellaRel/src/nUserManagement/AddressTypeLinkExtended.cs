@@ -14,12 +14,12 @@ namespace sellaRel.nUserManagement
 
         public static cList<AddressTypeLinkExtended> AddressTypeLinkExtendedGet(int schoolId, int UserID)
         {
-            var reader = ((quateBex.nDalInterfaces.IDbDataProviderForAddress)quateBex.DbProviderFactory.GetDbProvider(schoolId))
+            var reader = ((quateBex.nDalInterfaces.IDbDataProviderForAddress)sellaRel.DbProviderFactory.GetDbProvider(schoolId))
             .AddressTypeGet(UserID, quateBex.cNull.NullInteger, quateBex.cNull.NullInteger);
             var atlList = cCBO.FillList<AddressTypeLinkExtended>(reader);
             foreach (var atl in atlList)
             {
-                reader = ((quateBex.nDalInterfaces.IDbDataProviderForAddress)quateBex.DbProviderFactory.GetDbProvider(schoolId))
+                reader = ((quateBex.nDalInterfaces.IDbDataProviderForAddress)sellaRel.DbProviderFactory.GetDbProvider(schoolId))
                    .AddressGet(Convert.ToInt32(atl.address_id.Value));
                 atl.address = cCBO.FillType<Address>(reader);
             }

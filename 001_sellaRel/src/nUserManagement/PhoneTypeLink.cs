@@ -15,7 +15,6 @@ using quateBex;
 using System.Data;
 using System.Runtime.Serialization;
 using clCCProcessing.nCC;
-using quateBex.cBusObj;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nUserManagement;
 using quateBex.nDalInterfaces;

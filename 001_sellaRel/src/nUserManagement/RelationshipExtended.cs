@@ -15,7 +15,6 @@ using System.Text;
 using System.Web;
 using BLL = quateBex;
 using clEnum.cEnum;
-using quateBex.BusObjHelper;
 using quateBex;
 using System.Xml.Linq;
 using sellaRel.nBlExceptions;

@@ -9,7 +9,6 @@ using sellaRel.nAuthorization;
 using sellaRel.nBlExceptions;
 using sellaRel.nTools;
 using quateBex;
-using quateBex.BusObjHelper;
 using quateBex.nBusObjInterfaces;
 using clEnum.cEnum;
 using System;

@@ -82,7 +82,7 @@ namespace sellaRel.nVendor
             quateBex.cLogger.LogBLAction(schoolId, loggedInUserId, "RepoFilterField.IntgFilterFieldsGet", ActionType.Select);
 
             IDataReader sqlResults = DbProviderFactory.GetDbProvider(schoolId).IntgFilterFieldsGet(vendorId, integrationType, objectType);
-            RepoFilterFieldCollection results = quateBex.cCBO.FillList<RepoFilterFieldCollection, RepoFilterField>(sqlResults, null, true);
+            RepoFilterFieldCollection results = sellaRel.cCBO.FillList<RepoFilterFieldCollection, RepoFilterField>(sqlResults, null, true);
 
             return results;
         }
