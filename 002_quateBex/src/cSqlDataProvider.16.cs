@@ -12,7 +12,6 @@ using System.Data;
 using System.Xml;
 using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
-using Microsoft.Practices.EnterpriseLibrary.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using clConn.nConfigurationKey;
 using quateBex.nBusObjInterfaces;

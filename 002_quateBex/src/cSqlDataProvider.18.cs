@@ -18,7 +18,6 @@ using quateBex.nProvider;
 using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 
 using System.Data.Common;
-using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 
