@@ -1,8 +1,9 @@
 /*
  * Stand-in for the Enterprise Library Data Access Block's DatabaseProviderFactory: builds a
  * Database from a connectionStrings entry of the configuration file. The entry's providerName
- * chooses the ADO.NET provider through DbProviderFactories; SQL Server entries (providerName
- * "System.Data.SqlClient", or none) give a SqlDatabase.
+ * ("System.Data.SqlClient" when it names none) chooses the ADO.NET provider through
+ * DbProviderFactories. The data layer speaks only to SQL Server, through SqlClient or a stand-in
+ * provider for it, so each database is a SqlDatabase.
  */
 using System;
 using System.Configuration;
@@ -21,9 +22,8 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
             ConnectionStringSettings settings = ConfigurationManager.ConnectionStrings[name];
             if (settings == null)
                 throw new InvalidOperationException("The configuration has no connection string named " + name + ".");
-            if (string.IsNullOrEmpty(settings.ProviderName) || settings.ProviderName == SqlDatabase.ProviderName)
-                return new SqlDatabase(settings.ConnectionString);
-            return new Database(settings.ConnectionString, DbProviderFactories.GetFactory(settings.ProviderName));
+            string providerName = string.IsNullOrEmpty(settings.ProviderName) ? SqlDatabase.ProviderName : settings.ProviderName;
+            return new SqlDatabase(settings.ConnectionString, DbProviderFactories.GetFactory(providerName));
         }
 
         public Database CreateDefault()

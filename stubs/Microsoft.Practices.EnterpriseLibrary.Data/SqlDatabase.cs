@@ -1,8 +1,9 @@
 /*
- * Stand-in for the Enterprise Library Data Access Block's SqlDatabase: the Database of SQL Server
- * connection strings. Its provider is the one registered under "System.Data.SqlClient" (SqlClient
- * itself unless the configuration's DbProviderFactories puts another provider under that name),
- * and it adds the overloads that take a SqlDbType.
+ * Stand-in for the Enterprise Library Data Access Block's SqlDatabase: the Database of SQL Server,
+ * with the overloads that take a SqlDbType. Built from a connection string alone, it uses the
+ * provider registered under "System.Data.SqlClient"; DatabaseProviderFactory hands it the provider
+ * that the configuration names (SqlClient, or a stand-in for the server). On a provider whose
+ * parameters are not SqlParameters the SqlDbType goes in as the DbType that SqlClient maps it to.
  */
 using System.Data;
 using System.Data.Common;
@@ -19,6 +20,11 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data.Sql
         {
         }
 
+        public SqlDatabase(string connectionString, DbProviderFactory dbProviderFactory)
+            : base(connectionString, dbProviderFactory)
+        {
+        }
+
         public void AddInParameter(DbCommand command, string name, SqlDbType sqlDbType, object value)
         {
             SetSqlDbType(AddParameter(command, name, ToDbType(sqlDbType), ParameterDirection.Input, null, DataRowVersion.Default, value, 0), sqlDbType);
@@ -29,8 +35,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data.Sql
             SetSqlDbType(AddParameter(command, name, ToDbType(sqlDbType), ParameterDirection.Output, null, DataRowVersion.Default, null, size), sqlDbType);
         }
 
-        // The DbType that SqlClient itself gives a SqlDbType, for providers whose parameters know
-        // only DbType.
         private static DbType ToDbType(SqlDbType sqlDbType)
         {
             return new SqlParameter { SqlDbType = sqlDbType }.DbType;
