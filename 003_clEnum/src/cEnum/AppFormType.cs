@@ -1,0 +1,9 @@
+namespace clEnum.cEnum
+{
+    public enum AppFormType
+    {
+        Contract = 0,
+        FormTypeSFI = 1,
+        Admissions = 2
+    }
+}

@@ -1,0 +1,6 @@
+namespace clEnum.cEnum
+{
+    public enum BillingFamilySituation
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace clEnum.cEnum
+{
+    public enum BillingItemPostMethod
+    {
+        Monthly = 0,
+        Annually = 1
+    }
+}

@@ -1,0 +1,7 @@
+namespace clEnum.cEnum
+{
+    public enum BroadcastDeliverTypes
+    {
+        DoNotSend = 0
+    }
+}

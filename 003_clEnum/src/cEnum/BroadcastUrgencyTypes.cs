@@ -1,0 +1,7 @@
+namespace clEnum.cEnum
+{
+    public enum BroadcastUrgencyTypes
+    {
+        Normal = 0
+    }
+}

@@ -1,0 +1,8 @@
+namespace clEnum.cEnum
+{
+    public enum BuildingType
+    {
+        Dorm = 0,
+        Dormitory = 1
+    }
+}

@@ -1,0 +1,10 @@
+namespace clEnum.cEnum
+{
+    public enum Gender
+    {
+        GenderMale = 0,
+        GenderFemale = 1,
+        MALE = 2,
+        FEMALE = 3
+    }
+}

@@ -1,0 +1,7 @@
+namespace clEnum.cEnum
+{
+    public enum IntgSSOGroup
+    {
+        CCLA_SSO = 0
+    }
+}

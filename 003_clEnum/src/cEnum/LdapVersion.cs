@@ -1,0 +1,7 @@
+namespace clEnum.cEnum
+{
+    public enum LdapVersion
+    {
+        ver3 = 0
+    }
+}

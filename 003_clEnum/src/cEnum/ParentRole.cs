@@ -1,0 +1,7 @@
+namespace clEnum.cEnum
+{
+    public enum ParentRole
+    {
+        WSAPIMANAGER = 0
+    }
+}

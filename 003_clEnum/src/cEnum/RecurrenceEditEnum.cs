@@ -1,0 +1,7 @@
+namespace clEnum.cEnum
+{
+    public enum RecurrenceEditEnum
+    {
+        RECUR_THIS_ITEM_ONLY = 0
+    }
+}

@@ -1,0 +1,7 @@
+namespace clEnum.cEnum
+{
+    public enum ScheduleDurationStatus
+    {
+        PUBLISH = 0
+    }
+}

@@ -1,0 +1,8 @@
+namespace clEnum.cEnum
+{
+    public enum SiteStatus
+    {
+        Private = 0,
+        Beta = 1
+    }
+}

@@ -1,0 +1,9 @@
+namespace clEnum.cEnum
+{
+    public enum StudentSectionEnrollmentStatus
+    {
+        Enrolled = 0,
+        Enrolling = 1,
+        AlternateInProgress = 2
+    }
+}

@@ -1,0 +1,7 @@
+namespace clEnum.cEnum
+{
+    public enum StyleType
+    {
+        GLOBAL_STYLE = 0
+    }
+}
