@@ -560,7 +560,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, loggedInUser);
                 // The athletics enum member is cast to int because the parameter is declared
                 // Int32. This fixes the offering type for every save made through this method.
-                _db.AddInParameter(dbCommand, "@offering_type", DbType.Int32, (int)clEnum.nEnumSchool.nFilter.eOfferingType.ATHLETICS);
+                _db.AddInParameter(dbCommand, "@offering_type", DbType.Int32, (int)clEnum.cEnum.OfferingTypeEnum.Athletic);
                 _db.AddInParameter(dbCommand, "@season_id", DbType.Int32, sport.SeasonId);
 
                 _db.ExecuteNonQuery(dbCommand);

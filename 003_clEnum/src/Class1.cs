@@ -48,7 +48,13 @@ namespace clEnum
             Message = 31,
 
             SchoolForm = 32,
-            EnrollmentContractForm = 33
+            EnrollmentContractForm = 33,
+            THREAD_CLASS_MGR = ClassStudents,
+            ClassStudents = 34,
+            ROLE_ID = Roles,
+            RegGroupHeadID = 35,
+            VolunteerGroupHeadID = 36,
+            Role = Roles
         }
 
         public enum CustomMessageType
@@ -115,7 +121,11 @@ namespace clEnum
         public enum DeleteMode
         {
             RemoveForThisUserOnly = 0,
-            RemoveForAllUsers = 1
+            RemoveForAllUsers = 1,
+            Unpublish = 2,
+            Copy = 3,
+            none = Unpublish,
+            share = Copy
         }
 
         /// <summary>
@@ -445,6 +455,20 @@ namespace clEnum
                 VendorAlertNow = UserSSO2, 
                 VendorNaviance = UserSSO,
                 VendorExchange = DataIn,
+                BUNDLE_CDL = 10,
+                BUNDLE = 11,
+                API = 12,
+                Import = DataIn,
+                Opengradeselection = DataIn,
+                GoogleDrive = 13,
+                GoogleSso = 14,
+                GoogleGroup = 15,
+                IntegrationAuthenticate = ExternalAuthentication,
+                AUTHENTICATION = ExternalAuthentication,
+                Admissions = 16,
+                MultimediaIds = 17,
+                MediaGallery = MultimediaIds,
+                Inbox = 18
 
         }
         /// <summary>
@@ -630,7 +654,12 @@ namespace clEnum
             EEDatabaseKey = 118,
             EEApiVendorID = 119,
             EEApiVendorKey = 120,
-            EEAccessToken = 121
+            EEAccessToken = 121,
+            notdefined = None,
+            unset = None,
+            NONE = None,
+            Power_School_Web_Srv_Path = 122,
+            SENIOR_SYSTEMS_SERVICE_URL = 123
         }
         public enum IntgParamGroup 
         {
@@ -749,7 +778,29 @@ namespace clEnum
             
             //For Executing Unit Tests where we want to simulate vendor hit
             TestVendorSucceed = 100000,
-            TestVendorFail = 200000
+            TestVendorFail = 200000,
+            EEConnect = ConnectEE,
+            Educationeditor = ConnectEE,
+            GoogleDrive = 99,
+            Google = GoogleApps,
+            CCLA_SSO = 100,
+            VERACROSS = Veracross,
+            SENIORWEB = SeniorSystems,
+            NONE = None,
+            Sapphire = 101,
+            PowerSchools_IC = 102,
+            PCR_Inc = PCR,
+            SENIOR_SYSTEMS = SeniorSystems,
+            VERACROSS_HOP = Veracross,
+            V5_PCR = PCR,
+            LDAPEDIR = NovelleDirectory,
+            LDAPDOMINO = Domino,
+            LDAPGENERIC = Novell,
+            Edirectory = NovelleDirectory,
+            Novell = 103,
+            na = None,
+            BrightcoveIds = Brightcove,
+            brightcove = Brightcove
         } /* As the list of vendors increases we need to make sure that it doesn't overlap with other platform content providers etc. It's best if we keep all paltform ids to a unique range */
         public enum IntgVendorCategory
         {
@@ -791,7 +842,9 @@ namespace clEnum
             None = 0,
             Database = 1,
             MessageQ = 2,
-            Custom = 3
+            Custom = 3,
+            DB = Database,
+            MSMQ = MessageQ
         }
         public enum LogTypeEnum
         {
@@ -811,7 +864,11 @@ namespace clEnum
             App = 13,
             Api,
             Page,
-            Mobile
+            Mobile,
+            BL = BLLog,
+            Security = SecurityLog,
+            DataAccessException = ExceptionLog,
+            Exceptions = ExceptionLog
         }
         
         public enum MentorMemberLevelEnum
@@ -926,7 +983,13 @@ namespace clEnum
 
             SchoolFormSubmitted = 65,
             OnlineContractReminder=66,
-            SchoolFormReminder = 67
+            SchoolFormReminder = 67,
+            SFISent = 68,
+            ContractDue = 69,
+            PaymentNotificationEvent = 70,
+            PaymentNotificationDF = 71,
+            PaymentNotificationVolunteer = 72,
+            PaymentNotificationAPP2 = 73
         }
 
         public enum NotificationType
@@ -935,7 +998,10 @@ namespace clEnum
           Confirmation = 2,
           DataPush = 3,
           Email =4,
-          MyNotifications = 5
+          MyNotifications = 5,
+          SFISentMessage = 6,
+          SFIReceivedMessage = 7,
+          ContractExpireReminder = 8
         }
 
         public enum PodiumFrontEndStatuses
@@ -966,7 +1032,12 @@ namespace clEnum
             NotSet = -1,
             Equal,
             NotEqual,
-            ContainsNonPrimitives
+            ContainsNonPrimitives,
+            Unknown = ContainsNonPrimitives,
+            UNINITIALIZED = NotSet,
+            FirstIsEqual = NotEqual,
+            AllowReflectionToContinue = ContainsNonPrimitives,
+            AllIsEqual = Equal
         }
 
         /// <summary>
@@ -1019,7 +1090,9 @@ namespace clEnum
         {
             ShipOnly = 0,
             PickupOnly = 1,
-            PickupShip = 2
+            PickupShip = 2,
+            Pickup = PickupOnly,
+            Ship = ShipOnly
         }
 
         public enum StoreResFeeTypeEnum

@@ -20,7 +20,14 @@ namespace clEnum
         {
             RssFeed = 0,
             ICalFeed = 1,
-            Podcast = 2
+            Podcast = 2,
+            PageContentFeed = 3,
+            Category = 4,
+            ICal = ICalFeed,
+            iCal = ICalFeed,
+            RSS = RssFeed,
+            Calendar = ICalFeed,
+            Rss = RssFeed
         }
 
         public enum OfferingModeEnum
@@ -53,7 +60,15 @@ namespace clEnum
             Admissions = 10,
             Affinity = 11,
             Mentor = 12,
-            Events = 13
+            Events = 13,
+            Team = Athletic,
+            athletics = Athletic,
+            AthleticsTeams = Athletic,
+            AthleticTeam = Athletic,
+            Course = AcademicCourse,
+            Athletics = Athletic,
+            AthleticEvent = Athletic,
+            All = 14
         }
     
         public enum OnlineFormType
@@ -107,7 +122,30 @@ namespace clEnum
             OneTopThreeMiddleTwoBottomWideRight = 23,
             OneTopTwoMiddleOneBottom = 24,
             OneTopTwoMiddleWideLeftOneBottom = 25,
-            OneTopTwoMiddleWideRightOneBottom = 26
+            OneTopTwoMiddleWideRightOneBottom = 26,
+            TwoColumnLeftMajor = TwoColumnWideLeft,
+            TwoColumnRightMajor = TwoColumnWideRight,
+            OneTop_TwoBottom = OneTopTwoBottom,
+            OneTop_TwoBottom_LeftMajor = OneTopTwoBottomWideLeft,
+            OneTop_TwoBottom_RightMajor = OneTopTwoBottomWideRight,
+            OneTop_ThreeBottom = OneTopThreeBottom,
+            TwoTop_OneBottom = TwoTopOneBottom,
+            TwoTop_OneBottom_LeftMajor = TwoTopWideLeftOneBottom,
+            TwoTop_OneBottom_RightMajor = TwoTopWideRightOneBottom,
+            ThreeTop_OneBottom = ThreeTopOneBottom,
+            TwoTop_ThreeBottom = TwoTopThreeBottom,
+            TwoTop_ThreeBottom_LeftMajor = TwoTopWideLeftThreeBottom,
+            TwoTop_ThreeBottom_RightMajor = TwoTopWideRightThreeBottom,
+            OneTop_TwoMiddle_ThreeBottom = OneTopTwoMiddleThreeBottom,
+            OneTop_TwoMiddle_ThreeBottom_LeftMajor = OneTopTwoMiddleWideLeftThreeBottom,
+            OneTop_TwoMiddle_ThreeBottom_RightMajor = OneTopTwoMiddleWideRightThreeBottom,
+            OneTop_ThreeMiddle_OneBottom = OneTopThreeMiddleOneBottom,
+            OneTop_ThreeMiddle_TwoBottom = OneTopThreeMiddleTwoBottom,
+            OneTop_ThreeMiddle_TwoBottom_LeftMajor = OneTopThreeMiddleTwoBottomWideLeft,
+            OneTop_ThreeMiddle_TwoBottom_RightMajor = OneTopThreeMiddleTwoBottomWideRight,
+            OneTop_TwoMiddle_OneBottom = OneTopTwoMiddleOneBottom,
+            OneTop_TwoMiddle_OneBottom_LeftMajor = OneTopTwoMiddleWideLeftOneBottom,
+            OneTop_TwoMiddle_OneBottom_RightMajor = OneTopTwoMiddleWideRightOneBottom
         }
         /// <summary>
         /// Roles marked with * have special functionality in code
@@ -334,7 +372,19 @@ namespace clEnum
             GrandarentofCandidateRole = 10182,
             GrandparentofPastCandidateRole = 10183,
             GrandparentofPastStudentRole = 10184,
-            GrandparentofAlumniRole = 10185
+            GrandparentofAlumniRole = 10185,
+            prospective_student = 10186,
+            applicant = 10187,
+            student_prospective_nb = 10188,
+            student_applicant_nb = 10189,
+            open_house = 10190,
+            tour = 10191,
+            CounselorOfCandidate = 10192,
+            GeneralOfCandidate = 10193,
+            GuardianOfCandidate = 10194,
+            PrimaryGuardianOfCandidate = 10195,
+            RecommenderOfCandidate = 10196,
+            SecondaryGuardianOfCandidate = 10197
         }
 
         public enum PhotoSizeEnum

@@ -1017,7 +1017,7 @@ namespace sellaRel.nAcademics
 
                     //Assignment section in the CM system is made as a child section of the root always
                     //To obtain the root sub_category_id one must go all the way to the root this call doesn't even require a database hit
-                    int subCatid = ((IDbDataProviderForCM)DbProviderFactory.GetDbProvider(school_id.Value)).GetContentGroup(cEnum.ContextLabels.Assignment, "D");
+                    int subCatid = ((IDbDataProviderForCM)DbProviderFactory.GetDbProvider(school_id.Value)).GetContentGroup((int)cEnum.ContextLabelEnum.Assignment, "D");
                     foreach (DownloadItem o in DownloadItems)
                     {
                         string uploaded = o.UploadedFile;
@@ -1180,7 +1180,7 @@ namespace sellaRel.nAcademics
                     {
                         string uploaded = o.UploadedFile;
                         string actualname = o.FileName;
-                        int subCatid = ((IDbDataProviderForCM)DbProviderFactory.GetDbProvider(school_id.Value)).GetContentGroup(cEnum.ContextLabels.Assignment, "D");
+                        int subCatid = ((IDbDataProviderForCM)DbProviderFactory.GetDbProvider(school_id.Value)).GetContentGroup((int)cEnum.ContextLabelEnum.Assignment, "D");
 
                         if (o.Groups == null) { o.Groups = new List<ContentGroup>(); }
 

@@ -64,7 +64,7 @@ namespace sellaRel.nMedical
 
     [DALColumn("dosage_frequency_code")]
     [DataMember]
-    public cEnum.StudentMedicationDosageFrequency DosageFrequencyCode{ get; set; }
+    public cEnum.StudentMedicationDosageFrequencies DosageFrequencyCode{ get; set; }
 
     [DataMember]
     [DALColumn("dosage_monday")]
@@ -348,7 +348,7 @@ namespace sellaRel.nMedical
     public int? DosageFrequencyPerDay { get; set; }
 
     [DALColumn("dosage_frequency_code")]
-    public cEnum.StudentMedicationDosageFrequency DosageFrequencyCode{ get; set; }
+    public cEnum.StudentMedicationDosageFrequencies DosageFrequencyCode{ get; set; }
 
     [DALColumn("dosage_monday")]
     public bool DosageMonday { get; set; }

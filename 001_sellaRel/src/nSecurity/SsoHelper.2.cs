@@ -373,7 +373,7 @@ namespace sellaRel.nSecurity
             bool matchFound = false;
             foreach (Authorization.UserRole userRole in userRoles)
             {
-                if ((int)cEnum.ParentRole.WSAPIMANAGER == userRole.parent_role_id)
+                if ((int)cEnum.ParentRoleEnum.WebServiceApiManagerRole == userRole.parent_role_id)
                 {
                     matchFound = true;
                     break;

@@ -134,7 +134,7 @@ namespace quateBex.nProvider
                 _db.AddOutParameter(cmd, "@medication_location_id", DbType.Int32, 4);
                 _db.AddOutParameter(cmd, "@dosage", DbType.String, 30);
                 _db.AddOutParameter(cmd, "@dosage_frequency_per_day", DbType.Int32, 4);
-                // Sent as a one-byte value and read back as the StudentMedicationDosageFrequency
+                // Sent as a one-byte value and read back as the StudentMedicationDosageFrequencies
                 // enum.
                 _db.AddOutParameter(cmd, "@dosage_frequency_code", DbType.Byte, 1);
                 _db.AddOutParameter(cmd, "@dosage_monday", DbType.Boolean, 1);
@@ -159,7 +159,7 @@ namespace quateBex.nProvider
                 // Read as nullable, so a schedule with no per-day count stays null rather than
                 // becoming 0.
                 medication.DosageFrequencyPerDay = _db.GetParameterValueOrDefault<int?>(cmd, "@dosage_frequency_per_day");
-                medication.DosageFrequencyCode = _db.GetParameterValueOrDefault<cEnum.StudentMedicationDosageFrequency>(cmd, "@dosage_frequency_code");
+                medication.DosageFrequencyCode = _db.GetParameterValueOrDefault<cEnum.StudentMedicationDosageFrequencies>(cmd, "@dosage_frequency_code");
                 medication.DosageMonday = _db.GetParameterValueOrDefault<bool>(cmd, "@dosage_monday");
                 medication.DosageTuesday = _db.GetParameterValueOrDefault<bool>(cmd, "@dosage_tuesday");
                 medication.DosageWednesday = _db.GetParameterValueOrDefault<bool>(cmd, "@dosage_wednesday");
@@ -228,7 +228,7 @@ namespace quateBex.nProvider
                 medication.MedicationLocationId = _db.GetParameterValueOrDefault<int>(cmd, "@medication_location_id");
                 medication.Dosage = _db.GetParameterValueOrDefault<string>(cmd, "@dosage");
                 medication.DosageFrequencyPerDay = _db.GetParameterValueOrDefault<int?>(cmd, "@dosage_frequency_per_day");
-                medication.DosageFrequencyCode = _db.GetParameterValueOrDefault<cEnum.StudentMedicationDosageFrequency>(cmd, "@dosage_frequency_code");
+                medication.DosageFrequencyCode = _db.GetParameterValueOrDefault<cEnum.StudentMedicationDosageFrequencies>(cmd, "@dosage_frequency_code");
                 medication.DosageMonday = _db.GetParameterValueOrDefault<bool>(cmd, "@dosage_monday");
                 medication.DosageTuesday = _db.GetParameterValueOrDefault<bool>(cmd, "@dosage_tuesday");
                 medication.DosageWednesday = _db.GetParameterValueOrDefault<bool>(cmd, "@dosage_wednesday");

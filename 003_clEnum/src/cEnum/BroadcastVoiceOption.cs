@@ -4,7 +4,7 @@ namespace clEnum.cEnum
     {
         None = 0,
         Text = 1,
-        invalid = 2,
-        text_through_voice = 3
+        invalid = None,
+        text_through_voice = Text
     }
 }

@@ -3,6 +3,6 @@ namespace clEnum.cEnum
     public enum BuildingType
     {
         Dorm = 0,
-        Dormitory = 1
+        Dormitory = Dorm
     }
 }

@@ -2,24 +2,24 @@ namespace clEnum.cEnum
 {
     public enum CCGatewayEnum
     {
-        PayPal = 0,
-        Iats = 1,
-        AuthorizeNet = 2,
-        NetMerchants = 3,
-        Sage = 4,
-        BBMS = 5,
+        PayPal = 1,
+        Iats = 2,
+        AuthorizeNet = 3,
+        NetMerchants = 4,
+        Sage = 5,
+        BBMS = 6,
         PAYPAL = PayPal,
         IATS = Iats,
-        AUTHNET = 6,
+        AUTHNET = 7,
         NETMERCHANTS = NetMerchants,
         SAGE = Sage,
-        BBPAY = 7,
-        NORTHAMERICANBANCARD = 8,
-        BBMerchantServices = 9,
+        BBPAY = 8,
+        NORTHAMERICANBANCARD = 9,
+        BBMerchantServices = BBMS,
         Stripe = 10,
         Other = 11,
-        None = 12,
-        FDMSNorth = 13,
-        Nmi = 14
+        None = 0,
+        FDMSNorth = 12,
+        Nmi = 13
     }
 }

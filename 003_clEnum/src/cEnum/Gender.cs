@@ -4,7 +4,7 @@ namespace clEnum.cEnum
     {
         GenderMale = 0,
         GenderFemale = 1,
-        MALE = 2,
-        FEMALE = 3
+        MALE = GenderMale,
+        FEMALE = GenderFemale
     }
 }

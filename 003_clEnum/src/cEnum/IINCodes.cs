@@ -2,9 +2,9 @@ namespace clEnum.cEnum
 {
     public enum IINCodes
     {
-        Visa = 0,
-        Mastercard = 1,
-        Discover = 2,
+        Visa = 4,
+        Mastercard = 5,
+        Discover = 6,
         AmEx = 3
     }
 }

@@ -2,6 +2,6 @@ namespace clEnum.cEnum
 {
     public enum LdapVersion
     {
-        ver3 = 0
+        ver3 = 3
     }
 }

@@ -6,9 +6,9 @@ namespace clEnum.cEnum
         StudentMedication = 1,
         StudentAllergy = 2,
         StudentCondition = 3,
-        Allergy = 4,
-        Condition = 5,
-        StudentMedicalSummary = 6,
-        Medication = 7
+        Allergy = StudentAllergy,
+        Condition = StudentCondition,
+        StudentMedicalSummary = StudentSummary,
+        Medication = StudentMedication
     }
 }

@@ -3,9 +3,9 @@ namespace clEnum.cEnum
     public enum TransactionPostStatus
     {
         Unposted = 0,
-        NotYetPosted = 1,
-        Posted = 2,
-        DoNotPost = 3,
-        NotPosted = 4
+        NotYetPosted = Unposted,
+        Posted = 1,
+        DoNotPost = 2,
+        NotPosted = Unposted
     }
 }

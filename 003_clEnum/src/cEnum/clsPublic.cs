@@ -96,7 +96,33 @@ namespace clEnum.cEnum
 	{
 		NormalUser,
 		AdminUser,
-		DataSyncUser
+		DataSyncUser,
+		richProfileOnly = 3,
+		View = 4,
+		modify = 5,
+		full = 6,
+		Edit = 7,
+		Entity = 8,
+		Regular = 9,
+		None = 10,
+		view = View,
+		edit = Edit,
+		ViewProfile = 11,
+		Read = 12,
+		VIEW_ACCESS = 13,
+		organization = 14,
+		PublishView = 15,
+		read = Read,
+		Add = 16,
+		user = 17,
+		PUBLIC = 18,
+		Limited = 19,
+		FinancialAidApp = 20,
+		ADMN_ACCESS = 21,
+		ViewPublishInd = 22,
+		writable = 23,
+		readonlyview = 24,
+		READ = Read
 	}
 
 	public enum eObjectAction

@@ -153,11 +153,11 @@ namespace sellaRel.nAdmissions.Process
 
             switch (ProcessCenterType)
             {
-                case (int) clEnum.nProspect.Prospect.CenterType.AdmissionsNeedsChecklist:
+                case (int) clEnum.cEnum.eProcessCenterType.NeedsChecklist:
                     ((IDbDataProviderForAdmNeedsChecklist) DbProviderFactory.GetDbProvider(school_id.Value))
                         .NeedsChecklistSave(this);
                     break;
-                case (int) clEnum.nProspect.Prospect.CenterType.AdmissionsInquiry:
+                case (int) clEnum.cEnum.eProcessCenterType.Inquiry:
                     ((IDbDataProviderForAdmissions) DbProviderFactory.GetDbProvider(school_id.Value))
                         .InquiryProcessSave(this);
                     break;

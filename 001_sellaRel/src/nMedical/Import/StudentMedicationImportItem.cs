@@ -386,7 +386,7 @@ namespace sellaRel.nMedical.Import
         /// without an item instance. A null or empty value throws a required-field error, and any
         /// unrecognized word throws a not-found error, both labelled "Dosage frequency".
         /// </summary>
-        internal static cEnum.StudentMedicationDosageFrequency GetDosageFrequencyCode(string dosageFrequency)
+        internal static cEnum.StudentMedicationDosageFrequencies GetDosageFrequencyCode(string dosageFrequency)
         {
             string label = "Dosage frequency";
             if (String.IsNullOrEmpty(dosageFrequency))
@@ -397,9 +397,9 @@ namespace sellaRel.nMedical.Import
             // not match.
             switch (dosageFrequency.ToUpperInvariant())
             {
-                case "EVERY DAY": return cEnum.StudentMedicationDosageFrequency.EveryDay;
-                case "AS NEEDED": return cEnum.StudentMedicationDosageFrequency.AsNeeded;
-                case "SPECIFIC DAYS": return cEnum.StudentMedicationDosageFrequency.SpecificDays;
+                case "EVERY DAY": return cEnum.StudentMedicationDosageFrequencies.EveryDay;
+                case "AS NEEDED": return cEnum.StudentMedicationDosageFrequencies.AsNeeded;
+                case "SPECIFIC DAYS": return cEnum.StudentMedicationDosageFrequencies.SpecificDays;
                 default: throw GetNotFoundException(label);
             }
         }
@@ -451,7 +451,7 @@ namespace sellaRel.nMedical.Import
             // This check applies only to specific-days schedules. If all seven flags come back
             // false, as when every day column is "No" or empty, the row is rejected. A row like
             // the third sample, with Monday, Wednesday and Friday set, passes.
-            if (obj.DosageFrequencyCode == cEnum.StudentMedicationDosageFrequency.SpecificDays
+            if (obj.DosageFrequencyCode == cEnum.StudentMedicationDosageFrequencies.SpecificDays
               && !obj.DosageMonday
               && !obj.DosageTuesday
               && !obj.DosageWednesday

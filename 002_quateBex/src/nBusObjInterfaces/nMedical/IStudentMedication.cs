@@ -17,7 +17,7 @@ namespace quateBex.nBusObjInterfaces.nMedical
         int MedicationLocationId { get; set; }
         string Dosage { get; set; }
         Nullable<int> DosageFrequencyPerDay { get; set; }
-        cEnum.StudentMedicationDosageFrequency DosageFrequencyCode { get; set; }
+        cEnum.StudentMedicationDosageFrequencies DosageFrequencyCode { get; set; }
         bool DosageMonday { get; set; }
         bool DosageTuesday { get; set; }
 		bool DosageWednesday { get; set; }
