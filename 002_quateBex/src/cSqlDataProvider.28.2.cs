@@ -169,7 +169,7 @@ namespace quateBex
                 _db.AddInParameter(cmd, "@user_id", DbType.Int32, loggedInUser);
                 // The app category and template mode are always fixed to the official-note enum
                 // values, so this method can never list templates of any other category or mode.
-                _db.AddInParameter(cmd, "@app_category_id", DbType.Int32, (int)nAppCategory.OfficialNote);
+                _db.AddInParameter(cmd, "@app_category_id", DbType.Int32, (int)cEnum.AppCategoryEnum.OfficialNote);
                 _db.AddInParameter(cmd, "@template_mode", DbType.Int32, (int)nTemplateMode.OfficialNote);
                 // Without a note type id the @comment_type_id parameter is left off entirely, so
                 // the filter falls to the procedure's default for that parameter.

@@ -984,12 +984,12 @@ namespace clEnum
             SchoolFormSubmitted = 65,
             OnlineContractReminder=66,
             SchoolFormReminder = 67,
-            SFISent = 68,
-            ContractDue = 69,
-            PaymentNotificationEvent = 70,
-            PaymentNotificationDF = 71,
-            PaymentNotificationVolunteer = 72,
-            PaymentNotificationAPP2 = 73
+            SFISent = onBoardInquirySubmitted,
+            ContractDue = OnlineContractReminder,
+            PaymentNotificationEvent = 68,
+            PaymentNotificationDF = 69,
+            PaymentNotificationVolunteer = 70,
+            PaymentNotificationAPP2 = 71
         }
 
         public enum NotificationType
@@ -999,9 +999,9 @@ namespace clEnum
           DataPush = 3,
           Email =4,
           MyNotifications = 5,
-          SFISentMessage = 6,
-          SFIReceivedMessage = 7,
-          ContractExpireReminder = 8
+          SFISentMessage = Confirmation,
+          SFIReceivedMessage = Administration,
+          ContractExpireReminder = Email
         }
 
         public enum PodiumFrontEndStatuses

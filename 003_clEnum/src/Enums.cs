@@ -68,7 +68,7 @@ namespace clEnum
             Course = AcademicCourse,
             Athletics = Athletic,
             AthleticEvent = Athletic,
-            All = 14
+            All = Athletic
         }
     
         public enum OnlineFormType

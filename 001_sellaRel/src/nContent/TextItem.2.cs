@@ -430,11 +430,11 @@ namespace sellaRel.nContent
                 //to replace the CategoryID. the AlbumID column is now a
                 //generic pointer to where the Text/Album is located across multiple
                 //tables.
-                if (ContextLabelID == (int)clEnum.cEnum.ContextLabel.ADMIN_NOTE
-                    || ContextLabelID == (int)clEnum.cEnum.ContextLabel.QUICK_NOTE
-                    || ContextLabelID == (int)clEnum.cEnum.ContextLabel.MENU_BUILDER
-                    || ContextLabelID == (int)clEnum.cEnum.ContextLabel.AD_BUILD
-                    || ContextLabelID == (int)clEnum.cEnum.ContextLabel.NOTE_CARD)
+                if (ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Course
+                    || ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Team
+                    || ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Advisory
+                    || ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Affinity
+                    || ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Activity)
                 {
                     //convert the context label id to a group id
                     //and save as we do in the old DMS
@@ -471,11 +471,11 @@ namespace sellaRel.nContent
 
             if (school_id.HasValue)
             {
-                if (ContextLabelID == (int)clEnum.cEnum.ContextLabel.ADMIN_NOTE
-                    || ContextLabelID == (int)clEnum.cEnum.ContextLabel.QUICK_NOTE
-                    || ContextLabelID == (int)clEnum.cEnum.ContextLabel.MENU_BUILDER
-                    || ContextLabelID == (int)clEnum.cEnum.ContextLabel.AD_BUILD
-                    || ContextLabelID == (int)clEnum.cEnum.ContextLabel.NOTE_CARD)
+                if (ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Course
+                    || ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Team
+                    || ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Advisory
+                    || ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Affinity
+                    || ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Activity)
                 {
                     //convert the context label id to a group id
                     //and save as we do in the old DMS
@@ -522,10 +522,10 @@ namespace sellaRel.nContent
                 //which calls the existing deleting which is no longer
                 //valid with the new data. so reroute when we see
                 //those policy areas.
-                if (ContextLabelID == (int)clEnum.cEnum.ContextLabel.ADMIN_NOTE
-                    || ContextLabelID == (int)clEnum.cEnum.ContextLabel.QUICK_NOTE
-                    || ContextLabelID == (int)clEnum.cEnum.ContextLabel.MENU_BUILDER
-                    || ContextLabelID == (int)clEnum.cEnum.ContextLabel.AD_BUILD)
+                if (ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Course
+                    || ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Team
+                    || ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Advisory
+                    || ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Affinity)
                 {
                     DbProviderFactory.GetDbProvider(school_id.Value).MediaAlbumDelete(loggedInUserId, Convert.ToInt32(clEnum.cEnum.ContentEnum.GROUP_TEXT)
                     , pk, cNull.NullInteger, ContextLabelID, ContextValue, 1);

@@ -61,7 +61,7 @@ namespace sellaRel.nOnlineApplication
                 // Only contract forms fall back to a built name. For example, a contract with an
                 // empty Name, type name Tuition and school year 2024-25 shows "Tuition 2024-25";
                 // other types always show Name.
-                return FormType == (int)cEnum.AppFormType.Contract ? (String.IsNullOrEmpty(Name) ? ContractTypeName + " " + SchoolYear : Name) : Name;
+                return FormType == (int)cEnum.OnlineFormType.Contract ? (String.IsNullOrEmpty(Name) ? ContractTypeName + " " + SchoolYear : Name) : Name;
             }
         }
 
@@ -197,11 +197,11 @@ namespace sellaRel.nOnlineApplication
 
                     switch (form.FormType)
                     {
-                        case (int)cEnum.AppFormType.Contract:
+                        case (int)cEnum.OnlineFormType.Contract:
                             form.ContractDeposits = ContractDeposit.ContractDepositListGet(schoolId, loggedInUserId.Value, form.ApplicationFormId.Value, true);
                             form.NotificationsGet(schoolId, loggedInUserId.Value);
                             break;
-                        case (int)cEnum.AppFormType.FormTypeSFI:
+                        case (int)cEnum.OnlineFormType.Inquiry:
                             form.NotificationsGet(schoolId, loggedInUserId ?? 0);
                             break;
                     }
@@ -238,11 +238,11 @@ namespace sellaRel.nOnlineApplication
 
             switch (form.FormType)
             {
-                case (int)cEnum.AppFormType.Contract:
+                case (int)cEnum.OnlineFormType.Contract:
                     form.ContractDeposits = ContractDeposit.ContractDepositListGet(schoolId, loggedInUserId, form.ApplicationFormId.Value, true);
                     form.NotificationsGet(schoolId, loggedInUserId);
                     break;
-                case (int)cEnum.AppFormType.FormTypeSFI:
+                case (int)cEnum.OnlineFormType.Inquiry:
                     form.NotificationsGet(schoolId, loggedInUserId);
                     break;
             }
@@ -289,7 +289,7 @@ namespace sellaRel.nOnlineApplication
         {
             // Only admission forms require a name, and only a null one fails. An empty string
             // passes this check.
-            if (this.Name == null && this.FormType == (int)cEnum.AppFormType.Admissions)
+            if (this.Name == null && this.FormType == (int)cEnum.OnlineFormType.Application)
             {
                 throw new nBlExceptions.cBLException("Name is required.", nBlExceptions.ExceptionCode.INCOMPLETE);
             }
@@ -308,19 +308,19 @@ namespace sellaRel.nOnlineApplication
 
             // The id assigned by the insert must be in place before these calls, because
             // NotificationSave copies it into each template's context value.
-            if (this.FormType == (int)cEnum.AppFormType.FormTypeSFI)
+            if (this.FormType == (int)cEnum.OnlineFormType.Inquiry)
             {
                 // Confirmation and admin templates for information requests are both saved with
                 // the SFISent action. Only the admin template gets the recipient list.
-                this.NotificationSave(this.ConfirmNotification, null, (int)cEnum.NotificationType.SFISentMessage, (int)cEnum.NotificationAction.SFISent, (int)cEnum.NotificationContextLabel.OnlineForm, loggedInUserId);
-                this.NotificationSave(this.AdminNotification, this.AdminRecipients, (int)cEnum.NotificationType.SFIReceivedMessage, (int)cEnum.NotificationAction.SFISent, (int)cEnum.NotificationContextLabel.OnlineForm, loggedInUserId);
+                this.NotificationSave(this.ConfirmNotification, null, (int)cEnum.NotificationType.SFISentMessage, (int)cEnum.NotificationAction.SFISent, (int)cEnum.ContextLabelEnum.OnBoardInquiryForm, loggedInUserId);
+                this.NotificationSave(this.AdminNotification, this.AdminRecipients, (int)cEnum.NotificationType.SFIReceivedMessage, (int)cEnum.NotificationAction.SFISent, (int)cEnum.ContextLabelEnum.OnBoardInquiryForm, loggedInUserId);
             }
-            else if (this.FormType == (int)cEnum.AppFormType.Contract)
+            else if (this.FormType == (int)cEnum.OnlineFormType.Contract)
             {
                 // The reminder is saved first because NotificationQueueManage reads the ActionID
                 // that NotificationSave sets. Only the queue entry depends on the reminder's
                 // active flag and dates.
-                this.NotificationSave(this.RemindNotification, null, (int)cEnum.NotificationType.ContractExpireReminder, (int)cEnum.NotificationAction.ContractDue, (int)cEnum.NotificationContextLabel.Contract, loggedInUserId);
+                this.NotificationSave(this.RemindNotification, null, (int)cEnum.NotificationType.ContractExpireReminder, (int)cEnum.NotificationAction.ContractDue, (int)cEnum.ContextLabelEnum.EnrollmentContractForm, loggedInUserId);
                 if (this.RemindNotification != null)
                 {
                     this.NotificationQueueManage(this.RemindNotification);
@@ -351,7 +351,7 @@ namespace sellaRel.nOnlineApplication
 
             // Deposits are sent only for contract forms whose deposit method postpones all
             // deposits.
-            if (this.FormType == (int)cEnum.AppFormType.Contract
+            if (this.FormType == (int)cEnum.OnlineFormType.Contract
                 && this.DepositMethodType == (int)cEnum.DepositMethodType.PostponeAll)
             {
                 depositsXml = ContractDeposit.GenerateDepositsXml(this.ContractDeposits);
@@ -361,14 +361,14 @@ namespace sellaRel.nOnlineApplication
             // null. The provider's return value is not used, and the existing id is returned.
             DbProviderFactory.GetDbProvider(school_id.Value).ApplicationFormSave(this, this.GetPmtOptionsXML(), feeRulesXml, depositsXml);
 
-            if (this.FormType == (int)cEnum.AppFormType.FormTypeSFI)
+            if (this.FormType == (int)cEnum.OnlineFormType.Inquiry)
             {
-                this.NotificationSave(this.ConfirmNotification, null, (int)cEnum.NotificationType.SFISentMessage, (int)cEnum.NotificationAction.SFISent, (int)cEnum.NotificationContextLabel.OnlineForm, loggedInUserId);
-                this.NotificationSave(this.AdminNotification, this.AdminRecipients, (int)cEnum.NotificationType.SFIReceivedMessage, (int)cEnum.NotificationAction.SFISent, (int)cEnum.NotificationContextLabel.OnlineForm, loggedInUserId);
+                this.NotificationSave(this.ConfirmNotification, null, (int)cEnum.NotificationType.SFISentMessage, (int)cEnum.NotificationAction.SFISent, (int)cEnum.ContextLabelEnum.OnBoardInquiryForm, loggedInUserId);
+                this.NotificationSave(this.AdminNotification, this.AdminRecipients, (int)cEnum.NotificationType.SFIReceivedMessage, (int)cEnum.NotificationAction.SFISent, (int)cEnum.ContextLabelEnum.OnBoardInquiryForm, loggedInUserId);
             }
-            else if (this.FormType == (int)cEnum.AppFormType.Contract)
+            else if (this.FormType == (int)cEnum.OnlineFormType.Contract)
             {
-                this.NotificationSave(this.RemindNotification, null, (int)cEnum.NotificationType.ContractExpireReminder, (int)cEnum.NotificationAction.ContractDue, (int)cEnum.NotificationContextLabel.Contract, loggedInUserId);
+                this.NotificationSave(this.RemindNotification, null, (int)cEnum.NotificationType.ContractExpireReminder, (int)cEnum.NotificationAction.ContractDue, (int)cEnum.ContextLabelEnum.EnrollmentContractForm, loggedInUserId);
                 if (this.RemindNotification != null)
                 {
                     this.NotificationQueueManage(this.RemindNotification);

@@ -266,7 +266,7 @@ namespace sellaRel.nOnlineApplication
                 throw new cBLException("Data is required.", (int)ExceptionCode.MissingValue);
             }
             ApplicationForm form = ApplicationForm.ApplicationFormGet(schoolId, (int)(loggedInUserId == null ? 0 : loggedInUserId), formId, null);
-            if (form.FormType == (int)ApplicationFormType.Inquiry && form.InquiryMigrateStatus < (int)InquiryMigrationStatus.Migrated)
+            if (form.FormType == (int)cEnum.OnlineFormType.Inquiry && form.InquiryMigrateStatus < (int)InquiryMigrationStatus.Migrated)
             {
                 throw new cBLException("A problem has occurred. Please contact the school for more information.", (int)ExceptionCode.GeneralError);
             }

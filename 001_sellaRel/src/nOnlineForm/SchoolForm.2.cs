@@ -98,18 +98,18 @@ namespace sellaRel.nOnlineForm
 
             //Save notifications attachments [confirmation notification]
             NotificationSave(this.ConfirmNotification, null, 
-                (int)eRole.Teacher, (int)SysReferenceCode.IncomingFormReceived, 
-                (int)SysTemplateCode.IncomingNotice, loggedInUserId);
+                (int)cEnum.NotificationType.Confirmation, (int)cEnum.NotificationAction.SchoolFormSubmitted, 
+                (int)cEnum.ContextLabelEnum.SchoolForm, loggedInUserId);
             
             //Save notifications attachments [admin notification]
             NotificationSave(this.AdminNotification, this.AdminRecipients,
-                (int)eRole.Admin, (int)SysReferenceCode.IncomingFormReceived,
-                (int)SysTemplateCode.IncomingNotice, loggedInUserId);
+                (int)cEnum.NotificationType.Administration, (int)cEnum.NotificationAction.SchoolFormSubmitted,
+                (int)cEnum.ContextLabelEnum.SchoolForm, loggedInUserId);
             
             //Save notifications attachments [reminder]
             NotificationSave(this.RemindNotification, null,
-                (int)eRole.User, (int)SysReferenceCode.IncomingFormReminder,
-                (int)SysTemplateCode.IncomingNotice, loggedInUserId);
+                (int)cEnum.NotificationType.Email, (int)cEnum.NotificationAction.SchoolFormReminder,
+                (int)cEnum.ContextLabelEnum.SchoolForm, loggedInUserId);
 
             //Save notification recipients [reminder]
             if (this.RemindNotification != null)
@@ -132,18 +132,18 @@ namespace sellaRel.nOnlineForm
             
             //Save notifications attachments [confirmation notification]
             NotificationSave(this.ConfirmNotification, null,
-                (int)eRole.Teacher, (int)SysReferenceCode.IncomingFormReceived,
-                (int)SysTemplateCode.IncomingNotice, loggedInUserId);
+                (int)cEnum.NotificationType.Confirmation, (int)cEnum.NotificationAction.SchoolFormSubmitted,
+                (int)cEnum.ContextLabelEnum.SchoolForm, loggedInUserId);
 
             //Save notifications attachments [admin notification]
             NotificationSave(this.AdminNotification, this.AdminRecipients,
-                (int)eRole.Admin, (int)SysReferenceCode.IncomingFormReceived,
-                (int)SysTemplateCode.IncomingNotice, loggedInUserId);
+                (int)cEnum.NotificationType.Administration, (int)cEnum.NotificationAction.SchoolFormSubmitted,
+                (int)cEnum.ContextLabelEnum.SchoolForm, loggedInUserId);
 
             //Save notifications attachments [reminder]
             NotificationSave(this.RemindNotification, null,
-                (int)eRole.User, (int)SysReferenceCode.IncomingFormReminder,
-                (int)SysTemplateCode.IncomingNotice, loggedInUserId);
+                (int)cEnum.NotificationType.Email, (int)cEnum.NotificationAction.SchoolFormReminder,
+                (int)cEnum.ContextLabelEnum.SchoolForm, loggedInUserId);
 
             //Save notification recipients [reminder]
             if (this.RemindNotification != null)

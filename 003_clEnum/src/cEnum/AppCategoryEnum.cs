@@ -22,6 +22,7 @@ namespace clEnum.cEnum
         Donation = 17,
         SurveyDonation = 18,
         SurveyPledge = 19,
+        OfficialNote = 34,
         Award_Honor = 20,
         MailMergeJobs = 21,
         Invoice = 22

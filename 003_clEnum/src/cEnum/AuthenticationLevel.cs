@@ -2,6 +2,6 @@ namespace clEnum.cEnum
 {
     public enum AuthenticationLevel
     {
-        Admin = 0
+        Admin = 6
     }
 }

@@ -2,7 +2,7 @@ namespace clEnum.cEnum
 {
     public enum ContentObjectsEnum
     {
-        Album = 0,
+        Album = 250,
         Photo = 1
     }
 }

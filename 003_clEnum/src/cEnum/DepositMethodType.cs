@@ -2,6 +2,6 @@ namespace clEnum.cEnum
 {
     public enum DepositMethodType
     {
-        PostponeAll = 0
+        PostponeAll = 2
     }
 }

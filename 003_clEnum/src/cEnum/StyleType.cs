@@ -2,6 +2,6 @@ namespace clEnum.cEnum
 {
     public enum StyleType
     {
-        GLOBAL_STYLE = 0
+        GLOBAL_STYLE = 4
     }
 }

@@ -104,7 +104,7 @@ namespace sellaRel.nAdmissions.ProcessFiles
 
                 string filesXml = GetFilesXml(submittedFiles);
                 List<SubmittedDetail> processedFiles = cCBO.FillList<SubmittedDetail>(((IDbDataProviderForAdmProcessFile)DbProviderFactory.GetDbProvider(schoolId)).ProspectChecklistFilesProcess((int)prospectInstanceId, loggedInUserId, filesXml));
-                List<int> prospectFileIds = new List<int> { (int)SADMEnum.TestFile, (int)SADMEnum.InterviewFile, (int)SADMEnum.SendingSchoolFile, (int)SADMEnum.AgeVerificationFile, (int)SADMEnum.EducationalSupportFile };
+                List<int> prospectFileIds = new List<int> { (int)DataCollectionType.Test, (int)DataCollectionType.Interview, (int)DataCollectionType.School, (int)DataCollectionType.AgeVerification, (int)DataCollectionType.EduSupport };
                 foreach (SubmittedDetail file in processedFiles)
                 {
                     if (prospectFileIds.Contains((int)file.DataCollectionTypeId)) MoveProspectFile(schoolId, loggedInUserId, file);
@@ -131,21 +131,21 @@ namespace sellaRel.nAdmissions.ProcessFiles
         private static void MoveProspectFile(int schoolId, int loggedInUserId, SubmittedDetail file)
         {
             string folderPath = null;
-            switch ((SADMEnum)file.DataCollectionTypeId)
+            switch ((DataCollectionType)file.DataCollectionTypeId)
             {
-                case SADMEnum.InterviewFile:
+                case DataCollectionType.Interview:
                     folderPath = @"admissions\interview";
                     break;
-                case SADMEnum.TestFile:
+                case DataCollectionType.Test:
                     folderPath = @"admissions\test";
                     break;
-                case SADMEnum.SendingSchoolFile:
+                case DataCollectionType.School:
                     folderPath = @"admissions\sendingschool";
                     break;
-                case SADMEnum.AgeVerificationFile:
+                case DataCollectionType.AgeVerification:
                     folderPath = @"admissions\ageverification";
                     break;
-                case SADMEnum.EducationalSupportFile:
+                case DataCollectionType.EduSupport:
                     folderPath = @"admissions\edusupport";
                     break;
             }

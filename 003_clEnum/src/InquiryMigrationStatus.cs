@@ -1,0 +1,7 @@
+namespace clEnum
+{
+    public enum InquiryMigrationStatus
+    {
+        Migrated = 1
+    }
+}

@@ -1,8 +1,0 @@
-namespace clEnum.cEnum
-{
-    public enum NotificationContextLabel
-    {
-        OnlineForm = 0,
-        Contract = 1
-    }
-}

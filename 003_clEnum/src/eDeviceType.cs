@@ -1,0 +1,7 @@
+namespace clEnum
+{
+    public enum eDeviceType
+    {
+        Text = 1
+    }
+}

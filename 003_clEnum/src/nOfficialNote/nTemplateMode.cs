@@ -1,0 +1,7 @@
+namespace clEnum.nOfficialNote
+{
+    public enum nTemplateMode
+    {
+        OfficialNote = 2
+    }
+}
