@@ -22,7 +22,6 @@ using clCCProcessing.nUtils;
 using quateBex;
 using quateBex.nDalInterfaces;
 using clEnum;
-using clUtilities.nExtensions;
 
 namespace sellaRel.nCCProcessing
 {
@@ -271,7 +270,7 @@ namespace sellaRel.nCCProcessing
 
                         case cEnum.CCGatewayEnum.BBMS:
                         {
-                            var paymentBbms = new cPaymentBBMS(ref ccpAcctInfo, ccpProcInfo);
+                            var paymentBbms = new Gateways.GatewayBBMS(ref ccpAcctInfo, ccpProcInfo);
                             paymentBbms.ProcessPayment(ref ccpAcctInfo, ccpProcInfo);
                             success = ccpAcctInfo.CCPTransComplete;
                             paymentBbms = null;
