@@ -10,8 +10,6 @@ using System.Web.Hosting;
 using clCache;
 using quateBex;
 using quateBex.nBusObjInterfaces;
-using clUtility;
-using clUtility.nAlert;
 using sellaRel.nAthletics;
 using sellaRel.nBlExceptions;
 using sellaRel.nContent;

@@ -4,7 +4,6 @@ using System.Data;
 using Microsoft.VisualBasic;
 using quateBex;
 using clCCProcessing;
-using clConn;
 using clEmail.nComponent;
 using System.Web;
 using clEnum.cEnum;

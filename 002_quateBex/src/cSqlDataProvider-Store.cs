@@ -20,7 +20,6 @@ using System.Diagnostics.CodeAnalysis;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using clConn;
 using clEnum;
 #endregion
 

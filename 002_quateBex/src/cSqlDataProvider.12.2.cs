@@ -10,7 +10,6 @@
  */
 namespace quateBex
 {
-    using clConn;
     using quateBex.nBusObjInterfaces.nAthletics;
     using quateBex.nBusObjInterfaces.nCommon;
     using quateBex.nBusObjInterfaces.nCommonEnrollment;
@@ -20,8 +19,6 @@ namespace quateBex
     using quateBex.nConst.nAthletics;
     using quateBex.nConst.nSchool;
     using quateBex.nDalInterfaces;
-    using clGlobal.Security;
-    using clUtility;
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using System;
     using System.Data;

@@ -16,7 +16,6 @@ using System.Data.SqlTypes;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clConn.nConn;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nContent;
 using quateBex.nBusObjInterfaces.nDefaultOptions;

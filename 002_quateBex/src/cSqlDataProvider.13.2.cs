@@ -15,7 +15,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 
 using System.Data.Common;
 using System.Data.SqlClient;
-using clConn;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nSchool;
 using clEnum;

@@ -25,9 +25,7 @@ using quateBex.nDalInterfaces;
 
 using clEnum;
 
-using Pelritor.Classes;
 
-using cPelritor.Base;
 
 namespace quateBex
 {

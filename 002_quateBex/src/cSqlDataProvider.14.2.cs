@@ -15,7 +15,6 @@ namespace quateBex
     using System.Data.Common;
     using System.Data.SqlClient;
     using Microsoft.Practices.EnterpriseLibrary.Data;
-    using nDataTypes;
     using nDalInterfaces;
 
     public partial class cSqlDataProvider : IDbDataProvider,

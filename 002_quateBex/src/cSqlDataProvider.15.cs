@@ -13,7 +13,6 @@ using System.Data;
 using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using clConn;
 using System.Messaging;
 
 using quateBex.nBusObjInterfaces.nAddress;

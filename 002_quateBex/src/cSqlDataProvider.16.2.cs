@@ -18,7 +18,6 @@ using clEnum;
 using quateBex.nBusObjInterfaces.nPushpage;
 using quateBex.nBusObjInterfaces.nShared;
 using quateBex.nDalInterfaces;
-using clConn.ExceptionLogger;
 
 
 namespace quateBex

@@ -14,7 +14,6 @@ using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using System.Xml;
 using clEnum.nCommon;
-using clConn;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using quateBex.nBusObjInterfaces.nAcademics;
 using quateBex.nDalInterfaces;

@@ -14,7 +14,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
-using clConn;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nSchool;
 using quateBex.nDalInterfaces;

@@ -19,14 +19,9 @@ using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 using quateBex.nDalInterfaces;
-using clDTO;
-using cDatabaseExceptions;
 
-using clConn;
 using quateBex.nAploDalInterfaces;
 using quateBex.nBusObjInterfaces.nLogManager;
-using clDTO.nThread;
-using clDTO.nAploLogManager;
 
 using quateBex.nBusObjInterfaces.nGradingRubric;
 using clEnum;

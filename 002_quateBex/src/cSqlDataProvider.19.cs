@@ -12,7 +12,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Diagnostics.CodeAnalysis;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clConn;
 using quateBex.nProvider;
 using quateBex.nDalInterfaces;
 using clEnum.nPage;

@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 using quateBex.nDalInterfaces;
-using clBusObjInterfaces;
 
 namespace quateBex
 {

@@ -13,7 +13,6 @@ using System.Data.Common;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using clConn;
 using clEnum;
 using quateBex.nProvider;
 using quateBex.nDalInterfaces;

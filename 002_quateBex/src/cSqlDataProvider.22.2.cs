@@ -13,7 +13,6 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clDataProvider;
 using System.Xml;
 using quateBex.nBusObjInterfaces;
 using clEnum;

@@ -16,7 +16,6 @@ namespace quateBex
     using System.Data.Common;
     using System.Diagnostics.CodeAnalysis;
     using System.Xml.Serialization;
-    using clConfIO;
     using quateBex.nBusObjInterfaces.nAcademics;
     using quateBex.nBusObjInterfaces.nAdmin;
     using quateBex.nBusObjInterfaces.nCommon;
@@ -32,9 +31,6 @@ namespace quateBex
     using quateBex.nBusObjInterfaces.nIParent.nStudents;
     using nDalInterfaces;
     using nProvider;
-    using nSql;    
-    using nSqlAdapterPackages;
-    using nUtilityProvider;
     using quateBex.nBusObjInterfaces.nLowLevelUtility;
     using quateBex.nBusObjInterfaces.nNews;
     using quateBex.nBusObjInterfaces.nAnnouncement;

@@ -6,7 +6,6 @@ using quateBex.nBusObjInterfaces.nGradeBook;
 using quateBex.nParameters;
 using System.Data.SqlTypes;
 using clEnum;
-using clConn;
 
 namespace quateBex {
     /// <summary>

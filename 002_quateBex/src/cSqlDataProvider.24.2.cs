@@ -15,7 +15,6 @@ using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using quateBex.nDalInterfaces;
 using clEnum.cEnum;
-using clConn;
 
 namespace quateBex
 {

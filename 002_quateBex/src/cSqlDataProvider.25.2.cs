@@ -16,7 +16,6 @@ using System.Linq;
 using System.Messaging;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using DB = Microsoft.Practices.EnterpriseLibrary.Data;
-using clConn;
 using clEnum;
 using quateBex.nBusObjInterfaces.nP3Engine;
 using quateBex.nBusObjInterfaces.nGradeBook;

@@ -62,7 +62,6 @@ using EnumEmailProcessType = clEnum.EmailProcessType;
 using quateBex.nProvider;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
-using clConn;
 using quateBex.nBusObjInterfaces.nOccupation;
 using quateBex.nBusObjInterfaces.nAddress;
 using quateBex.nBusObjInterfaces.nCMPhotos;

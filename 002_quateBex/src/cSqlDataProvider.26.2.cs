@@ -16,7 +16,6 @@ using System.Messaging;
 using System.Xml;
 using System.Collections.Generic;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clConn;
 using quateBex.nDalInterfaces;
 using quateBex.nUtility;
 using quateBex.nDalResult;

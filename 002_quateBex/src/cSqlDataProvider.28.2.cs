@@ -31,7 +31,6 @@ using clEnum.nBusObjInterfaces.nBulletinBoard;
 using clEnum.nDiscussionForum;
 using clEnum.nList;
 using clEnum.nLearningProfile;
-using clConn;
 using System.Xml.Serialization;
 using System.Web.UI;
 using clEnum.nBusObjInterfaces.nSchMaker;
@@ -39,7 +38,6 @@ using clEnum.nWorkHabitsGBSettings;
 
 using clEnum.nBusObjInterfaces.nAssessmnet;
 using clEnum.nBusObjInterfaces.nAssessment;
-using clEnm;
 using clEnum.nContentManagement;
 using clEnum.nBusObjInterfaces.nJSON;
 using clEnum.nDMS;

@@ -15,7 +15,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clConn;
 using clEnum;
 
 namespace quateBex

@@ -15,8 +15,6 @@ using System.Data.SqlClient;
 using System.Data.Common;
 using System.Security.Cryptography;
 
-using clBusObj;
-using clBO.nQueryTools;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using quateBex.nBusObjInterfaces.nBskUser;
 using quateBex.nDalInterfaces;

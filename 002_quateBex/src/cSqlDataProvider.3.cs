@@ -23,7 +23,6 @@ using quateBex.nBusObjInterfaces.nUserManagement.nUserOccupation;
 using quateBex.nBusObjInterfaces.nUserManagement.nUserPhone;
 using quateBex.nBusObjInterfaces.nUserManagement.nUserRelationship;
 using quateBex.nBusObjInterfaces.nUserManagement.nUserSchoolInfo;
-using clConn;
 using clEnum;
 using quateBex.nBusObjInterfaces.nCalendar;
 using Microsoft.Practices.EnterpriseLibrary.Data;

@@ -16,7 +16,6 @@ using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using clEnum.nMessage;
 using quateBex.nDalInterfaces;
-using clConn;
 using clEnum;
 using System.Collections.Generic;
 using System.Xml.Serialization;

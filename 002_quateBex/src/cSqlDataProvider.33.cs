@@ -20,8 +20,6 @@ using quateBex.nDalInterfaces;
 using quateBex.nDataDirect;
 using quateBex.nProvider;
 using quateBex.nUtilityFactory;
-using clConn;
-using clConn.nAdp.nSqlServer;
 
 namespace quateBex
 {

@@ -16,10 +16,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 
 using quateBex.nBusObj;
 using quateBex.nDalInterfaces;
-using clConn.SSDB;
-using clUtility;
-using clUtility.nGrading;
-using clUtility.nWindow;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nBusObjInterfaces.nControls;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
-using clConn;
 using quateBex.nDalInterfaces;
 using clEnum;
 using Microsoft.Practices.EnterpriseLibrary.Data;

@@ -3,7 +3,6 @@ using System.Data.Common;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using clConn;
 using clEnum;
 using quateBex.nDalInterfaces;
 

@@ -12,7 +12,6 @@ using System.Data;
 using System.Data.Common;
 using System.Messaging;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clConn;
 using quateBex.nDalInterfaces;
 using quateBex.nProvider;
 using quateBex.nBusObjInterfaces.nAdmissions;

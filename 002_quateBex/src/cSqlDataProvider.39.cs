@@ -11,7 +11,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using clConn;
 using quateBex.nBusObj;
 using quateBex.nBusObjInterfaces.nAdmissions.Process;
 using quateBex.nBusObjInterfaces.nOnlineApplication;

@@ -13,12 +13,9 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using System.Security.Cryptography;
 
-using clBusObj;
-using clConn;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using quateBex;
-using clAttendance;
 using quateBex.nBusObjInterfaces.nUserManagement;
 using quateBex.nDalInterfaces;
 

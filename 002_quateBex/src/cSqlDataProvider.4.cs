@@ -18,7 +18,6 @@ using clEnum;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using quateBex.nExceptions;
 
-using nGlobal.Resources;
 using quateBex.nBusObjInterfaces.nMobileManagement;
 using quateBex.nBusObjInterfaces.nUserManagement;
 

@@ -15,7 +15,6 @@ using System.Data.Common;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using clConn.nConn;
 using quateBex.nProvider;
 using quateBex.nDalInterfaces;
 using clEnum.nEnums;

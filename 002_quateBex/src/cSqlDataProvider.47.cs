@@ -16,7 +16,6 @@ using System.Xml.Serialization;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 using clEnum;
-using clConn;
 
 using quateBex.nDalEnums;
 using quateBex.nBusObjInterfaces;

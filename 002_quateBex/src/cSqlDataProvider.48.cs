@@ -17,7 +17,6 @@ using System.Security.Cryptography;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using clEnum;
 using quateBex.nProvider;
-using clConn;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nCalendar;
 using quateBex.nBusObjInterfaces.nAddress;

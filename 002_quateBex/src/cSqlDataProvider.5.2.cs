@@ -14,7 +14,6 @@ using System.Data.Common;
 using System.Data.SqlTypes;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using clConn;
 using clEnum;
 using quateBex.nDalInterfaces;
 using quateBex.nCallingDetailRecord;

@@ -12,7 +12,6 @@ using System.Data.SqlClient;
 using System.Data.Common;
 using IO = System.IO;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clConn;
 using clEnum;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;

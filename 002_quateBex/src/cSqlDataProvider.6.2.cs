@@ -15,7 +15,6 @@ using quateBex.nDalInterfaces;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using quateBex.nBusObjInterfaces.nContent;
 using clEnum;
-using clConn;
 
 namespace quateBex
 {

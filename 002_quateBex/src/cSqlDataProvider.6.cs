@@ -13,7 +13,6 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
 using System.Linq;
-using clConn;
 using quateBex.nBusObjInterfaces.nSchoolInfo;
 using quateBex.nDalInterfaces;
 using quateBex.nObjInterfaces.nAdmissions;

@@ -25,7 +25,6 @@ using quateBex.nBusObjInterfaces.nSchoolInfo;
 using Database = Microsoft.Practices.EnterpriseLibrary.Data.Database;
 using IDataReader = System.Data.IDataReader;
 using quateBex.nBusObjInterfaces;
-using clHelperClasses;
 using DbType = System.Data.DbType;
 
 namespace quateBex

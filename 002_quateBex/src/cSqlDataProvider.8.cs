@@ -16,7 +16,6 @@ using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Runtime.Serialization.Formatters.Binary;
 
-using clConn;
 using quateBex.nDalInterfaces;
 using quateBex.nProvider;
 using quateBex.nBusObjInterfaces.nContent;

@@ -9,9 +9,6 @@
  * serves both the manage list and the single-announcement edit view.
  */
 #region Imports
-using clUtility;
-using clUtility.nConstants;
-using clUtility.nUtility;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using clEnum;
 using quateBex.nDalInterfaces;
@@ -19,7 +16,6 @@ using System.Data.Common;
 using System.Data;
 using System.Data.SqlTypes;
 using System;
-using klExceptions;
 
 #endregion Imports
 

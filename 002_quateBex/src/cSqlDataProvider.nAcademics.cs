@@ -14,7 +14,6 @@ using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using nBusObjInterfaces = quateBex.nBusObjInterfaces;
 using System.Data.SqlTypes;
-using clConn;
 using quateBex.nDalInterfaces;
 using nBusObjClasses = quateBex.nBusObjClasses;
 using nBusObjInterfaces_old = quateBex.nBusObjInterfaces_old;

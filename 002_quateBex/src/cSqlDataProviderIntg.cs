@@ -11,7 +11,6 @@
 using System;
 using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clConn;
 using System.Data.Common;
 using clEnum;
 using quateBex.nDalInterfaces;

@@ -7,20 +7,11 @@ using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using System.Data.Common;
 using System.Data.SqlClient;
 
-using clCommon.nEnum;
-using cSysAlert.nAlertInterfaces;
-using clConn.nConnInterfaces;
 
 using quateBex;
 using quateBex.nDalInterfaces;
-using clBusObj;
-using clBusObj.nSecurity;
-using clConn;
 
-using clBusObjInterfaces.nMedical;
 using quateBex.nBusObjInterfaces.nMedical;
-using clCommon;
-using clCommon.nTable;
 
 namespace quateBex
 {

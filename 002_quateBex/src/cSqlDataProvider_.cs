@@ -14,12 +14,10 @@ using System.Xml;
 using System.Data;
 
 using quateBex.nProvider;
-using clConn.nConn;
 using quateBex.nDalExceptions;
 using quateBex.nDalInterfaces;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clConn.nMessaging;
 using quateBex.nConnectionFactory;
 
 namespace quateBex

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
 
-using clConn;
 using quateBex.nBusObjInterfaces.nTestScore;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
@@ -34,15 +33,15 @@ namespace quateBex
             {
                 _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, test.UserId);
-                _db.AddInParameter(dbCommand, "@test_score_id", DbType.Int32, cConn.cNull.ConvertNullToZero(test.TestScoreId));
-                _db.AddInParameter(dbCommand, "@test_id", DbType.Int32, cConn.cNull.GetNull(test.TestId));
-                _db.AddInParameter(dbCommand, "@test_date", DbType.DateTime, cConn.cNull.GetNull(test.TestDate));
-                _db.AddInParameter(dbCommand, "@attachment", DbType.String, cConn.cNull.GetNull(test.AttachmentFile));
-                _db.AddInParameter(dbCommand, "@comment", DbType.String, cConn.cNull.GetNull(test.Comment));
+                _db.AddInParameter(dbCommand, "@test_score_id", DbType.Int32, cNull.ConvertNullToZero(test.TestScoreId));
+                _db.AddInParameter(dbCommand, "@test_id", DbType.Int32, cNull.GetNull(test.TestId));
+                _db.AddInParameter(dbCommand, "@test_date", DbType.DateTime, cNull.GetNull(test.TestDate));
+                _db.AddInParameter(dbCommand, "@attachment", DbType.String, cNull.GetNull(test.AttachmentFile));
+                _db.AddInParameter(dbCommand, "@comment", DbType.String, cNull.GetNull(test.Comment));
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, test.last_modify_user_id);
                 _db.AddInParameter(dbCommand, "@attach_edit", DbType.Boolean, true);
-                _db.AddInParameter(dbCommand, "@subtest_xml", DbType.Xml, cConn.cNull.GetNull(test.subTestXML));
-                _db.AddInParameter(dbCommand, "@overall_score", DbType.Decimal, cConn.cNull.GetNull_Obsolete<double>(test.OverallScore));
+                _db.AddInParameter(dbCommand, "@subtest_xml", DbType.Xml, cNull.GetNull(test.subTestXML));
+                _db.AddInParameter(dbCommand, "@overall_score", DbType.Decimal, cNull.GetNull_Obsolete<double>(test.OverallScore));
 
                 _db.AddOutParameter(dbCommand, "@new_id", DbType.Int32, 4);
 

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.Common;
-using clConn;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using clEnum;
 using quateBex.nBusObjInterfaces;

@@ -13,7 +13,6 @@ using System.Data;
 using System.Data.Common;
 using System.Xml.Serialization;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clConn;
 using clEnum;
 using quateBex.nDalInterfaces;
 

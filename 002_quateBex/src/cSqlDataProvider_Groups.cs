@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
-using clConn;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using quateBex.nBusObjInterfaces;
 using clEnum;

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
 
-using clConn;
 using quateBex.nBusObjInterfaces.nInterests;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
@@ -49,12 +48,12 @@ namespace quateBex
                 
                 if (category.Inactive)
                 {
-                    _db.AddInParameter(dbCommand, "@category_inactive", DbType.Boolean, cConn.cNull.GetNull(category.Inactive));
+                    _db.AddInParameter(dbCommand, "@category_inactive", DbType.Boolean, cNull.GetNull(category.Inactive));
                 }
 
                 if (category.SortOrder.HasValue)
                 {
-                    _db.AddInParameter(dbCommand, "@category_sort", DbType.Int32, cConn.cNull.GetNull(category.SortOrder.Value));
+                    _db.AddInParameter(dbCommand, "@category_sort", DbType.Int32, cNull.GetNull(category.SortOrder.Value));
                 }
 
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, category.last_modify_user_id);
@@ -87,11 +86,11 @@ namespace quateBex
             {
                 _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
 
-                _db.AddInParameter(dbCommand, "@interest_id", DbType.String, cConn.cNull.GetNull(interest.InterestId));
+                _db.AddInParameter(dbCommand, "@interest_id", DbType.String, cNull.GetNull(interest.InterestId));
                 _db.AddInParameter(dbCommand, "@category_id", DbType.String, interest.CategoryId);
 
                 _db.AddInParameter(dbCommand, "@short_description", DbType.String, interest.InterestName);
-                _db.AddInParameter(dbCommand, "@sort_order", DbType.Int32, cConn.cNull.GetNull(interest.SortOrder));
+                _db.AddInParameter(dbCommand, "@sort_order", DbType.Int32, cNull.GetNull(interest.SortOrder));
                 _db.AddInParameter(dbCommand, "@inactive", DbType.Boolean, interest.Inactive);
                 _db.AddInParameter(dbCommand, "@adm_ind", DbType.Boolean, interest.AdmInd);
 

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 
-using clConn;
 using quateBex.nBusObjInterfaces.nGroups;
 using clEnum;
 using Microsoft.Practices.EnterpriseLibrary.Data;

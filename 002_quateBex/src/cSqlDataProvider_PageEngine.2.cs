@@ -13,7 +13,6 @@ using System.Data;
 using System.Data.Common;
 using System.Xml;
 
-using clCommon.utility;
 
 using quateBex.nBusObjInterfaces.nPageEngine;
 

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
 
-using clConn;
 
 using quateBex.nBusObjInterfaces.nPeopleFinder;
 
@@ -58,7 +57,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@pf_type_id", DbType.Int32, selection.PfTypeId);
                 _db.AddInParameter(dbCommand, "@pf_role_group_id", DbType.Int32, selection.PfRoleGroupId);
                 _db.AddInParameter(dbCommand, "@pf_task_id", DbType.Int32, selection.PfTaskId);
-                _db.AddInParameter(dbCommand, "@search_string", DbType.String, cConn.cNull.GetNull(selection.SearchString));
+                _db.AddInParameter(dbCommand, "@search_string", DbType.String, cNull.GetNull(selection.SearchString));
 
                 int result = (int)_db.ExecuteScalar(dbCommand);
 

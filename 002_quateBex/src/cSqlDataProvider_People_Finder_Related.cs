@@ -12,12 +12,8 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
-using clConn;
-using clConstants;
 using quateBex.nBusObjInterfaces.nDirectory;
 using quateBex.nDalInterfaces;
-using clUtility;
-using clUtility.nDirectory;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace quateBex

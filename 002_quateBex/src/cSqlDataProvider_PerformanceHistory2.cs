@@ -9,7 +9,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
-using clConn;
 using quateBex.nDalInterfaces;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 

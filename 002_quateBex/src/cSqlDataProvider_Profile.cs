@@ -1,7 +1,6 @@
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
-using clConn;
 using quateBex.nBusObjInterfaces;
 using clEnum;
 using Microsoft.Practices.EnterpriseLibrary.Data;

@@ -12,7 +12,6 @@
 #region Using Directives
 
 using quateBex.nDalInterfaces;
-using clConn;
 using System;
 using System.Collections.Generic;				//Needed for List
 using System.Data;
@@ -21,7 +20,6 @@ using System.Data.SqlClient;
 using System.Data.Sql;
 using System.Data.SqlTypes;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using nData = clData;
 using nBusObjInterfaces = quateBex.nBusObjInterfaces;
 
 #endregion

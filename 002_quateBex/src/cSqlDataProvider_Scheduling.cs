@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
 
-using clConn;
 
 using quateBex.nBusObjInterfaces.nSchedule;
 
@@ -53,7 +52,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@thu", DbType.Boolean, set.Thu);
                 _db.AddInParameter(dbCommand, "@fri", DbType.Boolean, set.Fri);
                 _db.AddInParameter(dbCommand, "@sat", DbType.Boolean, set.Sat);
-                _db.AddInParameter(dbCommand, "@access_list", DbType.Xml, cConn.cNull.GetNull(set.AccessListXml));
+                _db.AddInParameter(dbCommand, "@access_list", DbType.Xml, cNull.GetNull(set.AccessListXml));
                 _db.AddInParameter(dbCommand, "@offering_type", DbType.Int32, set.OfferingType);
 
                 // new reference columns
@@ -61,10 +60,10 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@meeting_time_id", DbType.Int32, set.MeetingTimeId);
 
                 // new parameters
-                _db.AddInParameter(dbCommand, "@meeting_time_list", DbType.Xml, cConn.cNull.GetNull(set.MeetingTimeListXml));
+                _db.AddInParameter(dbCommand, "@meeting_time_list", DbType.Xml, cNull.GetNull(set.MeetingTimeListXml));
                 _db.AddInParameter(dbCommand, "@defined_rotation_pattern", DbType.Boolean, set.DefinedRotationPattern);
                 _db.AddInParameter(dbCommand, "@block_group_id", DbType.Int32, set.BlockGroupId);
-                _db.AddInParameter(dbCommand, "@rotation_list", DbType.Xml, cConn.cNull.GetNull(set.RotationListXml));
+                _db.AddInParameter(dbCommand, "@rotation_list", DbType.Xml, cNull.GetNull(set.RotationListXml));
                 
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, loggedInUser);
 

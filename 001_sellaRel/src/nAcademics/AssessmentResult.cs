@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using quateBex;
-using clUtility;
 using clFileUtils;
 using System.Xml;
 using clEnum;

@@ -10,7 +10,6 @@ using System.Runtime.Serialization;
 using quateBex;
 using quateBex.nDalInterfaces;
 using sellaRel.nBlExceptions;
-using clConn._data;
 using clEnum;
 using clSharedServices.nSharedServices;
 using sellaRel.nAlumni;

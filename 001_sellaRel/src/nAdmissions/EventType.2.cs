@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using System.Runtime.Serialization;
 using clEnum.cEnum;
 using quateBex;
-using clConn;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
 

@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 
 using clEnum.cEnum;
 using quateBex;
-using clConn;
 using Newtonsoft.Json;
 using quateBex.nDalInterfaces;
 

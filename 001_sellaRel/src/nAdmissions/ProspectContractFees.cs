@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 
-using clCommon.dbProvider;
 using quateBex;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nDalInterfaces;

@@ -6,7 +6,6 @@ using System.Globalization;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 
-using clCommon.dbProvider;
 using quateBex;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nDalInterfaces;

@@ -4,7 +4,6 @@ using System.Data.Common;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 
-using clCommon.dbProvider;
 using quateBex;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nDalInterfaces;

@@ -9,7 +9,6 @@ using sellaRel;
 using quateBex.nDalInterfaces;
 using sellaRel.nTools;
 using Newtonsoft.Json;
-using clConn;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
 

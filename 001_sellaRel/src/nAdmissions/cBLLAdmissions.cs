@@ -7,7 +7,6 @@ using System.Runtime.Serialization;
 using System.Xml.Linq;
 using Newtonsoft.Json;
 using quateBex;
-using clConn;
 using clEnum;
 
 #endregion

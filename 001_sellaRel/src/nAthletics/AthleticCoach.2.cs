@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Data;
-using clConn;
 using clEnum;
 
 using quateBex;

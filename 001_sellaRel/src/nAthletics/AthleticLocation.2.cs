@@ -11,7 +11,6 @@ using System.Linq;
 using System.Data;
 using System.Security.Cryptography;
 
-using clConn;
 using clFileUtils;
 using quateBex;
 using quateBex.nBusObjInterfaces.nAthletics;

@@ -6,7 +6,6 @@ using System.Xml;
 using System.Runtime.Serialization;
 
 using quateBex;
-using clUtility;
 using sellaRel.nNotification;
 using System.Web;
 

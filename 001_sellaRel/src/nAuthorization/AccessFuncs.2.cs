@@ -5,7 +5,7 @@ using System.Data;
 using System.Data.SqlClient;
 
 //Database Helper
-using clConn;
+using clConn.nConn;
 using clEnum;
 using sellaRel.nP3Engine;
 

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Text.RegularExpressions;
 using quateBex;
-using clConn;
 using quateBex.nBusObjInterfaces.nBroadcast;
 using quateBex.nDalInterfaces;
 using quateBex.nDalInterfaces.nBroadcast;

@@ -15,7 +15,6 @@ using sellaRel.nFundraiser;
 using clCCProcessing.nGateway;
 using clCCProcessing.nUtils;
 using sellaRel.nAccount;
-using clConn;
 using sellaRel.nSchool;
 using quateBex.nBusObjInterfaces.nCCProcessing;
 

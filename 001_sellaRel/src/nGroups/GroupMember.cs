@@ -11,7 +11,6 @@ using System.Collections;
 using quateBex;
 using System.Data;
 using System.Collections.Generic;
-using clUtility;
 using clUtilities;
 using clEnum;
 using sellaRel.nUserManagement;

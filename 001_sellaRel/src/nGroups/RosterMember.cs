@@ -5,7 +5,6 @@
  */
 using System;
 using quateBex;
-using clUtility;
 using clUtilities;
 using clEnum;
 using sellaRel.nUserManagement;

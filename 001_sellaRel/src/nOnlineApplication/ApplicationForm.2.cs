@@ -12,7 +12,6 @@ using System.Runtime.Serialization;
 
 using sellaRel.nBlExceptions;
 using clCCProcessing.nUtils;
-using clConn;
 using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;

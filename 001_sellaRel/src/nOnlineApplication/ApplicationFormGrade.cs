@@ -9,7 +9,6 @@ using System.Data;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using clUtility.nXML;
 using System.Xml.Linq;
 
 namespace sellaRel.nOnlineApplication

@@ -7,7 +7,6 @@ using System.Linq;
 
 using quateBex;
 using quateBex.nDalInterfaces;
-using clGlobal;
 using clEnum;
 
 namespace sellaRel.nOnlineForm

@@ -10,8 +10,6 @@ using quateBex.SPBase;
 using quateBex.nDalInterfaces;
 using clEnum;
 using quateBex.nBusObjInterfaces;
-using clGlobal;
-using clGlobal.Validation;
 using sellaRel.nAuthorization;
 using sellaRel.nBlExceptions;
 using sellaRel.nP3Engine;

@@ -5,8 +5,6 @@ using quateBex;
 using quateBex.SPBase;
 using quateBex.nDalInterfaces;
 using clEnum;
-using clGlobal.Validation;
-using clGlobal;
 
 namespace sellaRel.nP3Engine
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Runtime.Serialization;
 using quateBex;
 using quateBex.nDalInterfaces;
-using clUtility.HTML;
 
 namespace sellaRel.nP3Engine
 {

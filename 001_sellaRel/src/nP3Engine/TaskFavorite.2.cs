@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using quateBex.nDalInterfaces;
 using quateBex;
-using clUtility.HTML;
 
 namespace sellaRel.nP3Engine
 {

@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nDALProviders;
-using clUtility.HTML;
 
 namespace sellaRel.nPageEngine
 {

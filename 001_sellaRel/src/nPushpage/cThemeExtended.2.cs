@@ -13,7 +13,6 @@ using sellaRel.nSite;
 using sellaRel.nSite.nStyle;
 using clEnum;
 using nContext;
-using nUtility;
 
 namespace sellaRel.nPushpage
 {

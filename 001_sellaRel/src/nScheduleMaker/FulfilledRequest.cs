@@ -8,8 +8,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nDalInterfaces;
 using clEnum;
-using clUtility;
-using clUtility.Web;
 
 namespace sellaRel.nScheduleMaker
 {

@@ -2,7 +2,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nDalInterfaces;
 using clEnum;
-using clUtility.Web;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using quateBex;
 using quateBex.nDalInterfaces;
-using clUtility;
-using clUtility.Web;
 using System.Data.SqlClient;
 using clEnum;
 using System.Runtime.Serialization;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using quateBex;
 using clEnum;
-using clUtility;
 using quateBex.nBusObjInterfaces;
 using quateBex.nDalInterfaces;
 

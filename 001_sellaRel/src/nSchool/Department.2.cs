@@ -9,7 +9,6 @@ using System.Data.SqlTypes;
 using Newtonsoft.Json;
 using quateBex.nBusObjInterfaces.nSchool;
 using clEnum;
-using clConn.nConn;
 using System.Runtime.Serialization;
 using quateBex.nBusObjInterfaces;
 

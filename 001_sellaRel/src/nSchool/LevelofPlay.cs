@@ -18,7 +18,6 @@ using clUtils;
 using clUtils.Logging;
 using quateBex;
 using clUtils.Xml;
-using clConn;
 using clEnum;
 using cus = clUtils.CommonUtils;
 using cDALSchool = quateBex.nDalInterfaces.IDbDataProviderForSchool;

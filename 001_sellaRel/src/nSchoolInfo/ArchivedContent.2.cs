@@ -7,8 +7,6 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nSchoolInfo;
 using quateBex.nDalInterfaces;
 using clEnum;
-using clUtility;
-using clUtility.Web;
 
 namespace sellaRel.nSchoolInfo
 {

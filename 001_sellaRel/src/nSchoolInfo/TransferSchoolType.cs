@@ -7,8 +7,6 @@ using System.Data;
 using System.Runtime.Serialization;
 using quateBex;
 using quateBex.nBusObjInterfaces;
-using clConn;
-using clConn.nUserTypes;
 using sellaRel.nTools;
 using quateBex.nBusObjInterfaces.nSchoolInfo;
 using quateBex.nDalInterfaces;

@@ -16,7 +16,6 @@ using clUtils.Logging;
 using quateBex;
 using quateBex.nDalInterfaces;
 using clUtils.Xml;
-using clConn;
 using clEnum;
 
 namespace sellaRel.nSearch

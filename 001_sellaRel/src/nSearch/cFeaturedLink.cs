@@ -19,7 +19,6 @@ using clUtils.Logging;
 using quateBex;
 using quateBex.nDalInterfaces;
 using clUtils.Xml;
-using clConn;
 using clEnum;
 using cus = clUtils.CommonUtils;
 using nBusObjInterfaces = quateBex.nBusObjInterfaces;

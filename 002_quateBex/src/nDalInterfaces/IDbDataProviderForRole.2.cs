@@ -5,7 +5,6 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using BPDataProvider;
 using System.Web;
 using quateBex.nDalParams;
 using clEnum;

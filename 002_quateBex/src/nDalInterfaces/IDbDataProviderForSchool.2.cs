@@ -9,7 +9,6 @@ using System.Data;
 using quateBex.nDalBase;
 using quateBex.nDalParams;
 using quateBex.nBusObjInterfaces.nSchool;
-using BPDataProvider;
 
 namespace quateBex.nDalInterfaces
 {

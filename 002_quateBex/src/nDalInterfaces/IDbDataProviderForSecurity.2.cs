@@ -6,7 +6,6 @@
  * IDataReader, the checks return bool and most writes return an int.
  */
 using System.Data;
-using BPDataProvider;
 using System.Data.Common;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;

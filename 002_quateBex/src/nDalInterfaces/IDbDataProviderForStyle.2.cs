@@ -4,7 +4,6 @@
  */
 using System.Data;
 using System.Data.SqlClient;
-using BPDataProvider;
 using clEnum;
 using System.Web;
 

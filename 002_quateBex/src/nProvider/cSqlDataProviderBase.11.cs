@@ -11,7 +11,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clConn.nConn;
 using clEnum.nEnums;
 using quateBex.nBusObjInterfaces.nAdv;
 using quateBex.nBusObjInterfaces.nIntLM;

@@ -19,7 +19,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using clEnum;
 using clEnum.cEnum;
 
-using clConn.nConn;
 
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;

@@ -13,7 +13,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
-using clConn.nConn;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nBusObjInterfaces.nEnrollmentContract;
 using quateBex.nBusObjInterfaces.nIntermediateLM;

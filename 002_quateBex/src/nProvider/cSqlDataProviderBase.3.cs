@@ -19,7 +19,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
-using clConn.nConn;
 using quateBex.nBusObjInterfaces.nAdvisory;
 using quateBex.nBusObjInterfaces.nBackgroundJobs;
 using quateBex.nBusObjInterfaces.nCommon;

@@ -15,7 +15,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
-using clConn.nConn;
 using quateBex.nBusObjInterfaces.nMedical;
 using quateBex.nBusObjInterfaces.nMedical.Import;
 using quateBex.nDalInterfaces;

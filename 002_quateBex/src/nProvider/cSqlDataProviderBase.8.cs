@@ -8,7 +8,6 @@
  * returned by one save is what later gets and saves take as input. BuildTypeList is the only
  * helper, and it only formats building types for BuildingAdd.
  */
-using clConn.nConn;
 using quateBex.nBusObjInterfaces.nAdmissions.SmartTuition;
 using quateBex.nBusObjInterfaces.nGroups;
 using quateBex.nBusObjInterfaces.nOnlineForm;

@@ -13,7 +13,6 @@ using System.Data;
 using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml;
-using clConn.nConn;
 using quateBex.nBusObjInterfaces.nGroups;
 using quateBex.nBusObjInterfaces.nVenue;
 using quateBex.nBusObjInterfaces.nFinancials;

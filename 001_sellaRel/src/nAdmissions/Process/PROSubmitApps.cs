@@ -24,7 +24,6 @@ using System.Runtime.Serialization;
 
 using quateBex;
 
-using clUtility;
 
 using clSharedServices;
 

@@ -7,7 +7,6 @@ using System.Runtime.Serialization;
 
 using clEnum.cEnum;
 using quateBex;
-using clConn;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nDalInterfaces;

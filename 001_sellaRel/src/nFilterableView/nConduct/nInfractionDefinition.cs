@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Data;
-using clUtility;
 using sellaRel;
 using System.Data.SqlClient;
 using quateBex;

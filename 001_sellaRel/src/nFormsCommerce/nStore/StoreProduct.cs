@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using sellaRel;
-using clConn;
 using clCCProcessing;
 using NLog;
 using quateBex;

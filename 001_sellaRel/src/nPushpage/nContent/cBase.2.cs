@@ -6,7 +6,6 @@ using quateBex;
 using clSiteUtilities;
 using clCBO;
 using clEnum;
-using nUtility;
 using nContext;
 
 namespace sellaRel.nPushpage.nContent

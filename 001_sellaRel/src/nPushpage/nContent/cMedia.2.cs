@@ -12,7 +12,6 @@ using quateBex;
 using clSiteUtilities;
 using clCBO;
 using clEnum;
-using nUtility;
 using nContext;
 
 namespace sellaRel.nPushpage.nContent

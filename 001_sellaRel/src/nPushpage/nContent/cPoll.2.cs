@@ -11,7 +11,6 @@ using quateBex;
 using clSiteUtilities;
 using clCBO;
 using clEnum;
-using nUtility;
 using nContext;
 
 namespace sellaRel.nPushpage.nContent

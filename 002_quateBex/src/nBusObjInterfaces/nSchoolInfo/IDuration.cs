@@ -2,7 +2,6 @@
  * Maps a term, season or duration row onto one shape through DALColumn attributes.
  */
 using System;
-using clCommon.Attributes;
 using clEnum;
 
 namespace quateBex.nBusObjInterfaces.nSchoolInfo

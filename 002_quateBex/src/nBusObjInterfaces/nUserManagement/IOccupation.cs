@@ -3,7 +3,6 @@
  * mentor-related ids.
  */
 using System;
-using clCommon.Attributes;
 
 namespace quateBex.nBusObjInterfaces.nUserManagement
 {
