@@ -9,8 +9,6 @@ using System.Web;
 using System.Web.Hosting;
 using quateBex;
 using quateBex.nBusObjInterfaces;
-using clUtility;
-using clUtility.nAlert;
 using sellaRel.nAthletics;
 using sellaRel.nBlExceptions;
 using sellaRel.nContent;

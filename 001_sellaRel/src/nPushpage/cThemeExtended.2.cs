@@ -11,7 +11,6 @@ using quateBex;
 using sellaRel.nSite;
 using sellaRel.nSite.nStyle;
 using clEnum;
-using nUtility;
 
 namespace sellaRel.nPushpage
 {

@@ -15,7 +15,6 @@ using Eltelix.AppFx.XmlTypes;
 using System.Runtime.Serialization;
 
 using quateBex;
-using clConn;
 using clEnum;
 using cDALSchool = quateBex.nDalInterfaces.IDbDataProviderForSchool;
 using nBusObjInterfaces = quateBex.nBusObjInterfaces;

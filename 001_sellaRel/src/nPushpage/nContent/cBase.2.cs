@@ -4,7 +4,6 @@
 using System.Data.SqlClient;
 using quateBex;
 using clEnum;
-using nUtility;
 
 namespace sellaRel.nPushpage.nContent
 {

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using quateBex;
 using clEnum;
-using nUtility;
 
 namespace sellaRel.nPushpage.nContent
 {
