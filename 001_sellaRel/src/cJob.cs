@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using Microsoft.VisualBasic;
 using quateBex;
-using clConn;
 using clEmail.nComponent;
 using System.Web;
 using clEnum.cEnum;

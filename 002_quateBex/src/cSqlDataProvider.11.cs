@@ -14,13 +14,10 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using System.Diagnostics.CodeAnalysis;
-using clConn;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nContent;
 using quateBex.nDalInterfaces;
 using quateBex.nProvider;
-using clNotify;
-using clUtility;
 using clEnum;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 

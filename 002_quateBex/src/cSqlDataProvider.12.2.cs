@@ -10,13 +10,10 @@
  */
 namespace quateBex
 {
-    using clConn;
     using quateBex.nBusObjInterfaces.nAthletics;
     using quateBex.nBusObjInterfaces.nCommon;
     using quateBex.nBusObjInterfaces.nSchool;
     using quateBex.nDalInterfaces;
-    using clGlobal.Security;
-    using clUtility;
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using System;
     using System.Data;

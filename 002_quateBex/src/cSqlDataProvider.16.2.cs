@@ -17,7 +17,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using clEnum;
 using quateBex.nBusObjInterfaces.nPushpage;
 using quateBex.nDalInterfaces;
-using clConn.ExceptionLogger;
 
 
 namespace quateBex

@@ -12,9 +12,7 @@ using System.Data;
 using System.Xml;
 using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
-using Microsoft.Practices.EnterpriseLibrary.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clConn.nConfigurationKey;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAthletics;
 using quateBex.nBusObjInterfaces.nIntegration;
@@ -24,17 +22,12 @@ using quateBex.nProvider;
 using clEnum.nAcademic;
 using clEnum.nAssignment;
 using clEnum.nAdmissions;
-using clUtility.nCommUtility;
-using clUtility.nJson;
-using clUtility.nJson.nConvertor;
 using quateBex.nBusObjInterfaces.nDirectory;
 using clEnum.nGroup;
 using quateBex.nBusObjInterfaces.nMessage;
 using quateBex.nBusObjInterfaces.nPortal;
 using quateBex.nBusObjInterfaces.nPushpage;
 using quateBex.nBusObjInterfaces.nSchedule;
-using nUtility;
-using nUtility.nList;
 using quateBex.nBusObjInterfaces.nEmergencyBulletin;
 using quateBex.nBusObjInterfaces.nGradeBook;
 using quateBex.nBusObjInterfaces.nMedia;
@@ -43,19 +36,12 @@ using quateBex.nBusObjInterfaces.nP3Engine;
 using clEnum.nCalendar;
 using clEnum.nCommon;
 using clEnum.nList;
-using clUtility.nCache;
-using clUtility.nLogging;
-using clUtility.nMail;
-using nUtility.Extensions;
-using clUtility.nCalendar;
 using quateBex.nBusObjInterfaces.nConduct;
 using quateBex.nBusObjInterfaces.nContent;
 using quateBex.nBusObjInterfaces.nFilterableView;
 using quateBex.nBusObjInterfaces.nGoogleApi;
 using quateBex.nBusObjInterfaces.nLti;
 using quateBex.nBusObjInterfaces.nMonitorTeam;
-using nUtility.nWrapper;
-using clConn.nProviders;
 using ISport = quateBex.nBusObjInterfaces.nSchool.ISport;
 
 namespace quateBex
@@ -523,7 +509,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, loggedInUser);
                 // The athletics enum member is cast to int because the parameter is declared
                 // Int32. This fixes the offering type for every save made through this method.
-                _db.AddInParameter(dbCommand, "@offering_type", DbType.Int32, (int)clEnum.nEnumSchool.nFilter.eOfferingType.ATHLETICS);
+                _db.AddInParameter(dbCommand, "@offering_type", DbType.Int32, (int)clEnum.cEnum.OfferingTypeEnum.Athletic);
                 _db.AddInParameter(dbCommand, "@season_id", DbType.Int32, sport.SeasonId);
 
                 _db.ExecuteNonQuery(dbCommand);

@@ -19,12 +19,7 @@ using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 using quateBex.nDalInterfaces;
-using clDTO;
-using cDatabaseExceptions;
 
-using clConn;
-using clDTO.nThread;
-using clDTO.nAploLogManager;
 
 using clEnum;
 

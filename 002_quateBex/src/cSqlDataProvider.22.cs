@@ -16,15 +16,11 @@ namespace quateBex
     using System.Data.Common;
     using System.Diagnostics.CodeAnalysis;
     using System.Xml.Serialization;
-    using clConfIO;
     using quateBex.nBusObjInterfaces.nAcademics;
     using quateBex.nBusObjInterfaces.nCommon;
     using quateBex.nBusObjInterfaces.nContent;
     using nDalInterfaces;
     using nProvider;
-    using nSql;    
-    using nSqlAdapterPackages;
-    using nUtilityProvider;
     using quateBex.nBusObjInterfaces;
     using System.Data.SqlTypes;
     using quateBex.nBusObjInterfaces.nFinancials;

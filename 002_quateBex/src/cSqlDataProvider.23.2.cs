@@ -5,7 +5,6 @@ using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nGradeBook;
 using System.Data.SqlTypes;
 using clEnum;
-using clConn;
 
 namespace quateBex {
     /// <summary>

@@ -18,9 +18,7 @@ using quateBex.nBusObjInterfaces.nAcademics;
 using quateBex.nDalInterfaces;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Diagnostics.CodeAnalysis;
-using clDac.nManageBackgroundJob;
 using quateBex.nProvider;
-using duCommon.Enums;
 #endregion
 
 namespace quateBex

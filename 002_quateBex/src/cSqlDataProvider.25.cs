@@ -31,7 +31,6 @@ using EnumEmailProcessType = clEnum.EmailProcessType;
 using quateBex.nProvider;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
-using clConn;
 using quateBex.nBusObjInterfaces.nAthletics;
 using quateBex.nBusObjInterfaces.nContent;
 using quateBex.nBusObjInterfaces.nSchoolInfo;

@@ -31,7 +31,6 @@ using clEnum.nBusObjInterfaces.nBulletinBoard;
 using clEnum.nDiscussionForum;
 using clEnum.nList;
 using clEnum.nLearningProfile;
-using clConn;
 using System.Xml.Serialization;
 using System.Web.UI;
 using clEnum.nBusObjInterfaces.nSchMaker;
@@ -39,7 +38,6 @@ using clEnum.nWorkHabitsGBSettings;
 
 using clEnum.nBusObjInterfaces.nAssessmnet;
 using clEnum.nBusObjInterfaces.nAssessment;
-using clEnm;
 using clEnum.nContentManagement;
 using clEnum.nBusObjInterfaces.nJSON;
 using clEnum.nDMS;
@@ -169,7 +167,7 @@ namespace quateBex
                 _db.AddInParameter(cmd, "@user_id", DbType.Int32, loggedInUser);
                 // The app category and template mode are always fixed to the official-note enum
                 // values, so this method can never list templates of any other category or mode.
-                _db.AddInParameter(cmd, "@app_category_id", DbType.Int32, (int)nAppCategory.OfficialNote);
+                _db.AddInParameter(cmd, "@app_category_id", DbType.Int32, (int)cEnum.AppCategoryEnum.OfficialNote);
                 _db.AddInParameter(cmd, "@template_mode", DbType.Int32, (int)nTemplateMode.OfficialNote);
                 // Without a note type id the @comment_type_id parameter is left off entirely, so
                 // the filter falls to the procedure's default for that parameter.

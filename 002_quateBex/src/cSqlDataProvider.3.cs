@@ -14,7 +14,6 @@ using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
 using quateBex.nBusObjInterfaces.nInquiry;
 using quateBex.nBusObjInterfaces.nUserManagement;
-using clConn;
 using clEnum;
 using quateBex.nBusObjInterfaces.nCalendar;
 using Microsoft.Practices.EnterpriseLibrary.Data;

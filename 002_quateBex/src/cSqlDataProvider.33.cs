@@ -18,8 +18,6 @@ using quateBex.nBusObjInterfaces.nMessage;
 using quateBex.nDalInterfaces;
 using quateBex.nDataDirect;
 using quateBex.nProvider;
-using clConn;
-using clConn.nAdp.nSqlServer;
 
 namespace quateBex
 {

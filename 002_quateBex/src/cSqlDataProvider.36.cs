@@ -15,10 +15,6 @@ using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 using quateBex.nDalInterfaces;
-using clConn.SSDB;
-using clUtility;
-using clUtility.nGrading;
-using clUtility.nWindow;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using System.Xml;

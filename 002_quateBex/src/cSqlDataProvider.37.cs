@@ -13,14 +13,10 @@ using System.Data;
 using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clConn;
 using quateBex.nDalInterfaces;
 using quateBex.nProvider;
 using quateBex.nBusObjInterfaces;
-using clHLP;
 using clEnum;
-using clPageElementDTO;
-using clConstants;
 using quateBex.nBusObjInterfaces.nAdmissions;
 
 namespace quateBex

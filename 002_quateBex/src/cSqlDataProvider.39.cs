@@ -11,7 +11,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using clConn;
 using quateBex.nBusObjInterfaces.nAdmissions.Process;
 using quateBex.nBusObjInterfaces.nOnlineApplication;
 using quateBex.nDalInterfaces;

@@ -17,7 +17,6 @@ using quateBex.nDalInterfaces;
 using clEnum;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using nGlobal.Resources;
 using quateBex.nBusObjInterfaces.nUserManagement;
 
 

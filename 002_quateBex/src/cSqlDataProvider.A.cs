@@ -12,12 +12,8 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Data.Common;
 using System.Collections.Generic;
-using clConn;
 using clEnum;
-using clCode;
-using clAlert;
 using System.Diagnostics.CodeAnalysis;
-using clBusObj.nAthletics;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nCalendar;
 using quateBex.nBusObjInterfaces.nSecurity;
@@ -29,13 +25,9 @@ using quateBex.nBusObjInterfaces.nSearch;
 using quateBex.nBusObjInterfaces.nNotification;
 using quateBex.nDataDirect;
 using quateBex.nBusObjInterfaces;
-using GradeBook = clGradeBook;
 using quateBex.nBusObjInterfaces.nBroadcast;
 using quateBex.nBusObjInterfaces.nPeopleFinder;
 using System.Data.SqlTypes;
-using clBusObj.nProductBuilder;
-using clBusObj;
-using clBusObj.nReviewIt;
 
 namespace quateBex
 {

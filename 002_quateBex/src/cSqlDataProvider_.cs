@@ -14,11 +14,9 @@ using System.Xml;
 using System.Data;
 
 using quateBex.nProvider;
-using clConn.nConn;
 using quateBex.nDalInterfaces;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clConn.nMessaging;
 
 namespace quateBex
 {

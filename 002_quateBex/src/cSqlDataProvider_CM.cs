@@ -3,7 +3,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using quateBex.nBusObjInterfaces.nAdmissions;
-using Interfaces.Campus.Core;
 using quateBex.nDalInterfaces;
 using System.Web;
 namespace quateBex

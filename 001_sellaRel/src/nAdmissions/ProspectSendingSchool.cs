@@ -3,8 +3,6 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nBusObjInterfaces.nSchoolInfo;
 using sellaRel.nBlExceptions;
-using sellaRel.nEnum;
-using sellaRel.nEnum.Admissions;
 using sellaRel.nSchoolInfo;
 using sellaRel.nTools;
 using Newtonsoft.Json;

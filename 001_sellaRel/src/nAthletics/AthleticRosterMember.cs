@@ -11,15 +11,12 @@ using System.Runtime.Serialization;
 using quateBex.nDalInterfaces;
 using System.Data.Common;
 using System.IO;
-using sellaRel.Interfaces.nCommon;
-using sellaRel.Interfaces.nLogging;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAthletics;
 using quateBex;
 using System.Linq.Expressions;
 using sellaRel.nMedia;
 using System.Xml;
-using sellaRel.nAcademicPlan;
 
 namespace sellaRel.nAthletics
 {

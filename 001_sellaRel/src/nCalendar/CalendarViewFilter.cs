@@ -12,6 +12,7 @@ using quateBex.nBusObjInterfaces.nCalendar;
 using quateBex.nDalInterfaces;
 using Newtonsoft.Json;
 using System.Runtime.Serialization;
+using System.Data;
 
 namespace sellaRel.nCalendar
 {
@@ -111,6 +112,15 @@ namespace sellaRel.nCalendar
             cList<CalendarViewFilter> data = cCBO.FillList<CalendarViewFilter>(reader);
 
             return data;
+        }
+
+        // Members that only CalendarViewFilter.2.cs had (that copy stays out of the build).
+        public static List<CalendarViewFilter> CalendarViewSettingsGet(int schoolId, int loggedInUserId)
+        {
+            IDataReader idr = ((IDbDataProviderForCalendar)DbProviderFactory.GetDbProvider(schoolId)).CalendarViewSettingsGet(loggedInUserId);
+
+            cList<CalendarViewFilter> filters = cCBO.FillList<CalendarViewFilter>(idr);
+            return filters;
         }
     }
 }

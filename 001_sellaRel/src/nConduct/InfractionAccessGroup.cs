@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using quateBex;
+using nDalInterfaces = quateBex.nDalInterfaces;
 
 namespace sellaRel.nConduct
 {
@@ -32,7 +33,7 @@ namespace sellaRel.nConduct
 
         public static List<InfractionAccessGroup> ConductInfractionAccessGroupGet(int schoolId, int loggedInUserId, int? infractionId, int? reportedInfractionId) {
             nDalInterfaces.IDbDataProviderForConduct dp = DbProviderFactory.GetDbProvider(schoolId) as nDalInterfaces.IDbDataProviderForConduct;
-            return quateBex.cCBO.FillList<InfractionAccessGroup>(dp.ConductInfractionAccessGroupGet(infractionId, reportedInfractionId)); 
+            return sellaRel.cCBO.FillList<InfractionAccessGroup>(dp.ConductInfractionAccessGroupGet(infractionId, reportedInfractionId)); 
         }
     }
 }

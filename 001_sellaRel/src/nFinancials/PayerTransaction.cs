@@ -10,12 +10,9 @@ using System.Runtime.Serialization;
 using quateBex;
 using clEnum;
 using quateBex.nDalInterfaces;
-using sellaRel.nAttachments;
 using sellaRel.nTools;
 using NLog;
 using Scrypt;
-using sellaRel.nClientAccess;
-using sellaRel.nExceptionTracker;
 
 namespace sellaRel.nFinancials
 {

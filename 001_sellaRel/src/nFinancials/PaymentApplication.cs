@@ -11,12 +11,9 @@ using System.Runtime.Serialization;
 using quateBex;
 using clEnum;
 using quateBex.nDalInterfaces;
-using sellaRel.nAttachments;
 using sellaRel.nTools;
 using NLog;
 using Scrypt;
-using sellaRel.nClientAccess;
-using sellaRel.nExceptionTracker;
 using sellaRel.nBlExceptions;
 
 namespace sellaRel.nFinancials

@@ -10,12 +10,9 @@ using clEnum;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nFinancials;
-using sellaRel.nAttachments;
 using sellaRel.nTools;
 using NLog;
 using Scrypt;
-using sellaRel.nClientAccess;
-using sellaRel.nExceptionTracker;
 
 namespace sellaRel.nFinancials
 {

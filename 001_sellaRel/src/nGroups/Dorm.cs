@@ -16,10 +16,7 @@ using quateBex.nDalInterfaces;
 using quateBex.Schema.nGroups;
 using clEnum.cEnum;
 using clEnum.nGroups.Report;
-using sellaRel.nIntegration.Moodle;
-using BLResults = sellaRel.nReports.nGroups.BLResults;
 using sellaRel.nTools;
-using sellaRel.nUtilities;
 using quateBex.nDalInterfaces.nIntegration;
 using quateBex.Schema;
 using quateBex.Schema.nPlugIn;
@@ -27,9 +24,7 @@ using clEnum.nServices;
 using DDay.iCal;
 using DDay.iCal.Serialization.iCalendar;
 using quateBex.Linq;
-using sellaRel.nGroups.nLMS.Caliper;
 using clEnum.nOrganization;
-using sellaRel.nOrganizations;
 
 namespace sellaRel.nGroups
 {

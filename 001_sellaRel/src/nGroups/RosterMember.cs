@@ -5,7 +5,6 @@
  */
 using System;
 using quateBex;
-using clUtility;
 using clEnum;
 using sellaRel.nUserManagement;
 using System.Runtime.Serialization;

@@ -8,6 +8,8 @@
 using System;
 using clEnum.nDBEnum;
 using clEnum;
+using quateBex;
+using quateBex.nDalInterfaces;
 
 namespace sellaRel.nPushpage
 {
@@ -149,5 +151,11 @@ namespace sellaRel.nPushpage
         }
 
         #endregion
+
+        // Members that only cPlaceholderData.2.cs had (that copy stays out of the build).
+        public cPlaceholderData()
+        {
+
+        }
     }
 }

@@ -8,6 +8,9 @@ using System;
 using System.Collections.Generic;
 using clEnum.nDBEnum;
 using clEnum;
+using quateBex;
+using clEnum.cEnum;
+using quateBex.nDalInterfaces;
 
 namespace sellaRel.nPushpage
 {
@@ -127,5 +130,11 @@ namespace sellaRel.nPushpage
 
         #endregion
 
+
+        // Members that only cTemplateContentGroup.2.cs had (that copy stays out of the build).
+        public cTemplateContentGroup()
+        {
+
+        }
     }
 }

@@ -22,6 +22,7 @@ using quateBex.nDalInterfaces;
 using clEnum.cEnum;
 using sellaRel.nTools;
 using System.Linq;
+using clEnum;
 
 
 namespace sellaRel.nSchoolInfo
@@ -188,5 +189,8 @@ namespace sellaRel.nSchoolInfo
 
 
 
+
+        // Members that only Department.cs had (that copy stays out of the build).
+        public Department() { }
     }//classend
 }

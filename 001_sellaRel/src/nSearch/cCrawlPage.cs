@@ -13,7 +13,6 @@ using System.Runtime.Serialization;
 
 using quateBex;
 using quateBex.nDalInterfaces;
-using clConn;
 using clEnum;
 
 namespace sellaRel.nSearch

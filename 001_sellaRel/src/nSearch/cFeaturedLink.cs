@@ -16,7 +16,6 @@ using System.Runtime.Serialization;
 
 using quateBex;
 using quateBex.nDalInterfaces;
-using clConn;
 using clEnum;
 using nBusObjInterfaces = quateBex.nBusObjInterfaces;
 using System.Xml;

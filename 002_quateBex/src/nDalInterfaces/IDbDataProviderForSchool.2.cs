@@ -7,7 +7,6 @@
 using System.Data;
 
 using quateBex.nBusObjInterfaces.nSchool;
-using BPDataProvider;
 
 namespace quateBex.nDalInterfaces
 {

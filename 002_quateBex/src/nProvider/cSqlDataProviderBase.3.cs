@@ -19,7 +19,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
-using clConn.nConn;
 using quateBex.nBusObjInterfaces.nCommon;
 using quateBex.nBusObjInterfaces.nEnrollmentContract;
 using quateBex.nBusObjInterfaces.nLti;

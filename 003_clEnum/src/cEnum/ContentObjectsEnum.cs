@@ -1,0 +1,8 @@
+namespace clEnum.cEnum
+{
+    public enum ContentObjectsEnum
+    {
+        Album = 250,
+        Photo = 1
+    }
+}
