@@ -4,7 +4,6 @@ using System.Data.SqlTypes;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
-using clEnum.nEnum;
 using quateBex.nBusObjInterfaces.nAdmissionsChecklist;
 using System.Data.Common;
 using System.Collections.Generic;

@@ -12,7 +12,6 @@ using System.Data.Odbc;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using clEnum.nPushpage;
 
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nGradeBook;

@@ -13,11 +13,9 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using System.Xml;
-using clEnum.nCommon;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using quateBex.nBusObjInterfaces.nAcademics;
 using quateBex.nDalInterfaces;
-using clEnum.nAdmissions;
 
 namespace quateBex {
     /// <summary>

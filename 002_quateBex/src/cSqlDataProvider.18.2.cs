@@ -21,6 +21,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nNotification;
 using quateBex.nBusObjInterfaces.nSearch;
+using clEnum;
 
 
 namespace quateBex

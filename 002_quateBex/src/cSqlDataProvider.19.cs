@@ -14,15 +14,9 @@ using System.Diagnostics.CodeAnalysis;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using quateBex.nProvider;
 using quateBex.nDalInterfaces;
-using clEnum.nPage;
-using clEnum.nWebService;
 using System.Xml;
 using System.Web;
-using clEnum.nAuthorization;
 using clEnum;
-using clEnum.nCM;
-using clEnum.nAthletics;
-using clEnum.nMobile;
 using System.Data.Common;
 
 namespace quateBex

@@ -14,14 +14,12 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clEnum.nMessage;
 using quateBex.nDalInterfaces;
 using clEnum;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Xml;
 using System.Xml.Schema;
-using clEnum.nSecurity;
 using System.Data.SqlTypes;
 using System.Web.SessionState;
 namespace quateBex

@@ -317,7 +317,7 @@ namespace quateBex
 
                 // The content id is fixed to the Download module value, which ties this category
                 // to downloads rather than to whatever the caller chooses.
-                _db.AddInParameter(comm, "@content_id", DbType.Int32, Convert.ToInt32(cModuleEnum.Download));
+                _db.AddInParameter(comm, "@content_id", DbType.Int32, Convert.ToInt32(cEnum.ContentEnum.Download));
 
                 _db.AddOutParameter(comm, "@return_id", DbType.Int32, 4);
                 _db.ExecuteNonQuery(comm);
@@ -334,7 +334,7 @@ namespace quateBex
             {
                 _db.AddInParameter(comm, "@school_id", DbType.Int32, this.SchoolId);
                 _db.AddInParameter(comm, "@group_id", DbType.Int32, groupId);
-                _db.AddInParameter(comm, "@content_id", DbType.Int32, Convert.ToInt32(cModuleEnum.Download));
+                _db.AddInParameter(comm, "@content_id", DbType.Int32, Convert.ToInt32(cEnum.ContentEnum.Download));
                 _db.AddInParameter(comm, "@last_modify_user_id", DbType.Int32, loggedInUserId);
                 return _db.ExecuteReader(comm);
             }
@@ -594,7 +594,7 @@ namespace quateBex
 
                 // The content id is fixed to the Link module value, matching LinkCategoryDelete
                 // below.
-                _db.AddInParameter(comm, "@content_id", DbType.Int32, Convert.ToInt32(cModuleEnum.Link));
+                _db.AddInParameter(comm, "@content_id", DbType.Int32, Convert.ToInt32(cEnum.ContentEnum.Link));
 
                 _db.AddOutParameter(comm, "@return_id", DbType.Int32, 4);
                 _db.ExecuteNonQuery(comm);
@@ -613,7 +613,7 @@ namespace quateBex
             {
                 _db.AddInParameter(comm, "@school_id", DbType.Int32, this.SchoolId);
                 _db.AddInParameter(comm, "@group_id", DbType.Int32, categoryId);
-                _db.AddInParameter(comm, "@content_id", DbType.Int32, Convert.ToInt32(cModuleEnum.Link));
+                _db.AddInParameter(comm, "@content_id", DbType.Int32, Convert.ToInt32(cEnum.ContentEnum.Link));
                 _db.AddInParameter(comm, "@last_modify_user_id", DbType.Int32, loggedInUserId);
                 return _db.ExecuteReader(comm);
             }

@@ -16,7 +16,6 @@ using System.Xml;
 
 using quateBex.nBusObjInterfaces.nPageEngine;
 
-using clEnum.DB;
 
 namespace quateBex
 {

@@ -2,7 +2,6 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using clEnum.nEnum;
 using clEnum.cEnum;
 #endregion
 namespace quateBex.nDalInterfaces {

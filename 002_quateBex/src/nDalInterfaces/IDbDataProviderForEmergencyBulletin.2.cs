@@ -1,7 +1,6 @@
 #region Namespace/USING directives
 using System;
 using System.Data;
-using clEnum.nEnum;
 using clEnum.cEnum;
 using quateBex.nBusObjInterfaces.nEmergencyBulletin;
 #endregion

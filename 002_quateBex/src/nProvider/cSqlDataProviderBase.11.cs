@@ -11,7 +11,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clEnum.nEnums;
 using quateBex.nBusObjInterfaces.nAdmProfileSettings;
 using quateBex.nBusObjInterfaces.nMedical;
 using quateBex.nBusObjInterfaces.nFinancials;

@@ -661,7 +661,7 @@ namespace quateBex.nProvider
                 medication.MedicationLocationId = _db.GetParameterValueOrDefault<int>(cmd, "@medication_location_id");
                 medication.Dosage = _db.GetParameterValueOrDefault<string>(cmd, "@dosage");
                 medication.DosageFrequencyPerDay = _db.GetParameterValueOrDefault<int?>(cmd, "@dosage_frequency_per_day");
-                medication.DosageFrequencyCode = _db.GetParameterValueOrDefault<int>(cmd, "@dosage_frequency_code");
+                medication.DosageFrequencyCode = _db.GetParameterValueOrDefault<cEnum.StudentMedicationDosageFrequencies>(cmd, "@dosage_frequency_code");
                 medication.DosageMonday = _db.GetParameterValueOrDefault<bool>(cmd, "@dosage_monday");
                 medication.DosageTuesday = _db.GetParameterValueOrDefault<bool>(cmd, "@dosage_tuesday");
                 medication.DosageWednesday = _db.GetParameterValueOrDefault<bool>(cmd, "@dosage_wednesday");
@@ -706,8 +706,8 @@ namespace quateBex.nProvider
                 _db.AddOutParameter(cmd, "@student_id", DbType.Int32, 4);
                 _db.AddOutParameter(cmd, "@student_name", DbType.String, 100);
                 _db.AddOutParameter(cmd, "@date", DbType.Date, 4);           
-                ((SqlDatabase)_db).AddOutParameter(cmd, "@time_in", SqlDbType.Time, 3);
-                ((SqlDatabase)_db).AddOutParameter(cmd, "@time_out", SqlDbType.Time, 3);
+                ((SqlDatabase)_db.Database).AddOutParameter(cmd, "@time_in", SqlDbType.Time, 3);
+                ((SqlDatabase)_db.Database).AddOutParameter(cmd, "@time_out", SqlDbType.Time, 3);
                 _db.AddOutParameter(cmd, "@medical_visit_type", DbType.String, 50);
                 _db.AddOutParameter(cmd, "@medical_visit_reason", DbType.String, 50);
                 _db.AddOutParameter(cmd, "@medical_visit_outcome", DbType.String, 50);

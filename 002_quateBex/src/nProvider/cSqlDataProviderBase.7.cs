@@ -14,7 +14,6 @@ using System.Data.SqlClient;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using clEnum.nEnum;
 
 using quateBex;
 using quateBex.nDalInterfaces;

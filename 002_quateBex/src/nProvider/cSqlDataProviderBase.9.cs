@@ -17,7 +17,6 @@ using quateBex.nBusObjInterfaces.nGroups;
 using quateBex.nBusObjInterfaces.nVenue;
 using quateBex.nBusObjInterfaces.nFinancials;
 using quateBex.nDalInterfaces;
-using clEnum.nCmb;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using clEnum;
 

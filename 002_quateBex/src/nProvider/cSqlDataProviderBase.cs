@@ -26,7 +26,6 @@ using IAdmChecklistItem = quateBex.nBusObjInterfaces.nAdmissionsChecklist.IAdmCh
 using clConn.nConn;
 using System.Data.Common;
 using clEnum;
-using clEnum.nEnum;
 #endregion
 
 namespace quateBex.nProvider
