@@ -14,7 +14,5 @@ namespace quateBex.nBusObjInterfaces.nCCProcessing
         int ExpiryMonth { get; set; }
         int ExpiryYear { get; set; }
 
-
-        string CardHolderName { get; set; }
     }
 }

@@ -16,5 +16,8 @@ namespace quateBex.nBusObjInterfaces.nCCProcessing
         string CardNumber { get; set; }
         int ExpiryMonth { get; set; }
         int ExpiryYear { get; set; }
+
+        string FirstName { get; set; }
+        string LastName { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using quateBex.nBusObjs.nEnrollmentContract;
 using quateBex.nBusObjInterfaces.nEnrollmentContract;
 
 namespace quateBex.nBusObjInterfaces.nEnrollmentContract
@@ -92,8 +93,6 @@ namespace quateBex.nBusObjInterfaces.nEnrollmentContract
         string Suffix { get; set; }
 
         bool IsAccepted { get; set; }
-
-		int KeyId { get; set; }
     }
     
     public interface IContractType : IBaseObj

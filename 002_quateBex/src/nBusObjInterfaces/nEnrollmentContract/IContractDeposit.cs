@@ -18,6 +18,8 @@ namespace quateBex.nBusObjInterfaces.nEnrollmentContract
 		string ShortDescription { get; set; }
 
 		string DisplayDescription { get; set; }
+
+		int GradeLevel { get; set; }
 	}
 
 }

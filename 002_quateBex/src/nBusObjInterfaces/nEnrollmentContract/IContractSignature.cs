@@ -34,5 +34,7 @@ namespace quateBex.nBusObjInterfaces.nEnrollmentContract
 		string Suffix { get; set; }
 
 		bool IsAccepted { get; set; }
+
+		int ContractId { get; set; }
 	}
 }

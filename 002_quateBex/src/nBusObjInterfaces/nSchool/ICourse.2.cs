@@ -210,15 +210,5 @@ namespace quateBex.nBusObjInterfaces.nSchool
         /// An XML that describe tied course ids
         /// </summary>
         string TiedCourseListXml { get; set; }
-
-		int? NumSectionMin { get; set; }
-
-		int? NumSectionTarget { get; set; }
-
-		int? NumSectionMax { get; set; }
-
-		int? NumEnrollmentTarget { get; set; }
-
-		string PrerequisiteListXml { get; }
     }
 }
