@@ -25,7 +25,6 @@ using quateBex.nDalInterfaces;
 
 using clEnum;
 
-using Pelritor.Classes;
 
 using cPelritor.Base;
 

@@ -44,7 +44,6 @@ using clEnum.nContentManagement;
 using clEnum.nBusObjInterfaces.nJSON;
 using clEnum.nDMS;
 using clEnum.nBusObjInterfaces.nContentManagement;
-using Newtonsoft.Json.Linq;
 using clEnum.nODS;
 
 namespace quateBex

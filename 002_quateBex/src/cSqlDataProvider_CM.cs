@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.Common;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nTable;
-using Interfaces.Campus.Core;
 using quateBex.nDalInterfaces;
 using System.Web;
 namespace quateBex

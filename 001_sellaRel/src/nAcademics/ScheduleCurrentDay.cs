@@ -14,8 +14,6 @@ using quateBex.nBusObjInterfaces;
 using sellaRel.nBlExceptions;
 using System.Web.Caching;
 
-using CrocodocAPI;
-using Crocodoc.DotNet.Models;
 
 #endregion
 

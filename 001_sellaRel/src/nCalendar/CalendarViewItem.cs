@@ -9,7 +9,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces.nCalendar;
 using System;
 using System.Runtime.Serialization;
-using Scrypt;
 
 namespace sellaRel.nCalendar
 {

@@ -14,7 +14,6 @@ using quateBex;
 using System.Data; 
 using quateBex.nDalInterfaces; 
 using System.Xml; 
-using System.Windows.Forms; 
 using System.Globalization; 
 using System.Configuration; 
 using clFileUtils.nLocal; 

@@ -5,7 +5,6 @@
  * in Id and only then update the attachment.
  */
 using System.Collections.Generic;
-using Eltelix.AppFx.Server;
 using quateBex;
 using sellaRel.nBlExceptions;
 

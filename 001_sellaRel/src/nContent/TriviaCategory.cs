@@ -11,7 +11,6 @@ using sellaRel.nCommon;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nContent;
 using quateBex.nDalInterfaces;
-using Eltelix.AppFx.Server;
 using sellaRel;
 using quateBex;
 using sellaRel.nBlExceptions;

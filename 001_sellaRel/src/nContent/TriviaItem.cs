@@ -17,7 +17,6 @@ using System.IO;
 using System.Drawing.Imaging;
 using System.Diagnostics.CodeAnalysis;
 
-using Eltelix.AppFx.Server;
 using sellaRel;
 using sellaRel.nCommon;
 using quateBex;

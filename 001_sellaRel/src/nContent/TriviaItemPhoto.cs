@@ -3,7 +3,6 @@
  * large dimensions. TriviaItem's save fills Pk with the question id and then either deletes the
  * photo by LargeFileName or saves all of these fields.
  */
-using Eltelix.AppFx.Server;
 using sellaRel;
 using quateBex;
 

@@ -12,7 +12,6 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nContent;
 using System.Collections.Generic;
 using System.Configuration;
-using Eltelix.AppFx.Server;
 using sellaRel.nBlExceptions;
 using System.Data;
 using System.IO;

@@ -12,7 +12,6 @@ using System.Xml;
 using sellaRel.nAttachments;
 using sellaRel.nTools;
 using NLog;
-using Scrypt;
 using sellaRel.nClientAccess;
 using sellaRel.nExceptionTracker;
 using quateBex.nBusObjInterfaces;

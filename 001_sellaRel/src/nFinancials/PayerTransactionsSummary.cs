@@ -16,7 +16,6 @@ using quateBex.nBusObjInterfaces.nFinancials;
 using sellaRel.nAttachments;
 using sellaRel.nTools;
 using NLog;
-using Scrypt;
 using sellaRel.nClientAccess;
 using sellaRel.nExceptionTracker;
 

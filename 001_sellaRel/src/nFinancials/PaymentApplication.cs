@@ -14,7 +14,6 @@ using quateBex.nDalInterfaces;
 using sellaRel.nAttachments;
 using sellaRel.nTools;
 using NLog;
-using Scrypt;
 using sellaRel.nClientAccess;
 using sellaRel.nExceptionTracker;
 using sellaRel.nBlExceptions;

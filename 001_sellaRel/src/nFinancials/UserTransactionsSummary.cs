@@ -13,7 +13,6 @@ using quateBex.nBusObjInterfaces.nFinancials;
 using sellaRel.nAttachments;
 using sellaRel.nTools;
 using NLog;
-using Scrypt;
 using sellaRel.nClientAccess;
 using sellaRel.nExceptionTracker;
 

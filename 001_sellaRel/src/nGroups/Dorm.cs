@@ -25,7 +25,6 @@ using quateBex.Schema;
 using quateBex.Schema.nPlugIn;
 using clEnum.nServices;
 using DDay.iCal;
-using DDay.iCal.Serialization.iCalendar;
 using quateBex.Linq;
 using sellaRel.nGroups.nLMS.Caliper;
 using clEnum.nOrganization;

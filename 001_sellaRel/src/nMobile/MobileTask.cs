@@ -24,7 +24,6 @@ using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nMobile;
-using System.Windows.Forms;
 
 
 

@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Data;
-using Eltelix.AppFx.XmlTypes;
 using System.Runtime.Serialization;
 
 using quateBex;

@@ -8,7 +8,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Eltelix.AppFx.XmlTypes;
 using System.Runtime.Serialization;
 
 using quateBex;

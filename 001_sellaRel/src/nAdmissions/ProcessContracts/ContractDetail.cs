@@ -13,7 +13,6 @@ using sellaRel.nAccountConfig;
 using System.Web.UI;
 
 using sellaRel.nEnrollmentContract.ContractDocuments;
-using Eltelix.AppFx.BBPay.WebServices;
 using quateBex.nBusObjInterfaces.nAdmissions;
 
 namespace sellaRel.nAdmissions.ProcessContracts

@@ -5,7 +5,6 @@
  * value-type fields are nullable so they can be left unset. The DateTime fields are not nullable,
  * so an absent date still has to be held as some DateTime value.
  */
-using Telvovex.PortalCore.Entities;
 using clEnum;
 using System;
 using clConn.Serialization;

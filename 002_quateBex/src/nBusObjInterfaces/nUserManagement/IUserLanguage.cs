@@ -1,7 +1,6 @@
 /*
  * Contract for one language entry: its own id, a language id and value_name text.
  */
-using Telvovex.PortalCore.Entities;
 
 namespace quateBex.nBusObjInterfaces.nUserManagement
 {

@@ -2,7 +2,6 @@
  * Internal contract for a compact person row (id, name variants, grad year, thumbnail file name),
  * visible only inside this assembly.
  */
-using Telvovex.PortalCore.Entities;
 
 namespace quateBex.nBusObjInterfaces.nUserManagement
 {

@@ -3,7 +3,6 @@
  * read-only XML string of rooms.
  */
 using System.Collections.Generic;
-using Telvovex.PortalCore.Entities;
 using clEnum;
 
 namespace quateBex.nBusObjInterfaces.nVenue

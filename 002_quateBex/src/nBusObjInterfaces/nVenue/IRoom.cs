@@ -3,7 +3,6 @@
  * offering id, level and room type id stay nullable. Capacity is kept as text rather than a
  * number.
  */
-using Telvovex.PortalCore.Entities;
 using clEnum;
 
 namespace quateBex.nBusObjInterfaces.nVenue
