@@ -20,10 +20,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 
 using quateBex.nDalInterfaces;
 
-using quateBex.nAploDalInterfaces;
-using quateBex.nBusObjInterfaces.nLogManager;
 
-using quateBex.nBusObjInterfaces.nGradingRubric;
 using clEnum;
 
 namespace quateBex

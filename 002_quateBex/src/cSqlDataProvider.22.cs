@@ -17,26 +17,11 @@ namespace quateBex
     using System.Diagnostics.CodeAnalysis;
     using System.Xml.Serialization;
     using quateBex.nBusObjInterfaces.nAcademics;
-    using quateBex.nBusObjInterfaces.nAdmin;
     using quateBex.nBusObjInterfaces.nCommon;
-    using quateBex.nBusObjInterfaces.nCommonSchool;
     using quateBex.nBusObjInterfaces.nContent;
-    using quateBex.nBusObjInterfaces.nContentManager;
-    using quateBex.nBusObjInterfaces.nDownload;
-    using quateBex.nBusObjInterfaces.nEnum;
-    using quateBex.nBusObjInterfaces.nGetList;
-    using quateBex.nBusObjInterfaces.nIParent;
-    using quateBex.nBusObjInterfaces.nIParent.nHomeWork;
-    using quateBex.nBusObjInterfaces.nIParent.nProfile;
-    using quateBex.nBusObjInterfaces.nIParent.nStudents;
     using nDalInterfaces;
     using nProvider;
-    using quateBex.nBusObjInterfaces.nLowLevelUtility;
-    using quateBex.nBusObjInterfaces.nNews;
-    using quateBex.nBusObjInterfaces.nAnnouncement;
-    using quateBex.nBusObjInterfaces.nForms;
     using quateBex.nBusObjInterfaces;
-    using quateBex.nBusObjInterfaces.nRegister;
     using System.Data.SqlTypes;
     using quateBex.nBusObjInterfaces.nFinancials;
 

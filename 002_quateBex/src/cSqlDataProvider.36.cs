@@ -14,11 +14,9 @@ using System.Data.Common;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using quateBex.nBusObj;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
-using quateBex.nBusObjInterfaces.nControls;
 using System.Xml;
 
 namespace quateBex

@@ -16,9 +16,7 @@ using System.Diagnostics.CodeAnalysis;
 using quateBex.nDalInterfaces;
 using clEnum;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using quateBex.nExceptions;
 
-using quateBex.nBusObjInterfaces.nMobileManagement;
 using quateBex.nBusObjInterfaces.nUserManagement;
 
 

@@ -15,11 +15,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using clEnum;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
-using quateBex.nBusObjInterfaces.nEducationSearch;
-using quateBex.nBusObjInterfaces.nMessageBoard;
-using quateBex.nBusObjInterfaces.nCommunication;
-using quateBex.nBusObjInterfaces.nReceivedEmailNotification;
-using quateBex.nEducation;
 
 namespace quateBex
 {
@@ -542,5 +537,11 @@ namespace quateBex
             }
         }
 
+
+        public int StudentRegister(int ModifyUserId, nBusObjInterfaces.nUserManagement.IUserExtended user)
+        {
+
+            return 0;
+        }
     }
 }

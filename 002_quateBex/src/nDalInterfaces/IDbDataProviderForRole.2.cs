@@ -6,7 +6,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Web;
-using quateBex.nDalParams;
 using clEnum;
 
 namespace quateBex.nDalInterfaces

@@ -7,8 +7,6 @@ using System.Data.SqlClient;
 using clEnum;
 using System.Web;
 
-using quateBex.nDalBase;
-using quateBex.nDalParams;
 
 namespace quateBex.nDalInterfaces
 {

@@ -5,7 +5,6 @@
  * address fields repeat those of IRecurringPaymentAddress on the same record.
  */
 using System;
-using quateBex.nBusObjs;
 
 namespace quateBex.nBusObjInterfaces.nCCProcessing
 {
@@ -47,5 +46,9 @@ namespace quateBex.nBusObjInterfaces.nCCProcessing
         /// IRecurringPaymentCc.
         /// </summary>
         string ExpirationYyyyMm { get; set; }
+
+        string FirstName { get; set; }
+
+        string LastName { get; set; }
     }
 }

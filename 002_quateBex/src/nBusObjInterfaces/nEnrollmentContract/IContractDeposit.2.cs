@@ -1,5 +1,4 @@
 using System;
-using quateBex.nBusObjs.nEnrollmentContract;
 using quateBex.nBusObjInterfaces.nEnrollmentContract;
 
 namespace quateBex.nBusObjInterfaces.nEnrollmentContract
@@ -93,6 +92,8 @@ namespace quateBex.nBusObjInterfaces.nEnrollmentContract
         string Suffix { get; set; }
 
         bool IsAccepted { get; set; }
+
+		int KeyId { get; set; }
     }
     
     public interface IContractType : IBaseObj
