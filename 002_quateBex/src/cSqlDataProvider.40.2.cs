@@ -46,7 +46,7 @@ namespace quateBex
         _db.AddInParameter(cmd, "@student_id", DbType.Int32, visit.StudentId);
         _db.AddInParameter(cmd, "@date", DbType.Date, visit.Date);
 
-        var db = _db as Microsoft.Practices.EnterpriseLibrary.Data.Sql.SqlDatabase;
+        var db = _db.Database as Microsoft.Practices.EnterpriseLibrary.Data.Sql.SqlDatabase;
         db.AddInParameter(cmd, "@time_in", SqlDbType.Time, visit.TimeIn);
         db.AddInParameter(cmd, "@time_out", SqlDbType.Time, visit.TimeOut);
 
@@ -73,7 +73,7 @@ namespace quateBex
         _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
         _db.AddInOutParameter(cmd, "@id", DbType.Int32, medicalVisitNote.Id);
         _db.AddInParameter(cmd, "@medical_visit_id", DbType.Int32, medicalVisitNote.MedicalVisitId);
-        var db = _db as Microsoft.Practices.EnterpriseLibrary.Data.Sql.SqlDatabase;
+        var db = _db.Database as Microsoft.Practices.EnterpriseLibrary.Data.Sql.SqlDatabase;
         db.AddInParameter(cmd, "@time_out", SqlDbType.Time, medicalVisitNote.TimeOut);
         _db.AddInParameter(cmd, "@notes", DbType.String, medicalVisitNote.NotesEncrypted);
         _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUser);

@@ -780,9 +780,5 @@ namespace quateBex
             }
         }
         #endregion
-
-
-        // Database that every command is built on and run against; each constructor sets it once.
-        protected Database _db;
     }
 }

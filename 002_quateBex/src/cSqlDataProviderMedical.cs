@@ -333,8 +333,8 @@ namespace quateBex
                 _db.AddOutParameter(cmd, "@student_id", DbType.Int32, 4);
                 _db.AddOutParameter(cmd, "@student_name", DbType.String, 100);
                 _db.AddOutParameter(cmd, "@date", DbType.Date, 4);           
-                ((SqlDatabase)_db).AddOutParameter(cmd, "@time_in", SqlDbType.Time, 3);
-                ((SqlDatabase)_db).AddOutParameter(cmd, "@time_out", SqlDbType.Time, 3);
+                ((SqlDatabase)_db.Database).AddOutParameter(cmd, "@time_in", SqlDbType.Time, 3);
+                ((SqlDatabase)_db.Database).AddOutParameter(cmd, "@time_out", SqlDbType.Time, 3);
                 _db.AddOutParameter(cmd, "@medical_visit_type", DbType.String, 50);
                 _db.AddOutParameter(cmd, "@medical_visit_reason", DbType.String, 50);
                 _db.AddOutParameter(cmd, "@medical_visit_outcome", DbType.String, 50);

@@ -18,7 +18,6 @@ using quateBex.nDalInterfaces.nAdmissions;
 using sellaRel.nTools;
 using System.Data.Common;
 using System.Globalization;
-using clCommon.dbProvider;
 
 namespace sellaRel.nAdmissions
 {

@@ -15,7 +15,6 @@ using Newtonsoft.Json;
 using System;
 using System.Linq;
 using System.Runtime.Serialization;
-using clConn;
 using clEnum;
 
 /* quateBex abbreviations:

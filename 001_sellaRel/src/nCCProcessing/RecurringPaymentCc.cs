@@ -20,7 +20,6 @@ using quateBex.nDalInterfaces.nCCProcessing;
 using sellaRel.nCCProcessing;
 using clCCProcessing.nGateway;
 using clCCProcessing.nUtils;
-using clConn;
 using sellaRel.nSchool;
 
 namespace sellaRel.nCCProcessing {

@@ -27,7 +27,6 @@ using System.IO;
 using System.Globalization;
 using sellaRel.nBlExceptions;
 using clCCProcessing.nUtils;
-using clConn;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using Newtonsoft.Json;

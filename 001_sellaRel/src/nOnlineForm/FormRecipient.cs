@@ -7,7 +7,6 @@ using System.Xml.Linq;
 using System.Collections.Generic;
 using System.Linq;
 using quateBex.nDalInterfaces;
-using clGlobal;
 using clEnum;
 
 namespace sellaRel.nOnlineForm

@@ -17,7 +17,6 @@ using System.Runtime.Serialization;
 using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nOnlineForm;
-using clGlobal;
 using clEnum;
 
 

@@ -23,8 +23,6 @@ using quateBex.SPBase;
 using quateBex.nDalInterfaces;
 using clEnum;
 using quateBex.nBusObjInterfaces;
-using clGlobal;
-using clGlobal.Validation;
 using quateBex.nBusObjInterfaces.nOnlineForm;
 
 namespace sellaRel.nOnlineSignup

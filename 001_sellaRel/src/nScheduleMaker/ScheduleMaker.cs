@@ -19,7 +19,6 @@ using System.Xml;
 using sellaRel.nSchedule;
 using quateBex.nBusObjInterfaces;
 using clEnum;
-using clUtility.Web;
 using System.Xml.Schema;
 
 namespace sellaRel.nScheduleMaker

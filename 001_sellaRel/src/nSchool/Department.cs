@@ -18,7 +18,6 @@ using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using Newtonsoft.Json;
 using clEnum;
-using clConn.nConn;
 using quateBex.nBusObjInterfaces;
 
 namespace sellaRel.nSchool

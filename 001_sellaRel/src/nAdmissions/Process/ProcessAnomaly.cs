@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
-using clUtility;
 using clSharedServices;
 using clCache;
 using Eltelix.AppFx.BBPay.ServiceProxy;

@@ -5,7 +5,6 @@ using quateBex;
 using clSiteUtilities;
 using clCBO;
 using clEnum;
-using nUtility;
 using nContext;
 /*
  * Holds one link entry for a newsletter page, with an optional image and a new-window flag. It
