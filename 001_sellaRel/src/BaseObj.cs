@@ -878,7 +878,39 @@ namespace sellaRel
 
         #endregion
 
+        #region Load Helpers
+        /// <summary>
+        /// Fills a list of T from a data reader the way cCBO.FillList does; the subclasses call it
+        /// unqualified.
+        /// </summary>
+        protected static cList<T> FillList<T>(IDataReader dr)
+        {
+            return cCBO.FillList<T>(dr);
+        }
+
+        /// <summary>Fills one T from a data reader the way cCBO.FillType does.</summary>
+        protected static T FillType<T>(IDataReader dr) where T : class
+        {
+            return cCBO.FillType<T>(dr);
+        }
+        #endregion
+
         #region Repository Item Retrieval
+        /// <summary>
+        /// The text the repository browser shows for this object; a subclass with a better name
+        /// overrides it (User shows its display name).
+        /// </summary>
+        public virtual string RepoBrowserDisplay()
+        {
+            return ToString();
+        }
+
+        /// <summary>The repository browser's tooltip; by default the display text itself.</summary>
+        public virtual string RepoBrowserTooltip()
+        {
+            return RepoBrowserDisplay();
+        }
+
 
         /// <summary>
         /// Returns a List of Repository items which are stored specifically in the other-vendor data area.

@@ -11,31 +11,12 @@ using System;
 using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using quateBex.nBusObjInterfaces.nAccess;
-using quateBex.nBusObjInterfaces.nAddressContact;
-using quateBex.nBusObjInterfaces.nAffinity;
-using quateBex.nBusObjInterfaces.nAnnouncement;
-using quateBex.nBusObjInterfaces.nAssessment;
-using quateBex.nBusObjInterfaces.nAssignment;
 using quateBex.nBusObjInterfaces.nAthletics;
 using quateBex.nBusObjInterfaces.nCalendar;
-using quateBex.nBusObjInterfaces.nCommunication;
 using quateBex.nBusObjInterfaces.nContent;
-using quateBex.nBusObjInterfaces.nDataExchange;
-using quateBex.nBusObjInterfaces.nFinancial;
-using quateBex.nBusObjInterfaces.nGrading;
-using quateBex.nBusObjInterfaces.nLibrary;
-using quateBex.nBusObjInterfaces.nMarketing;
-using quateBex.nBusObjInterfaces.nMessaging;
-using quateBex.nBusObjInterfaces.nPeople;
-using quateBex.nBusObjInterfaces.nPerformance;
 using quateBex.nBusObjInterfaces.nPortal;
 using quateBex.nBusObjInterfaces.nSchedule;
 using quateBex.nBusObjInterfaces.nSecurity;
-using quateBex.nBusObjInterfaces.nTransfer;
-using quateBex.nBusObjInterfaces.nUserDocument;
-using quateBex.nBusObjInterfaces.nUserMessage;
-using quateBex.nBusObjInterfaces.nWidget;
 using quateBex.nDalInterfaces;
 using clEnum;
 
@@ -709,5 +690,22 @@ namespace quateBex
             }
         }
 
+
+        /// <summary>
+        /// On add/edit sport, this would be use to render teams to that sport
+        /// </summary>
+        public IDataReader TeamsGet(int loggedInUserId, string schoolYearLabel, int ignorePublish)
+        {
+            // Teams together with their sports for one school year through ws_teams_and_sports.
+            // ignorePublish is bound as Int32, so the caller passes a numeric flag rather than a
+            // bool.
+            using (DbCommand _cmd = _db.GetStoredProcCommand("dbo.ws_teams_and_sports"))
+            {
+                _db.AddInParameter(_cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(_cmd, "@school_year_label", DbType.String, schoolYearLabel);
+                _db.AddInParameter(_cmd, "@ignore_publish", DbType.Int32, ignorePublish);
+                return _db.ExecuteReader(_cmd);
+            }
+        }
     }
 }

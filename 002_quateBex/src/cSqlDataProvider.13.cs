@@ -26,7 +26,6 @@ using quateBex.nDalInterfaces;
 using clEnum;
 
 
-using cPelritor.Base;
 
 namespace quateBex
 {

@@ -12,13 +12,9 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using quateBex.nInterfaces;
-using quateBex.nException;
-using quateBex.nBusObjInterfaces.nAuthorization;
 using quateBex.nBusObjInterfaces.nSecurity;
 using clEnum.nAuthorization;
 using clEnum.nCm;
-using clUtility;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml;
 using quateBex.nProvider;
@@ -26,11 +22,9 @@ using clEnum;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nCalendar;
 using clEnum.nSecurity;
-using cnDataProvider;
 using clEnum.nAthletics;
 using clEnum.nUser;
 using quateBex.nBusObjInterfaces.nAthletics;
-using quateBex.nBusObjInterfaces.nUser;
 
 namespace quateBex
 {

@@ -3,10 +3,8 @@ using System.Data;
 using System.Data.Common;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nGradeBook;
-using quateBex.nParameters;
 using System.Data.SqlTypes;
 using clEnum;
-using clConn;
 
 namespace quateBex {
     /// <summary>

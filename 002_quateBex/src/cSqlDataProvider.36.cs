@@ -14,15 +14,9 @@ using System.Data.Common;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using quateBex.nBusObj;
 using quateBex.nDalInterfaces;
-using clConn.SSDB;
-using clUtility;
-using clUtility.nGrading;
-using clUtility.nWindow;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
-using quateBex.nBusObjInterfaces.nControls;
 using System.Xml;
 
 namespace quateBex

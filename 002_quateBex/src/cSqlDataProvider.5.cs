@@ -12,15 +12,9 @@ using System.Data.SqlClient;
 using System.Data.Common;
 using IO = System.IO;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clConn;
 using clEnum;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
-using quateBex.nBusObjInterfaces.nEducationSearch;
-using quateBex.nBusObjInterfaces.nMessageBoard;
-using quateBex.nBusObjInterfaces.nCommunication;
-using quateBex.nBusObjInterfaces.nReceivedEmailNotification;
-using quateBex.nEducation;
 
 namespace quateBex
 {
@@ -543,5 +537,11 @@ namespace quateBex
             }
         }
 
+
+        public int StudentRegister(int ModifyUserId, nBusObjInterfaces.nUserManagement.IUserExtended user)
+        {
+
+            return 0;
+        }
     }
 }

@@ -12,43 +12,14 @@ using System.Data;
 using System.Data.Common;
 using System.Xml;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using clConn;
 using clEnum;
-using clUtility;
 using quateBex.nBusObjInterfaces.nGroups;
-using clUtility.nExceptions;
 using quateBex.nDalInterfaces;
-using quateBex.nDalInterfaces.nGroups;
-using quateBex.nDalInterfaces.nAccess;
 using quateBex.nBusObjInterfaces.nSecurity;
-using quateBex.nDalInterfaces.nSecurity;
 using quateBex.nBusObjInterfaces;
-using quateBex.nDalInterfaces.nAttendance;
 using quateBex.nBusObjInterfaces.nAttendance;
-using quateBex.nDalInterfaces.nCalendar;
 using quateBex.nBusObjInterfaces.nCalendar;
-using quateBex.nDalInterfaces.nContent;
 using quateBex.nBusObjInterfaces.nContent;
-using quateBex.nBusObjInterfaces.nPools;
-using quateBex.nDalInterfaces.nRegistration;
-using quateBex.nDalInterfaces.nAssignmentCenter;
-using quateBex.nBusObjInterfaces.nAssignmentCenter;
-using quateBex.nBusObjInterfaces.nSocial;
-using quateBex.nDalInterfaces.nGradeBook;
-using quateBex.nDalInterfaces.nAdvanced;
-using quateBex.nDalInterfaces.nFormsCommerce;
-using quateBex.nDalInterfaces.nDataDirect;
-using quateBex.nDalInterfaces.nSyllabus;
-using quateBex.nDalInterfaces.nDashboard;
-using quateBex.nDalInterfaces.nDiscussion;
-using quateBex.nBusObjInterfaces.nDashboard;
-using quateBex.nDalInterfaces.nRssReader;
-using quateBex.nDalInterfaces.nOnlineSignup;
-using quateBex.nDalInterfaces.nOnlineApplication;
-using quateBex.nDalInterfaces.nCategory;
-using quateBex.nDalInterfaces.nAdvertising;
-using quateBex.nDalInterfaces.nAutotask;
-using quateBex.nDalInterfaces.nSchoolAdministration;
 
 namespace quateBex
 {
@@ -710,6 +681,42 @@ namespace quateBex
             // one after the year and the one after the end item, get null because this viewer has
             // no value for them.
             return NewsItemsListCommon("dbo.vNewsPC", pLoggedInUserId, pSectionId, pAssociation, pIncludeGroups, pShowAllUserGroups, pGroupTypes, pOnlyShowPublic, pYear, null, pStartAtItem, pEndAtItem, null, pOnlyWithPhotos, startDate, endDate);
+        }
+
+        // Returns featured events for userId, optionally limited to a range of items. Each bound
+        // is added only when it has a value, so callers may pass none, one or both. For example,
+        // startAt 1 with endAt null sends only @start_at_item, and the procedure's own default
+        // decides the other bound.
+        public IDataReader EventsFeaturedGet(int userId, int? startAt, int? endAt)
+        {
+            using (DbCommand command = _db.GetStoredProcCommand("dbo.featured_events_get"))
+            {
+                this._db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
+                this._db.AddInParameter(command, "@user_id", DbType.Int32, userId);
+                if (startAt.HasValue)
+                    this._db.AddInParameter(command, "@start_at_item", DbType.Int32, startAt);
+                if (endAt.HasValue)
+                    this._db.AddInParameter(command, "@end_at_item", DbType.Int32, endAt);
+
+                return _db.ExecuteReader(command);
+            }
+        }
+
+        // Fetches featured news for loggedInUserId from featured_news_get. Either end of the item
+        // range may be null, and a null end is simply not bound. For example, startAt 1 with endAt
+        // null sends only @start_at_item = 1.
+        public IDataReader NewsFeaturedGet(int loggedInUserId, int? startAt, int? endAt) {
+            using (DbCommand cmd = _db.GetStoredProcCommand("dbo.featured_news_get")) {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                if (startAt != null) {
+                    _db.AddInParameter(cmd, "@start_at_item", DbType.Int32, startAt);
+                }
+                if (endAt != null) {
+                    _db.AddInParameter(cmd, "@end_at_item", DbType.Int32, endAt);
+                }
+                _db.AddInParameter(cmd, "@user_id", DbType.Int32, loggedInUserId);
+                return _db.ExecuteReader(cmd);
+            }
         }
     }
 }

@@ -14,18 +14,15 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using clEnum;
-using static clEnum.cEnum;
+using clEnum.cEnum;
 using quateBex.nProvider;
 using quateBex.nDalInterfaces;
 using System.Data.SqlClient;
 using System.Xml;
-using quateBex.nBusObjInterfaces.nPerformanceHistory;
-using quateBex.nBusObjInterfaces.nLogging;
 using quateBex.nBusObjInterfaces.nSchoolInfo;
 using Database = Microsoft.Practices.EnterpriseLibrary.Data.Database;
 using IDataReader = System.Data.IDataReader;
 using quateBex.nBusObjInterfaces;
-using clHelperClasses;
 using DbType = System.Data.DbType;
 
 namespace quateBex

@@ -9,9 +9,6 @@
  * serves both the manage list and the single-announcement edit view.
  */
 #region Imports
-using clUtility;
-using clUtility.nConstants;
-using clUtility.nUtility;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using clEnum;
 using quateBex.nDalInterfaces;
@@ -19,7 +16,6 @@ using System.Data.Common;
 using System.Data;
 using System.Data.SqlTypes;
 using System;
-using klExceptions;
 
 #endregion Imports
 
@@ -528,6 +524,21 @@ namespace quateBex
                 _db.AddInParameter(command, "@content_id", System.Data.DbType.Int32, (int)clEnum.cEnum.ContentEnum.VIDEO_CATEGORY);
                 _db.AddInParameter(command, "@category_id", System.Data.DbType.Int32, categoryId);
                 return _db.ExecuteReader(command);
+            }
+        }
+
+        /// <summary>
+        /// Retrieve an album log
+        /// </summary>
+        public IDataReader AlbumLogView(Int32 albumId)
+        {
+            // Only the school and album id are sent; the command carries no user id, unlike the
+            // other photo reads.
+            using (var cmd = _db.GetStoredProcCommand("dbo.vMediaAlbumLogView"))
+            {
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@album_id", DbType.Int32, albumId);
+                return _db.ExecuteReader(cmd);
             }
         }
     }

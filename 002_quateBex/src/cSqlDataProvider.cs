@@ -780,6 +780,5 @@ namespace quateBex
             }
         }
         #endregion
-
     }
 }

@@ -14,11 +14,7 @@ using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using nBusObjInterfaces = quateBex.nBusObjInterfaces;
 using System.Data.SqlTypes;
-using clConn;
 using quateBex.nDalInterfaces;
-using nBusObjClasses = quateBex.nBusObjClasses;
-using nBusObjInterfaces_old = quateBex.nBusObjInterfaces_old;
-using nBusObjClasses_old = quateBex.nBusObjClasses_old;
 
 
 namespace quateBex

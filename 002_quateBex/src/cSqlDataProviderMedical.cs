@@ -7,20 +7,11 @@ using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using System.Data.Common;
 using System.Data.SqlClient;
 
-using clCommon.nEnum;
-using cSysAlert.nAlertInterfaces;
-using clConn.nConnInterfaces;
 
 using quateBex;
 using quateBex.nDalInterfaces;
-using clBusObj;
-using clBusObj.nSecurity;
-using clConn;
 
-using clBusObjInterfaces.nMedical;
 using quateBex.nBusObjInterfaces.nMedical;
-using clCommon;
-using clCommon.nTable;
 
 namespace quateBex
 {
@@ -342,8 +333,8 @@ namespace quateBex
                 _db.AddOutParameter(cmd, "@student_id", DbType.Int32, 4);
                 _db.AddOutParameter(cmd, "@student_name", DbType.String, 100);
                 _db.AddOutParameter(cmd, "@date", DbType.Date, 4);           
-                ((SqlDatabase)_db).AddOutParameter(cmd, "@time_in", SqlDbType.Time, 3);
-                ((SqlDatabase)_db).AddOutParameter(cmd, "@time_out", SqlDbType.Time, 3);
+                ((SqlDatabase)_db.Database).AddOutParameter(cmd, "@time_in", SqlDbType.Time, 3);
+                ((SqlDatabase)_db.Database).AddOutParameter(cmd, "@time_out", SqlDbType.Time, 3);
                 _db.AddOutParameter(cmd, "@medical_visit_type", DbType.String, 50);
                 _db.AddOutParameter(cmd, "@medical_visit_reason", DbType.String, 50);
                 _db.AddOutParameter(cmd, "@medical_visit_outcome", DbType.String, 50);

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using quateBex;
-using clUtility;
 using System.Xml;
 using clEnum;
-using sellaRel.nHelpers;
 using System.Runtime.Serialization;
-using sellaRel.nAcademics.Assignments;
 
 namespace sellaRel.nAcademics
 {

@@ -10,10 +10,8 @@ using System.Runtime.Serialization;
 using quateBex;
 using quateBex.nDalInterfaces;
 using sellaRel.nBlExceptions;
-using clConn._data;
 using clEnum;
 using sellaRel.nAlumni;
-using sellaRel.nModuleContent;
 
 namespace sellaRel.nAcademics
 {

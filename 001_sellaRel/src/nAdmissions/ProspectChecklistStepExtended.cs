@@ -8,7 +8,6 @@ using quateBex.nDalInterfaces;
 using sellaRel.nAdmissions;
 using sellaRel.nBlExceptions;
 using clUtility = sellaRel.nTools.FileUtility;
-using cEnum = clEnum.cEnum;
 
 namespace sellaRel.nAdmissions
 {

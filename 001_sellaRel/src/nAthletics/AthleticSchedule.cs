@@ -32,7 +32,6 @@ using quateBex.nBusObjInterfaces.nAthletics;
 using clEnum.cEnum ;
 
 using sellaRel.nBlExceptions  ;
-using sellaRel.nUsers;
 using sellaRel.nGroups;
 using System.Web.Services;
 

@@ -15,6 +15,7 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nContent;
 using sellaRel.nBlExceptions;
 using sellaRel.nCommon;
+using System.Xml.XPath;
 
 namespace sellaRel.nContent
 {
@@ -76,6 +77,26 @@ namespace sellaRel.nContent
                 Expectations expectations = cCBO.FillType<Expectations>(reader);
                 return expectations;
             
+        }
+
+        // Members that only Expectations.2.cs had (that copy stays out of the build).
+        private string _AttachmentUrl;
+        public string AttachmentUrl
+        {
+            get
+            {
+                _AttachmentUrl = string.Empty;
+
+                if (!string.IsNullOrEmpty(this.Attachment))
+                {
+                    _AttachmentUrl = "/ftpimages/" + this.school_id + "/expectations/" + this.Attachment;
+                }
+                return _AttachmentUrl;
+            }
+            set
+            {
+                _AttachmentUrl = value;
+            }
         }
     }
 }

@@ -23,10 +23,8 @@ using sellaRel;
 using DDay.iCal;
 using NLog;
 using BaseObj = sellaRel.BaseObj;
-using cCBO = sellaRel.nCommon.cCBO;
-using cCrocodoc = sellaRel.nCommon.cCrocodoc;
+using cCBO = sellaRel.cCBO;
 using cDbProviderFactory = quateBex.nDalInterfaces.cDbProviderFactory;
-using cEnum = clEnum.cEnum;
 using BBPayServicesProxy =Eltelix.AppFx.BBPay.ServiceProxy;
 
 namespace sellaRel.nContent

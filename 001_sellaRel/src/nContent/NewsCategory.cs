@@ -23,6 +23,9 @@ using System.Configuration;
 using sellaRel.nBlExceptions;
 using sellaRel.nCommon;
 using sellaRel.nTools;
+using System.Data.SqlTypes;
+using System.Web.Services;
+using quateBex.nDalInterfaces;
 
 namespace sellaRel.nContent
 {
@@ -860,6 +863,12 @@ namespace sellaRel.nContent
             }
         }
 
+
+        // Members that only NewsCategory.2.cs had (that copy stays out of the build).
+        [DataMember]
+        [DALColumn("group_name")]
+        [WebApiNotExposed]
+        public string GroupName { get; set; }
     }
 
 }

@@ -10,11 +10,8 @@ using System.Runtime.Serialization;
 using quateBex;
 using clEnum;
 using quateBex.nDalInterfaces;
-using sellaRel.nAttachments;
 using sellaRel.nTools;
 using NLog;
-using sellaRel.nClientAccess;
-using sellaRel.nExceptionTracker;
 
 namespace sellaRel.nFinancials
 {

@@ -16,19 +16,14 @@ using quateBex.nDalInterfaces;
 using quateBex.Schema.nGroups;
 using clEnum.cEnum;
 using clEnum.nGroups.Report;
-using sellaRel.nIntegration.Moodle;
-using BLResults = sellaRel.nReports.nGroups.BLResults;
 using sellaRel.nTools;
-using sellaRel.nUtilities;
 using quateBex.nDalInterfaces.nIntegration;
 using quateBex.Schema;
 using quateBex.Schema.nPlugIn;
 using clEnum.nServices;
 using DDay.iCal;
 using quateBex.Linq;
-using sellaRel.nGroups.nLMS.Caliper;
 using clEnum.nOrganization;
-using sellaRel.nOrganizations;
 
 namespace sellaRel.nGroups
 {

@@ -24,10 +24,7 @@ using DDay.iCal;
 
 
 
-using sellaRel.Payment.Eltelix.InvoiceDataManager;
 
-using sellaRel.Finance.Eltelix.InvoiceDataManager;
-using sellaRel.Finance.Eltelix.FinanceImportSoapClient;
 
 
 using quateBex;

@@ -2,6 +2,12 @@ using System;
 using System.Runtime.Serialization;
 
 using quateBex;
+using System.Data;
+using System.Xml.Linq;
+using System.Collections.Generic;
+using System.Linq;
+using quateBex.nDalInterfaces;
+using clEnum;
 
 namespace sellaRel.nOnlineForm
 {
@@ -105,5 +111,8 @@ namespace sellaRel.nOnlineForm
 		/// </summary>
 		[DALColumn("recipient_name")]
 		public string Name { get; set; }
+
+	    // Members that only tFormRecipient.cs had (that copy stays out of the build).
+        public FormRecipient() { }
 	}
 }

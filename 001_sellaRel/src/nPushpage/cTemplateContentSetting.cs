@@ -14,8 +14,6 @@ using clEnum.nDBEnum;
 using System.IO;
 using System.Xml;
 using System.Web;
-using sellaRel.nUser;
-using sellaRel.nConnect;
 using sellaRel.nSchool;
 using System.Xml.Schema;
 using System.Security.Cryptography;

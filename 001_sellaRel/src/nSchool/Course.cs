@@ -16,6 +16,12 @@ using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nSchool;
 using sellaRel.nBlExceptions;
+using System.Text;
+using Microsoft.VisualBasic;
+using System.Xml;
+using Newtonsoft.Json;
+using System.IO;
+using clEnum;
 
 namespace sellaRel.nSchool
 {

@@ -20,6 +20,7 @@ using System.Xml.Serialization;
 
 using sellaRel;
 using quateBex;
+using System.Net.Mail;
 
 
 namespace sellaRel.nSchoolInfo
@@ -223,6 +224,9 @@ namespace sellaRel.nSchoolInfo
 
 
 
+
+        // Members that only CustomText.2.cs had (that copy stays out of the build).
+        public CustomText() { }
     }///classend
 
 

@@ -18,6 +18,9 @@ using clEnum.cEnum;
 using quateBex.nDalInterfaces;
 using System.Xml.Serialization;
 using sellaRel.nTools;
+using System.Web.UI;
+using clEnum;
+using System.Collections;
 
 namespace sellaRel.nSchoolInfo
 {
@@ -215,6 +218,15 @@ namespace sellaRel.nSchoolInfo
                 );
 
             return 0;
+        }
+
+        // Members that only Duration.2.cs had (that copy stays out of the build).
+        //Gets a list of Durations.
+        public static List<T> DurationsGet<T>(int schoolId, int loggedInUserId, string schoolYearLabel) where T : Duration
+        {
+            cLogger.LogBLAction(schoolId, loggedInUserId, "DurationsGet", cEnum.ActionType.Read);
+            IDataReader result = DbProviderFactory.GetDbProvider(schoolId).TermsGet(schoolYearLabel);
+            return cCBO.FillList<T>(result);
         }
     }
 

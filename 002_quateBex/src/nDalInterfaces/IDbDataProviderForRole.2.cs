@@ -5,9 +5,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using BPDataProvider;
 using System.Web;
-using quateBex.nDalParams;
 using clEnum;
 
 namespace quateBex.nDalInterfaces

@@ -4,12 +4,9 @@
  */
 using System.Data;
 using System.Data.SqlClient;
-using BPDataProvider;
 using clEnum;
 using System.Web;
 
-using quateBex.nDalBase;
-using quateBex.nDalParams;
 
 namespace quateBex.nDalInterfaces
 {

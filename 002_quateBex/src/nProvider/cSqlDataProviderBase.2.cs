@@ -13,12 +13,12 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
-using clConn.nConn;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nBusObjInterfaces.nEnrollmentContract;
 using quateBex.nBusObjInterfaces.nIntermediateLM;
 using quateBex.nDalInterfaces;
 using clEnum;
+using IContractType = quateBex.nBusObjInterfaces.nEnrollmentContract.IContractType;
 
 #endregion
 

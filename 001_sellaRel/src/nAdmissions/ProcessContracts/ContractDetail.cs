@@ -7,12 +7,8 @@ using quateBex;
 using Newtonsoft.Json;
 using sellaRel.nEnrollmentContract;
 using quateBex.nDalInterfaces;
-using sellaRel.nEnrollmentContract.ContractPayments;
-using sellaRel.nPayments;
-using sellaRel.nAccountConfig;
 using System.Web.UI;
 
-using sellaRel.nEnrollmentContract.ContractDocuments;
 using quateBex.nBusObjInterfaces.nAdmissions;
 
 namespace sellaRel.nAdmissions.ProcessContracts

@@ -12,13 +12,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Data;
-using clUtility;
 using sellaRel;
 using System.Data.SqlClient;
 using quateBex;
 using sellaRel.nFilterableView.nFilter.nConduct;
 using sellaRel.nFilterableView.nFilter;
-using sellaRel.nBehavior;
 
 namespace sellaRel.nFilterableView.nConduct
 {

@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using sellaRel;
-using clConn;
 using NLog;
 using quateBex;
 using quateBex.nDalInterfaces;

@@ -9,7 +9,6 @@ using System.Data.SqlClient;
 using sellaRel.nControl.nQuery;
 using quateBex;
 using clEnum;
-using nUtility;
 
 namespace sellaRel.nPushpage.nContent
 {

@@ -9,7 +9,7 @@ using clEnum;
 
 namespace quateBex.nBusObjInterfaces.nMedical
 {
-    public interface IMedicalVisit : quateBex.nBusObjInterfaces.nCommon.IBaseObj
+    public interface IMedicalVisit : quateBex.nBusObjInterfaces.IBaseObj
     {
         Nullable<int> Id { get; set; }
         int StudentId { get; set; }
@@ -47,6 +47,12 @@ namespace quateBex.nBusObjInterfaces.nMedical
         string MedicalAllergyCondition { get; set; }
         string AddedBy { get; set; }
 
+
+        int? MedicalVisitReasonId { get; set; }
+
+        string MedicalVisitReason { get; set; }
+
+        string MedicalVisitOutcome { get; set; }
     }
 
 

@@ -9,7 +9,7 @@ using clEnum;
 
 namespace quateBex.nBusObjInterfaces.nMedical
 {
-    public interface IStudentMedication : quateBex.nBusObjInterfaces.nCommon.IBaseObj 
+    public interface IStudentMedication : quateBex.nBusObjInterfaces.IBaseObj 
     {
         Nullable<int> Id { get; set; }
         int StudentId { get; set; }
@@ -17,7 +17,7 @@ namespace quateBex.nBusObjInterfaces.nMedical
         int MedicationLocationId { get; set; }
         string Dosage { get; set; }
         Nullable<int> DosageFrequencyPerDay { get; set; }
-        cEnum.StudentMedicationDosageFrequency DosageFrequencyCode { get; set; }
+        cEnum.StudentMedicationDosageFrequencies DosageFrequencyCode { get; set; }
         bool DosageMonday { get; set; }
         bool DosageTuesday { get; set; }
 		bool DosageWednesday { get; set; }

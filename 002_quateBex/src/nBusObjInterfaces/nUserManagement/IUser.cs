@@ -7,7 +7,6 @@
  */
 using clEnum;
 using System;
-using clConn.Serialization;
 
 namespace quateBex.nBusObjInterfaces.nUserManagement
 {
