@@ -31,7 +31,6 @@ using clEnum.cEnum;
 using clCCProcessing;
 using quateBex.nBusObjInterfaces;
 using clEnum;
-using Aspose.iCalendar;
 using System.Xml.XPath;
 using AssociationEnum = clEnum.cEnum.AssociationEnum;
 using ActionType = clEnum.cEnum.ActionType;

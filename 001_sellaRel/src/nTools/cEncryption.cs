@@ -5,7 +5,6 @@ using System.Security.Cryptography;
 using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Scrypt;
 using System.Collections.Generic;
 using System.Data;
 using System.Web;
