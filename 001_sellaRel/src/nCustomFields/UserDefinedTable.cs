@@ -11,7 +11,6 @@ using System.Runtime.Serialization;
 using System.Xml;
 using sellaRel.nTools;
 using NLog;
-using Scrypt;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nCustomFields;
 using quateBex;

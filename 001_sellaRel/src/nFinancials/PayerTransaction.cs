@@ -12,7 +12,6 @@ using clEnum;
 using quateBex.nDalInterfaces;
 using sellaRel.nTools;
 using NLog;
-using Scrypt;
 
 namespace sellaRel.nFinancials
 {

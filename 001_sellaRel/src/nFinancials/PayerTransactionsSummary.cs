@@ -15,7 +15,6 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nFinancials;
 using sellaRel.nTools;
 using NLog;
-using Scrypt;
 
 namespace sellaRel.nFinancials
 {

@@ -13,7 +13,6 @@ using clEnum;
 using quateBex.nDalInterfaces;
 using sellaRel.nTools;
 using NLog;
-using Scrypt;
 using sellaRel.nBlExceptions;
 
 namespace sellaRel.nFinancials

@@ -9,7 +9,6 @@ using sellaRel.nEnrollmentContract;
 using quateBex.nDalInterfaces;
 using System.Web.UI;
 
-using Eltelix.AppFx.BBPay.WebServices;
 using quateBex.nBusObjInterfaces.nAdmissions;
 
 namespace sellaRel.nAdmissions.ProcessContracts
