@@ -697,6 +697,7 @@ namespace quateBex
 
         #endregion
 
+        // Members that only cSqlDataProvider.24.cs had (that copy stays out of the build).
         /// <summary>
         /// Sets the search cron versions of the pages.
         /// </summary>

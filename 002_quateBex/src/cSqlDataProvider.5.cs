@@ -538,6 +538,7 @@ namespace quateBex
         }
 
 
+        // Members that only cSqlDataProvider.Role.cs had (that copy stays out of the build).
         public int StudentRegister(int ModifyUserId, nBusObjInterfaces.nUserManagement.IUserExtended user)
         {
 

@@ -61,6 +61,7 @@ namespace quateBex.nDalInterfaces {
             int? startAt,
             int? endAt);
 
+        // Members that only IDataProviders.cs had (that copy stays out of the build).
         IDataReader MediaFeaturedGet(int loggedInUserId, int schoolid, int? startAt, int? endAt);
     }
 }

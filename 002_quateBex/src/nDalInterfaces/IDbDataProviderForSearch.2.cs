@@ -53,6 +53,7 @@ namespace quateBex.nDalInterfaces
         void FeaturedLinkSave(quateBex.nBusObjInterfaces.nSearch.IFeaturedLink featuredLink, int lastModifyUserID);
         IDataReader FeaturedLinkSearchGet(string SearchXml);
 
+        // Members that only IDbDataProviderForSearch.cs had (that copy stays out of the build).
         void SearchCrawlPageHtmlSet(int TaskID, string PageTitle, string PageData, int RoleID);
     }
 }

@@ -36,6 +36,7 @@ namespace quateBex.nDalInterfaces
 
 		#endregion
 
+        // Members that only IDbDataProviderForVenue.2.cs had (that copy stays out of the build).
         int BuildingAdd(int loggedInUser, IBuilding building);
 
         /// <summary>
