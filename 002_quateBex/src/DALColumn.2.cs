@@ -22,6 +22,11 @@ namespace quateBex
         private readonly Primary _primaryName = Primary.DontCare;
         private int _sort_order;
 
+        // For callers that name the column through the ColumnName property instead.
+        public DALColumn()
+        {
+        }
+
         public DALColumn(string columnName)
         {
             _column_name = columnName;
