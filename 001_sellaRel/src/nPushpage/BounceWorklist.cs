@@ -233,7 +233,7 @@ namespace sellaRel.nPushpage
 		/// </summary>
 		public static int InsertToBBCSLog(string databaseLocation, int? schoolID, cEnum.CSLogType cs_log_type_id, string api_request, string api_response)
 		{
-			int value = DbProviderFactory.GetDbProvider(databaseLocation).InsertToBBCSLog(schoolID, cs_log_type_id, api_request, api_response);
+			int value = DbProviderFactory.GetDbProvider(databaseLocation).InsertToJALREZOLog(schoolID, cs_log_type_id, api_request, api_response);
 			return value;
 		}
 
@@ -243,7 +243,7 @@ namespace sellaRel.nPushpage
 		/// </summary>
 		public static int InsertToBBCSLog(int schoolID, cEnum.CSLogType cs_log_type_id, string api_request, string api_response)
 		{
-			int value = DbProviderFactory.GetDbProvider(schoolID).InsertToBBCSLog(null, cs_log_type_id, api_request, api_response);
+			int value = DbProviderFactory.GetDbProvider(schoolID).InsertToJALREZOLog(null, cs_log_type_id, api_request, api_response);
 			return value;
 		}
 

@@ -325,12 +325,6 @@ namespace quateBex.nDalInterfaces
 
         DataSet ProspectChecklistGet(int prospectInstanceId, int? publishInd);
 
-        int ProspectChecklistItemUpdate(IProspectChecklistItem checklist);
-
-        void ProspectChecklistChange(int prospectInstanceId, int checklistId, int modifyUserId, int? officerId);
-
-        IDataReader ProspectDataCollectionPkItems(int prospectInstanceId, int dataCollectionTypeId, int? dataCollectionPk);
-
         IDataReader CandidateRelationshipsGet(int? userId, int appFormId, int appId, int loggedInUserId);
 
         IDataReader ProcessAnomalyGet(int? prospectInstanceId, int? existingUserId, int appId);
@@ -425,6 +419,8 @@ namespace quateBex.nDalInterfaces
     {
         int AssessmentSave(quateBex.nBusObjInterfaces.nAcademics.IAssessment assessment);
         IDataReader AssessmentGet(int assessmentId, int? userId, int? assignmentIndexId);
+        // The one-argument form that only IDbDataProviderForAssessnent has; Assessment calls it through IDbDataProvider.
+        IDataReader AssessmentGet(int assessmentId);
         /// <summary>
         /// Eighteen positional parameters, nine of them bool. The compiler cannot catch a swap of
         /// adjacent bools such as exempt, incomplete, missing and late, so named arguments make
