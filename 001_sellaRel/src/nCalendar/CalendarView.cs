@@ -15,8 +15,6 @@ using clEnum;
 using System.IO;
 using Crocodoc;
 using sellaRel.nBlExceptions;
-using quateBex.nBusObjInterfaces.nPagination;
-using quateBex.nBusObjInterfaces.nProfile;
 using quateBex.nBusObjInterfaces.nCalendar;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;

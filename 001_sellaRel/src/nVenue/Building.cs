@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using quateBex;
-using quateBex.Linq;
 using System.Runtime.Serialization;
 using System.Data.Linq;
 using System.Linq.Expressions;
@@ -23,7 +22,6 @@ using clEnum.nNotification;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nVenue;
-using quateBex.nBusObjInterfaces.nOrganizations;
 using quateBex.nBusObjInterfaces.nGroups;
 using System.Xml;
 
