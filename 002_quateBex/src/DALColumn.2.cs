@@ -16,7 +16,13 @@ namespace quateBex
         {
             DontCare = 0,
             XBO = 1,
-            CBO = 2
+            CBO = 2,
+            // The one column, among several on a property, that is written out (cXBO asks for
+            // Primary; the business objects mark it Yes, True or primary).
+            Primary = 3,
+            Yes = Primary,
+            True = Primary,
+            primary = Primary
         }
         protected string _column_name;
         private readonly Primary _primaryName = Primary.DontCare;
@@ -36,6 +42,18 @@ namespace quateBex
         {
             _column_name = columnName;
             _primaryName = primaryName;
+        }
+
+        // For callers that also give the column's type, and a flag before it; rows are mapped by
+        // the property's own type, so only the name is kept.
+        public DALColumn(string columnName, Type columnType)
+            : this(columnName)
+        {
+        }
+
+        public DALColumn(string columnName, bool flag, Type columnType)
+            : this(columnName)
+        {
         }
 
         public string ColumnName

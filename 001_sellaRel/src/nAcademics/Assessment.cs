@@ -15,7 +15,6 @@ using quateBex.nBusObjInterfaces.nAcademics;
 using quateBex.nDalInterfaces;
 using System.Text;
 using System.Data;
-using cCBO = clCache.CacheBus;
 using System.Runtime.Serialization;
 
 namespace sellaRel.nAcademics

@@ -5,7 +5,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using sellaRel.nBlExceptions;
 using sellaRel.nTools;
-using clEnum.nEnum;
 
 namespace sellaRel.nAdmissions
 {

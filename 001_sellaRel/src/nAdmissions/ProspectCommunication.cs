@@ -6,7 +6,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using sellaRel.nBlExceptions;
 using sellaRel.nTools;
-using clEnum.nEnum;
 using System.Data;
 using System.Globalization;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using quateBex;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using sellaRel.nBlExceptions;
-using clEnum.nEnum;
 
 namespace sellaRel.nAdmissions
 {

@@ -185,7 +185,7 @@ namespace sellaRel.nAdmissions
         [DataMember]
         [JsonProperty(TypeNameHandling = TypeNameHandling.Objects)]
         [DALSubInfo(typeof(ContractType))]
-        public IContractType ContractType { get; set; }
+        public quateBex.nBusObjInterfaces.nAdmissions.IContractType ContractType { get; set; }
 
         [DataMember]
         [JsonProperty(TypeNameHandling = TypeNameHandling.Objects)]

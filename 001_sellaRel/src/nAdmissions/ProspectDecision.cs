@@ -9,9 +9,7 @@ using Newtonsoft.Json;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
-using quateBex.nBusObjInterfaces.nCheckListItems;
 using quateBex.nDalInterfaces;
-using quateBex.nDalInterfaces.nAdmissions;
 
 
 

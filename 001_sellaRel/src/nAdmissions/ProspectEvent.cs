@@ -9,8 +9,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nDalInterfaces;
-using quateBex.nDalInterfaces.nAdmissions;
-using quateBex.nBusObjInterfaces.nCheckListItems;
 
 
 namespace sellaRel.nAdmissions

@@ -13,7 +13,6 @@ using sellaRel.nTools;
 using sellaRel.nFinancials;
 using sellaRel.nBlExceptions;
 using System.Runtime.Serialization;
-using clCCProcessing.CCobj;
 using clEnum;
 
 namespace sellaRel.nAdmissions
@@ -238,7 +237,7 @@ namespace sellaRel.nAdmissions
 			[DALColumn("multiplier")]
             public decimal? Multiplier { get; set; }
 
-			public decimal? Percentage{get{return Multiplier == null ? (decimal?)null : Multiplier.Value * 100;}}
+			public decimal? Percentage{get{return Multiplier == null ? (decimal?)null : Multiplier.Value * 100;} set{ Multiplier = value == null ? (decimal?)null : value.Value / 100; }}
         }
 
         [DataMember]

@@ -10,9 +10,7 @@ using sellaRel.nTools;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
-using quateBex.nBusObjInterfaces.nCheckListItems;
 using quateBex.nDalInterfaces;
-using quateBex.nDalInterfaces.nAdmissions;
 
 
 

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Data;
 using quateBex;
 using quateBex.nBusObjInterfaces.nAdmissionsChecklist;
-using quateBex.nDalInterfaces.nAdmissionsChecklist;
 using quateBex.nDalInterfaces;
 using System.Runtime.Serialization;
 

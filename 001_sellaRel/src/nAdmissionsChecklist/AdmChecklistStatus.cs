@@ -12,7 +12,6 @@ using System.Xml;
 using quateBex;
 using quateBex.nBusObjInterfaces.nAdmissionsChecklist;
 using quateBex.nDalInterfaces;
-using quateBex.nDalInterfaces.nAdmissionsChecklist;
 using System.Globalization;
 
 namespace sellaRel.nAdmissionsChecklist

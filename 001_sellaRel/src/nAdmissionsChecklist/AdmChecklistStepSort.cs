@@ -13,7 +13,6 @@ using System.Xml;
 using System.Web.Script.Serialization;
 using quateBex;
 using quateBex.nBusObjInterfaces.nAdmissionsChecklist;
-using quateBex.nDalInterfaces.nAdmissionsChecklist;
 using quateBex.nDalInterfaces;
 using Newtonsoft.Json;
 

@@ -5,7 +5,6 @@
 using System.Web.Script.Serialization;
 using quateBex;
 using quateBex.nBusObjInterfaces.nAdmissionsTest;
-using quateBex.nDalInterfaces.nAdmissionsTest;
 using System.Runtime.Serialization;
 
 namespace sellaRel.nAdmissionsTest

@@ -11,7 +11,6 @@ using sellaRel.nObsolete;
 using quateBex;
 using quateBex.nDalInterfaces;
 using clEnum;
-using clEnum.nEnum;
 
 
 #endregion Using

@@ -19,7 +19,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nBroadcast;
 using quateBex.nDalInterfaces;
-using quateBex.nDalInterfaces.nBroadcast;
 using sellaRel;
 using clUtilities.Storage;
 using sellaRel.nBlExceptions;

@@ -12,7 +12,6 @@ using System.Text.RegularExpressions;
 using quateBex;
 using quateBex.nBusObjInterfaces.nBroadcast;
 using quateBex.nDalInterfaces;
-using quateBex.nDalInterfaces.nBroadcast;
 using sellaRel;
 using sellaRel.nBlExceptions;
 

@@ -12,7 +12,6 @@ using System.Runtime.Serialization;
 using sellaRel.nBlExceptions;
 using quateBex;
 using quateBex.nDalInterfaces;
-using clEnum.nEnum;
 
 namespace sellaRel.nCCProcessing
 {

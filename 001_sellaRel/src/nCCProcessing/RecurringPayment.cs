@@ -16,7 +16,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nCCProcessing;
 using quateBex.nDalInterfaces;
-using clEnum.nCommon;
 
 namespace sellaRel.nCCProcessing {
 

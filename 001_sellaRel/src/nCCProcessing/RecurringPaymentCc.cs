@@ -16,7 +16,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using quateBex.nDalInterfaces.nCCProcessing;
 using sellaRel.nCCProcessing;
 using clCCProcessing.nGateway;
 using clCCProcessing.nUtils;

@@ -13,7 +13,6 @@ using sellaRel.nFinancials;
 using quateBex;
 using quateBex.nBusObjInterfaces.nCCProcessing;
 using quateBex.nDalInterfaces;
-using clEnum.nCommon;
 
 namespace sellaRel.nCCProcessing {
    [DataContract]

@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using quateBex;
 using quateBex.nBusObjInterfaces.nCCProcessing;
 using quateBex.nDalInterfaces;
-using clEnum.nCommon;
 
 namespace sellaRel.nCCProcessing {
    [DataContract]

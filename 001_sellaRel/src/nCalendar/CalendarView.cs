@@ -15,23 +15,14 @@ using clEnum;
 using System.IO;
 using Crocodoc;
 using sellaRel.nBlExceptions;
-using quateBex.nBusObjInterfaces.nPagination;
-using quateBex.nBusObjInterfaces.nProfile;
 using quateBex.nBusObjInterfaces.nCalendar;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using clEmail;
-using clEnum.nAttendance;
-using clEnum.nCommon;
-using clEnum.nCommunication;
-using clFileUtils.nCloudStorage.nCommon;
 using clFileUtils;
-using clFileUtils.nFileStorage;
 using sellaRel.nAcademics;
 using sellaRel.nConduct;
 using sellaRel.nAthletics;
-using clEnum.nAcademics;
-using clFileUtils.nVolatileStorage;
 using sellaRel.nAdvisory;
 
 namespace sellaRel.nCalendar

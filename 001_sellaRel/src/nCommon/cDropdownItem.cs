@@ -7,7 +7,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nCommon;
 using quateBex.nDalInterfaces;
-using clEnum.nCommon;
 using sellaRel;
 
 namespace sellaRel.nCommon {

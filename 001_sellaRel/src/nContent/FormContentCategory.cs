@@ -24,7 +24,6 @@ using DDay.iCal;
 using NLog;
 using BaseObj = sellaRel.BaseObj;
 using cCBO = sellaRel.cCBO;
-using cDbProviderFactory = quateBex.nDalInterfaces.cDbProviderFactory;
 using BBPayServicesProxy =Eltelix.AppFx.BBPay.ServiceProxy;
 
 namespace sellaRel.nContent

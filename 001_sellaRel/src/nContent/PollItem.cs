@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using quateBex;
-using quateBex.nContent;
 using sellaRel;
 using sellaRel.nCommon;
 using System.Data;

@@ -15,10 +15,7 @@ using System.Runtime.Serialization;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nCustomFields;
-using quateBex.nBusObjInterfaces.nWebApiModel.nCustomFields;
 using quateBex.nDalInterfaces;
-using quateBex.nDalInterfaces.nCustomFields;
-using quateBex.nEnums;
 
 
 namespace sellaRel.nCustomFields

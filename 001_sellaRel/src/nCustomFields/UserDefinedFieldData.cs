@@ -16,9 +16,7 @@ using System.Xml;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nCustomFields;
-using quateBex.nBusObjInterfaces.nWebApiModel.nCustomFields;
 using quateBex.nDalInterfaces;
-using quateBex.nDalInterfaces.nCustomFields;
 
 
 namespace sellaRel.nCustomFields

@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 
 using quateBex;
 using quateBex.nDalInterfaces;
-using quateBex.nDalInterfaces.nEEConnect;
 using clEnum;
 
 using Newtonsoft.Json.Linq;

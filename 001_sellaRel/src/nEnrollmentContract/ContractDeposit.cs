@@ -17,7 +17,6 @@ using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nEnrollmentContract;
 using clEnum;
-using clEnum.nConstant;
 
 namespace sellaRel.nEnrollmentContract {
 	#region ContractDeposit

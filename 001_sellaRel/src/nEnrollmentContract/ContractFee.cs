@@ -8,7 +8,6 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nEnrollmentContract;
 using quateBex.nDalInterfaces;
 using clEnum;
-using clEnum.nConstant;
 using System.Globalization;
 using System.Runtime.Serialization;
 

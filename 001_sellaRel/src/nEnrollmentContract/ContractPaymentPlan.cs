@@ -16,7 +16,6 @@ using System.Text;
 using System.Xml;
 using sellaRel.nBlExceptions;
 using clEnum;
-using clEnum.nConstant;
 using System.Globalization;
 
 namespace sellaRel.nEnrollmentContract {

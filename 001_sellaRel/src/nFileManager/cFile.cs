@@ -11,7 +11,6 @@ namespace sellaRel.nFileManager
     using System.Linq;
 
     using quateBex;
-    using quateBex.nBusObjInterfaces.nFileManager;
     using quateBex.nDalInterfaces;
     using System.Data;
     using System.Runtime.Serialization;

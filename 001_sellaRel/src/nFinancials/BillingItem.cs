@@ -15,8 +15,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using quateBex.nBusObjInterfaces.nFinancials;
 using sellaRel.nBlExceptions;
-using quateBex.nDalExceptions;
-using quateBex.nDalSql;
 
 
 namespace sellaRel.nFinancials

@@ -14,7 +14,6 @@ namespace sellaRel.nFinancials
     using System.Linq;
     using quateBex;
     using sellaRel.nFinancials;
-    using clEnum.nEnums;
     using System.Runtime.Serialization;
     using System.Data;
     using System.Text;

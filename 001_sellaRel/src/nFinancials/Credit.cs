@@ -16,7 +16,6 @@ using sellaRel.nFilterableView;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nFinancials;
-using quateBex.nDalExceptions;
 using quateBex.nDalInterfaces;
 using clEnum;
 

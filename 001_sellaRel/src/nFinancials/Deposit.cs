@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using sellaRel.nFilterableView;
 using quateBex;
-using quateBex.nDalExceptions;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nFinancials;

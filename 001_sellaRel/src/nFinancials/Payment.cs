@@ -16,7 +16,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nFilterableView;
 using quateBex.nDalInterfaces;
-using quateBex.nFilterableView;
 using clEnum.cEnum;
 
 namespace sellaRel.nFinancials

@@ -5,7 +5,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nFinancials;
 using quateBex.nDalInterfaces;
-using quateBex.nDalInterfaces.nFinancials;
 using clEnum;
 
 namespace sellaRel.nFinancials

@@ -16,7 +16,6 @@ using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using sellaRel;
 using quateBex.nBusObjInterfaces.nGradeBook;
-using quateBex.nDalInterfaces.nGradeBook;
 
 namespace sellaRel.nGradeBook
 {

@@ -13,17 +13,9 @@ using sellaRel.nVenue;
 using quateBex;
 using quateBex.nBusObjInterfaces.nVenue;
 using quateBex.nDalInterfaces;
-using quateBex.Schema.nGroups;
 using clEnum.cEnum;
-using clEnum.nGroups.Report;
 using sellaRel.nTools;
-using quateBex.nDalInterfaces.nIntegration;
-using quateBex.Schema;
-using quateBex.Schema.nPlugIn;
-using clEnum.nServices;
 using DDay.iCal;
-using quateBex.Linq;
-using clEnum.nOrganization;
 
 namespace sellaRel.nGroups
 {

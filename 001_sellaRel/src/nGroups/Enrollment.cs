@@ -15,13 +15,9 @@ using quateBex;
 using quateBex.nBusObjInterfaces.nGroups;
 using quateBex.nBusObjInterfaces.nVenue;
 using quateBex.nDalInterfaces;
-using quateBex.nDalInterfaces.nIntegration;
-using quateBex.Schema.nGroups;
 using clEnum;
 using clEnum.cEnum;
-using clEnum.nGroups;
 using System.Runtime.Serialization;
-using quateBex.Schema;
 
 namespace sellaRel.nGroups
 {

@@ -6,13 +6,9 @@ using System;
 using System.Web;
 using System.Web.Script.Serialization;
 using quateBex;
-using quateBex.Schema;
 using System.Data.SqlTypes;
 using quateBex.nBusObjInterfaces.nGroups;
 using quateBex.nDalInterfaces;
-using clEnum.nGroups;
-using clEnum.nUsers;
-using quateBex.Schema.nGroups;
 
 namespace sellaRel.nGroups
 {

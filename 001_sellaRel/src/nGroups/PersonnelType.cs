@@ -10,11 +10,7 @@ using quateBex;
 using quateBex.nBusObjInterfaces.nGroups;
 using quateBex.nBusObjInterfaces.nVenue;
 using quateBex.nDalInterfaces;
-using quateBex.nDalInterfaces.nIntegration;
-using quateBex.Schema.nGroups;
-using quateBex.Schema.nPlugIn;
 using clEnum.cEnum;
-using clEnum.nGroups;
 
 namespace sellaRel.nGroups
 {

@@ -14,7 +14,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces.nCommon;
 using quateBex.nBusObjInterfaces.nMedia;
 using quateBex.nDalInterfaces;
-using quateBex.nDalInterfaces.nMedia;
 using clEnum;
 
 namespace sellaRel.nMedia

@@ -25,7 +25,6 @@ using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nMobile;
 using quateBex.nBusObjInterfaces;
-using quateBex.nBusObjInterfaces.General;
 
 using clEnum.cEnum;
 

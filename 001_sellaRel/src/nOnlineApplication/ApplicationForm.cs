@@ -30,8 +30,6 @@ using clCCProcessing.nUtils;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using Newtonsoft.Json;
-using clEnum.nEmail.cEmail;
-using clEnum.nEmail;
 using clFileUtils;
 using sellaRel.nCCProcessing;
 using clCache;

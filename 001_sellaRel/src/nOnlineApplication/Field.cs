@@ -64,7 +64,7 @@ namespace sellaRel.nOnlineApplication
 
         #region Load list
 
-        public string GetLookUpXml()
+        public virtual string GetLookUpXml()
         {
             XElement xml = new XElement("rows");
             XElement x;

@@ -19,7 +19,6 @@ using sellaRel.nP3Engine;
 using sellaRel.nAuthorization;
 using sellaRel.nBlExceptions;
 using System;
-using quateBex.SPBase;
 using quateBex.nDalInterfaces;
 using clEnum;
 using quateBex.nBusObjInterfaces;

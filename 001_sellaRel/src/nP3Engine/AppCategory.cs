@@ -2,7 +2,6 @@ using System.Runtime.Serialization;
 using System.Collections.Generic;
 
 using quateBex;
-using quateBex.SPBase;
 using quateBex.nDalInterfaces;
 using clEnum;
 

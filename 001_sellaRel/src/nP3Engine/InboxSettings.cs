@@ -10,7 +10,6 @@ using System.Runtime.Serialization;
 using sellaRel.nUserManagement;
 using quateBex;
 using quateBex.nDalInterfaces;
-using quateBex.nDalProvider;
 using clEnum.cEnum;
 
 namespace sellaRel.nP3Engine

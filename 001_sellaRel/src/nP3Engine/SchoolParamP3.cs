@@ -12,8 +12,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using quateBex;
 using clEmail.nEmail;
-using clCCProcessing.nCCProcessing;
-using clCache.nCache;
 using clEnum.cEnum;
 
 namespace sellaRel.nP3Engine

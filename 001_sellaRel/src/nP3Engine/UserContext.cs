@@ -7,7 +7,6 @@ using sellaRel.nAlumni;
 using sellaRel.nContent;
 using sellaRel.nGroups;
 using clEnum;
-using quateBex.nDALProviders;
 using sellaRel.nDirectory;
 using System;
 using System.Threading.Tasks;

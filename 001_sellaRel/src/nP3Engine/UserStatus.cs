@@ -1,7 +1,6 @@
 using quateBex;
 using System;
 using System.Runtime.Serialization;
-using quateBex.nDALProviders;
 using clEnum;
 using System.Collections.Generic;
 using System.Threading.Tasks;

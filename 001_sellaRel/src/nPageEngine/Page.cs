@@ -14,7 +14,6 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using quateBex;
-using quateBex.nDalInterfaces.nPageEngine;
 using System.Data;
 using System.Xml;
 using Newtonsoft.Json;

@@ -5,7 +5,6 @@
  * back.
  */
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Runtime.Serialization;
 using quateBex;
 using quateBex.nBusObjInterfaces.nPageEngine;

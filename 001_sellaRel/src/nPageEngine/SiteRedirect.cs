@@ -14,7 +14,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nPageEngine;
 using quateBex.nDalInterfaces;
-using quateBex.Queries.PageEngine;
 
 namespace sellaRel.nPageEngine
 {

@@ -26,7 +26,6 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nDalInterfaces;
 using System.Web;
 using System.Data.SqlClient;
-using cDic = quateBex.cPropertyMetadata;
 using System.IO;
 
 namespace sellaRel.nPageEngine

@@ -8,7 +8,6 @@ using System.Runtime.Serialization;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using sellaRel.nTools;
-using quateBex.nBusObjInterfaces.nBusiness;
 using quateBex.nBusObjInterfaces.nPeopleFinder;
 using quateBex.nDalInterfaces;
 

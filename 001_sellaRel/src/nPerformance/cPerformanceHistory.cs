@@ -6,10 +6,8 @@ namespace sellaRel.nPerformance
 {
     using quateBex;
     using sellaRel.nBlExceptions;
-    using quateBex.nDtoInterfaces.nPerformance;
     using System.Runtime.Serialization;
     using Newtonsoft.Json;
-    using quateBex.nBusObjInterfaces.nPerformance;
     using quateBex.nDalInterfaces;
 
     [DataContract]

@@ -4,10 +4,8 @@ namespace sellaRel.nPreferenceSetting
 {
     using sellaRel.nBlExceptions;
     using quateBex;
-    using quateBex.nDtoInterfaces.nPreferenceSetting;
     using System.Runtime.Serialization;
     using Newtonsoft.Json;
-    using quateBex.nBusObjInterfaces.nPreferenceSetting;
     using quateBex.nDalInterfaces;
 
     [DataContract]

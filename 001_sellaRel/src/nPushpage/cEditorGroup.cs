@@ -9,7 +9,6 @@ using sellaRel;
 using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nDalInterfaces;
-using quateBex.ValueAssignment;
 using clEnum;
 using System.Collections.Generic;
 using System.Data;

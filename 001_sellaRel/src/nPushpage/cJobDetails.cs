@@ -7,7 +7,6 @@
  * cCBO for conversion. No state is shared between calls.
  */
 using System;
-using clEnum.nDBEnum;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 

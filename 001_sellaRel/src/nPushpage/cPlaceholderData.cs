@@ -6,7 +6,6 @@
  * builds from that result. The class keeps no state between calls.
  */
 using System;
-using clEnum.nDBEnum;
 using clEnum;
 using quateBex;
 using quateBex.nDalInterfaces;

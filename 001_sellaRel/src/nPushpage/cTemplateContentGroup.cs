@@ -6,7 +6,6 @@
  */
 using System;
 using System.Collections.Generic;
-using clEnum.nDBEnum;
 using clEnum;
 using quateBex;
 using clEnum.cEnum;

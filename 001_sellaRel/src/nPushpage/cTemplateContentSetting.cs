@@ -10,14 +10,12 @@ using System.Collections.Generic;
 using System.Text;
 using quateBex;
 using clEnum;
-using clEnum.nDBEnum;
 using System.IO;
 using System.Xml;
 using System.Web;
 using sellaRel.nSchool;
 using System.Xml.Schema;
 using System.Security.Cryptography;
-using clEnum.nSSEnum;
 
 namespace sellaRel.nPushpage
 {

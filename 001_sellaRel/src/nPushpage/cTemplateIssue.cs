@@ -8,7 +8,6 @@
  */
 using System;
 using quateBex;
-using clEnum.nDBEnum;
 using clEnum;
 using System.Runtime.Serialization;
 using System.Collections.Generic;

@@ -170,7 +170,7 @@ namespace sellaRel.nSchedule
                 set { _name = StringUtility.ScrubText(value); }
             }
             [DALColumn("status"), DataMember()]
-            public ScheduleDurationStatus Status { get; set; }
+            public cEnum.ScheduleDurationStatus Status { get; set; }
 
             #endregion
         }

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Text;
 using System.Runtime.Serialization;
 using quateBex;
-using clEnum.nSecurity;
 
 namespace sellaRel.nSecurity
 {

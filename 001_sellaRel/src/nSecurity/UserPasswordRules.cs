@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using sellaRel.calrelio;
 using quateBex;
-using quateBex.nDalExceptions;
 
 namespace sellaRel.nSecurity
 {

@@ -17,7 +17,6 @@ using System.Security.Authentication;
 using quateBex.nBusObjInterfaces.nUserManagement;
 using clEnum.cEnum;
 using sellaRel.nBlExceptions;
-using clEnum.IntegrationConstants;
 
 namespace sellaRel.nSync
 {

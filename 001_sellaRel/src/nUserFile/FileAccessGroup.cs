@@ -8,7 +8,6 @@ using System.Collections.Generic;
 
 using quateBex;
 using System.Data.SqlClient;
-using quateBex.nBusObjInterfaces.nUserFile;
 using quateBex.nDalInterfaces;
 
 namespace sellaRel.nUserFile

@@ -17,7 +17,6 @@ using sellaRel.nTools;
 using sellaRel.nUserManagement;
 using quateBex.nDalInterfaces;
 using Regex = System.Text.RegularExpressions.Regex;
-using quateBex.nBusObjInterfaces.nUserFile;
 using sellaRel.nSecurity;
 
 namespace sellaRel.nUserFile

@@ -22,7 +22,6 @@ using quateBex;
 using sellaRel.nTools;
 using sellaRel.nUserManagement;
 using quateBex.nDalInterfaces;
-using quateBex.nBusObjInterfaces.nUserFile;
 using sellaRel.nSecurity;
 
 namespace sellaRel.nUserFile

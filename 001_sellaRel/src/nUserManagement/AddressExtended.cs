@@ -9,7 +9,6 @@ namespace sellaRel.nUserManagement {
 	using quateBex.nDalInterfaces;
 
 	using clEnum;
-	using clEnum.nEnum;
 	
 	using sellaRel;
 	using sellaRel.nBlExceptions;

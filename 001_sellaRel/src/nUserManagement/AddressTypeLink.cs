@@ -24,7 +24,6 @@ namespace sellaRel.nUserManagement {
 	using quateBex.nBusObjInterfaces;
 	using quateBex.nDalInterfaces;
 	using clEnum;
-	using clEnum.nEnum;
 	using sellaRel;
 	using sellaRel.nBlExceptions;
 	using System.Runtime.Serialization;

@@ -14,12 +14,10 @@ using sellaRel.nTools;
 using quateBex;
 using System.Data;
 using System.Runtime.Serialization;
-using clCCProcessing.nCC;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nUserManagement;
 using quateBex.nDalInterfaces;
 using clEnum;
-using clEnum.nEnum;
 using clEmail;
 
 namespace sellaRel.nUserManagement 

@@ -96,7 +96,7 @@ namespace sellaRel.nUserManagement
 
         private string _short_description1;
 
-        [DALColumn("short_description1", "short_description")]
+        [DALColumn("short_description1"), DALColumn("short_description")]
         [DataMember(Name = "User1RoleName")]
         public string short_description1
         {

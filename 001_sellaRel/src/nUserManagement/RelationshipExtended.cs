@@ -34,7 +34,7 @@ namespace sellaRel.nUserManagement
         /// </summary>
         public const int UserIdForExternalSystem = 100045;
 
-        [DALColumn("relid", "id")]
+        [DALColumn("relid"), DALColumn("id")]
         public int Id { get; set; }
 
         /// <summary>

@@ -183,7 +183,7 @@ namespace sellaRel.nUserManagement
 
         private string _role_description;
 
-        [DataMember(Name = "RoleId"), DALColumn("dd_id", "role_id")]
+        [DataMember(Name = "RoleId"), DALColumn("dd_id"), DALColumn("role_id")]
         public int role_id
         {
             // The id lives in the inherited internal_id. An unset id reads as 0, and setting
@@ -193,7 +193,7 @@ namespace sellaRel.nUserManagement
         }
 
         
-        [DALColumn("dd_description", "role_description", "short_description", "role")]
+        [DALColumn("dd_description"), DALColumn("role_description"), DALColumn("short_description"), DALColumn("role")]
         [DataMember(Name = "RoleName")]
         public string role_description
         {
@@ -204,7 +204,7 @@ namespace sellaRel.nUserManagement
 
         private int _parent_role_id;
 
-        [DataMember(Name = "BaseRoleId"), DALColumn("parent_role_id", "base_role_id")]
+        [DataMember(Name = "BaseRoleId"), DALColumn("parent_role_id"), DALColumn("base_role_id")]
         public int base_role_id
         {
             // Backed by _parent_role_id, so base role and parent role are the same value.

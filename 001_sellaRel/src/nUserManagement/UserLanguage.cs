@@ -12,7 +12,6 @@ using System.Xml.Serialization;
 using quateBex;
 using clEnum;
 
-using quateBex.nXmlObjInterfaces;
 using quateBex.nBusObjInterfaces.nUserManagement;
 
 using quateBex.nDalInterfaces;

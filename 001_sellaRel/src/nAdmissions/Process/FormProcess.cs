@@ -16,7 +16,6 @@ using quateBex;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions.Process;
 using quateBex.nDalInterfaces;
-using quateBex.nEnum;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using System.Web.Script.Serialization;

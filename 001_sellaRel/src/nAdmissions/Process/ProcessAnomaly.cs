@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using System.Data.Common;
 using clEnum;
 using quateBex;
-using quateBex.nDalAdmissions;
 using quateBex.nDalInterfaces;
 using Microsoft.VisualBasic.CompilerServices;
 using Newtonsoft.Json;

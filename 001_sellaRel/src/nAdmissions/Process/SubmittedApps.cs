@@ -5,7 +5,6 @@ using quateBex;
 using System.Data.Common;
 using clEnum;
 using quateBex.nDalInterfaces;
-using quateBex.nDalAdmissions;
 using Microsoft.VisualBasic.CompilerServices;
 
 namespace sellaRel.nAdmissions.Process

@@ -9,8 +9,6 @@ using System.Resources;
 using System.Diagnostics.CodeAnalysis;
 
 using sellaRel.nBlExceptions;
-using quateBex.nDalExceptions;
-using quateBex.nDalFactory;
 using quateBex.nDalInterfaces;
 
 using clEnum = clEnum.cEnum;

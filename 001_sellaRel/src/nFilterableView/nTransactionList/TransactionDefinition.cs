@@ -12,7 +12,6 @@ using Eltelix.AppFx.BBPay.ServiceProxy;
 using sellaRel.nFilterableView.nFilter;
 using sellaRel.nFilterableView.nFilter.nFinancial;
 using quateBex;
-using clEnum.Financial;
 
 namespace sellaRel.nFilterableView.nTransactionList {
     public class TransactionDefinition : FilterableView {

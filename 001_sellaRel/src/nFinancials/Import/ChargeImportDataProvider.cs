@@ -4,10 +4,7 @@
  */
 using System.Collections.Generic;
 using quateBex;
-using quateBex.DataProviders;
-using quateBex.Enumerables;
 using quateBex.nBusObjInterfaces.nFinancials.Import;
-using quateBex.nUtility;
 using quateBex.nDalInterfaces;
 
 namespace sellaRel.nFinancials.Import

@@ -3,7 +3,6 @@
  * import type that picks the row layout.
  */
 using quateBex.nDalInterfaces;
-using quateBex.Enumerables;
 using sellaRel.nTools;
 using sellaRel;
 using quateBex;

@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Schema;
 using quateBex;
-using quateBex.Enumerables;
 using quateBex.nBusObjInterfaces.nFinancials.Import;
 using System.Runtime.Serialization;
 

@@ -13,6 +13,7 @@ using System.Linq;
 using Newtonsoft.Json;
 using quateBex;
 using quateBex.nBusObjInterfaces;
+using quateBex.nBusObjInterfaces.nMedical.Import;
 using sellaRel.nTools;
 using clEnum;
 using System.Collections;

@@ -23,7 +23,6 @@ using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nMobile.nOld;
 using quateBex.nBusObjInterfaces;
-using quateBex.nBusObjInterfaces.General;
 using quateBex.nBusObjInterfaces.nMobile;
 
 using clEnum.cEnum;

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using quateBex;
-using clSiteUtilities;
-using clCBO;
 using clEnum;
-using nContext;
 /*
  * Holds one link entry for a newsletter page, with an optional image and a new-window flag. It
  * loads lists of links for a school by category, by context label and value, or from click-through
