@@ -19,17 +19,10 @@ using quateBex.nBusObjInterfaces.nCalendar;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using clEmail;
-using clEnum.nAttendance;
-using clEnum.nCommon;
-using clEnum.nCommunication;
-using clFileUtils.nCloudStorage.nCommon;
 using clFileUtils;
-using clFileUtils.nFileStorage;
 using sellaRel.nAcademics;
 using sellaRel.nConduct;
 using sellaRel.nAthletics;
-using clEnum.nAcademics;
-using clFileUtils.nVolatileStorage;
 using sellaRel.nAdvisory;
 
 namespace sellaRel.nCalendar

@@ -17,7 +17,6 @@ using quateBex.nBusObjInterfaces.nVenue;
 using quateBex.nDalInterfaces;
 using clEnum;
 using clEnum.cEnum;
-using clEnum.nGroups;
 using System.Runtime.Serialization;
 
 namespace sellaRel.nGroups

@@ -9,8 +9,6 @@ using quateBex;
 using System.Data.SqlTypes;
 using quateBex.nBusObjInterfaces.nGroups;
 using quateBex.nDalInterfaces;
-using clEnum.nGroups;
-using clEnum.nUsers;
 
 namespace sellaRel.nGroups
 {

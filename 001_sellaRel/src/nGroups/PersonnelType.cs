@@ -11,7 +11,6 @@ using quateBex.nBusObjInterfaces.nGroups;
 using quateBex.nBusObjInterfaces.nVenue;
 using quateBex.nDalInterfaces;
 using clEnum.cEnum;
-using clEnum.nGroups;
 
 namespace sellaRel.nGroups
 {

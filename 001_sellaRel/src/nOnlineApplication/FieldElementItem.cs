@@ -13,7 +13,6 @@ using quateBex.nBusObjInterfaces.nOnlineApplication;
 using quateBex.nBusObjInterfaces.nSchool;
 using quateBex.nDalInterfaces;
 using clEnum;
-using clEnum.nCC;
 using Newtonsoft.Json;
 using System.Runtime.Serialization;
 using sellaRel.nAdmissions;
