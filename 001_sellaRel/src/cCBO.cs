@@ -51,7 +51,7 @@ namespace sellaRel {
 			return objProperties;
 		}
 
-		internal static int[] GetOrdinals(PropertyInfo[] objProperties, IDataReader dr) {
+		internal static int[] GetOrdinals(PropertyInfo[] objProperties, IDataReader dr, bool useProperNames = false) {
 			int[] DataReaderOrdinals;
 
 			if (objProperties != null) {
@@ -70,6 +70,7 @@ namespace sellaRel {
 					for (int objLooper = 0; objLooper <= objProperties.Length - 1; objLooper++) {
 						DataReaderOrdinals[objLooper] = -1;
 						var temp = GetInputDalColumnNames(objProperties[objLooper]);
+						if (useProperNames) { temp.Add(objProperties[objLooper].Name); }
 						foreach (var altName in temp) {
 							int teststuff = -1;
 							if (!string.IsNullOrEmpty( altName ) && DataReaderOrdinals[objLooper] < 0 && fieldOrdinals.TryGetValue(altName, out teststuff)) {
@@ -138,7 +139,7 @@ namespace sellaRel {
 			return colSubInfoType;
 		}
 
-		private static object CreateObject(Type objType, IDataReader dr, PropertyInfo[] objProperties, int[] arrOrdinals) {
+		private static object CreateObject(Type objType, IDataReader dr, PropertyInfo[] objProperties, int[] arrOrdinals, bool blankStringsAsNull = false) {
 			object objObj = Activator.CreateInstance(objType);
 
 			int objLooper;
@@ -146,6 +147,7 @@ namespace sellaRel {
 				if (arrOrdinals[objLooper] != -1) {
 					PropertyInfo objPropertyInfo = objProperties[objLooper];
 					object objValue = dr.GetValue(arrOrdinals[objLooper]);
+					if (blankStringsAsNull && objValue is string && ((string)objValue).Length == 0) { objValue = null; }
 
 					SetValueInProperty(objObj, objPropertyInfo, objValue);
 				}
@@ -196,8 +198,8 @@ namespace sellaRel {
 			return FillType<T>(dr, true);
 		}
 
-		public static T FillType<T>(IDataReader dr, Boolean ManageDataReader) where T : class {
-			return (T)FillObject(dr, typeof(T), ManageDataReader);
+		public static T FillType<T>(IDataReader dr, Boolean ManageDataReader = true, bool useProperNames = false, bool blankStringsAsNull = false) where T : class {
+			return (T)FillObject(dr, typeof(T), ManageDataReader, useProperNames, blankStringsAsNull);
 		}
 
 		public delegate void FillListCallback<T>(T obj, IDataReader dr);
@@ -312,13 +314,13 @@ namespace sellaRel {
 		}
 		#endregion paged code
 
-		private static object FillObject(IDataReader dr, Type objType, Boolean ManageDataReader) {
+		private static object FillObject(IDataReader dr, Type objType, Boolean ManageDataReader, bool useProperNames = false, bool blankStringsAsNull = false) {
 			object objObj = null;
 
 			try {
 				//expensive reflection operation, save for later use
 				PropertyInfo[] objProperties = cCBO.GetPropertyInfo(objType);
-				int[] DataReaderOrdinals = cCBO.GetOrdinals(objProperties, dr);
+				int[] DataReaderOrdinals = cCBO.GetOrdinals(objProperties, dr, useProperNames);
 
 				// Now for our SubProperties
 				List<ObjectInfo> subObjInfoList = new List<ObjectInfo> { new ObjectInfo {ObjProperties = objProperties, DatareaderOrdinals = DataReaderOrdinals} };
@@ -349,7 +351,7 @@ namespace sellaRel {
 				  //returning a business object using this function is a good example.
 
 				if (!ManageDataReader || dr.Read()) {
-					objObj = CreateObject(objType, dr, objProperties, DataReaderOrdinals);
+					objObj = CreateObject(objType, dr, objProperties, DataReaderOrdinals, blankStringsAsNull);
 
 					//attempting to align column info with sub types
 					foreach (ObjectInfo subInfoProp in subObjInfoList) {

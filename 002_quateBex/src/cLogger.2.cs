@@ -75,7 +75,7 @@ namespace quateBex
 
         #endregion
 
-        public static void LogBLAction(int schoolId, int modUserId, string method, clEnum.cEnum.ActionType actionType)
+        public static void LogBLAction(int schoolId, int modUserId, string method, clEnum.cEnum.ActionType actionType = clEnum.cEnum.ActionType.Unspecified)
         {
             // for http context we calculate a new ip address, if not we use the passed in or default
             string ip = null;

@@ -41,5 +41,14 @@ namespace My
                 return (string)(this["sellaRel_whsvc_Service"]);
             }
         }
+
+        [global::System.Configuration.DefaultSettingValueAttribute("https://webservice.vendor.example/pcr/parties.asmx"), global::System.Configuration.ApplicationScopedSettingAttribute(), global::System.Diagnostics.DebuggerNonUserCodeAttribute(), global::System.Configuration.SpecialSettingAttribute(global::System.Configuration.SpecialSetting.WebServiceUrl)]
+        public string sellaRel_PCR_Service_Crap_Parties
+        {
+            get
+            {
+                return (string)(this["sellaRel_PCR_Service_Crap_Parties"]);
+            }
+        }
     }
 }

@@ -102,5 +102,23 @@ namespace sellaRel.calrelio
         {
             return (int)Invoke("WHUserPasswordUpdate", new object[] { userId, currentPasswordHash, newPasswordHash, check, createdByUserId })[0];
         }
+
+        [SoapDocumentMethod(Ns + "WHAuthenticateUserGet", RequestNamespace = Ns, ResponseNamespace = Ns, Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public bool WHAuthenticateUserGet(int userId, string pWord)
+        {
+            return (bool)Invoke("WHAuthenticateUserGet", new object[] { userId, pWord })[0];
+        }
+
+        [SoapDocumentMethod(Ns + "WHAuthenticateUserLog", RequestNamespace = Ns, ResponseNamespace = Ns, Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public void WHAuthenticateUserLog(int schoolId, int userId, string userName, int result, string clientIP, string serverName)
+        {
+            Invoke("WHAuthenticateUserLog", new object[] { schoolId, userId, userName, result, clientIP, serverName });
+        }
+
+        [SoapDocumentMethod(Ns + "WHValidateUserGet", RequestNamespace = Ns, ResponseNamespace = Ns, Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public Authentication WHValidateUserGet(string userName)
+        {
+            return (Authentication)Invoke("WHValidateUserGet", new object[] { userName })[0];
+        }
     }
 }

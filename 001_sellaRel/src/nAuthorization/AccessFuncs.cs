@@ -40,9 +40,7 @@ namespace sellaRel.nAuthorization
 
         public static Boolean ShowUserAdmissions(Int32 ViewerID, Int32 ShowID, Int32 SchoolID, ref Boolean bViewingCandidate)
         {
-            // The ref argument is handed to the provider as an out parameter, so whatever the
-            // caller passed in is overwritten.
-            return DbProviderFactory.GetDbProvider(SchoolID).ShowUserAdmissions(ViewerID, ShowID, out bViewingCandidate);
+            return DbProviderFactory.GetDbProvider(SchoolID).ShowUserAdmissions(ViewerID, ShowID, ref bViewingCandidate);
         }
 
         /// <summary>

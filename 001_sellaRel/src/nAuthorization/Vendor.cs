@@ -344,12 +344,23 @@ namespace sellaRel.nAuthorization
             return actionList;
         }
 
-        public static void IntgVendorSettingsSave(int schoolId, int loggedInUser, IntgVendor vendorId, IntgIntegrationType intgType, bool enabled, string paramXML, string resourceXml, string rolesXML, string authXML, List<VendorObjectSettings> objectFieldData)
+        public static void IntgVendorSettingsSave(int schoolId, int loggedInUser, IntgVendor vendorId, IntgIntegrationType intgType, bool enabled, string paramXML, string resourceXml, string rolesXML, string authXML, List<VendorObjectSettings> objectFieldData, bool forceRefresh = false)
         {
             quateBex.cLogger.LogBLAction(schoolId, loggedInUser, "Vendor.IntgVendorSettingsSave", clEnum.cEnum.ActionType.cRead);
 
             quateBex.nDalInterfaces.IDbDataProviderForVendor db = (quateBex.nDalInterfaces.IDbDataProviderForVendor)DbProviderFactory.GetDbProvider(schoolId);
-            db.IntgVendorSettingsSave(loggedInUser, (int)vendorId, intgType, enabled, paramXML, resourceXml, rolesXML, authXML, GetObjectDataAsXmlString(objectFieldData));
+            db.IntgVendorSettingsSave(loggedInUser, (int)vendorId, intgType, enabled, paramXML, resourceXml, rolesXML, authXML, GetObjectDataAsXmlString(objectFieldData), forceRefresh);
+        }
+
+        /// <summary>
+        /// Saves only the parameter XML of a vendor's settings, leaving the rest as stored.
+        /// </summary>
+        public static void IntgVendorSettingsUpdate(int schoolId, int loggedInUser, IntgVendor vendorId, IntgIntegrationType intgType, string paramXML)
+        {
+            quateBex.cLogger.LogBLAction(schoolId, loggedInUser, "Vendor.IntgVendorSettingsUpdate", clEnum.cEnum.ActionType.Update);
+
+            quateBex.nDalInterfaces.IDbDataProviderForVendor db = (quateBex.nDalInterfaces.IDbDataProviderForVendor)DbProviderFactory.GetDbProvider(schoolId);
+            db.IntgVendorSettingsUpdate(loggedInUser, (int)vendorId, intgType, paramXML);
         }
 
         public static string GetObjectDataAsXmlString(List<VendorObjectSettings> objectData)

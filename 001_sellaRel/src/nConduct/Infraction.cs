@@ -228,7 +228,7 @@ namespace sellaRel.nConduct
             }
         }
 
-        public static List<Infraction> ConductInfractionGet(int schoolId, int? levelNum, int? gradeLevel, int loggedInUserId, bool? approvalRequired)
+        public static List<Infraction> ConductInfractionGet(int schoolId, int? levelNum, int? gradeLevel, int loggedInUserId, bool? approvalRequired = null)
         {
             nDalInterfaces.IDbDataProviderForConduct dp = DbProviderFactory.GetDbProvider(schoolId) as nDalInterfaces.IDbDataProviderForConduct;
             if (approvalRequired != null)

@@ -543,6 +543,21 @@ namespace sellaRel.nContent
         }
 
         /// <summary>
+        /// Used by UpdateObject. The provider's EventSave updates the event whose id it is given.
+        /// </summary>
+        private int EventUpdate(int loggedInUserId)
+        {
+            string groups_xml = EventCategory.GenerateGroupsXml(GroupList);
+
+            internal_id = ((IDbDataProviderForEvents)DbProviderFactory.GetDbProvider(school_id.Value)).
+                EventSave(loggedInUserId, internal_id, groups_xml, StartDate, EndDate, Location, BuildingRoomId, Title, BriefDescription);
+
+            if (internal_id == null)
+                throw new cBLDataAccessException("Unable to update Event: " + Title);
+            else return internal_id.Value;
+        }
+
+        /// <summary>
         /// Used by DeleteObject. It deletes by this object's id with option 1, group 0 and context
         /// value 0, and always returns 0. Without an id it throws ArgumentException before any
         /// provider call.

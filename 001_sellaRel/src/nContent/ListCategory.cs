@@ -188,7 +188,7 @@ namespace sellaRel.nContent
 
             // Asks for the detail view with ContentEnum.List and builds a single object with
             // cCBO.FillType.
-            IDataReader dr = ((quateBex.nDalInterfaces.IDbDataProviderForList)DbProviderFactory.GetDbProvider(schoolId)).ListCategoryDetailView(categoryId, clEnum.cEnum.ContentEnum.List);
+            IDataReader dr = ((quateBex.nDalInterfaces.IDbDataProviderForList)DbProviderFactory.GetDbProvider(schoolId)).ListCategoryDetailView(categoryId, (int)clEnum.cEnum.ContentEnum.List);
 
             return cCBO.FillType<ListCategory>(dr);
         }

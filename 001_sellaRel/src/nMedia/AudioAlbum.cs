@@ -68,7 +68,7 @@ namespace sellaRel.nMedia
                                                 int? categoryId, String includeGroupsXml, MediaPageSettings.ViewByOptions viewBy,
                                                   Nullable<DateTime> startDate, Nullable<DateTime> endDate, bool onMessageInd)
         {
-            DataSet ds = DbProviderFactory.GetDbProvider(schoolId).MediaAlbumGet(loggedInUserId, displayGroups, association,
+            IDataReader ds = DbProviderFactory.GetDbProvider(schoolId).MediaAlbumGet(loggedInUserId, displayGroups, association,
                                                                                     cEnum.ContentEnum.AudioAlbum, categoryId, includeGroupsXml, false, (int)viewBy, startDate, endDate, onMessageInd);
             return (cCBO.FillList<AudioAlbum>(ds));      
         }
@@ -321,7 +321,7 @@ namespace sellaRel.nMedia
 
         public static List<AudioAlbum> AttachedMediaGet(int schoolId, int loggedInUserId, int contentId, int contentPk)
         {
-            var returnValue = cCBO.FillList<AudioAlbum>(DbProviderFactory.GetDbProvider(schoolId).MediaAttachedGet(loggedInUserId, contentId, contentPk));
+            List<AudioAlbum> returnValue = cCBO.FillList<AudioAlbum>(DbProviderFactory.GetDbProvider(schoolId).MediaAttachedGet(loggedInUserId, contentId, contentPk));
     
             // Have to make sure the content is an audio album
             returnValue = returnValue.Where(t => t.content_id == (int)cEnum.ContentEnum.AudioAlbum).ToList();

@@ -64,7 +64,7 @@ namespace sellaRel.nMedia
    			IDbDataProviderForMedia dbProvider =
 			   (IDbDataProviderForMedia)DbProviderFactory.GetDbProvider(schoolId);
 
-			DataSet resultsSet = dbProvider.MediaAlbumGet(loggedInUserId, displayGroups, 
+			IDataReader resultsSet = dbProvider.MediaAlbumGet(loggedInUserId, displayGroups, 
 				association, ContentEnum.Photo, categoryId, includeGroupsXml, 
                 false, (int)viewBy, startDate, endDate, onMessageInd);
 			return cCBO.FillList<PhotoAlbum>(resultsSet);

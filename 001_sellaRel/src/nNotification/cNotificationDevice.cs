@@ -120,7 +120,7 @@ namespace sellaRel.nNotification
                 aMessage.body = this.activate_code;
                 cUserEmail aUser = new cUserEmail();
                 aUser.email = emaildevice;
-                aUser.user_id = this.user_id.ToString();
+                aUser.user_id = this.user_id;
                 aMessage.Recipients.Add(aUser);
                 testmessage.AddMessage(aMessage);
                 success = testmessage.SendMessages();

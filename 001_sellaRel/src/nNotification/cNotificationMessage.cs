@@ -15,6 +15,32 @@ namespace sellaRel.nNotification
     [Serializable]
     public class cNotificationMessage : BaseObj, iNotificationMessage
     {
+        /// <summary>
+        /// Notification action of a school's online payment form, the id after the last one of
+        /// cEnum.NotificationAction.
+        /// </summary>
+        public enum TypeEnum
+        {
+            OnlinePaymentForm = 72
+        }
+
+        /// <summary>
+        /// Notification type of a message, as cEnum.NotificationType numbers it.
+        /// </summary>
+        public enum StatusEnum
+        {
+            Confirmation = 2
+        }
+
+        /// <summary>
+        /// Context label (and value) of a message that belongs to no particular context, as
+        /// cEnum.ContextLabelEnum.Empty.
+        /// </summary>
+        public enum ContextLabelEnum
+        {
+            Context = 0
+        }
+
         #region Property declarations
         private int _MessageID;
 

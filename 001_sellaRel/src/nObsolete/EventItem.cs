@@ -741,7 +741,7 @@ namespace sellaRel.nObsolete
 			// Both the provider's reader and its wrapper are disposed when the block ends, which
 			// is after the list has been filled.
 			using (var IDataReader=DbProviderFactory.GetDbProvider(schoolId).EventsGet
-				(loggedInUserId, presetId, sDate, eDate, customXmlCsv, true))
+				(loggedInUserId, presetId, sDate, eDate, customXmlCsv, true, false))
 			using (var publishedFieldsEnforcer = new EventItemPublishedFieldsEnforcer(IDataReader))
             {
                 // Rows are read through the enforcer, not the raw reader, so a positive
@@ -777,7 +777,7 @@ namespace sellaRel.nObsolete
 			string customXmlCsv = ConvertAllCategoriesToCsv(catList);
 
 			using (var IDataReader = DbProviderFactory.GetDbProvider(schoolId).EventsGet
-				(loggedInUserId, presetId, sDate, eDate, customXmlCsv, true))
+				(loggedInUserId, presetId, sDate, eDate, customXmlCsv, true, false))
 			using (var publishedFieldsEnforcer = new EventItemPublishedFieldsEnforcer(IDataReader))
             {
                 cList<EventItem> eventItemList = cCBO.FillList<EventItem>(publishedFieldsEnforcer);
@@ -910,6 +910,24 @@ namespace sellaRel.nObsolete
 		}
 
 		/// <summary>
+		/// The same save as EventItemCreate; the provider updates the event whose id it is given.
+		/// </summary>
+		private int EventItemUpdate(int loggedInUserId)
+		{
+			string groups = EventCategory.GenerateGroupsXml(this.group_list);
+
+			internal_id = DbProviderFactory.GetDbProvider(this.school_id.Value).EventSave(loggedInUserId, internal_id, groups,
+			this.start_date, this.end_date, this.location, this.building_room_id,
+			this.title, description);
+
+			if (internal_id == null)
+			{
+				throw new sellaRel.nBlExceptions.cBLDataAccessException("Unable to update Event: " + title);
+			}
+			return (int)internal_id;
+		}
+
+		/// <summary>
 		/// The XML goes to the provider unchanged; no checking happens here.
 		/// </summary>
 		public static void EventBulkSave(int schoolId, int loggedInUserId, string eventXml, int vitxId)
@@ -943,7 +961,7 @@ namespace sellaRel.nObsolete
 			}
 			int updateAllInd = (int)cEnum.RecurrenceEditEnum.RECUR_THIS_ITEM_ONLY;
 			int eventTypeId = 0;
-			DbProviderFactory.GetDbProvider(schoolId).EventDelete(loggedInUserId, internalId, eventTypeId,updateAllInd);
+			DbProviderFactory.GetDbProvider(schoolId).EventDelete(loggedInUserId, internalId, eventTypeId,updateAllInd, Int32.MinValue);
 		}
 
 		/// <summary>

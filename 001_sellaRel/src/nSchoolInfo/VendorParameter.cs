@@ -92,6 +92,23 @@ namespace sellaRel.nSchoolInfo
             return parameters;
         }
 
+        /// <summary>
+        /// The vendor's hidden parameters, those kept out of the settings page.
+        /// </summary>
+        public static List<VendorParameter> VendorParametersGetHidden(int schoolId, int loggedInUserId, int vendorId, IntgIntegrationType intType)
+        {
+            quateBex.cLogger.LogBLAction(schoolId, loggedInUserId, "VendorParametersGetHidden", clEnum.cEnum.ActionType.cRead);
+
+            IDataReader rdr = ((quateBex.nDalInterfaces.IDbDataProviderForSchoolInfo)DbProviderFactory.GetDbProvider(schoolId)).VendorParametersGet(vendorId, intType, IntgParam.NONE, true);
+
+            List<VendorParameter> parameters = cCBO.FillList<VendorParameter>(rdr);
+            foreach (VendorParameter parameter in parameters)
+            {
+                DecryptParameter(schoolId, parameter);
+            }
+            return parameters;
+        }
+
         public static VendorParameter VendorParametersGet(int schoolId, int loggedInUserId, int vendorId, IntgIntegrationType intType, IntgParam paramId)
         {
             quateBex.cLogger.LogBLAction(schoolId, loggedInUserId, "VendorParametersGet-1", clEnum.cEnum.ActionType.cRead);

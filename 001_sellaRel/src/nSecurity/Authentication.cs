@@ -258,7 +258,7 @@ namespace sellaRel.nSecurity
                                 wh_user);
 
                             if (pwdRules != null &&
-                                pwdRules.ValidatePasswordStrength(Password) != UserPasswordRules.FailsRulesEnum.Passed)
+                                pwdRules.ValidatePasswordStrength(Password) != UserPasswordRules.PasswordStrengthEnum.Success)
                             {
                                 authentication.days_to_expire = 0;
                             }

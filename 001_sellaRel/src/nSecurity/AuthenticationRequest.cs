@@ -144,7 +144,7 @@ namespace sellaRel.nSecurity
 
             var url = "";
 
-            var school = SchoolUrl.SchoolUrlGet(school_id);
+            var school = SchoolUrl.SchoolUrlGet(school_id, 0);
 
             var serverlvl = 0;
 

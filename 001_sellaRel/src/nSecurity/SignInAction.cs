@@ -180,15 +180,14 @@ namespace sellaRel.nSecurity
             // than a false return.
             bool returnValue = true;
 
-            IDataReader rdr = ((quateBex.nDalInterfaces.IDbDataProviderForSecurity)DbProviderFactory.GetDbProvider(SchoolID)).SignInActionLog(UserID, (int)ActionType, ActionID);
+            ((quateBex.nDalInterfaces.IDbDataProviderForSecurity)DbProviderFactory.GetDbProvider(SchoolID)).SignInActionLog(UserID, (int)ActionType, ActionID);
 
             return returnValue;
         }
 
         public static void SignInActionAuthEmailSave(int schoolId, int userId, string email, string ccEmail, bool editEmail, bool editCCemail)
         {
-            // The reader the provider returns is not used; only the call itself matters.
-            IDataReader rdr = ((quateBex.nDalInterfaces.IDbDataProviderForSecurity)DbProviderFactory.GetDbProvider(schoolId))
+            ((quateBex.nDalInterfaces.IDbDataProviderForSecurity)DbProviderFactory.GetDbProvider(schoolId))
                 .SignInActionAuthEmailSave(userId, email, ccEmail, editEmail, editCCemail);
         }
     }

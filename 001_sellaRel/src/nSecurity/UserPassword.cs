@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text;
 using System.Security.Cryptography;
 #region WH users
@@ -133,7 +134,7 @@ namespace sellaRel.nSecurity
 
         public enum PasswordTypeEnum : int { Normal= 0, Temp=1}
 
-        public static PasswordUpdateResultEnum UserPasswordSet(int SchoolID, int UserID, PasswordTypeEnum PasswordType, string NewPassword, int CreatedByUserID, bool ValidateRules, int? VendorID)
+        public static PasswordUpdateResultEnum UserPasswordSet(int SchoolID, int UserID, PasswordTypeEnum PasswordType, string NewPassword, int CreatedByUserID, bool ValidateRules, int? VendorID, cEnum.HashTypeEnum? HashType = null)
         {
             cLogger.LogBLAction(SchoolID, 0, "UserPassword.UserPasswordSet", clEnum.cEnum.ActionType.BLL);
 
@@ -148,12 +149,12 @@ namespace sellaRel.nSecurity
             {
                 objUserPasswordRules = UserPasswordRules.UserPasswordRulesGet(SchoolID, UserID, false);
             }
-            eResult = CheckPasswordSetRules(SchoolID, UserID, NewPassword, PasswordType, ValidateRules, VendorID, CreatedByUserID, objUserPasswordRules);
+            eResult = CheckPasswordSetRules(SchoolID, UserID, NewPassword, PasswordType, ValidateRules, VendorID, CreatedByUserID, objUserPasswordRules, HashType);
             #endregion
             return eResult;
         }
 
-        public static PasswordUpdateResultEnum CheckPasswordSetRules(int SchoolID, int UserID, string NewPassword, PasswordTypeEnum PasswordType, bool ValidateRules, int? VendorID, int CreatedByUserID, UserPasswordRules objUserPasswordRules)
+        public static PasswordUpdateResultEnum CheckPasswordSetRules(int SchoolID, int UserID, string NewPassword, PasswordTypeEnum PasswordType, bool ValidateRules, int? VendorID, int CreatedByUserID, UserPasswordRules objUserPasswordRules, cEnum.HashTypeEnum? HashType = null)
         {
             PasswordUpdateResultEnum eResult = PasswordUpdateResultEnum.None;
 
@@ -185,8 +186,16 @@ namespace sellaRel.nSecurity
             }
             if (eResult == PasswordUpdateResultEnum.None)
             {
-                string strNewPasswordHash = GeneratePasswordHash(NewPassword, UserID);
-                Int32 iUpdate = Convert.ToInt32(DbProviderFactory.GetDbProvider(SchoolID).UserPasswordSet(UserID, ((int)PasswordType), strNewPasswordHash, iCheck, CreatedByUserID, VendorID));
+                Int32 iUpdate;
+                if (HashType.HasValue)
+                {
+                    iUpdate = DbProviderFactory.GetDbProvider(SchoolID).UserPasswordSet(UserID, ((int)PasswordType), GeneratePasswordHash(NewPassword, HashType.Value), iCheck, CreatedByUserID, VendorID, (int)HashType.Value);
+                }
+                else
+                {
+                    string strNewPasswordHash = GeneratePasswordHash(NewPassword, UserID);
+                    iUpdate = Convert.ToInt32(DbProviderFactory.GetDbProvider(SchoolID).UserPasswordSet(UserID, ((int)PasswordType), strNewPasswordHash, iCheck, CreatedByUserID, VendorID));
+                }
                 eResult = ConvertDbCodeToPasswordUpdateResultEnum(iUpdate);
             }
             
@@ -196,6 +205,66 @@ namespace sellaRel.nSecurity
         public static PasswordUpdateResultEnum UserPasswordSet(int SchoolID, int UserID, PasswordTypeEnum PasswordType, string NewPassword, int CreatedByUserID)
         {
             return UserPasswordSet(SchoolID, UserID, PasswordType, NewPassword, CreatedByUserID, true, null);
+        }
+
+        public static PasswordUpdateResultEnum UserPasswordSet(int SchoolID, int UserID, PasswordTypeEnum PasswordType, string NewPassword, int CreatedByUserID, cEnum.HashTypeEnum HashType)
+        {
+            return UserPasswordSet(SchoolID, UserID, PasswordType, NewPassword, CreatedByUserID, true, null, HashType);
+        }
+
+        /// <summary>
+        /// The stored form of a password under a hash type: a new random salt and the key derived
+        /// from salt and password, both in base64, joined by '$'.
+        /// </summary>
+        public static string GeneratePasswordHash(string Password, cEnum.HashTypeEnum HashType)
+        {
+            byte[] salt = new byte[16];
+            using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
+            {
+                rng.GetBytes(salt);
+            }
+            return Convert.ToBase64String(salt) + "$" + Convert.ToBase64String(DeriveKey(Password, salt, HashType));
+        }
+
+        /// <summary>
+        /// True when the plain text gives the stored hash (as GeneratePasswordHash wrote it) again.
+        /// </summary>
+        public static bool CompareHashToPlainText(string Hash, string PlainText, cEnum.HashTypeEnum HashType)
+        {
+            string[] parts = (Hash ?? "").Split('$');
+            if (PlainText == null || parts.Length != 2)
+            {
+                return false;
+            }
+            try
+            {
+                byte[] key = Convert.FromBase64String(parts[1]);
+                return key.SequenceEqual(DeriveKey(PlainText, Convert.FromBase64String(parts[0]), HashType));
+            }
+            catch (FormatException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// HashedSt2 is a salted SHA-2 (SHA-256) hash; Scrypt is scrypt (N 16384, r 8, p 1).
+        /// </summary>
+        private static byte[] DeriveKey(string Password, byte[] Salt, cEnum.HashTypeEnum HashType)
+        {
+            byte[] password = Encoding.UTF8.GetBytes(Password);
+            switch (HashType)
+            {
+                case cEnum.HashTypeEnum.HashedSt2:
+                    using (SHA256 sha = SHA256.Create())
+                    {
+                        return sha.ComputeHash(Salt.Concat(password).ToArray());
+                    }
+                case cEnum.HashTypeEnum.Scrypt:
+                    return Org.BouncyCastle.Crypto.Generators.SCrypt.Generate(password, Salt, 16384, 8, 1, 32);
+                default:
+                    throw new ArgumentOutOfRangeException("HashType");
+            }
         }
       
         public static string GeneratePasswordHash(string Password, int UserID)
@@ -214,7 +283,7 @@ namespace sellaRel.nSecurity
 
         #region Random Generator
 
-        public static string GenerateRandom(int MinLength, int MaxLength, bool IncludeSpecialChars)
+        public static string GenerateRandom(int MinLength, int MaxLength, bool IncludeSpecialChars = false)
         {
             var mix = string.Empty;
           

@@ -19,7 +19,7 @@ namespace sellaRel.nTools
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Not error at this moment.")]
     public class FeedLinks
     {
-        public static string GenerateFeedLink(int schoolId, int userId, string baseUrl, cEnum.FeedType pFeedType, int pNewsGroupID, cEnum.ContentEnum content, int memberLevel)
+        public static string GenerateFeedLink(int schoolId, int userId, string baseUrl, cEnum.FeedType pFeedType, int pNewsGroupID, cEnum.ContentEnum content = cEnum.ContentEnum.None, int memberLevel = 0)
         {
             int contentType = 0;
             // When no content is given, the content type comes from the feed type, and a feed type

@@ -115,7 +115,7 @@ namespace sellaRel.nTools
         }
 
         public void ManageTempFiles(bool allowThumb, bool allowZoom, String tempName,
-    int? maxThumbWidth, int? maxThumbHeight, int? maxZoomWidth, int? maxZoomHeight)
+    int? maxThumbWidth, int? maxThumbHeight, int? maxZoomWidth = null, int? maxZoomHeight = null)
         {
             if (this.Photos != null && this.Photos.Count > 0)
             {

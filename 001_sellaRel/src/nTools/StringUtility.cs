@@ -73,6 +73,19 @@ namespace sellaRel.nTools
             return null;
         }
 
+        /// <summary>
+        /// True for one address of the form name@domain.tld, written only in the characters that
+        /// ValidateEmailChars allows.
+        /// </summary>
+        public static bool IsValidEmailAddress(string pEmail)
+        {
+            if (pEmail == null)
+            {
+                return false;
+            }
+            return InvalidEmailChars(pEmail) == null && Regex.IsMatch(pEmail, @"^[^@]+@[^@.]+(\.[^@.]+)+$");
+        }
+
         public static void ValidateNumericChars(string pyear)
         {
             if (pyear == null)

@@ -61,7 +61,7 @@ namespace sellaRel.nUserManagement
         /// </summary>
         public static CustomUserFieldLabel CustomUserFieldLabelGet(int schoolId, int loggedInUserId)
         {
-            var retval = FillType<CustomUserFieldLabel>(((quateBex.nDalInterfaces.IDbDataProviderForUser)quateBex.DbProviderFactory
+            var retval = FillType<CustomUserFieldLabel>(((quateBex.nDalInterfaces.IDbDataProviderForUser)sellaRel.DbProviderFactory
                 .GetDbProvider(schoolId))
                 .CustomUserFieldLabelGet());
             return retval;

@@ -262,7 +262,6 @@ namespace sellaRel.nUserManagement
             this.last_modify_user_id = loggedInUserId;
             this.modified_date = DateTime.Now;
 
-            var result =
             ((IDbDataProviderForEducation)DbProviderFactory.GetDbProvider(Convert.ToInt32(this.school_id.Value)))
             .EducationUpdate(loggedInUserId, this);
             return this.id.Value;

@@ -104,7 +104,7 @@ namespace sellaRel.nUserManagement
                 phoneTypeId = cNull.NullInteger;
             }
 
-            System.Data.DataTable dataTable = DbProviderFactory.GetDbProvider(schoolId).PhoneTypeGet(userId, phoneTypeId, phoneId);
+            System.Data.IDataReader dataTable = DbProviderFactory.GetDbProvider(schoolId).PhoneTypeGet(userId, phoneTypeId, phoneId);
 
             return cCBO.FillList<PhoneTypeLink>(dataTable);
         }

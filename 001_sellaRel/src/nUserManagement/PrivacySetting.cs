@@ -80,7 +80,7 @@ namespace sellaRel.nUserManagement
             // Loads the member's details, including the address, phone and occupation lists that
             // the builders below iterate. The userId is passed both as the user to read and in the
             // following user position.
-            UserExtended user = UserExtended.UserDetailByUserId(schoolId, userId, userId, clEnum.cEnum.eTypeOfPermission.Add, quateBex.eReferences.eFlags.None);
+            UserExtended user = UserExtended.UserDetailByUserId(schoolId, userId, userId, clEnum.cEnum.eTypeOfPermission.Add, quateBex.eReferences.eFlags.none);
 
             // General Information Fields
             list.AddRange(GeneralInfoFieldsGet(publishFields, user));

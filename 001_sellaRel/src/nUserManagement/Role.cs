@@ -121,7 +121,7 @@ namespace sellaRel.nUserManagement
             return cCBO.FillType<Role>(DbProviderFactory.GetDbProvider(schoolId).RoleGet(roleId, null, null, null, true, true, true));
         }
 
-        public static List<Role> RoleGet(int schoolId, int? userId)
+        public static List<Role> RoleGet(int schoolId, int? userId = null)
         {
             // Unlike the seven-argument overload, a null userId is passed on without a check, with
             // all three flags true.

@@ -291,12 +291,12 @@ namespace sellaRel.nUserManagement
             _loggedInUserId = loggedInUserId;
             _loggedInUserPermission = ePermission;
             
-            if (eReferences.isFlagSet(references, eReferences.eFlags.addressList)) LoadAddressList();
-            if (eReferences.isFlagSet(references, eReferences.eFlags.phoneList)) LoadPhoneList();
-            if (eReferences.isFlagSet(references, eReferences.eFlags.occupationList)) LoadOccupationList();
-            if (eReferences.isFlagSet(references, eReferences.eFlags.educationList)) LoadEducationList();
-            if (eReferences.isFlagSet(references, eReferences.eFlags.relationshipList)) LoadRelationshipList();
-            if (eReferences.isFlagSet(references, eReferences.eFlags.roleList)) LoadRoleList();
+            if (eReferences.isFlagSet(references, eReferences.eFlags.user_addressList)) LoadAddressList();
+            if (eReferences.isFlagSet(references, eReferences.eFlags.user_phoneList)) LoadPhoneList();
+            if (eReferences.isFlagSet(references, eReferences.eFlags.user_occupationList)) LoadOccupationList();
+            if (eReferences.isFlagSet(references, eReferences.eFlags.user_educationList)) LoadEducationList();
+            if (eReferences.isFlagSet(references, eReferences.eFlags.user_relationshipList)) LoadRelationshipList();
+            if (eReferences.isFlagSet(references, eReferences.eFlags.user_roleList)) LoadRoleList();
             if (this.user_id != null)
             {
                 LoadUserProfilePhoto(loggedInUserId, user_id.Value);
@@ -525,7 +525,7 @@ namespace sellaRel.nUserManagement
         /// </summary>
         public static void UserUpdate(int schoolId, int modUserId, IUserExtended user)
         {
-            user.Update(modUserId);
+            user.Update(modUserId, null);
         }
 
         /// <summary>

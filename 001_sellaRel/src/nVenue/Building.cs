@@ -22,7 +22,6 @@ using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nVenue;
 using quateBex.nBusObjInterfaces.nGroups;
-using System.Xml;
 
 
 namespace sellaRel.nVenue
@@ -321,49 +320,5 @@ namespace sellaRel.nVenue
         }
 
         #endregion
-
-        // Members that only Building.2.cs had (that copy stays out of the build).
-        public void GenerateLevelXml()
-        {
-            System.Text.StringBuilder sb = new System.Text.StringBuilder(100);
-            if (Rooms != null)
-            {
-                XmlWriterSettings rws = new XmlWriterSettings();
-                rws.CheckCharacters = true;
-                rws.CloseOutput = true;
-                rws.OmitXmlDeclaration = true;
-                using (XmlWriter xw = XmlWriter.Create(sb, rws))
-                {
-                    xw.WriteStartDocument();
-                    xw.WriteStartElement("setting");
-                    foreach (var item in Rooms)
-                    {
-                        xw.WriteStartElement("item");
-                        if (item.RoomId.HasValue)
-                            xw.WriteAttributeString("room_id", item.RoomId.ToString());
-                        if (!string.IsNullOrEmpty(item.Number))
-                            xw.WriteAttributeString("room_number", item.Number);
-                        if (!string.IsNullOrEmpty(item.Name))
-                            xw.WriteAttributeString("room_name", item.Name);
-                        if (!string.IsNullOrEmpty(item.Code))
-                            xw.WriteAttributeString("room_code", item.Code);
-                        if (!string.IsNullOrEmpty(item.Capacity))
-                            xw.WriteAttributeString("room_capacity", item.Capacity);
-                        if (!string.IsNullOrEmpty(item.Directions))
-                            xw.WriteAttributeString("directions", item.Directions);
-                        if (item.Level.HasValue)
-                            xw.WriteAttributeString("level_num", item.Level.ToString());
-                        if (item.OfferingId.HasValue)
-                            xw.WriteAttributeString("offering_id", item.OfferingId.ToString());
-                        if (item.RoomTypeId.HasValue)
-                            xw.WriteAttributeString("room_type_id", item.RoomTypeId.ToString());
-                        xw.WriteEndElement();
-                    }
-                    xw.WriteEndElement();
-                    xw.WriteEndDocument();
-                }
-            }
-            this.RoomListXml = sb.ToString();
-        }
     }
 }

@@ -18,6 +18,7 @@ using quateBex;
 using quateBex.nDalInterfaces;
 using clEnum;
 using sellaRel.nCalendar;
+using CalendarView = sellaRel.nCalendar.CalendarView;
 
 namespace sellaRel.niCalRSS
 {
@@ -180,7 +181,7 @@ namespace sellaRel.niCalRSS
             DateTime eDate = sDate.AddMonths(-3);
             DateTime st_date = DateTime.Today.AddMonths(12);
             
-            var reader = ((IDbDataProviderForCalendar)DbProviderFactory.GetDbProvider(schoolId)).CalendarViewListGet(viewerId, eDate, st_date);
+            var reader = ((IDbDataProviderForCalendar)DbProviderFactory.GetDbProvider(schoolId)).CalendarViewListGet(viewerId, eDate, st_date, null, null, null);
             List<CalendarView> ret = cCBO.FillList<CalendarView>(reader);
 
             #region Generate Return Value List and Necessary Tags

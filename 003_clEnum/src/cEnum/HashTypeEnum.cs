@@ -1,8 +1,12 @@
 namespace clEnum.cEnum
 {
+    /// <summary>
+    /// How a stored password is hashed (hash_type_id). 1 is the SHA-1 hash that the database itself
+    /// compares (Authentication); the types here are compared in code.
+    /// </summary>
     public enum HashTypeEnum
     {
-        HashedSt2 = 0,
-        Scrypt = 1
+        HashedSt2 = 2,
+        Scrypt = 3
     }
 }

@@ -14,6 +14,7 @@ namespace quateBex.nBusObjInterfaces.nMessage
     public enum MemberIncludeTypes
     {
         NotApplicable = 0,
+        None = NotApplicable,
         Members = 1,     // Members of a group (students, teachers, etc.)
         ParentsOfMembers = 2, // Parents of members of a group
         Owners = 4

@@ -63,7 +63,7 @@ namespace sellaRel.nFilterableView.nFilter.nSchoolInfo
                     schoolId,
                     int.Parse(filterContext["SchoolLevelId"]),
                     filterContext["SchoolYearLabel"],
-                    1).ToList<Duration.Dropdown>();
+                    1, null, null, null).ToList<Duration.Dropdown>();
 
                 foreach (var term in terms)
                 {
