@@ -16,12 +16,11 @@ namespace sellaRel.nNotification
     public class cNotificationMessage : BaseObj, iNotificationMessage
     {
         /// <summary>
-        /// Notification action of a school's online payment form, the id after the last one of
-        /// cEnum.NotificationAction.
+        /// Notification action of a school's online payment form.
         /// </summary>
         public enum TypeEnum
         {
-            OnlinePaymentForm = 72
+            OnlinePaymentForm = 0
         }
 
         /// <summary>
