@@ -8,7 +8,7 @@
  * carries the running total and the source list from grouping through to saving.
  */
 using quateBex;
-using clEnum;
+using clEnum.cEnum;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -3,7 +3,7 @@
  * responsibility and distribution lists.
  */
 using quateBex;
-using clEnum;
+using clEnum.cEnum;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

@@ -1,7 +1,7 @@
 /*
  * Adds a responsibility type to transactions and derives responsibility from statement recipients.
  */
-using clEnum;
+using clEnum.cEnum;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;

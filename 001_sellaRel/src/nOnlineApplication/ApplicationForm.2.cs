@@ -20,7 +20,7 @@ using Newtonsoft.Json; //#183532 Gateway Data Source object could not be seriali
 using clEnum.nEmail.cEmail;
 using clEnum.nEmail;
 
-using clEnum;
+using clEnum.cEnum;
 using clCCProcessing.nUtils;
 using sellaRel.nCCProcessing;
 using sellaRel.nEnrollmentContract;

@@ -15,7 +15,7 @@ using quateBex.nBusObjInterfaces.nOnlineApplication;
 using quateBex;
 using System.Data;
 using sellaRel.nOnlineForm;
-using clEnum;
+using clEnum.cEnum;
 using sellaRel.nEnrollmentContract;
 using sellaRel.nNotification;
 using System.Configuration;

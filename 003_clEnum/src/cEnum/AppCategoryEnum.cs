@@ -25,6 +25,8 @@ namespace clEnum.cEnum
         OfficialNote = 34,
         Award_Honor = 20,
         MailMergeJobs = 21,
-        Invoice = 22
+        Invoice = 22,
+        FormOnlineApp = ONLINEAPPCC,
+        FormVersion = ONLINEFORMCC
     }
 }

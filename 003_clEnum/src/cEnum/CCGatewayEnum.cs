@@ -19,6 +19,7 @@ namespace clEnum.cEnum
         Stripe = 10,
         Other = 11,
         None = 0,
+        Cash = BBPAY,
         FDMSNorth = 12,
         Nmi = 13
     }

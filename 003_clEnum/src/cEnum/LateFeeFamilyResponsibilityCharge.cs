@@ -2,5 +2,7 @@ namespace clEnum.cEnum
 {
     public enum LateFeeFamilyResponsibilityCharge
     {
+        Older = 0,
+        Younger = 1
     }
 }

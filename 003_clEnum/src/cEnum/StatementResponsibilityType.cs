@@ -7,6 +7,8 @@ namespace clEnum.cEnum
         Standard = 2,
         Primary = 3,
         Shared = 4,
-        Weighted = 5
+        Weighted = 5,
+        Household = 6,
+        Multiple = 7
     }
 }

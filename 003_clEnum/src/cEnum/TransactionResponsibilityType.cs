@@ -15,6 +15,8 @@ namespace clEnum.cEnum
         Collective = 10,
         Individual = 11,
         EntireRevenueCycle = 12,
-        CustomAmounts = 13
+        CustomAmounts = 13,
+        Payer = 14,
+        Resonsibility = 15
     }
 }
