@@ -4,7 +4,6 @@
  * name.
  */
 using System.Collections.Generic;
-using clEnum = clEnum.cEnum;
 using quateBex.nDalInterfaces;
 
 namespace sellaRel.nPushpage
@@ -16,7 +15,7 @@ namespace sellaRel.nPushpage
 
         private int _ThemeID;
         private string _Title;
-        private clEnum.PageTemplateEnum _PageTemplate;
+        private cEnum.PageTemplateEnum _PageTemplate;
         private int _StyleID;
 
         #endregion
@@ -67,7 +66,7 @@ namespace sellaRel.nPushpage
 
         [System.Runtime.Serialization.DataMemberAttribute()]
         [global::quateBex.DALColumn("layout_id")]
-        public clEnum.PageTemplateEnum PageTemplate
+        public cEnum.PageTemplateEnum PageTemplate
         {
             get
             {

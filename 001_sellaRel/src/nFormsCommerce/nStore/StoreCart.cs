@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using quateBex;
 using System.Data;
 using System.Data.SqlClient;
-using clEnum = clEnum.cEnum;
 using quateBex.nDalInterfaces;
 
 namespace sellaRel.nFormsCommerce.nStore
