@@ -14,11 +14,8 @@ using quateBex;
 using quateBex.nBusObjInterfaces.nVenue;
 using quateBex.nDalInterfaces;
 using clEnum.cEnum;
-using clEnum.nGroups.Report;
 using sellaRel.nTools;
-using clEnum.nServices;
 using DDay.iCal;
-using clEnum.nOrganization;
 
 namespace sellaRel.nGroups
 {

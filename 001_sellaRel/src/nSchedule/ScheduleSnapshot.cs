@@ -171,7 +171,7 @@ namespace sellaRel.nSchedule
                 set { _name = StringUtility.ScrubText(value); }
             }
             [DALColumn("status"), DataMember()]
-            public ScheduleDurationStatus Status { get; set; }
+            public cEnum.ScheduleDurationStatus Status { get; set; }
 
             #endregion
         }

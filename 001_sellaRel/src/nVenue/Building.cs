@@ -18,7 +18,6 @@ using System.Data.SqlTypes;
 using sellaRel.nTools;
 using sellaRel.nGroups;
 using clEnum;
-using clEnum.nNotification;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nVenue;
