@@ -38,6 +38,10 @@ namespace sellaRel.nOnlineApplication
         private bool? _isDirty;
         private string _xmlElement;
         private IAttachmentFile _attachmentFile;
+        private int? _keyId;
+        private int? _subBlock;
+        private int? _subBlockOrdinal;
+        private string _otherDescription;
         [DataMember()]
         [DALColumn("oa_application_id")]
         [JsonPropertyAttribute(NullValueHandling = NullValueHandling.Ignore)]
@@ -61,6 +65,14 @@ namespace sellaRel.nOnlineApplication
         {
             get { return _contractId; }
             set { _contractId = value; }
+        }
+        [DataMember()]
+        [DALColumn("key_id")]
+        [JsonPropertyAttribute(NullValueHandling = NullValueHandling.Ignore)]
+        public int? KeyId
+        {
+            get { return _keyId; }
+            set { _keyId = value; }
         }
         [DataMember()]
         [DALColumn("oa_application_form_id")]
@@ -118,6 +130,20 @@ namespace sellaRel.nOnlineApplication
             set { _ordinal = value; }
         }
         [DataMember()]
+        [DALColumn("sub_block")]
+        public int? SubBlock
+        {
+            get { return _subBlock; }
+            set { _subBlock = value; }
+        }
+        [DataMember()]
+        [DALColumn("sub_block_ordinal")]
+        public int? SubBlockOrdinal
+        {
+            get { return _subBlockOrdinal; }
+            set { _subBlockOrdinal = value; }
+        }
+        [DataMember()]
         [DALColumn("can_remove")]
         public int? CanRemove
         {
@@ -150,6 +176,13 @@ namespace sellaRel.nOnlineApplication
         {
             get { return _attachmentFile; }
             set { _attachmentFile = value; }
+        }
+        [DataMember()]
+        [DALColumn("other_desc")]
+        public string OtherDescription
+        {
+            get { return _otherDescription; }
+            set { _otherDescription = value; }
         }
         [JsonPropertyAttribute("AttachmentFile", TypeNameHandling = TypeNameHandling.None)]
         private AttachmentFile AttachmentFileJson
@@ -211,6 +244,11 @@ namespace sellaRel.nOnlineApplication
             {
                 _vendorExternalId = StringUtility.ScrubText(value);
             }
+        }
+
+        public bool HasDataValue()
+        {
+            return Data != null && !string.IsNullOrEmpty(Data.ToString());
         }
 
         public int UpdateApplication(int loggedInUserId, int? sectionId)
