@@ -192,11 +192,11 @@ namespace sellaRel {
 		}
 
 
-		public static T FillType<T>(IDataReader dr) where T : class {
+		public static T FillType<T>(this IDataReader dr) where T : class {
 			return FillType<T>(dr, true);
 		}
 
-		public static T FillType<T>(IDataReader dr, Boolean ManageDataReader) where T : class {
+		public static T FillType<T>(this IDataReader dr, Boolean ManageDataReader) where T : class {
 			return (T)FillObject(dr, typeof(T), ManageDataReader);
 		}
 

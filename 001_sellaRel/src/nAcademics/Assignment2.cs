@@ -28,6 +28,11 @@ namespace sellaRel.nAcademics
     [KnownType(typeof(SectionBase))]
     public class Assignment2 : BaseObj, quateBex.nBusObjInterfaces.nAcademics.IAssignment2
     {
+        public enum maxScoreIndType
+        {
+            INDICATOR_USE_MAX_SCORE = 1
+        }
+
         #region private members
 
         private int _assignmentId;
@@ -1031,7 +1036,7 @@ namespace sellaRel.nAcademics
                         o.ContextValue = assignmentId;
                         o.ContextLabelID = 5; //ASSIGNMENT (5)
                         o.school_id = school_id;
-                        o.SubcategoryID = subCatid;
+                        o.SubCategoryID = subCatid;
                         int createdId = o.Create(loggedInUserId);
 
                         //Now that we have our id back from the database we need to rename the file we just uploaded
@@ -1194,7 +1199,7 @@ namespace sellaRel.nAcademics
                             o.ContextValue = assignmentId;
                             o.ContextLabelID = 5; //ASSIGNMENT (5)
                             o.school_id = school_id;
-                            o.SubcategoryID = subCatid;
+                            o.SubCategoryID = subCatid;
                             int createdId = o.Create(loggedInUserId);
 
                             //Now that we have our id back from the database we need to rename the file we just uploaded
@@ -1226,7 +1231,7 @@ namespace sellaRel.nAcademics
                                 });
                                 o.ContextValue = AssignmentId;
                                 o.ContextLabelID = 5; //ASSIGNMENT (5)
-                                o.SubcategoryID = subCatid;
+                                o.SubCategoryID = subCatid;
                                 o.school_id = school_id;
                                 o.Delete(loggedInUserId);
 
@@ -1247,7 +1252,7 @@ namespace sellaRel.nAcademics
                                 });
                                 o.ContextValue = AssignmentId;
                                 o.ContextLabelID = 5; //ASSIGNMENT (5)
-                                o.SubcategoryID = subCatid;
+                                o.SubCategoryID = subCatid;
                                 o.school_id = school_id;
 
                                 //test for changing file name

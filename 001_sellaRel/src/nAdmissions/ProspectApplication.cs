@@ -18,7 +18,6 @@ using quateBex.nBusObjInterfaces;
 using quateBex.nBusObjInterfaces.nAdmissions;
 using quateBex.nDalInterfaces;
 using Newtonsoft.Json;
-using clEnum=clEnum.cEnum;
 
 namespace sellaRel.nAdmissions
 {
@@ -298,7 +297,7 @@ namespace sellaRel.nAdmissions
             cLogger.LogBLAction(
                 schoolId, loggedInUserId,
                 "ProspectApplication.DeleteObject",
-                clEnum.ActionType.Add);
+                cEnum.ActionType.Add);
 
             DbProviderFactory.GetDbProvider(schoolId).ProspectApplicationDelete(prospectApplicationId, loggedInUserId);
         }

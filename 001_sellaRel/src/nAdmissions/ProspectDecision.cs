@@ -133,7 +133,7 @@ namespace sellaRel.nAdmissions
             System.Diagnostics.Debug.WriteLine("clAdmProspectDecisionListGet start");
 
             var tblVar = DbProviderFactory.GetDbProvider(schoolId);
-            return cCBO.FillList<ProspectDecision>(tblVar.ProspectDecisionGet(prospectInstanceId: prospectInstanceId, DecisionId: DecisionId, publishInd: publishInd, userId: userId));
+            return cCBO.FillList<ProspectDecision>(tblVar.ProspectDecisionGet(prospectInstanceId: prospectInstanceId, decisionId: DecisionId, publishInd: publishInd, userId: userId));
         }
 
         /// <summary>
@@ -149,7 +149,7 @@ namespace sellaRel.nAdmissions
             System.Diagnostics.Debug.WriteLine("clAdmProspectDecisionGetObject start");
 
             var tblVar = DbProviderFactory.GetDbProvider(schoolId);
-            return cCBO.FillType<ProspectDecision>(tblVar.ProspectDecisionGet(prospectInstanceId: prospectInstanceId, DecisionId: DecisionId));
+            return cCBO.FillType<ProspectDecision>(tblVar.ProspectDecisionGet(prospectInstanceId: prospectInstanceId, decisionId: DecisionId, publishInd: null, userId: null));
         }
 
         protected override int CreateObject(int loggedInUserId)

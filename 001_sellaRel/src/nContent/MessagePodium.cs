@@ -188,6 +188,16 @@ namespace sellaRel.nContent
             return messageList;
         }
 
+        protected static T Detail<T>(int schoolId, int loggedInUserId, int messageId) where T : MessagePodium
+        {
+            var rdr = ((IDbDataProviderForMessagePodium)DbProviderFactory.GetDbProvider(schoolId)).MessagePodiumDetail(loggedInUserId, messageId);
+
+            var messageList = cCBO.FillList<T>(rdr);
+            CreatePhotoItems(schoolId, messageList);
+
+            return messageList.Count > 0 ? messageList[0] : null;
+        }
+
         /// <summary>
         /// Gives every message a new list, so PhotoItems is never null after this call. A message
         /// with PhotoId 0 or less gets an empty list. One with PhotoId 7 gets a single PhotoItem

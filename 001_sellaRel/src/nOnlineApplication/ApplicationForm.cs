@@ -232,7 +232,7 @@ namespace sellaRel.nOnlineApplication
         /// <param name="applicationFormId"></param>
         /// <param name="prospectInstanceId"></param>
         /// <returns></returns>
-        public static ApplicationForm ApplicationFormGet(int schoolId, int loggedInUserId, int? applicationFormId, int? prospectInstanceId)
+        public static ApplicationForm ApplicationFormGet(int schoolId, int loggedInUserId, int? applicationFormId, int? prospectInstanceId = null)
         {
             // Loads one form with the same enrichment as the list version, but always includes fee
             // rules, deposits and notifications.

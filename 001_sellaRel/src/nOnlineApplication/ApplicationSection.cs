@@ -122,7 +122,7 @@ namespace sellaRel.nOnlineApplication
             cNotificationMessage notificationMessage = new cNotificationMessage
             {
                 school_id = schoolId,
-                ActionID = (byte)cEnumUtility.ActionList.online_application_submit,
+                ActionID = (byte)cEnum.NotificationAction.OnlineApplicationSubmitted,
                 MessageXML = notificationXML.ToString(),
                 ContextLabelID = 0,
                 ContextValue = 0

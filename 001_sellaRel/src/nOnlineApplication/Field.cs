@@ -28,6 +28,11 @@ namespace sellaRel.nOnlineApplication
         public byte? BlockGroup { get; set; }
 
         [DataMember()]
+        [DALColumn("oa_block_id")]
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
+        public int? BlockId { get; set; }
+
+        [DataMember()]
         [DALColumn("field_parent_id")]
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
         public int? Parent { get; set; }
@@ -37,12 +42,20 @@ namespace sellaRel.nOnlineApplication
         public string DataType { get; set; }
 
         [DataMember()]
+        [DALColumn("oa_datatype_id")]
+        public int? DataTypeId { get; set; }
+
+        [DataMember()]
         [DALColumn("datalen")]
         public int? DataLength { get; set; }
 
         [DataMember()]
         [DALColumn("htmltype")]
         public string UIType { get; set; }
+
+        [DataMember()]
+        [DALColumn("oa_htmltype_id")]
+        public int? UITypeId { get; set; }
 
         [DataMember()]
         [DALColumn("setting_1")]

@@ -42,6 +42,7 @@ namespace sellaRel.nOnlineApplication
         private int? _subBlock;
         private int? _subBlockOrdinal;
         private string _otherDescription;
+        private bool? _isBlockEnabled;
         [DataMember()]
         [DALColumn("oa_application_id")]
         [JsonPropertyAttribute(NullValueHandling = NullValueHandling.Ignore)]
@@ -164,6 +165,13 @@ namespace sellaRel.nOnlineApplication
             set { _isDirty = value; }
         }
         [DataMember()]
+        [JsonPropertyAttribute(NullValueHandling = NullValueHandling.Ignore)]
+        public bool? IsBlockEnabled
+        {
+            get { return _isBlockEnabled; }
+            set { _isBlockEnabled = value; }
+        }
+        [DataMember()]
         public string XMLElement
         {
             get { return _xmlElement; }
@@ -251,6 +259,11 @@ namespace sellaRel.nOnlineApplication
             return Data != null && !string.IsNullOrEmpty(Data.ToString());
         }
 
+        public int UpdateApplication()
+        {
+            return UpdateApplication((int)last_modify_user_id, null);
+        }
+
         public int UpdateApplication(int loggedInUserId, int? sectionId)
         {
             cLogger.LogBLAction((int)school_id, loggedInUserId, string.Format("{0}.{1}", "FieldData", "UpdateObject"), clEnum.cEnum.ActionType.Update);
@@ -266,13 +279,13 @@ namespace sellaRel.nOnlineApplication
             {
                 if (!DateTime.TryParse(Data.ToString(), out currentDate))
                 {
-                    throw new cBLException("Invalid Date.", (int)ExceptionCode.InvalidValue, "FieldData", "Data");
+                    throw new cBLException("Invalid Date.", ExceptionCode.InvalidValue, "FieldData", "Data");
                 }
                 else if (FieldBlockId == 8)
                 {
                     if (currentDate > DateTime.Today.AddYears(1))
                     {
-                        throw new cBLException("Invalid Future Birth Date.", (int)ExceptionCode.InvalidValue, "FieldData", "Data");
+                        throw new cBLException("Invalid Future Birth Date.", ExceptionCode.InvalidValue, "FieldData", "Data");
                     }
                 }
                 Data = currentDate.ToString(CultureInfo.InvariantCulture);
@@ -301,12 +314,12 @@ namespace sellaRel.nOnlineApplication
         {
             if (data == null || data.Count == 0)
             {
-                throw new cBLException("Data is required.", (int)ExceptionCode.MissingValue);
+                throw new cBLException("Data is required.", ExceptionCode.MissingValue);
             }
             ApplicationForm form = ApplicationForm.ApplicationFormGet(schoolId, (int)(loggedInUserId == null ? 0 : loggedInUserId), formId, null);
             if (form.FormType == (int)cEnum.OnlineFormType.Inquiry && form.InquiryMigrateStatus < (int)InquiryMigrationStatus.Migrated)
             {
-                throw new cBLException("A problem has occurred. Please contact the school for more information.", (int)ExceptionCode.GeneralError);
+                throw new cBLException("A problem has occurred. Please contact the school for more information.", ExceptionCode.GeneralError);
             }
             XElement applicationRoot = new XElement("FORM");
             foreach (var fieldData in data)

@@ -29,6 +29,7 @@ namespace sellaRel.nOnlineApplication
         private int? _fieldElementItemId;
         private int? _fieldBlockId;
         private int? _position;
+        private int? _subBlockPosition;
         private int? _sectionId;
         private IElementItem _elementItem;
         private IFieldItem _fieldItem;
@@ -73,6 +74,15 @@ namespace sellaRel.nOnlineApplication
             set { _position = value; }
         }
 
+        [DALColumn("sub_block_position")]
+        [DataMember]
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
+        public int? SubBlockPosition
+        {
+            get { return _subBlockPosition; }
+            set { _subBlockPosition = value; }
+        }
+
         [DataMember]
         [DALColumn("oa_section_id")]
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
@@ -98,6 +108,11 @@ namespace sellaRel.nOnlineApplication
         {
             get { return _fieldItem; }
             set { _fieldItem = value; }
+        }
+
+        public bool HasDataValue()
+        {
+            return FieldItem != null && FieldItem.FieldData != null && FieldItem.FieldData.HasDataValue();
         }
 
         #region DAL Overrides

@@ -546,7 +546,7 @@ namespace sellaRel.nOnlineApplication
 		public static List<SectionItem> ContractSectionValidate(int schoolId, int loggedInUserId, int applicationId, bool? submit)
 		{
 			IDbDataProviderForOnlineApplication DB = DbProviderFactory.GetDbProvider(schoolId);
-			DataSet ds = DB.ContractSectionValidate(applicationId, submit, loggedInUserId);
+			IDataReader ds = DB.ContractSectionValidate(applicationId, submit, loggedInUserId);
 			List<SectionItem> si = cCBO.FillList<SectionItem>(ds);
 			return si;
 		}

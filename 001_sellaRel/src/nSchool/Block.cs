@@ -15,10 +15,6 @@ using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nSchool;
 using sellaRel.nTools;
 using clEnum;
-using System.Text;
-using System.Xml;
-using Newtonsoft.Json;
-using sellaRel;
 
 namespace sellaRel.nSchool
 {
@@ -205,34 +201,6 @@ namespace sellaRel.nSchool
         {
             IDataReader rdr = DbProviderFactory.GetDbProvider(schoolId).BlockListScheduleSet(offeringType, levelNum, durationId, schoolYearLabel);
             return cCBO.FillList<Block>(rdr);
-        }
-
-        // Members that only Block.2.cs had (that copy stays out of the build).
-        
-        public void GenerateSortXml()
-        {
-            StringBuilder sortXmlBuilder = new StringBuilder();
-            if (this.Sort != null)
-            {
-                XmlWriterSettings xmlSettings = new XmlWriterSettings();
-                xmlSettings.CheckCharacters = true;
-                xmlSettings.CloseOutput = true;
-                xmlSettings.OmitXmlDeclaration = true;
-                XmlWriter writer = XmlWriter.Create(sortXmlBuilder, xmlSettings);
-                writer.WriteStartDocument();
-                writer.WriteStartElement("setting");
-                foreach (SortListItem listItem in this.Sort)
-                {
-                    writer.WriteStartElement("item");
-                    writer.WriteAttributeString(@"pk", JsonConvert.SerializeObject(listItem.BlockId));
-                    writer.WriteAttributeString(@"sort_order", JsonConvert.SerializeObject(listItem.SortOrder));
-                    writer.WriteEndElement();
-                }
-                writer.WriteEndElement();
-                writer.WriteEndDocument();
-                writer.Close();
-            }
-            this.SortXml = sortXmlBuilder.ToString();
         }
     }
 }

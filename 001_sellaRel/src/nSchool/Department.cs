@@ -12,13 +12,6 @@ using quateBex;
 using quateBex.nDalInterfaces;
 using quateBex.nBusObjInterfaces.nSchool;
 using sellaRel.nTools;
-using System.Text;
-using System.Xml;
-using System.Data.SqlClient;
-using System.Data.SqlTypes;
-using Newtonsoft.Json;
-using clEnum;
-using quateBex.nBusObjInterfaces;
 
 namespace sellaRel.nSchool
 {
@@ -183,43 +176,6 @@ namespace sellaRel.nSchool
         {
             DbProviderFactory.GetDbProvider(school_id.Value).DepartmentDelete(loggedInUserId, this);
             return 0;
-        }
-
-        // Members that only Department.2.cs had (that copy stays out of the build).
-        public void GenerateLevelXml()
-        {
-            StringBuilder sb = new StringBuilder();
-
-            if (Levels != null)
-            {
-                XmlWriterSettings settings = new XmlWriterSettings();
-                settings.CheckCharacters = true;
-                settings.CloseOutput = true;
-                settings.OmitXmlDeclaration = true;
-
-                XmlWriter writer = XmlWriter.Create(sb, settings);
-
-                writer.WriteStartDocument();
-
-                writer.WriteStartElement("levels");
-
-                foreach (LevelsListItem li in Levels)
-                {
-                    writer.WriteStartElement("level");
-
-                    writer.WriteAttributeString("id", JsonConvert.SerializeObject(li.LevelNum));
-
-                    writer.WriteEndElement();
-                }
-
-                writer.WriteEndElement();
-
-                writer.WriteEndDocument();
-
-                writer.Close();
-            }
-
-            this.LevelListXml = sb.ToString();
         }
     }
 }

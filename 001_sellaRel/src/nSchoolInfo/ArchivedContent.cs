@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Runtime.Serialization;
 using quateBex;
+using quateBex.nDalInterfaces;
 using sellaRel.nTools;
 using quateBex.nBusObjInterfaces.nSchoolInfo;
 

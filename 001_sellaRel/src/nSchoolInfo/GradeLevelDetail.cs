@@ -10,6 +10,7 @@ using System.Linq;
 using System.Data;
 using System.Runtime.Serialization;
 using quateBex;
+using quateBex.nDalInterfaces;
 using sellaRel.nTools;
 using sellaRel.nBlExceptions;
 using quateBex.nBusObjInterfaces.nSchoolInfo;

@@ -197,7 +197,7 @@ namespace sellaRel.nSchoolInfo
         public static SchoolAddress SchoolAddressGet(int schoolId, int loggedInUserId, int schoolLevelId)
         {
             IDataReader reader = ((IDbDataProviderForSchoolInfo)DbProviderFactory.GetDbProvider(schoolId)).SchoolAddressGet(schoolLevelId);
-             SchoolAddress mySchoolAddress = cCBO.FillType<SchoolAddress>(reader, useProperNames: true);
+             SchoolAddress mySchoolAddress = cCBO.FillType<SchoolAddress>(reader);
             return mySchoolAddress;
         }
 

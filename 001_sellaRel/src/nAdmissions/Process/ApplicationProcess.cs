@@ -93,7 +93,7 @@ namespace sellaRel.nAdmissions.Process
           {
             // copy photo to temp dir
             clFileUtils.nLocal.cFile localFiles = new clFileUtils.nLocal.cFile(school_id.Value, loggedInUserId);
-            string localPath = nOnlineForm.OnlineForm.GetAttachmentFolder((uint)AppTypes.Application, false);
+            string localPath = nOnlineForm.OnlineForm.GetAttachmentFolder((int)cEnum.OnlineFormType.Application, false);
             localFiles.MoveToTemp(photo, localPath);
 
             if (pi == 1)
@@ -198,7 +198,7 @@ namespace sellaRel.nAdmissions.Process
             record.SetAttributeValue("anomaly_type", ((int)anom.AnomalyType).ToString(System.Globalization.CultureInfo.InvariantCulture));
             record.SetAttributeValue("anom_ind", ((int)anom.AnomInd).ToString(System.Globalization.CultureInfo.InvariantCulture));
             record.SetAttributeValue("label", (string)anom.Label);
-            record.SetAttributeValue("app_data", ((int)anom.AppData).ToString(System.Globalization.CultureInfo.InvariantCulture));
+            record.SetAttributeValue("app_data", anom.AppData);
             if (anom.AppId != null)
               record.SetAttributeValue("app_id", ((int)anom.AppId).ToString(System.Globalization.CultureInfo.InvariantCulture));
             record.SetAttributeValue("group_id", anom.GroupId);
@@ -215,7 +215,7 @@ namespace sellaRel.nAdmissions.Process
             record.SetAttributeValue("anomaly_type", ((int)anom.AnomalyType).ToString(System.Globalization.CultureInfo.InvariantCulture));
             record.SetAttributeValue("anom_ind", ((int)anom.AnomInd).ToString(System.Globalization.CultureInfo.InvariantCulture));
             record.SetAttributeValue("label", (string)anom.Label);
-            record.SetAttributeValue("app_data", ((int)anom.AppData).ToString(System.Globalization.CultureInfo.InvariantCulture));
+            record.SetAttributeValue("app_data", anom.AppData);
             if (anom.AppId != null)
               record.SetAttributeValue("app_id", ((int)anom.AppId).ToString(System.Globalization.CultureInfo.InvariantCulture));
             record.SetAttributeValue("group_id", anom.GroupId);
@@ -232,7 +232,7 @@ namespace sellaRel.nAdmissions.Process
             record.SetAttributeValue("anomaly_type", ((int)anom.AnomalyType).ToString(System.Globalization.CultureInfo.InvariantCulture));
             record.SetAttributeValue("anom_ind", ((int)anom.AnomInd).ToString(System.Globalization.CultureInfo.InvariantCulture));
             record.SetAttributeValue("label", (string)anom.Label);
-            record.SetAttributeValue("app_data", ((int)anom.AppData).ToString(System.Globalization.CultureInfo.InvariantCulture));
+            record.SetAttributeValue("app_data", anom.AppData);
             if (anom.AppId != null)
               record.SetAttributeValue("app_id", ((int)anom.AppId).ToString(System.Globalization.CultureInfo.InvariantCulture));
             record.SetAttributeValue("group_id", anom.GroupId);

@@ -229,24 +229,24 @@ namespace sellaRel.nAdmissions.Process
         {
             // A checklist save needs a positive ChecklistId; for example ChecklistId 0 with
             // NeedsChecklist returns -1.
-            if (ProcessCenterType == (int) ProcessCenterTypeEnum.NeedsChecklist
+            if (ProcessCenterType == (int) cEnum.eProcessCenterType.NeedsChecklist
                 && ChecklistId <= 0)
                 return -1;
             // Every other process type needs at least one applicant relationship before anything
             // is written.
-            if (ProcessCenterType != (int) ProcessCenterTypeEnum.NeedsChecklist
+            if (ProcessCenterType != (int) cEnum.eProcessCenterType.NeedsChecklist
                 && Applicant.Count == 0)
                 return -1;
 
-            switch ((ProcessCenterTypeEnum) ProcessCenterType)
+            switch ((cEnum.eProcessCenterType) ProcessCenterType)
             {
-                case ProcessCenterTypeEnum.NeedsChecklist:
+                case cEnum.eProcessCenterType.NeedsChecklist:
                     ((IDbDataProviderForAdmNeedsChecklist)DbProviderFactory.GetDbProvider(school_id.Value)).NeedsChecklistSave(this);
                     break;
-                case ProcessCenterTypeEnum.Inquiry:
+                case cEnum.eProcessCenterType.Inquiry:
                     ((IDbDataProviderForAdmissions)DbProviderFactory.GetDbProvider(school_id.Value)).InquiryProcessSave(this);
                     break;
-                case ProcessCenterTypeEnum.Application:
+                case cEnum.eProcessCenterType.Application:
                     // The application path hands over flattened lists rather than XML, and
                     // flattening here copies group selections onto the individual anomalies first.
                     var applicationProcess = new ApplicationProcess() { school_id = school_id, last_modify_user_id = loggedInUserId, master_user_id = master_user_id,
@@ -485,7 +485,7 @@ namespace sellaRel.nAdmissions.Process
 
             // Read list of form details
             List<CandidateRelationships> relations =
-                CandidateRelationships.CandidateRelationshipsGet(schoolId, loggedInUserId, appFormId: appFormId,
+                CandidateRelationships.CandidateRelationshipsGet(schoolId, loggedInUserId, userId: null, appFormId: appFormId,
                     appId: appId);
 
             CandidateRelationships.ParseRelationships(relations, formProcess.Applicant, formProcess.NewUsers,
@@ -494,7 +494,7 @@ namespace sellaRel.nAdmissions.Process
             if (useInOnBoard == 1)
             {
                 formProcess.AnomalyGroups = ProcessAnomaly.ProcessInquiryAnomalyGet(schoolId, loggedInUserId,
-                    appId: appId);
+                    existingUserId: null, appId: appId);
             }
 
             return formProcess;

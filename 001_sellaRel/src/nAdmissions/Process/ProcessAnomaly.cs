@@ -17,6 +17,19 @@ namespace sellaRel.nAdmissions.Process
 {
     public class ProcessAnomaly:BaseObj
     {
+        // Anomaly types: tests (1), connections (2, 3), schools (4, 5), prospect fields (6 - 15).
+        public enum ListType
+        {
+            Test = 1,
+            Connection = 2,
+            School = 3,
+            School_History = 4,
+            Ctrc = 5,
+            Prospect_Email = 6,
+            ProspectOnly = 12,
+            Prospect_State = 15
+        }
+
         int _AnomalyType;
         string _Label;
         string _AppData;
