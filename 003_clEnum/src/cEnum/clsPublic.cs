@@ -305,7 +305,8 @@ namespace clEnum.cEnum
 	public enum eProcessCenterType
 	{
 		Inquiry = 1,
-		NeedsChecklist = 2
+		NeedsChecklist = 2,
+		Application = 3
 	}
 
 	public enum dbToUse
