@@ -467,20 +467,20 @@ namespace sellaRel.nOnlineApplication
         //Calls CheckWaiver to see if the user is even submitting any payments</summary>
         public static int SubmitPayment(int schoolId, int loggedInUserId, SectionItem data)
         {
-            cEnum.AppCategoryEnum appCategory;
+            AppCategoryEnum appCategory;
             switch (data.FormTypeId)
             {
                 case 1:  //Application Form
-                    appCategory = cEnum.AppCategoryEnum.ONLINEAPPCC;
+                    appCategory = AppCategoryEnum.FormOnlineApp;
                     break;
                 case 2:  //ReEnrollment Contract Form
-                    appCategory = cEnum.AppCategoryEnum.ONLINEFORMCC;
+                    appCategory = AppCategoryEnum.FormVersion;
                     break;
                 default:
                     throw new cBLException("Form Type is required.", ExceptionCode.ValidationError);
             }
             int transAppCategory = (int)appCategory;
-            if (appCategory == cEnum.AppCategoryEnum.ONLINEAPPCC && WaiverCheck(schoolId, loggedInUserId, data))
+            if (appCategory == AppCategoryEnum.FormOnlineApp && WaiverCheck(schoolId, loggedInUserId, data))
             {
                 //notify applicant of app sumbittion
                 ApplicationSection.QueueNotificationOnlineAppSubmit(schoolId, loggedInUserId, GetApplicationId(data));
@@ -490,7 +490,7 @@ namespace sellaRel.nOnlineApplication
             CCPAccountInfo CCInfo = Payment.CCPAccountInfoGet(schoolId, transAppCategory, data.ApplicationFormId.Value);
             CCPProcessingInfo processingInfo = GetProcessingInfo(data, CCInfo, schoolId);
 
-            if ((appCategory == cEnum.AppCategoryEnum.ONLINEFORMCC) && (processingInfo.ChargeAmount == 0))
+            if ((appCategory == AppCategoryEnum.FormVersion) && (processingInfo.ChargeAmount == 0))
             {
                 SavePayment(schoolId, loggedInUserId, data, processingInfo, CCInfo);
             }
@@ -505,7 +505,7 @@ namespace sellaRel.nOnlineApplication
                 }
                 if (processingInfo.ChargeAmount > 0)
                 {
-                    if (processingInfo.IsEFT && CCInfo.Gateway == cEnum.CCGatewayEnum.Cash)
+                    if (processingInfo.IsEFT && CCInfo.Gateway == CCGatewayEnum.Cash)
                     {
                         throw new cBLException("Currently selected payment gateway does not support " +
                             "EFT transactions.", ExceptionCode.DataLengthError);
@@ -525,7 +525,7 @@ namespace sellaRel.nOnlineApplication
                 }
             }
             //Part of RR-96
-            if (appCategory == cEnum.AppCategoryEnum.ONLINEAPPCC)
+            if (appCategory == AppCategoryEnum.FormOnlineApp)
             {
                 //notify applicant of app sumbittion
                 ApplicationSection.QueueNotificationOnlineAppSubmit(schoolId, loggedInUserId, GetApplicationId(data));
