@@ -10,6 +10,7 @@ using System.Runtime.Serialization;
 using sellaRel.nUserManagement;
 using quateBex;
 using quateBex.nDalInterfaces;
+using quateBex.nDalProvider;
 using clEnum.cEnum;
 
 namespace sellaRel.nP3Engine
