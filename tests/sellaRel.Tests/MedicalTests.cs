@@ -1,0 +1,25 @@
+using System.Linq;
+using sellaRel.nMedical;
+using Xunit;
+
+namespace sellaRel.Tests
+{
+    // Job 16: a school's medical lookups, saved, listed and removed through the business objects.
+    public class MedicalTests
+    {
+        [Fact]
+        public void AllergyIsCreatedListedAndDeleted()
+        {
+            var allergy = new MedicalAllergy { school_id = Host.SchoolId, Active = true, Description = "Peanuts" };
+            allergy.NotLoadedFromDb();
+            int id = allergy.Create(Host.UserId);
+
+            Assert.True(id > 0);
+            var listed = MedicalAllergy.MedicalAllergyList(Host.SchoolId).Single(a => a.Id == id);
+            Assert.Equal("Peanuts", listed.Description);
+
+            listed.Delete(Host.UserId);
+            Assert.DoesNotContain(MedicalAllergy.MedicalAllergyList(Host.SchoolId), a => a.Id == id);
+        }
+    }
+}
