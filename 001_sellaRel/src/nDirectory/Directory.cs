@@ -178,13 +178,13 @@ namespace sellaRel.nDirectory
         /// </summary>
         public static Directory DirectoryGet(int SchoolID, int directoryID, int loggedInUserId)
         {
-            IDataReader dr = cSqlDataProvider.Instance(SchoolID).DirectoryGet(directoryID, loggedInUserId);
+            IDataReader dr = cSqlDataProvider.Instance(SchoolID).DirectoryGet(loggedInUserId, directoryID);
             return cCBO.FillType<Directory>(dr);
         }
 
         /// <summary>
-        /// Here the provider takes the user id before the directory id, which is the reverse of
-        /// DirectoryGet; DirectoryFacetsGet below uses the same order as this call.
+        /// The provider takes the user id before the directory id, as in DirectoryGet;
+        /// DirectoryFacetsGet below uses the same order as this call.
         /// </summary>
         public static List<nUserRole.Role> DirectoryRolesGet(int SchoolID, int directoryID, int loggedInUserId)
         {

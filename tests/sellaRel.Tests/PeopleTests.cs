@@ -1,0 +1,57 @@
+using sellaRel.nBlExceptions;
+using sellaRel.nDirectory;
+using sellaRel.nUserManagement;
+using Xunit;
+
+namespace sellaRel.Tests
+{
+    // Job 14: people (users, directory, people finder, groups, duplicate users, alumni).
+    public class PeopleTests
+    {
+        [Fact]
+        public void DirectoryIsCreatedReadAndDeleted()
+        {
+            var directory = new Directory { school_id = Host.SchoolId, DirectoryName = "Faculty and staff", DisplayList = true };
+            directory.NotLoadedFromDb();
+            directory.Create(Host.UserId);
+
+            Assert.True(directory.DirectoryID > 0);
+            Assert.Equal("Faculty and staff", Directory.DirectoryGet(Host.SchoolId, directory.DirectoryID, Host.UserId).DirectoryName);
+
+            Directory.DirectoryDelete(Host.SchoolId, directory.DirectoryID, Host.UserId);
+            Assert.Null(Directory.DirectoryGet(Host.SchoolId, directory.DirectoryID, Host.UserId));
+        }
+
+        // Each letter of types is one address type of the address, P a primary one.
+        private static Address HomeAddress(int userId, string line1, string types, string country = null)
+        {
+            var address = new Address { school_id = Host.SchoolId, user_id = userId, addressline1 = line1, city = "Town", country = country };
+            for (int i = 0; i < types.Length; i++)
+                address.address_type_links_to_create.Add(new AddressTypeLink { address_type_id = 10140 + i, address_type = "Home", primary_ind = types[i] == 'P' });
+            address.NotLoadedFromDb();
+            return address;
+        }
+
+        // An address is checked before it is saved: its owner, its types, one primary type, its first line, its country.
+        [Theory]
+        [InlineData(0, "1 Main St", "P", null, "User ID is required")]
+        [InlineData(10141, "1 Main St", "", null, "Address Type(s) are required.")]
+        [InlineData(10142, "1 Main St", "PP", null, "User cannot have multiple primary addresses.")]
+        [InlineData(10143, null, "P", null, "Address Line 1 required.")]
+        [InlineData(10144, "1 Main St", "P", "Atlantis", "Invalid country entered: Atlantis")]
+        public void AddressFailingItsChecksIsRefused(int userId, string line1, string types, string country, string message)
+        {
+            var address = HomeAddress(userId, line1, types, country);
+
+            Assert.StartsWith(message, Assert.Throws<cBLException>(() => address.Create(Host.UserId)).BaseMessage);
+        }
+
+        [Fact]
+        public void AddressIsRefusedWithoutFieldAccess()
+        {
+            var address = HomeAddress(10145, "1 Main St", "P");
+
+            Assert.Equal(ExceptionCode.accessDenied, Assert.Throws<cBLException>(() => address.Create(10146)).ExceptionCode);
+        }
+    }
+}
