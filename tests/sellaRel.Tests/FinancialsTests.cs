@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using sellaRel.nBlExceptions;
 using sellaRel.nFinancials;
 using Xunit;
 
@@ -8,18 +10,59 @@ namespace sellaRel.Tests
     // Job 12: billing and financials (charges, payers, deposits, imports).
     public class FinancialsTests
     {
-        [Fact]
-        public void BillingActionIsCreatedReadListedAndDeleted()
+        private static Charge TuitionCharge(int userId, cEnum.TransactionResponsibilityType type, params decimal[] shares)
         {
-            var action = new BillingAction { school_id = Host.SchoolId, BillingActionTypeId = 10012, Date = DateTime.Today, Title = "Call parent" };
-            action.NotLoadedFromDb();
-            int id = action.Create(Host.UserId);
+            var charge = new Charge { school_id = Host.SchoolId, UserId = userId, BillingItemId = 10121, SchoolYearId = 10122, BaseAmount = 100m, DiscountAmount = 10m, SalesTax = 5m,
+                Date = DateTime.Today, DueDate = DateTime.Today.AddDays(30), ResponsibilityType = type,
+                Responsibility = shares.Select((share, i) => type == cEnum.TransactionResponsibilityType.Percentage
+                    ? new TransactionResponsibility { UserId = 10130 + i, Percentage = share } : new TransactionResponsibility { UserId = 10130 + i, Amount = share }).ToList() };
+            charge.NotLoadedFromDb();
+            return charge;
+        }
 
-            Assert.Equal("Call parent", BillingAction.BillingActionGet(Host.SchoolId, id, Host.UserId).Title);
-            Assert.Contains(BillingAction.BillingActionList(Host.SchoolId, 10012, Host.UserId), a => a.Id == id);
+        [Fact]
+        public void ChargeIsCreatedReadAndDeleted()
+        {
+            int id = TuitionCharge(10120, cEnum.TransactionResponsibilityType.Amount, 95m).Create(Host.UserId);
 
-            BillingAction.BillingActionGet(Host.SchoolId, id, Host.UserId).Delete(Host.UserId);
-            Assert.Null(BillingAction.BillingActionGet(Host.SchoolId, id, Host.UserId).Title);
+            var read = Charge.ChargeGet(Host.SchoolId, id, Host.UserId);
+            Assert.Equal(10120, read.UserId);
+            Assert.Equal(95m, read.Amount);
+
+            read.Delete(Host.UserId);
+            Assert.Equal(0, Charge.ChargeGet(Host.SchoolId, id, Host.UserId).UserId);
+        }
+
+        // The payers' shares are split from the charge's total (base less discount plus tax) and must add up to it.
+        [Fact]
+        public void PercentageSharesBecomeAmountsOfTheTotal()
+        {
+            var charge = TuitionCharge(10124, cEnum.TransactionResponsibilityType.Percentage, 60m, 40m);
+            charge.CalculateResponsibility(Host.UserId);
+
+            Assert.Equal(new decimal?[] { 57m, 38m }, charge.Responsibility.Select(r => r.Amount));
+        }
+
+        [Theory]
+        [InlineData(cEnum.TransactionResponsibilityType.Amount, 50, 40, "Total responsibility must equal the total amount")]
+        [InlineData(cEnum.TransactionResponsibilityType.Percentage, 60, 30, "The total of the percentages must be 100%")]
+        public void SharesNotMakingUpTheTotalAreRefused(cEnum.TransactionResponsibilityType type, int first, int second, string message)
+        {
+            var charge = TuitionCharge(10125, type, first, second);
+
+            Assert.Equal(message, Assert.Throws<cBLException>(() => charge.Create(Host.UserId)).BaseMessage);
+        }
+
+        [Theory]
+        [InlineData("ERR_AGINGPERIOD_FIRST_BEGIN_NOT_ZERO", 1, 30, 31, null)]
+        [InlineData("ERR_AGINGPERIOD_LAST_END_NOT_NULL", 0, 30, 31, 60)]
+        [InlineData("ERR_AGINGPERIOD_NOT_CONTIGUOUS", 0, 30, 32, null)]
+        [InlineData("ERR_AGINGPERIOD_BEGIN_AFTER_END", 0, -1, 0, null)]
+        public void AgingPeriodsWithAGapOrOverlapAreRefused(string error, int begin1, int end1, int begin2, int? end2)
+        {
+            var periods = new List<AgingPeriod> { new AgingPeriod { Name = "Current", BeginDay = begin1, EndDay = end1 }, new AgingPeriod { Name = "Late", BeginDay = begin2, EndDay = end2 } };
+
+            Assert.Equal(error, Assert.Throws<cBLException>(() => AgingPeriod.AgingPeriodListSave(Host.SchoolId, Host.UserId, periods)).BaseMessage);
         }
     }
 }
