@@ -1,24 +1,57 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using sellaRel.nAcademics;
+using sellaRel.nBlExceptions;
+using sellaRel.nLti;
 using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 4: academics, an assignment type created, listed and removed through the business objects.
+    // Job 4: academics, assignment types and LTI tools saved, listed and removed through the business objects.
     public class AcademicsTests
     {
         [Fact]
         public void AssignmentTypeIsCreatedListedAndDeleted()
         {
-            var type = new AssignmentType { school_id = Host.SchoolId, ShortDescription = "Homework", Code = "HW" };
+            var type = new AssignmentType { school_id = Host.SchoolId, ShortDescription = "Homework 10400", Code = "HW" };
             type.NotLoadedFromDb();
             type.Create(Host.UserId);
 
-            var listed = AssignmentType.AssignmentTypesView(Host.SchoolId).Single(t => t.ShortDescription == "Homework");
+            var listed = AssignmentType.AssignmentTypesView(Host.SchoolId).Single(t => t.ShortDescription == "Homework 10400");
             Assert.Equal("HW", listed.Code);
 
             listed.Delete(Host.UserId);
-            Assert.DoesNotContain(AssignmentType.AssignmentTypesView(Host.SchoolId), t => t.ShortDescription == "Homework");
+            Assert.DoesNotContain(AssignmentType.AssignmentTypesView(Host.SchoolId), t => t.ShortDescription == "Homework 10400");
+        }
+
+        [Fact]
+        public void LtiProviderIsCreatedReadAndDeleted()
+        {
+            var provider = new LtiProvider { school_id = Host.SchoolId, ProviderName = "Lab tool 10401", LaunchUrl = "https://tool.test/launch", ActiveInd = true,
+                Domains = new List<LtiDomain> { new LtiDomain { Domain = "tool.test", ConsumerKey = "k", SharedSecret = "s" } } };
+            provider.NotLoadedFromDb();
+            int id = provider.Create(Host.UserId);
+
+            var read = LtiProvider.LtiProviderGet(Host.SchoolId, Host.UserId, id);
+            Assert.Equal("Lab tool 10401", read.ProviderName);
+            Assert.Equal("https://tool.test/launch", read.LaunchUrl);
+
+            read.Delete(Host.UserId);
+            Assert.Null(LtiProvider.LtiProviderGet(Host.SchoolId, Host.UserId, id));
+        }
+
+        // A student (persona 2) sees only their own day; a parent or the student themself is let through.
+        [Theory]
+        [InlineData(2, 10411, false)]
+        [InlineData(2, Host.UserId, true)]
+        [InlineData(3, 10411, true)]
+        public void StudentDayIsOnlyTheStudentsOwn(int personaId, int userId, bool allowed)
+        {
+            Func<List<ScheduleItem>> day = () => ScheduleItem.ScheduleMyDayCalendarStudent(Host.SchoolId, userId, Host.UserId, new DateTime(2024, 9, 3), personaId);
+
+            if (allowed) Assert.NotNull(day());
+            else Assert.Throws<cBLAuthorizationException>(() => day());
         }
     }
 }

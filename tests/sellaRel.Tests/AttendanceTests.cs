@@ -1,12 +1,18 @@
+using System.Collections.Generic;
 using System.Linq;
 using sellaRel.nAttendance;
 using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 5: attendance, a school year's record method saved and listed through the business objects.
+    // Job 5: attendance, a school year's record method and the excuse categories saved and listed through the business objects.
     public class AttendanceTests
     {
+        private static List<AttendanceRecordMethod> Methods()
+        {
+            return AttendanceRecordMethod.AttendanceRecordMethodList(Host.SchoolId, Host.UserId, "2024 - 2025", Host.UserId);
+        }
+
         [Fact]
         public void RecordMethodIsSavedAndListed()
         {
@@ -14,9 +20,41 @@ namespace sellaRel.Tests
             method.MakeDirty();
             method.Update(Host.UserId);
 
-            var listed = AttendanceRecordMethod.AttendanceRecordMethodList(Host.SchoolId, Host.UserId, "2024 - 2025", Host.UserId).Single(m => m.LevelNum == 10501);
+            var listed = Methods().Single(m => m.LevelNum == 10501);
             Assert.Equal(method.RecordMethodId, listed.RecordMethodId);
             Assert.Equal(2, listed.MethodType);
+        }
+
+        [Fact]
+        public void SavingAListedRecordMethodRewritesIt()
+        {
+            var method = new AttendanceRecordMethod { school_id = Host.SchoolId, SchoolYear = "2024 - 2025", LevelNum = 10511, MethodType = 1, RecordBy = 1, ViewerId = Host.UserId };
+            method.MakeDirty();
+            method.Update(Host.UserId);
+
+            var listed = Methods().Single(m => m.LevelNum == 10511);
+            listed.SchoolYear = "2024 - 2025";
+            listed.ViewerId = Host.UserId;
+            listed.MethodType = 3;
+            listed.MakeDirty();
+            listed.Update(Host.UserId);
+
+            var again = Methods().Single(m => m.LevelNum == 10511);
+            Assert.Equal(method.RecordMethodId, again.RecordMethodId);
+            Assert.Equal(3, again.MethodType);
+        }
+
+        [Fact]
+        public void ExcuseCategoryIsSavedWithTypedExcusesAndListedOnce()
+        {
+            var category = new AttendanceCategory { school_id = Host.SchoolId, CategoryDescription = "Medical 10521", CategorySort = 1,
+                ExcuseList = new List<AttendanceExcuse> { new AttendanceExcuse { ExcuseDescription = "Doctor", SortOrder = 1 } } };
+            category.NotLoadedFromDb();
+            category.Create(Host.UserId);
+
+            Assert.Contains("type=\"2\"", category.ExcuseXml);
+            var listed = Assert.Single(AttendanceCategory.AttendanceCategoryList(Host.SchoolId, Host.UserId), c => c.CategoryDescription == "Medical 10521");
+            Assert.Empty(listed.ExcuseList);
         }
     }
 }

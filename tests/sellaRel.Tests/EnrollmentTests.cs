@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using sellaRel.nBlExceptions;
 using sellaRel.nEnrollmentContract;
 using Xunit;
 
@@ -11,13 +12,39 @@ namespace sellaRel.Tests
         [Fact]
         public void ContractFeeIsCreatedAndListedOnItsSchedule()
         {
-            var fee = new ContractFee { school_id = Host.SchoolId, ApplicationFormId = 10301, FeeTypeId = 10302, Name = "Tuition", Amount = 1250.5m, Grades = new List<ContractGrade>() };
+            var grade = new ContractGrade { GradeId = 10303, GradeLevel = 9, ShortDescription = "Grade 9", SelectedInd = true };
+            var fee = new ContractFee { school_id = Host.SchoolId, ApplicationFormId = 10301, FeeTypeId = 10302, Name = "Tuition", Amount = 1250.5m, Grades = new List<ContractGrade> { grade } };
             fee.NotLoadedFromDb();
             fee.Create(Host.UserId);
 
             var listed = ContractFee.ContractFeeScheduleGet(Host.SchoolId, Host.UserId, 10301, null).Single();
             Assert.Equal("Tuition", listed.Name);
             Assert.Equal(1250.5m, listed.Amount);
+            var listedGrade = Assert.Single(listed.Grades);
+            Assert.Equal(10303, listedGrade.GradeId);
+            Assert.True(listedGrade.SelectedInd);
+        }
+
+        [Fact]
+        public void FeeOrderNeedsEachFeesId()
+        {
+            var fees = new List<ContractFee> { new ContractFee { SortOrder = 1 } };
+
+            var ex = Assert.Throws<cBLException>(() => ContractFee.FeeScheduleSortUpdate(Host.SchoolId, Host.UserId, 10311, fees));
+            Assert.Equal(ExceptionCode.RequiredFieldNotProvided, ex.ExceptionCode);
+        }
+
+        [Fact]
+        public void OnlyTheSignerSavesASignature()
+        {
+            var signature = new ContractSignature { school_id = Host.SchoolId, UserId = 10321, KeyId = 10322, ApplicationFormId = 10323, SignedText = "A. Parent", IsAccepted = true };
+            signature.NotLoadedFromDb();
+
+            Assert.Equal(ExceptionCode.SecurityException, Assert.Throws<cBLException>(() => signature.Create(Host.UserId)).ExceptionCode);
+            Assert.False(signature.IsSigned);
+
+            Assert.True(signature.Create(10321) > 0);
+            Assert.True(signature.IsSigned);
         }
     }
 }
