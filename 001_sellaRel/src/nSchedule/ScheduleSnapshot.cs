@@ -14,7 +14,6 @@ using quateBex.nBusObjInterfaces.nSchedule;
 using System.Runtime.Serialization;
 using sellaRel.nBlExceptions;
 using sellaRel.nTools;
-using clEnum.cEnum;
 
 namespace sellaRel.nSchedule
 {
