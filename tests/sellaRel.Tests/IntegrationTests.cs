@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using sellaRel.nBackgroundJobs;
+using sellaRel.nGoogleApi;
+using sellaRel.nUserFile;
 using Xunit;
 
 namespace sellaRel.Tests
@@ -20,6 +22,43 @@ namespace sellaRel.Tests
             Assert.Equal(10019, listed.JobId);
             Assert.True(listed.Enabled);
             Assert.Equal("q-10019", listed.MessageQueueId);
+        }
+
+        [Fact]
+        public void GoogleSettingsOfASchoolWithoutTheVendorComeBackDisabled()
+        {
+            var sso = GoogleApiAuth.GoogleApiAuthSettingsGet(Host.SchoolId, Host.UserId, GoogleApiAuth.SSO, "https://school.example");
+            Assert.Equal((int)GoogleApiAuth.GoogleApiStatus.VendorMissing, sso.Status);
+            Assert.False(sso.EnabledInd);
+            Assert.Equal("", sso.AuthUrl);
+
+            var drive = GoogleApiAuth.GoogleDriveSettingsGet(Host.SchoolId, Host.UserId, false);
+            Assert.False(drive.EnabledInd);
+            Assert.Equal("", drive.ClientId);
+        }
+
+        [Fact]
+        public void StoredTokenExpiryReadsBackAndCountsAsExpiringWithinTheMargin()
+        {
+            var expires = GoogleApiAuth.GetAccessTokenExpiresIn("3600");
+            var gapi = new GoogleApiAuth { EnabledInd = true, AccessToken = "token", AccessTokenExpUtc = GoogleApiAuth.GetAccessTokenExpiresAt(GoogleApiAuth.AccessTokenExpString(expires)) };
+
+            Assert.Equal(expires, gapi.AccessTokenExpUtc);
+            Assert.False(gapi.AccessTokenIsExpiring(GoogleApiAuth.ExpMargin));
+            Assert.True(gapi.AccessTokenIsExpiring(3600));
+            gapi.EnabledInd = false;
+            Assert.True(gapi.AccessTokenIsExpiring(GoogleApiAuth.ExpMargin));
+        }
+
+        [Theory]
+        [InlineData(0L, "")]
+        [InlineData(500L, "500 Bytes")]
+        [InlineData(2560L, "2 KB")]
+        [InlineData(3145728L, "3 MB")]
+        [InlineData(2147483648L, "2 GB")]
+        public void FileSizesShowInTheLargestUnitThatFits(long bytes, string shown)
+        {
+            Assert.Equal(shown, UserFile.FormatKilobytes(bytes));
         }
     }
 }

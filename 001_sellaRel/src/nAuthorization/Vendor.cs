@@ -450,8 +450,11 @@ namespace sellaRel.nAuthorization
         public static Vendor IntgVenderInfoSchoolGet(int schoolId, IntgVendor vendorId, IntgIntegrationType integrationType)
         {
             Vendor v = cCBO.FillType<Vendor>(((quateBex.nDalInterfaces.IDbDataProviderForVendor)DbProviderFactory.GetDbProvider(schoolId)).IntgVenderInfoSchoolGet(vendorId, integrationType));
-            v.integration_type_list = new List<IntgIntegrationType>();
-            v.integration_type_list.Add(IntgIntegrationType.BUNDLE);
+            if (v != null)
+            {
+                v.integration_type_list = new List<IntgIntegrationType>();
+                v.integration_type_list.Add(IntgIntegrationType.BUNDLE);
+            }
             return v;
         }
     }
