@@ -1,5 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
+using sellaRel.nBlExceptions;
 using sellaRel.nMonitorTeam;
+using sellaRel.nSearch;
+using sellaRel.nTools;
 using Xunit;
 
 namespace sellaRel.Tests
@@ -21,6 +25,52 @@ namespace sellaRel.Tests
 
             listed.Delete(Host.UserId);
             Assert.Empty(MonitorTeam.MonitorTeamList(Host.SchoolId, Host.UserId, 10020));
+        }
+
+        [Fact]
+        public void SearchTextSplitsIntoPhraseExcludedOrAndRequiredWords()
+        {
+            var query = new cQueryParser("\"field trip\" math* -test a OR b");
+
+            Assert.Equal("field trip", query.ExactPhrase);
+            Assert.Equal("test", query.NoneWords);
+            Assert.Equal("a b", query.OrWords);
+            Assert.Equal("math", query.AllWords);
+            Assert.Equal("math \"field trip\" a OR b -test", query.FullQuery());
+            Assert.Equal("<search><type t=\"a\"><w v=\"math\" /></type><type t=\"e\"><w v=\"field trip\" /></type>"
+                + "<type t=\"o\"><w v=\"a\" /><w v=\"b\" /></type><type t=\"n\"><w v=\"test\" /></type></search>", query.QueryXml());
+            Assert.Equal("\"*\" is not a valid search character.", new cQueryParser(" * ").ErrorMessage);
+        }
+
+        [Fact]
+        public void SearchHistorySortsCountsAsNumbersAndTiesByContent()
+        {
+            var rows = new List<cHistoryItem>
+            {
+                new cHistoryItem { SearchString = "Math", ContentDescription = "News", TotalSearches = 9 },
+                new cHistoryItem { SearchString = "math", ContentDescription = "Events", TotalSearches = 10 },
+                new cHistoryItem { SearchString = "art", ContentDescription = "News", TotalSearches = 2 }
+            };
+
+            rows.Sort(new cHistoryItem.HistoryComparer(cHistoryItem.SortColumns.TotalSearches, cHistoryItem.SortType.DESC));
+            Assert.Equal(new[] { 10, 9, 2 }, rows.Select(r => r.TotalSearches));
+
+            rows.Sort(new cHistoryItem.HistoryComparer(cHistoryItem.SortColumns.SearchString, cHistoryItem.SortType.DESC));
+            Assert.Equal(new[] { "Events", "News", "News" }, rows.Select(r => r.ContentDescription));
+            Assert.Equal("art", rows[2].SearchString);
+        }
+
+        [Theory]
+        [InlineData(null, null, false)]
+        [InlineData("X7kQ", "x7kq", false)]
+        [InlineData("X7kQ", "X7kQ", true)]
+        public void OnlyTheExactCaptchaPasses(string server, string client, bool passes)
+        {
+            var captcha = new Captcha { ServerCaptcha = server, ClientCaptcha = client };
+            if (passes)
+                Assert.True(captcha.ValidateCaptcha());
+            else
+                Assert.Equal(ExceptionCode.CAPTCHAERROR, Assert.Throws<cBLException>(() => captcha.ValidateCaptcha()).ExceptionCode);
         }
     }
 }
