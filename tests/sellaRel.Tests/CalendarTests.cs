@@ -1,0 +1,23 @@
+using sellaRel.nVenue;
+using Xunit;
+
+namespace sellaRel.Tests
+{
+    // Job 8: calendar, iCal and RSS feeds, venues and resource board, through the business objects.
+    public class CalendarTests
+    {
+        [Fact]
+        public void RoomIsCreatedAndReadBack()
+        {
+            var room = new Room { school_id = Host.SchoolId, BuildingId = 18001, Number = "214", Name = "Chemistry lab", Capacity = "24" };
+            room.NotLoadedFromDb();
+            int id = room.Create(Host.UserId);
+
+            Assert.True(id > 0);
+            var read = Room.RoomGet(Host.SchoolId, id, Host.UserId);
+            Assert.Equal("Chemistry lab", read.Name);
+            Assert.Equal("214", read.Number);
+            Assert.Equal(18001, read.BuildingId);
+        }
+    }
+}
