@@ -1,3 +1,5 @@
+using sellaRel.niCalRSS;
+using sellaRel.nTools;
 using sellaRel.nVenue;
 using Xunit;
 
@@ -18,6 +20,17 @@ namespace sellaRel.Tests
             Assert.Equal("Chemistry lab", read.Name);
             Assert.Equal("214", read.Number);
             Assert.Equal(18001, read.BuildingId);
+        }
+    
+        [Fact]
+        public void TeamScheduleFeedLinkCarriesTheTeamQueryEncrypted()
+        {
+            string link = iCalRSS.iCalTeamScheduleGet(Host.SchoolId, 18011, 18012, "2023 - 2024").iCalLink;
+
+            const string page = "/podium/feed/iCal.aspx?q=";
+            Assert.StartsWith(page, link);
+            Assert.Equal("sid=12&webapp=1&ae=1&ct=" + (int)cEnum.ContentEnum.TEAM_ROSTER + "&uid=18011&ot=" + (int)cEnum.AssociationEnum.GroupMemberPresetList
+                + "&s=18012&ml=-1&sy=2023 - 2024", cEncryption.DecryptQueryString(link.Substring(page.Length)));
         }
     }
 }

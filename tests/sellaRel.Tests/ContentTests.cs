@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using sellaRel.nBlExceptions;
 using sellaRel.nContent;
 using Xunit;
 
@@ -25,6 +26,30 @@ namespace sellaRel.Tests
 
             listed.Delete(Host.UserId);
             Assert.Null(Syllabus.GetSyllabus(Host.SchoolId, 19001, id));
+        }
+    
+        [Fact]
+        public void SavedAttachmentIsNamedAfterTheNewSyllabus()
+        {
+            var syllabus = new Syllabus
+            {
+                school_id = Host.SchoolId, SectionId = 19011, ShortDescription = "Physics syllabus", SaveAttachment = true,
+                Timestamp = "0315", AttachmentExtension = ".pdf", Groups = new List<ContentGroup>()
+            };
+            syllabus.NotLoadedFromDb();
+            int id = syllabus.Create(Host.UserId);
+
+            Assert.Equal("syllabus_" + id + "_0315.pdf", syllabus.Attachment);
+            Assert.Equal("/ftpimages/12/syllabus/syllabus_" + id + "_0315.pdf", syllabus.AttachmentUrl);
+            syllabus.Delete(Host.UserId);
+        }
+
+        [Fact]
+        public void FaqWithoutIdIsNotDeleted()
+        {
+            var faq = new FaqItem { school_id = Host.SchoolId, Question = "When is pickup?" };
+
+            Assert.Throws<cBLException>(() => faq.Delete(Host.UserId));
         }
     }
 }

@@ -1,5 +1,9 @@
+using System;
 using System.Linq;
+using sellaRel.nBlExceptions;
+using sellaRel.nMobile;
 using sellaRel.nPageEngine;
+using sellaRel.nPortal;
 using Xunit;
 
 namespace sellaRel.Tests
@@ -21,6 +25,57 @@ namespace sellaRel.Tests
 
             listed.Delete(Host.UserId);
             Assert.DoesNotContain(SiteRedirect.SiteRedirectListGet(Host.SchoolId, Host.UserId, null), r => r.Id == id);
+        }
+    
+        [Fact]
+        public void RedirectToAPageKeepsTheSiteAndTaskNotAUrl()
+        {
+            var redirect = new SiteRedirect { school_id = Host.SchoolId, FromUrl = "/old-athletics", ToSiteId = 20001, ToPageTaskId = 20002, ToUrl = "/ignored", Active = true };
+            redirect.NotLoadedFromDb();
+            int id = redirect.Create(Host.UserId);
+
+            var listed = SiteRedirect.SiteRedirectListGet(Host.SchoolId, Host.UserId, null).Single(r => r.Id == id);
+            Assert.Equal(20002, listed.ToPageTaskId);
+            Assert.Equal(20001, listed.ToSiteId);
+            Assert.Null(listed.ToUrl);
+            listed.Delete(Host.UserId);
+        }
+
+        [Fact]
+        public void UserPortalIsListedForItsUserAndRenamedInPlace()
+        {
+            var portal = cPortal.CreateEmptyUserPortal(20011);
+            portal.school_id = Host.SchoolId;
+            portal.Name = "My day";
+            int taskId = portal.Create(Host.UserId);
+
+            var stored = cPortal.PortalsGet(Host.SchoolId, 20011).Single();
+            stored.Name = "My week";
+            stored.Update(Host.UserId);
+
+            var listed = cPortal.PortalsGet(Host.SchoolId, 20011).Single();
+            Assert.Equal(taskId, listed.TaskID);
+            Assert.Equal("My week", listed.Name);
+        }
+
+        [Fact]
+        public void PortalsAndRedirectsWithoutTheirIdsAreRefused()
+        {
+            Assert.Throws<Exception>(() => cPortal.CreateEmptyUserPortal(0));
+            Assert.Throws<cBLException>(() => new cPortal { school_id = Host.SchoolId, Name = "x" }.Update(Host.UserId));
+            Assert.Throws<cBLException>(() => new SiteRedirect { school_id = Host.SchoolId, FromUrl = "/a" }.Delete(Host.UserId));
+        }
+    
+        [Fact]
+        public void MobileMenuItemIsFoundByItsTaskUntilDeleted()
+        {
+            var item = new MenuItem { school_id = Host.SchoolId, MvcTaskId = 20021, PageTypeId = 3, MenuLabel = "Scores" };
+            item.MenuItemSave();
+
+            Assert.Equal(3, MenuItem.MobileMenuItemGet(Host.SchoolId, 20021).PageTypeId);
+
+            item.MenuItemDelete();
+            Assert.Equal(-1, MenuItem.MobileMenuItemGet(Host.SchoolId, 20021).PageTypeId);
         }
     }
 }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using quateBex.nBusObjInterfaces.nTestScore;
+using sellaRel.nPerformance;
 using sellaRel.nTestScore;
 using Xunit;
 
@@ -22,6 +25,37 @@ namespace sellaRel.Tests
 
             listed.Delete(Host.UserId);
             Assert.Empty(TestScore.TestScoresList(Host.SchoolId, Host.UserId, 16001));
+        }
+    
+        [Fact]
+        public void SubtestsAreSavedAsXmlWithOnlyTheirGivenScores()
+        {
+            var score = new TestScore
+            {
+                school_id = Host.SchoolId, UserId = 16011, TestId = 16012, TestDate = new DateTime(2020, 4, 1),
+                SubTest = new List<SubTestItem> { new SubTestItem { TestSubtypeId = 3, Score = 88 }, new SubTestItem { TestSubtypeId = 4, Percentile = 60 } }
+            };
+            score.NotLoadedFromDb();
+            score.Create(Host.UserId);
+
+            Assert.Equal("<DATA><ITEM test_subtype_id=\"3\" score=\"88\" /><ITEM test_subtype_id=\"4\" percentile=\"60\" /></DATA>", score.subTestXML);
+            score.Delete(Host.UserId);
+        }
+
+        [Theory]
+        [InlineData(cPerformanceHistory.SortType.ASC, "b,a,c")]
+        [InlineData(cPerformanceHistory.SortType.DESC, "c,a,b")]
+        public void PerformanceHistorySortsByCountThenByTaskName(cPerformanceHistory.SortType sort, string expected)
+        {
+            var rows = new List<cPerformanceHistory>
+            {
+                new cPerformanceHistory { TaskName = "c", ViewCount = 9 },
+                new cPerformanceHistory { TaskName = "b", ViewCount = 2 },
+                new cPerformanceHistory { TaskName = "a", ViewCount = 9 },
+            };
+            rows.Sort(new cPerformanceHistory.HistoryComparer(cPerformanceHistory.SortColumns.ViewCount, sort, cPerformanceHistory.SortColumns.TaskName));
+
+            Assert.Equal(expected, string.Join(",", rows.Select(r => r.TaskName)));
         }
     }
 }
