@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using sellaRel.nBlExceptions;
@@ -50,6 +51,22 @@ namespace sellaRel.Tests
             var faq = new FaqItem { school_id = Host.SchoolId, Question = "When is pickup?" };
 
             Assert.Throws<cBLException>(() => faq.Delete(Host.UserId));
+        }
+    
+        [Fact]
+        public void ImportedEventsAlreadyOnTheCalendarAreLeftOut()
+        {
+            var start = new DateTime(2024, 5, 3, 15, 0, 0);
+            var imported = new List<Event>
+            {
+                new Event { Title = "Game", StartDate = start, EndDate = start.AddHours(2), Location = "Field" },
+                new Event { Title = "Game", StartDate = start.AddDays(1), EndDate = start.AddDays(1).AddHours(2), Location = "Field" },
+            };
+            var existing = new List<Event> { new Event { Title = "Game", StartDate = start, EndDate = start.AddHours(2), Location = "Field" } };
+
+            var added = Event.BuildEventList(imported, existing).ToList();
+
+            Assert.Equal(start.AddDays(1), added.Single().StartDate);
         }
     }
 }
