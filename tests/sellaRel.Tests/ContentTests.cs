@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using sellaRel.nBlExceptions;
+using sellaRel.nContent;
+using Xunit;
+
+namespace sellaRel.Tests
+{
+    // Job 9: content (news, events, media, downloads, polls, trivia, FAQs, syllabi), through the business objects.
+    public class ContentTests
+    {
+        [Fact]
+        public void SyllabusIsCreatedReadListedAndDeleted()
+        {
+            var syllabus = new Syllabus
+            {
+                school_id = Host.SchoolId, SectionId = 19001, ShortDescription = "Biology syllabus",
+                Groups = new List<ContentGroup> { new ContentGroup { ContextValue = 19001, Selected = true } }
+            };
+            syllabus.NotLoadedFromDb();
+            int id = syllabus.Create(Host.UserId);
+
+            Assert.True(id > 0);
+            Assert.Equal("Biology syllabus", Syllabus.GetSyllabus(Host.SchoolId, 19001, id).ShortDescription);
+            var listed = Syllabus.GetSyllabusForSection(Host.SchoolId, 19001, 0, Host.UserId).Single(s => s.Id == id);
+
+            listed.Delete(Host.UserId);
+            Assert.Null(Syllabus.GetSyllabus(Host.SchoolId, 19001, id));
+        }
+    
+        [Fact]
+        public void SavedAttachmentIsNamedAfterTheNewSyllabus()
+        {
+            var syllabus = new Syllabus
+            {
+                school_id = Host.SchoolId, SectionId = 19011, ShortDescription = "Physics syllabus", SaveAttachment = true,
+                Timestamp = "0315", AttachmentExtension = ".pdf", Groups = new List<ContentGroup>()
+            };
+            syllabus.NotLoadedFromDb();
+            int id = syllabus.Create(Host.UserId);
+
+            Assert.Equal("syllabus_" + id + "_0315.pdf", syllabus.Attachment);
+            Assert.Equal("/ftpimages/12/syllabus/syllabus_" + id + "_0315.pdf", syllabus.AttachmentUrl);
+            syllabus.Delete(Host.UserId);
+        }
+
+        [Fact]
+        public void FaqWithoutIdIsNotDeleted()
+        {
+            var faq = new FaqItem { school_id = Host.SchoolId, Question = "When is pickup?" };
+
+            Assert.Throws<cBLException>(() => faq.Delete(Host.UserId));
+        }
+    
+        [Fact]
+        public void ImportedEventsAlreadyOnTheCalendarAreLeftOut()
+        {
+            var start = new DateTime(2024, 5, 3, 15, 0, 0);
+            var imported = new List<Event>
+            {
+                new Event { Title = "Game", StartDate = start, EndDate = start.AddHours(2), Location = "Field" },
+                new Event { Title = "Game", StartDate = start.AddDays(1), EndDate = start.AddDays(1).AddHours(2), Location = "Field" },
+            };
+            var existing = new List<Event> { new Event { Title = "Game", StartDate = start, EndDate = start.AddHours(2), Location = "Field" } };
+
+            var added = Event.BuildEventList(imported, existing).ToList();
+
+            Assert.Equal(start.AddDays(1), added.Single().StartDate);
+        }
+    }
+}
