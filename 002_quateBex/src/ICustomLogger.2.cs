@@ -1,9 +1,0 @@
-using quateBex.nLog;
-
-namespace quateBex
-{
-  public interface ICustomLogger
-  {
-    void LogBlMessage(BLLogMessage blLogMsg);
-  }
-}

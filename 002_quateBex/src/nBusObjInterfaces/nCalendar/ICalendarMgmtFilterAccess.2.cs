@@ -1,9 +1,0 @@
-namespace quateBex.nBusObjInterfaces.nCalendar
-{
-    public interface ICalendarMgmtFilterAccess : IBaseObj
-    {
-        int FilterId { get; set; }
-        string RoleDesc { get; set; }
-        int RoleId { get; set; }
-    }
-}

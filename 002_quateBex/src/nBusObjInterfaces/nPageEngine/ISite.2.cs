@@ -1,8 +1,0 @@
-namespace quateBex.nBusObjInterfaces.nPageEngine
-{
-    public interface ISite : IBaseObj
-    {
-        int SiteId { get; set; }
-        string CustomCss { get; set; }
-    }
-}

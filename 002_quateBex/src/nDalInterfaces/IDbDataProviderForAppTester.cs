@@ -1,8 +1,0 @@
-namespace quateBex.nDalInterfaces
-{
-    public interface IDbDataProviderForAppTester
-    {
-        int ReserveTestDataBase();
-        void ReleaseTestDataBase(int TestDataBaseNumber);
-    }
-}

@@ -1,7 +1,0 @@
-namespace quateBex.nDalInterfaces
-{
-    public interface IDbDataProviderForOffer
-    {
-        void OfferCreditSave(string creditXml, int masterUserId);
-    }
-}
