@@ -1,7 +1,0 @@
-namespace clEnum.cEnum
-{
-    public enum AuthenticationLevel
-    {
-        Admin = 6
-    }
-}

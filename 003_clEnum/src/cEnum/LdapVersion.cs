@@ -1,7 +1,0 @@
-namespace clEnum.cEnum
-{
-    public enum LdapVersion
-    {
-        ver3 = 3
-    }
-}

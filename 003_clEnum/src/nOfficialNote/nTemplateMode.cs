@@ -1,7 +1,0 @@
-namespace clEnum.nOfficialNote
-{
-    public enum nTemplateMode
-    {
-        OfficialNote = 2
-    }
-}
