@@ -57,7 +57,7 @@ namespace sellaRel.nAdmissions
 		[DALColumn("checklist_item_status")]
 		public Nullable<int> ChecklistItemStatus { get; set; }
 
-		[DALColumn("checklist_item_status")]
+		[DALColumn("checklist_item_status_date")]
 		[DataMember]
 		public Nullable<DateTime> ChecklistItemStatusDate { get; set; }
 

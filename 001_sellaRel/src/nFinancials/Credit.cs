@@ -78,7 +78,7 @@ namespace sellaRel.nFinancials
 
             using (IDataReader reader = DbProviderFactory.GetDbProvider(schoolId).CreditGet(loggedInUserId, id, credit))
             {
-                credit.Responsibility = cCBO.FillList<TransactionResponsibility>(reader);
+                credit.Responsibility = cCBO.FillList<TransactionResponsibility>(reader, false);
                 reader.NextResult();
                 // Distributions come from the second result set and are put in DefaultOrder before
                 // being stored.

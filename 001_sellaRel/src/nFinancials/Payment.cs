@@ -59,7 +59,7 @@ namespace sellaRel.nFinancials
             // order.
             using (IDataReader reader = ((IDbDataProviderForFinancials)DbProviderFactory.GetDbProvider(schoolId)).PaymentGet(loggedInUserId, id, item))
             {
-                item.Responsibility = cCBO.FillList<TransactionResponsibility>(reader);
+                item.Responsibility = cCBO.FillList<TransactionResponsibility>(reader, false);
                 reader.NextResult();
                 item.Distributions = cCBO.FillList<Distribution>(reader).DefaultOrder();
             }

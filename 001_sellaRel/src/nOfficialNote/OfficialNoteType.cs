@@ -262,8 +262,7 @@ namespace sellaRel.nOfficialNote
             // school_id must be set or Value throws.
             this.GenerateAccessGroupXml();
             this.GenerateTemplateXml();
-            ((IDbDataProviderForOfficialNote)DbProviderFactory.GetDbProvider(this.school_id.Value)).OfficialNoteTypeSave(this);
-            return 0;
+            return ((IDbDataProviderForOfficialNote)DbProviderFactory.GetDbProvider(this.school_id.Value)).OfficialNoteTypeSave(this);
         }
 
         /// <summary>
@@ -273,8 +272,7 @@ namespace sellaRel.nOfficialNote
         /// <returns></returns>
         protected override int UpdateObject(int loggedInUserId)
         {
-            // Create and update run the same code here and make the same OfficialNoteTypeSave
-            // call, and both return 0 rather than a new id.
+            // Update makes the same OfficialNoteTypeSave call as create and returns 0.
             this.GenerateAccessGroupXml();
             this.GenerateTemplateXml();
             ((IDbDataProviderForOfficialNote)DbProviderFactory.GetDbProvider(this.school_id.Value)).OfficialNoteTypeSave(this);

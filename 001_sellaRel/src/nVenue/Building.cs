@@ -142,11 +142,11 @@ namespace sellaRel.nVenue
             List<Building> buildings = null;
             using (var reader = ((IDbDataProviderForVenue)DbProviderFactory.GetDbProvider(schoolId)).BuildingList())
             {
-                buildings = cCBO.FillList<Building>(reader);
+                buildings = cCBO.FillList<Building>(reader, false);
 
                 reader.NextResult();
 
-                var buildingTypeResults = cCBO.FillList<BuildingTypeResult>(reader);
+                var buildingTypeResults = cCBO.FillList<BuildingTypeResult>(reader, false);
                 // Every usage row is kept without checking Enabled, and rows whose building id
                 // matches no building are dropped. BuildingTypes stays null, not empty, for a
                 // building with no rows. The lookup scans the whole list for each row, so the cost
@@ -196,14 +196,14 @@ namespace sellaRel.nVenue
             Building building = null;
             using (var reader = ((IDbDataProviderForVenue)DbProviderFactory.GetDbProvider(schoolId)).BuildingGet(buildingId))
             {
-                var result = cCBO.FillList<Building>(reader);
+                var result = cCBO.FillList<Building>(reader, false);
                 if (result.Count > 0)
                 {
                     building = result.First();
 
                     reader.NextResult();
 
-                    var buildingTypes = cCBO.FillList<BuildingTypeResult>(reader);
+                    var buildingTypes = cCBO.FillList<BuildingTypeResult>(reader, false);
                     foreach (var buildingType in buildingTypes)
                     {
                         // Unlike BuildingList, only usage rows with Enabled true are kept; rows
@@ -223,7 +223,7 @@ namespace sellaRel.nVenue
                     reader.NextResult();
                     reader.NextResult();
 
-                    var rooms = cCBO.FillList<BuildingRoom>(reader);
+                    var rooms = cCBO.FillList<BuildingRoom>(reader, false);
                     foreach (var room in rooms)
                     {
                         if (building.Rooms == null)
