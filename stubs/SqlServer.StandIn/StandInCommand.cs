@@ -42,7 +42,7 @@ namespace SqlServer.StandIn
             var outcome = Run();
             // Every row is already in memory, so the connection is not needed while reading.
             if ((behavior & CommandBehavior.CloseConnection) != 0) DbConnection.Close();
-            return new DataTableReader(outcome.Tables);
+            return new StandInDataReader(outcome.Tables);
         }
 
         private StandInDatabase.Outcome Run()
