@@ -36,7 +36,8 @@ namespace SqlServer.StandIn
         private static readonly Dictionary<string, StandInDatabase> Stores = new Dictionary<string, StandInDatabase>();
         private static readonly string[] WriteVerbs = { "save", "insert", "add", "update", "create" };
         private static readonly string[] ReadVerbs = { "get", "prep", "detail", "view", "list", "search" };
-        private static readonly string[] DeleteVerbs = { "delete", "remove" };
+        private static readonly string[] DeleteVerbs = { "delete", "del", "remove" };
+        private static readonly string[] OtherWords = { "item", "items", "new", "single", "manage", "pattern", "all" };
         // Readers such as a game with its opponents, vehicles and location index up to Tables[5]:
         // after the matching rows come empty result sets with the same columns, up to this count.
         private const int ResultSets = 6;
@@ -58,17 +59,24 @@ namespace SqlServer.StandIn
 
         internal Outcome Execute(string procedure, List<DbParameter> parameters)
         {
-            var words = procedure.Substring(procedure.LastIndexOf('.') + 1).Trim('[', ']', ' ').ToLowerInvariant().Split('_').ToList();
-            string verb = words[words.Count - 1];
-            words.RemoveAt(words.Count - 1);
+            string name = procedure.Substring(procedure.LastIndexOf('.') + 1).Trim('[', ']', ' ');
+            if (Regex.IsMatch(name, "^v[A-Z]")) name = name.Substring(1);
+            var words = name.ToLowerInvariant().Split('_').ToList();
+            int at = words.FindLastIndex(w => WriteVerbs.Contains(w) || ReadVerbs.Contains(w) || DeleteVerbs.Contains(w));
+            string verb = at < 0 ? "get" : words[at];
+            if (at >= 0) words.RemoveRange(at, words.Count - at);
             while (words.Count > 2 && ReadVerbs.Contains(words[words.Count - 1])) words.RemoveAt(words.Count - 1);
-            if (words.Count == 0) return Empty(parameters);
-            string family = string.Join("_", words);
+            // One family under several spellings: without the words of OtherWords, the two-letter
+            // prefix, a plural s and the underscores.
+            var kept = words.Where(w => !OtherWords.Contains(w)).ToList();
+            if (kept.Count > 1 && kept[0].Length == 2) kept.RemoveAt(0);
+            if (kept.Count == 0) return Empty(parameters);
+            kept[kept.Count - 1] = Regex.Replace(kept[kept.Count - 1], "(?<=.)s$", "");
             lock (_lock)
             {
-                if (WriteVerbs.Contains(verb)) return Save(family, verb, parameters);
-                if (ReadVerbs.Contains(verb)) return Read(family, parameters);
-                if (DeleteVerbs.Contains(verb)) return Delete(family, parameters);
+                if (WriteVerbs.Contains(verb)) return Save(kept, verb, parameters);
+                if (ReadVerbs.Contains(verb)) return Read(string.Concat(kept), parameters);
+                if (DeleteVerbs.Contains(verb)) return Delete(string.Concat(kept), parameters);
             }
             return Empty(parameters);
         }
@@ -78,22 +86,29 @@ namespace SqlServer.StandIn
             return new Outcome { Tables = Tables(Names(new List<Row>(), parameters), new List<Row>()) };
         }
 
-        private Outcome Save(string family, string verb, List<DbParameter> parameters)
+        private Outcome Save(List<string> words, string verb, List<DbParameter> parameters)
         {
-            var rows = Rows(family);
+            var rows = Rows(string.Concat(words));
             var inputs = Inputs(parameters);
             var idOut = parameters.FirstOrDefault(p => p.Direction != ParameterDirection.Input && IsId(StandInParameter.Column(p.ParameterName)));
             string outName = idOut == null ? null : StandInParameter.Column(idOut.ParameterName);
-            string thingId = family.Substring(family.LastIndexOf('_') + 1) + "_id";
+            // The new id goes back in every output or input-output Int32 that came in empty.
+            var handBack = parameters.Where(p => (p.Direction == ParameterDirection.Output || p.Direction == ParameterDirection.InputOutput)
+                                                 && p.DbType == DbType.Int32 && IsEmpty(p.Value)).ToList();
+            // <words>_id for each run of the family's last words: type_id, contract_type_id.
+            var runIds = Enumerable.Range(0, words.Count).Select(i => string.Join("_", words.Skip(words.Count - 1 - i)) + "_id").ToList();
+            string thingId = runIds[0];
 
             // Where the id may stand, best first: the input-output id itself, <x>_id for an output
-            // return_<x>_id or new_<x>_id, "id", the family's <thing>_id, then the other id inputs.
+            // return_<x>_id or new_<x>_id, "id", the family's <thing>_id, then the other id inputs
+            // and input-output Int32s.
             var candidates = new List<string>();
             if (idOut != null && idOut.Direction == ParameterDirection.InputOutput) candidates.Add(outName);
             if (outName != null) candidates.Add(Regex.Replace(outName, "^(return|new)_", ""));
             candidates.Add("id");
             candidates.Add(thingId);
             candidates.AddRange(inputs.Keys.Where(IsId));
+            candidates.AddRange(parameters.Where(p => p.Direction == ParameterDirection.InputOutput && p.DbType == DbType.Int32).Select(p => StandInParameter.Column(p.ParameterName)));
             candidates = candidates.Distinct().Where(c => inputs.ContainsKey(c) && c != "school_id" && !c.Contains("modif")).ToList();
 
             // An update when an id input holds the id of a row of this family in that column.
@@ -106,7 +121,7 @@ namespace SqlServer.StandIn
             // With no id left empty, a save or update keys on its id inputs (a per-school or
             // per-user setting, say) and rewrites the row they match.
             string key = candidates.FirstOrDefault(c => IsEmpty(inputs[c]));
-            if (row == null && key == null && (verb == "save" || verb == "update"))
+            if (row == null && key == null && handBack.Count == 0 && (verb == "save" || verb == "update"))
             {
                 var natural = candidates.Concat(inputs.Keys.Where(k => k == "school_id")).ToList();
                 row = rows.FirstOrDefault(r => natural.All(c => r.Values.ContainsKey(c) && Same(r.Values[c], inputs[c])));
@@ -117,7 +132,8 @@ namespace SqlServer.StandIn
                 rows.Add(row);
                 foreach (var input in inputs) row.Values[input.Key] = input.Value;
                 row.Values[key ?? outName ?? thingId] = row.Id;
-                if (!inputs.ContainsKey(thingId)) row.Values[thingId] = row.Id;
+                foreach (var name in runIds.Concat(handBack.Select(p => StandInParameter.Column(p.ParameterName))).Concat(new[] { "pk" }))
+                    if (!inputs.ContainsKey(name) || IsEmpty(inputs[name])) row.Values[name] = row.Id;
             }
             else
             {
@@ -125,6 +141,7 @@ namespace SqlServer.StandIn
             }
             FillOutputs(parameters, row);
             if (idOut != null) idOut.Value = row.Id;
+            foreach (var p in handBack) p.Value = row.Id;
             var result = new List<Row> { row };
             return new Outcome { Tables = Tables(Columns(result), result), RecordsAffected = 1, Scalar = row.Id };
         }
@@ -179,11 +196,14 @@ namespace SqlServer.StandIn
             return inputs;
         }
 
-        // Filters: inputs named like a column of the family, leaving out empty and zero values.
+        // Filters: inputs named like a column of the family, or ids named like a column's end
+        // (award_type_id for ac_award_type_id), leaving out empty and zero values.
         private static List<KeyValuePair<string, object>> Filters(List<Row> rows, Dictionary<string, object> inputs)
         {
-            var columns = new HashSet<string>(Columns(rows), StringComparer.OrdinalIgnoreCase);
-            return inputs.Where(i => columns.Contains(i.Key) && !IsEmpty(i.Value)).ToList();
+            var columns = Columns(rows);
+            return inputs.Where(i => !IsEmpty(i.Value)).Select(i => new KeyValuePair<string, object>(
+                       columns.FirstOrDefault(c => c == i.Key) ?? (IsId(i.Key) ? columns.FirstOrDefault(c => c.EndsWith("_" + i.Key)) : null), i.Value))
+                         .Where(f => f.Key != null).ToList();
         }
 
         private static List<Row> Matching(List<Row> rows, Dictionary<string, object> inputs)
