@@ -4,11 +4,12 @@ using System.Linq;
 using sellaRel.nAcademics;
 using sellaRel.nBlExceptions;
 using sellaRel.nLti;
+using sellaRel.nScheduleSet;
 using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 4: academics, assignment types and LTI tools saved, listed and removed through the business objects.
+    // Job 4: academics, assignment types, LTI tools and schedule sets saved, read, listed and removed through the business objects.
     public class AcademicsTests
     {
         [Fact]
@@ -52,6 +53,22 @@ namespace sellaRel.Tests
 
             if (allowed) Assert.NotNull(day());
             else Assert.Throws<cBLAuthorizationException>(() => day());
+        }
+
+        [Fact]
+        public void ScheduleSetIsCreatedReadByItsIdAndListed()
+        {
+            var set = new ScheduleSet { school_id = Host.SchoolId, ScheduleSetDescription = "Fall blocks 10421", SchoolYearLabel = "2024 - 2025", OfferingType = 1, LevelNum = 10421,
+                Effdate = new DateTime(2024, 9, 3), Enddate = new DateTime(2025, 1, 17), MaxDay = 5, Mon = true };
+            set.NotLoadedFromDb();
+            set.Create(Host.UserId);
+
+            Assert.True(set.ScheduleSetId > 0);
+            var read = ScheduleSet.ScheduleSetDetail(Host.SchoolId, set.ScheduleSetId);
+            Assert.Equal("Fall blocks 10421", read.ScheduleSetDescription);
+            Assert.Equal(5, read.MaxDay);
+            var listed = Assert.Single(ScheduleSet.ScheduleSetList(Host.SchoolId, "2024 - 2025", 1, 10421));
+            Assert.Equal(set.ScheduleSetId, listed.ScheduleSetId);
         }
     }
 }

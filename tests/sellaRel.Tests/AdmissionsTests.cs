@@ -1,11 +1,12 @@
 using System;
 using sellaRel.nAdmissions;
+using sellaRel.nAdmissionsTest;
 using sellaRel.nBlExceptions;
 using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 1: admissions, a prospect's events saved, read back and removed through the business objects.
+    // Job 1: admissions, a prospect's events, interviews and visits and the school's tests saved, read back and removed through the business objects.
     public class AdmissionsTests
     {
         [Fact]
@@ -61,6 +62,52 @@ namespace sellaRel.Tests
 
             ProspectSendingSchool.ProspectSendingSchoolDelete(Host.SchoolId, Host.UserId, id, 10101);
             Assert.Empty(ProspectSendingSchool.ProspectSendingSchoolGet(Host.SchoolId, Host.UserId, 10101));
+        }
+
+        [Fact]
+        public void InterviewIsCreatedReadListedAndDeleted()
+        {
+            var interview = new ProspectInterview { school_id = Host.SchoolId, ProspectInstanceId = 10111, InterviewType = new InterviewType { InterviewTypeId = 10112 }, InterviewDate = new DateTime(2024, 11, 4), Comment = "Curious and calm" };
+            interview.NotLoadedFromDb();
+            int id = interview.Create(Host.UserId);
+
+            var read = ProspectInterview.ProspectInterviewGet(Host.SchoolId, Host.UserId, 10111, id);
+            Assert.Equal(id, read.InterviewId);
+            Assert.Equal("Curious and calm", read.Comment);
+            Assert.Equal(new DateTime(2024, 11, 4), read.InterviewDate);
+            Assert.Single(ProspectInterview.ProspectInterviewGet(Host.SchoolId, Host.UserId, 10111));
+
+            ProspectInterview.ProspectInterviewDelete(Host.SchoolId, Host.UserId, 10111, id);
+            Assert.Empty(ProspectInterview.ProspectInterviewGet(Host.SchoolId, Host.UserId, 10111));
+        }
+
+        [Fact]
+        public void VisitReadsBackItsChecklistStatusAndDate()
+        {
+            var visit = new ProspectVisit { school_id = Host.SchoolId, ProspectInstanceId = 10121, VisitType = new VisitType { VisitTypeId = 10122 }, VisitDate = new DateTime(2024, 11, 8),
+                ChecklistItemId = 10123, ChecklistItemStatus = 2, ChecklistItemStatusDate = new DateTime(2024, 11, 9) };
+            visit.NotLoadedFromDb();
+            int id = visit.Create(Host.UserId);
+
+            var read = ProspectVisit.ProspectVisitGet(Host.SchoolId, Host.UserId, 10121, id);
+            Assert.Equal(2, read.ChecklistItemStatus);
+            Assert.Equal(new DateTime(2024, 11, 9), read.ChecklistItemStatusDate);
+        }
+
+        [Fact]
+        public void AdmissionsTestIsCreatedReadListedAndDeleted()
+        {
+            var test = new AdmissionsTest { school_id = Host.SchoolId, Description = "ISEE 10131", SortOrder = 1 };
+            test.NotLoadedFromDb();
+            int id = test.Create(Host.UserId);
+
+            var read = Assert.Single(AdmissionsTest.AdmissionsTestGet(Host.SchoolId, Host.UserId, id));
+            Assert.Equal(id, read.AdmissionsTestId);
+            Assert.Equal("ISEE 10131", read.Description);
+            Assert.Contains(AdmissionsTest.AdmissionsTestGet(Host.SchoolId, Host.UserId, null), t => t.AdmissionsTestId == id);
+
+            AdmissionsTest.AdmissionsTestDelete(Host.SchoolId, Host.UserId, id);
+            Assert.DoesNotContain(AdmissionsTest.AdmissionsTestGet(Host.SchoolId, Host.UserId, null), t => t.AdmissionsTestId == id);
         }
     }
 }

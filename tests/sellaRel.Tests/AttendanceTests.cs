@@ -5,7 +5,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 5: attendance, a school year's record method and the excuse categories saved and listed through the business objects.
+    // Job 5: attendance, a school year's record method and the excuse categories saved, listed and removed through the business objects.
     public class AttendanceTests
     {
         private static List<AttendanceRecordMethod> Methods()
@@ -45,7 +45,7 @@ namespace sellaRel.Tests
         }
 
         [Fact]
-        public void ExcuseCategoryIsSavedWithTypedExcusesAndListedOnce()
+        public void ExcuseCategoryIsSavedWithTypedExcusesListedOnceAndDeleted()
         {
             var category = new AttendanceCategory { school_id = Host.SchoolId, CategoryDescription = "Medical 10521", CategorySort = 1,
                 ExcuseList = new List<AttendanceExcuse> { new AttendanceExcuse { ExcuseDescription = "Doctor", SortOrder = 1 } } };
@@ -55,6 +55,9 @@ namespace sellaRel.Tests
             Assert.Contains("type=\"2\"", category.ExcuseXml);
             var listed = Assert.Single(AttendanceCategory.AttendanceCategoryList(Host.SchoolId, Host.UserId), c => c.CategoryDescription == "Medical 10521");
             Assert.Empty(listed.ExcuseList);
+
+            listed.Delete(Host.UserId);
+            Assert.DoesNotContain(AttendanceCategory.AttendanceCategoryList(Host.SchoolId, Host.UserId), c => c.CategoryDescription == "Medical 10521");
         }
     }
 }

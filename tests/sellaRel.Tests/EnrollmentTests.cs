@@ -6,7 +6,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 3: enrollment contracts, a fee of a contract form's schedule saved and listed through the business objects.
+    // Job 3: enrollment contracts, a fee of a contract form's schedule and the contract types saved, read and listed through the business objects.
     public class EnrollmentTests
     {
         [Fact]
@@ -45,6 +45,21 @@ namespace sellaRel.Tests
 
             Assert.True(signature.Create(10321) > 0);
             Assert.True(signature.IsSigned);
+        }
+
+        [Fact]
+        public void ContractTypeIsCreatedReadByItsIdAndDeleted()
+        {
+            var type = new ContractType { school_id = Host.SchoolId, Name = "Day student 10331", CategoryId = 10331, Active = true };
+            type.NotLoadedFromDb();
+            int id = type.Create(Host.UserId);
+
+            var read = Assert.Single(ContractType.ContractTypeGet(Host.SchoolId, Host.UserId, id, null));
+            Assert.Equal("Day student 10331", read.Name);
+            Assert.True(read.Active);
+
+            ContractType.DeleteContractType(Host.SchoolId, Host.UserId, id);
+            Assert.Empty(ContractType.ContractTypeGet(Host.SchoolId, Host.UserId, id, null));
         }
     }
 }

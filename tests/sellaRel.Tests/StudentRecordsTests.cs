@@ -2,13 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using quateBex.nBusObjInterfaces.nTestScore;
+using sellaRel.nAward;
+using sellaRel.nConduct;
+using sellaRel.nOfficialNote;
 using sellaRel.nPerformance;
 using sellaRel.nTestScore;
 using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 6: student records, through the business objects.
+    // Job 6: student records (test scores, award types, conduct infractions, official note types), through the business objects.
     public class StudentRecordsTests
     {
         [Fact]
@@ -56,6 +59,58 @@ namespace sellaRel.Tests
             rows.Sort(new cPerformanceHistory.HistoryComparer(cPerformanceHistory.SortColumns.ViewCount, sort, cPerformanceHistory.SortColumns.TaskName));
 
             Assert.Equal(expected, string.Join(",", rows.Select(r => r.TaskName)));
+        }
+
+        [Fact]
+        public void AwardTypeIsCreatedReadListedAndDeleted()
+        {
+            var type = new AwardType { school_id = Host.SchoolId, GroupTypeId = 16021, Title = "Honor roll", Description = "Grades above 90" };
+            type.NotLoadedFromDb();
+            int id = type.Create(Host.UserId);
+
+            Assert.Equal("Honor roll", AwardType.AwardTypeGet(Host.SchoolId, id, Host.UserId).Title);
+            var listed = Assert.Single(AwardType.AwardTypeList(Host.SchoolId, Host.UserId, 16021, ""));
+            Assert.Equal(id, listed.AwardTypeId);
+            Assert.Equal("Grades above 90", listed.Description);
+
+            listed.Delete(Host.UserId);
+            Assert.Empty(AwardType.AwardTypeList(Host.SchoolId, Host.UserId, 16021, ""));
+        }
+
+        [Fact]
+        public void TwoInfractionsAreTwoListedByTheirIdsAndOneIsDeleted()
+        {
+            foreach (var name in new[] { "Tardy 16031", "Dress code 16031" })
+            {
+                var infraction = new Infraction { school_id = Host.SchoolId, Description = name, SortOrder = 1, Points = 2 };
+                infraction.NotLoadedFromDb();
+                infraction.Create(Host.UserId);
+            }
+            Func<List<Infraction>> listed = () => Infraction.ConductInfractionGet(Host.SchoolId, null, null, Host.UserId).Where(i => i.Description.EndsWith(" 16031")).ToList();
+
+            var both = listed();
+            Assert.Equal(new[] { "Tardy 16031", "Dress code 16031" }, both.Select(i => i.Description));
+            Assert.All(both, i => Assert.True(i.InfractionId > 0));
+            Assert.NotEqual(both[0].InfractionId, both[1].InfractionId);
+
+            both[0].Delete(Host.UserId);
+            Assert.Equal("Dress code 16031", Assert.Single(listed()).Description);
+        }
+
+        [Fact]
+        public void OfficialNoteTypeIsCreatedReadByItsIdListedAndDeleted()
+        {
+            var type = new OfficialNoteType { school_id = Host.SchoolId, OfficialNoteTypeId = 0, ShortDescription = "Commendation 16041", SortOrder = 1, CategoryId = 16041 };
+            type.NotLoadedFromDb();
+            int id = type.Create(Host.UserId);
+
+            var read = OfficialNoteType.OfficialNoteTypeGet(Host.SchoolId, Host.UserId, id);
+            Assert.Equal(id, read.OfficialNoteTypeId);
+            Assert.Equal("Commendation 16041", read.ShortDescription);
+            Assert.Equal(id, Assert.Single(OfficialNoteType.OfficialNoteTypeList(Host.SchoolId, Host.UserId, null, 16041)).OfficialNoteTypeId);
+
+            read.Delete(Host.UserId);
+            Assert.Empty(OfficialNoteType.OfficialNoteTypeList(Host.SchoolId, Host.UserId, null, 16041));
         }
     }
 }
