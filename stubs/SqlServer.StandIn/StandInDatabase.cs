@@ -118,10 +118,11 @@ namespace SqlServer.StandIn
                 row = rows.FirstOrDefault(r => Same(r.Id, inputs[c]) && r.Values.ContainsKey(c) && Same(r.Values[c], inputs[c]));
                 if (row != null) break;
             }
-            // With no id left empty, a save or update keys on its id inputs (a per-school or
-            // per-user setting, say) and rewrites the row they match.
+            // With no id left empty or handed back, a save or update keys on its id inputs (a
+            // per-user setting, say) and rewrites the row they match; with none but the school's,
+            // it adds a row.
             string key = candidates.FirstOrDefault(c => IsEmpty(inputs[c]));
-            if (row == null && key == null && handBack.Count == 0 && (verb == "save" || verb == "update"))
+            if (row == null && key == null && handBack.Count == 0 && candidates.Count > 0 && (verb == "save" || verb == "update"))
             {
                 var natural = candidates.Concat(inputs.Keys.Where(k => k == "school_id")).ToList();
                 row = rows.FirstOrDefault(r => natural.All(c => r.Values.ContainsKey(c) && Same(r.Values[c], inputs[c])));
@@ -181,6 +182,12 @@ namespace SqlServer.StandIn
                 rows.RemoveAll(found.Contains);
                 count = found.Count;
             }
+            // Ids are unique across families: a delete that finds nothing in its own family deletes
+            // the row whose own id an id input gives under that input's name.
+            if (count == 0)
+                foreach (var other in _families.Values)
+                    count += other.RemoveAll(r => inputs.Any(i => i.Key != "school_id" && IsId(i.Key) && Same(r.Id, i.Value)
+                                                                  && r.Values.ContainsKey(i.Key) && Same(r.Values[i.Key], i.Value)));
             return new Outcome { Tables = Tables(Names(rows, parameters), new List<Row>()), RecordsAffected = count, Scalar = count };
         }
 
