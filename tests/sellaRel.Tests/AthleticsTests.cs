@@ -1,3 +1,4 @@
+using System;
 using sellaRel.nAthletics;
 using sellaRel.nBlExceptions;
 using Xunit;
@@ -29,6 +30,52 @@ namespace sellaRel.Tests
             var read = AthleticCoach.AthleticCoachGet(Host.SchoolId, Host.UserId, 17011, 17012);
             Assert.Equal("2015", read.Appointed);
             Assert.Equal("new", read.Bio);
+        }
+
+        [Fact]
+        public void OpponentIsSavedReadBackAndDeleted()
+        {
+            var opponent = new AthleticOpponent { school_id = Host.SchoolId, Id = 17101, Name = "Riverside Academy", City = "Dayton", AdEmail = "ad@riverside.org" };
+            opponent.Update(Host.UserId);
+
+            var read = AthleticOpponent.AthleticOpponentGet(Host.SchoolId, Host.UserId, 17101);
+            Assert.Equal("Riverside Academy", read.Name);
+            Assert.Equal("Dayton", read.City);
+            Assert.Equal("ad@riverside.org", read.AdEmail);
+
+            read.Delete(Host.UserId);
+            Assert.Null(AthleticOpponent.AthleticOpponentGet(Host.SchoolId, Host.UserId, 17101));
+        }
+
+        [Fact]
+        public void LocationIsSavedReadBackAndDeleted()
+        {
+            var location = new AthleticLocation { school_id = Host.SchoolId, Id = 17111, Name = "North field", City = "Xenia", Directions = "Past the gym" };
+            location.Update(Host.UserId);
+
+            var read = AthleticLocation.AthleticLocationGet(Host.SchoolId, Host.UserId, 17111);
+            Assert.Equal("Xenia", read.City);
+            Assert.Equal("Past the gym", read.Directions);
+
+            read.Delete(Host.UserId);
+            Assert.Null(AthleticLocation.AthleticLocationGet(Host.SchoolId, Host.UserId, 17111));
+        }
+
+        [Fact]
+        public void GameIsSavedAndReadBack()
+        {
+            var game = new AthleticGameSchedule
+            {
+                school_id = Host.SchoolId, ScheduleId = 17121, SectionId = 17122, Title = "Homecoming",
+                Gamedate = new DateTime(2024, 10, 4, 19, 0, 0), HomeAwayType = 1, SkipValidation = true
+            };
+            game.MakeDirty();
+            game.Update(Host.UserId);
+
+            var read = AthleticGameSchedule.GameGet(Host.SchoolId, 17121);
+            Assert.Equal("Homecoming", read.Title);
+            Assert.Equal(17122, read.SectionId);
+            Assert.Equal(new DateTime(2024, 10, 4, 19, 0, 0), read.Gamedate);
         }
 
         [Fact]
