@@ -46,6 +46,35 @@ namespace sellaRel.Tests
         }
 
         [Fact]
+        public void FaqIsCreatedListedAndDeleted()
+        {
+            var faq = new FaqItem { school_id = Host.SchoolId, Question = "When is pickup?", Answer = "At 3:15", Groups = new List<ContentGroup>() };
+            faq.NotLoadedFromDb();
+            int id = faq.Create(Host.UserId);
+
+            Assert.True(id > 0);
+            var listed = FaqItem.FaqItemsViewPC(Host.SchoolId, 0, id, null, Host.UserId).Single(f => f.Id == id);
+            Assert.Equal("When is pickup?", listed.Question);
+            Assert.Equal("At 3:15", listed.Answer);
+
+            listed.Delete(Host.UserId);
+            Assert.DoesNotContain(FaqItem.FaqItemsViewPC(Host.SchoolId, 0, null, null, Host.UserId), f => f.Id == id);
+        }
+
+        [Fact]
+        public void TriviaQuestionIsCreatedListedAndDeleted()
+        {
+            var trivia = new TriviaItem { Question = "Who founded the school?", Groups = new List<ContentGroup>() };
+            int id = trivia.Create(Host.UserId, Host.SchoolId);
+
+            Assert.True(id > 0);
+            Assert.Equal("Who founded the school?", TriviaItem.TriviaItemsViewPC(Host.SchoolId, 0, Host.UserId).Single(t => t.Id == id).Question);
+
+            trivia.Delete(id, 0, Host.UserId, false, 1, Host.SchoolId);
+            Assert.DoesNotContain(TriviaItem.TriviaItemsViewPC(Host.SchoolId, 0, Host.UserId), t => t.Id == id);
+        }
+
+        [Fact]
         public void FaqWithoutIdIsNotDeleted()
         {
             var faq = new FaqItem { school_id = Host.SchoolId, Question = "When is pickup?" };

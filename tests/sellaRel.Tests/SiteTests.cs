@@ -12,19 +12,27 @@ namespace sellaRel.Tests
     public class SiteTests
     {
         [Fact]
-        public void RedirectIsCreatedListedAndDeleted()
+        public void TwoRedirectsAreCreatedListedAndDeleted()
         {
             var redirect = new SiteRedirect { school_id = Host.SchoolId, FromUrl = "/old-admissions", ToUrl = "/admissions", Active = true };
             redirect.NotLoadedFromDb();
             int id = redirect.Create(Host.UserId);
+            var other = new SiteRedirect { school_id = Host.SchoolId, FromUrl = "/old-giving", ToUrl = "/giving", Active = true };
+            other.NotLoadedFromDb();
+            int otherId = other.Create(Host.UserId);
 
             Assert.True(id > 0);
-            var listed = SiteRedirect.SiteRedirectListGet(Host.SchoolId, Host.UserId, null).Single(r => r.Id == id);
+            Assert.NotEqual(id, otherId);
+            var list = SiteRedirect.SiteRedirectListGet(Host.SchoolId, Host.UserId, null);
+            var listed = list.Single(r => r.Id == id);
+            var otherListed = list.Single(r => r.Id == otherId);
             Assert.Equal("/old-admissions", listed.FromUrl);
             Assert.Equal("/admissions", listed.ToUrl);
+            Assert.Equal("/giving", otherListed.ToUrl);
 
             listed.Delete(Host.UserId);
-            Assert.DoesNotContain(SiteRedirect.SiteRedirectListGet(Host.SchoolId, Host.UserId, null), r => r.Id == id);
+            otherListed.Delete(Host.UserId);
+            Assert.DoesNotContain(SiteRedirect.SiteRedirectListGet(Host.SchoolId, Host.UserId, null), r => r.Id == id || r.Id == otherId);
         }
     
         [Fact]
