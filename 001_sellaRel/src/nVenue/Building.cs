@@ -239,7 +239,7 @@ namespace sellaRel.nVenue
                     // when the building has the Dorm usage type.
                     if (reader.NextResult())
                     {
-                        if (building.BuildingTypes.Any(buildingType => buildingType == cEnum.BuildingType.Dorm))
+                        if (building.BuildingTypes != null && building.BuildingTypes.Any(buildingType => buildingType == cEnum.BuildingType.Dorm))
                             building.DormOffering = cCBO.FillType<Offering>(reader);
                     }
                 }
