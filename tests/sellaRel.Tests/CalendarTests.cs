@@ -25,8 +25,7 @@ namespace sellaRel.Tests
             Assert.Equal("214", read.Number);
             Assert.Equal(18001, read.BuildingId);
 
-            read.school_id = Host.SchoolId;
-            read.Delete(Host.UserId);
+            room.Delete(Host.UserId);
             Assert.Null(Room.RoomGet(Host.SchoolId, id, Host.UserId));
         }
 
