@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using quateBex.nBusObjInterfaces.nBroadcast;
 using sellaRel.nBlExceptions;
+using sellaRel.nBroadcast;
 using sellaRel.nEmergencyBulletin;
 using sellaRel.nMessage;
 using Xunit;
@@ -25,6 +27,41 @@ namespace sellaRel.Tests
 
             listed.Delete(Host.UserId);
             Assert.DoesNotContain(EmergencyBulletin.EmergencyBulletinGet(Host.SchoolId, Host.UserId), b => b.Title == "Snow day");
+        }
+
+        [Fact]
+        public void BroadcastIsSavedReadListedAndDeleted()
+        {
+            var broadcast = new Broadcast { school_id = Host.SchoolId, Title = "Bus delay", SendDate = DateTime.Today.AddDays(2),
+                Recipients = new List<IBroadcastRecipient> { new BroadcastRecipient { AssociationId = 1, Pk = 10113, Name = "Bus riders" } } };
+            broadcast.NotLoadedFromDb();
+            broadcast.Create(Host.UserId);
+
+            var read = Broadcast.BroadcastGet(Host.SchoolId, Host.UserId, broadcast.BroadcastId.Value);
+            Assert.Equal("Bus delay", read.Title);
+            Assert.Equal(DateTime.Today.AddDays(2), read.SendDate);
+            Assert.Contains(Broadcast.BroadcastsGet(Host.SchoolId, Host.UserId, null, null), b => b.BroadcastId == broadcast.BroadcastId);
+
+            read.Delete(Host.UserId);
+            Assert.Null(Broadcast.BroadcastGet(Host.SchoolId, Host.UserId, broadcast.BroadcastId.Value));
+        }
+
+        // A new conversation and each reply to it are saved apart, each under an id of its own.
+        [Fact]
+        public void ConversationAndItsReplyGetIdsOfTheirOwn()
+        {
+            var conversation = new Conversation { school_id = Host.SchoolId, Messages = new List<Message> { new Message { Body = "Field trip forms" } },
+                Participants = new List<MessageParticipant> { new MessageParticipant { AssociationId = 1, Pk = 10112, Name = "Grade 5" } } };
+            conversation.NotLoadedFromDb();
+            conversation.Create(Host.UserId);
+
+            var reply = new Message { school_id = Host.SchoolId, ConversationId = conversation.ConversationId.Value, Body = "Thanks" };
+            reply.NotLoadedFromDb();
+            int replyId = reply.Create(Host.UserId);
+
+            Assert.True(conversation.ConversationId > 0);
+            Assert.True(replyId > 0);
+            Assert.NotEqual(conversation.ConversationId, replyId);
         }
 
         // A conversation needs its participants, each named by association, key and name; a message its text and conversation.

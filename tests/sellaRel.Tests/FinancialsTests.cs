@@ -33,6 +33,34 @@ namespace sellaRel.Tests
             Assert.Equal(0, Charge.ChargeGet(Host.SchoolId, id, Host.UserId).UserId);
         }
 
+        // A payment and a credit read back by their ids with the amounts, dates and payer they were saved with.
+        [Fact]
+        public void PaymentAndCreditAreCreatedReadAndDeleted()
+        {
+            var payers = new List<TransactionResponsibility> { new TransactionResponsibility { UserId = 10131, Amount = 80m } };
+            var payment = new Payment { school_id = Host.SchoolId, UserId = 10126, PayType = cEnum.PaymentPayType.Check, Amount = 80m, Date = DateTime.Today, Responsibility = payers };
+            var credit = new Credit { school_id = Host.SchoolId, UserId = 10127, BillingItemId = 10121, SchoolYearId = 10122, Amount = 80m, Date = DateTime.Today,
+                ResponsibilityType = cEnum.TransactionResponsibilityType.Amount, Responsibility = payers };
+            payment.NotLoadedFromDb();
+            credit.NotLoadedFromDb();
+            int paymentId = payment.Create(Host.UserId), creditId = credit.Create(Host.UserId);
+
+            var readPayment = Payment.PaymentGet(Host.SchoolId, paymentId, Host.UserId);
+            Assert.Equal(10126, readPayment.UserId);
+            Assert.Equal(cEnum.PaymentPayType.Check, readPayment.PayType);
+            Assert.Equal(80m, readPayment.Amount);
+            Assert.Equal(DateTime.Today, readPayment.PostDate);
+            var readCredit = Credit.CreditGet(Host.SchoolId, creditId, Host.UserId);
+            Assert.Equal(10127, readCredit.UserId);
+            Assert.Equal(10121, readCredit.BillingItemId);
+            Assert.Equal(80m, readCredit.Amount);
+
+            readPayment.Delete(Host.UserId);
+            readCredit.Delete(Host.UserId);
+            Assert.Equal(0, Payment.PaymentGet(Host.SchoolId, paymentId, Host.UserId).UserId);
+            Assert.Equal(0, Credit.CreditGet(Host.SchoolId, creditId, Host.UserId).UserId);
+        }
+
         // The payers' shares are split from the charge's total (base less discount plus tax) and must add up to it.
         [Fact]
         public void PercentageSharesBecomeAmountsOfTheTotal()

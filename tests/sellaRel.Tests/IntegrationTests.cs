@@ -25,6 +25,18 @@ namespace sellaRel.Tests
         }
 
         [Fact]
+        public void UserFolderIsSavedListedAndDeleted()
+        {
+            UserFile.SaveFolder(Host.SchoolId, Host.UserId, 0, 10190, "Handbooks", true, "<files />");
+
+            int folderId = UserFile.GetAllFolders(Host.SchoolId, Host.UserId).Single(f => f.SortOrder == 10190).FolderID;
+            Assert.True(folderId > 0);
+
+            UserFile.DeleteFolder(Host.SchoolId, Host.UserId, folderId);
+            Assert.DoesNotContain(UserFile.GetAllFolders(Host.SchoolId, Host.UserId), f => f.FolderID == folderId);
+        }
+
+        [Fact]
         public void GoogleSettingsOfASchoolWithoutTheVendorComeBackDisabled()
         {
             var sso = GoogleApiAuth.GoogleApiAuthSettingsGet(Host.SchoolId, Host.UserId, GoogleApiAuth.SSO, "https://school.example");

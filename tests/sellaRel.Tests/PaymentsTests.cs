@@ -54,6 +54,22 @@ namespace sellaRel.Tests
             Assert.Empty(StoreReservationPeriod.StoreReservationPeriodGet(Host.SchoolId, 10513));
         }
 
+        [Fact]
+        public void StoreCatalogItemIsSavedViewedListedAndDeleted()
+        {
+            var item = new StoreProduct { ItemName = "School hoodie", CategoryId = 10514, Price = 35m, Author = "Spirit shop", DateProductAdded = DateTime.Today };
+            int id = StoreProduct.StoreCatalogItemSave(Host.SchoolId, null, null, item, Host.UserId);
+
+            var read = StoreProduct.StoreCatalogItemView(Host.SchoolId, id).Single();
+            Assert.Equal("School hoodie", read.ItemName);
+            Assert.Equal(35m, read.Price);
+            Assert.Equal("Spirit shop", read.Author);
+            Assert.Equal(id, StoreProduct.StoreCatalogView(Host.SchoolId, 10514, true, null, false).Single().ProductId);
+
+            StoreProduct.StoreCatalogItemDelete(Host.SchoolId, id);
+            Assert.Empty(StoreProduct.StoreCatalogItemView(Host.SchoolId, id));
+        }
+
         // The program's checks before the processor: a card that can't be charged is refused with no request sent.
         [Theory]
         [InlineData(cEnum.CCGatewayEnum.AUTHNET, "4111111111111112", "12/{0}")]

@@ -1,3 +1,4 @@
+using sellaRel.nAlumni;
 using sellaRel.nBlExceptions;
 using sellaRel.nDirectory;
 using sellaRel.nUserManagement;
@@ -9,7 +10,7 @@ namespace sellaRel.Tests
     public class PeopleTests
     {
         [Fact]
-        public void DirectoryIsCreatedReadAndDeleted()
+        public void DirectoryIsCreatedReadListedAndDeleted()
         {
             var directory = new Directory { school_id = Host.SchoolId, DirectoryName = "Faculty and staff", DisplayList = true };
             directory.NotLoadedFromDb();
@@ -17,9 +18,24 @@ namespace sellaRel.Tests
 
             Assert.True(directory.DirectoryID > 0);
             Assert.Equal("Faculty and staff", Directory.DirectoryGet(Host.SchoolId, directory.DirectoryID, Host.UserId).DirectoryName);
+            Assert.Contains(Directory.DirectoriesGet(Host.SchoolId, Host.UserId), d => d.DirectoryID == directory.DirectoryID && d.DirectoryName == "Faculty and staff");
 
             Directory.DirectoryDelete(Host.SchoolId, directory.DirectoryID, Host.UserId);
             Assert.Null(Directory.DirectoryGet(Host.SchoolId, directory.DirectoryID, Host.UserId));
+            Assert.DoesNotContain(Directory.DirectoriesGet(Host.SchoolId, Host.UserId), d => d.DirectoryID == directory.DirectoryID);
+        }
+
+        [Fact]
+        public void AlumniClassNoteIsCreatedReadAndDeleted()
+        {
+            var note = new ClassNote { school_id = Host.SchoolId, SchoolClassId = 10147, Text = "Reunion in June" };
+            note.NotLoadedFromDb();
+            note.Id = note.Create(Host.UserId);
+
+            Assert.Equal("Reunion in June", ClassNote.Detail(Host.SchoolId, Host.UserId, note.Id).Text);
+
+            note.Delete(Host.UserId);
+            Assert.Null(ClassNote.Detail(Host.SchoolId, Host.UserId, note.Id));
         }
 
         // Each letter of types is one address type of the address, P a primary one.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using sellaRel.nBlExceptions;
 using sellaRel.nCustomFields;
 using sellaRel.nSchoolInfo;
@@ -27,6 +28,48 @@ namespace sellaRel.Tests
         {
             var e = Assert.Throws<cBLException>(() => new NavSettings { ShowScoreboard = 0 }.NavSettingsSave(Host.UserId));
             Assert.Equal(ExceptionCode.ILLEGAL_ACTION, e.ExceptionCode);
+        }
+
+        // A new school level reads back by the id that its save hands back; a grade level of it reads back by its own id until it is deleted.
+        [Fact]
+        public void SchoolLevelAndGradeLevelReadBackByIdAndTheGradeLevelIsDeleted()
+        {
+            var level = new SchoolLevelDetail { school_id = Host.SchoolId, Name = "Middle School", Abbreviation = "MS", SortOrder = 2, RecordFinalGrades = true };
+            level.NotLoadedFromDb();
+            level.Create(Host.UserId);
+
+            var readLevel = SchoolLevelDetail.SchoolLevelGet(Host.SchoolId, Host.UserId, level.ID.Value);
+            Assert.Equal("Middle School", readLevel.Name);
+            Assert.Equal("MS", readLevel.Abbreviation);
+            Assert.True(readLevel.RecordFinalGrades);
+
+            var grade = new GradeLevelDetail { school_id = Host.SchoolId, SchoolLevelID = level.ID.Value, Greeting = "Seventh graders", SortOrder = 7, GradeLevelNameId = 10170 };
+            grade.NotLoadedFromDb();
+            int gradeId = grade.Create(Host.UserId);
+
+            var readGrade = GradeLevelDetail.GradeLevelGet(Host.SchoolId, Host.UserId, gradeId);
+            Assert.Equal(level.ID, readGrade.SchoolLevelID);
+            Assert.Equal("Seventh graders", readGrade.Greeting);
+
+            readGrade.Delete(Host.UserId);
+            Assert.Null(GradeLevelDetail.GradeLevelGet(Host.SchoolId, Host.UserId, gradeId));
+        }
+
+        [Fact]
+        public void CustomFieldIsSavedListedAndDeleted()
+        {
+            var field = new UserDefinedField { school_id = Host.SchoolId, FieldName = "Locker number", DataTypeId = (int)UserDefinedField.FieldDataTypes.Number,
+                LocationIndexId = (int)UserDefinedField.LocationIndices.GeneralInformation, Active = true, Required = true, Table = new UserDefinedTable() };
+            field.NotLoadedFromDb();
+            field.Create(Host.UserId);
+
+            var listed = UserDefinedField.UserDefinedFieldList(Host.SchoolId, Host.UserId).Single(f => f.FieldName == "Locker number");
+            Assert.True(listed.FieldId > 0);
+            Assert.Equal((int)UserDefinedField.FieldDataTypes.Number, listed.DataTypeId);
+            Assert.True(listed.Required);
+
+            listed.Delete(Host.UserId);
+            Assert.DoesNotContain(UserDefinedField.UserDefinedFieldList(Host.SchoolId, Host.UserId), f => f.FieldName == "Locker number");
         }
 
         [Fact]

@@ -1,6 +1,10 @@
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
+using quateBex.nDataDirect;
 using sellaRel.nBlExceptions;
+using sellaRel.nDataDirect;
+using sellaRel.nInterests;
 using sellaRel.nMonitorTeam;
 using sellaRel.nSearch;
 using sellaRel.nTools;
@@ -25,6 +29,42 @@ namespace sellaRel.Tests
 
             listed.Delete(Host.UserId);
             Assert.Empty(MonitorTeam.MonitorTeamList(Host.SchoolId, Host.UserId, 10020));
+        }
+
+        [Fact]
+        public void FeaturedLinksAreListedByPriorityReadAndDeleted()
+        {
+            foreach (var (title, priority) in new[] { ("Lunch menu", cFeaturedLink.Priorities.High), ("Bus routes", cFeaturedLink.Priorities.Medium) })
+                new cFeaturedLink { school_id = Host.SchoolId, last_modify_user_id = Host.UserId, ShortDescription = title, Url = "https://school.example/" + title.Replace(' ', '-'),
+                    Keywords = title, Priority = (int)priority }.FeaturedLinkSave();
+
+            var high = cFeaturedLink.FeaturedLinksGet(Host.SchoolId, Host.UserId, (int)cFeaturedLink.Priorities.High, null).Single();
+            Assert.Equal("Lunch menu", high.ShortDescription);
+            Assert.Equal("https://school.example/Lunch-menu", cFeaturedLink.FeaturedLinkGet(Host.SchoolId, Host.UserId, high.FeaturedLinkID).Url);
+
+            high.last_modify_user_id = Host.UserId;
+            high.FeaturedLinkDelete();
+            Assert.Null(cFeaturedLink.FeaturedLinkGet(Host.SchoolId, Host.UserId, high.FeaturedLinkID));
+            Assert.Equal("Bus routes", cFeaturedLink.FeaturedLinksGet(Host.SchoolId, Host.UserId, (int)cFeaturedLink.Priorities.Medium, null).Single().ShortDescription);
+        }
+
+        // Interests are listed through the lookup that online forms run for them.
+        [Fact]
+        public void InterestsGetIdsOfTheirOwnAndAreDeleted()
+        {
+            var ids = new[] { "Robotics", "Chess" }.Select(name =>
+            {
+                var interest = new Interest { school_id = Host.SchoolId, CategoryId = 10200, InterestName = name, SortOrder = 1 };
+                interest.NotLoadedFromDb();
+                return interest.Create(Host.UserId);
+            }).ToList();
+            var lookup = new List<InputParameter> { new InputParameter { Name = "@school_id", DbType = DbType.Int32, Value = Host.SchoolId },
+                new InputParameter { Name = "@category_id", DbType = DbType.Int32, Value = 10200 } };
+            Assert.Equal(2, ids.Distinct().Count(id => id > 0));
+            Assert.Equal(new[] { "Robotics", "Chess" }, DataDirectResult.GetList(Host.SchoolId, "fc_inq_interest_get", lookup, null).Select(r => r["short_description"]));
+
+            new Interest { school_id = Host.SchoolId, InterestId = ids[0] }.Delete(Host.UserId);
+            Assert.Equal("Chess", DataDirectResult.GetList(Host.SchoolId, "fc_inq_interest_get", lookup, null).Single()["short_description"]);
         }
 
         [Fact]
