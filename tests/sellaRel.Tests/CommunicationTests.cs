@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using quateBex.nBusObjInterfaces.nBroadcast;
+using IBroadcastRecipient = quateBex.nBusObjInterfaces.nBroadcast.IBroadcastRecipient;
 using sellaRel.nBlExceptions;
 using sellaRel.nBroadcast;
 using sellaRel.nEmergencyBulletin;
