@@ -42,7 +42,6 @@ namespace sellaRel.Tests
             Assert.Equal("Lunch menu", high.ShortDescription);
             Assert.Equal("https://school.example/Lunch-menu", cFeaturedLink.FeaturedLinkGet(Host.SchoolId, Host.UserId, high.FeaturedLinkID).Url);
 
-            high.last_modify_user_id = Host.UserId;
             high.FeaturedLinkDelete();
             Assert.Null(cFeaturedLink.FeaturedLinkGet(Host.SchoolId, Host.UserId, high.FeaturedLinkID));
             Assert.Equal("Bus routes", cFeaturedLink.FeaturedLinksGet(Host.SchoolId, Host.UserId, (int)cFeaturedLink.Priorities.Medium, null).Single().ShortDescription);
