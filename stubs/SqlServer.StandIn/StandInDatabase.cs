@@ -65,6 +65,7 @@ namespace SqlServer.StandIn
             int at = words.FindLastIndex(w => WriteVerbs.Contains(w) || ReadVerbs.Contains(w) || DeleteVerbs.Contains(w));
             string verb = at < 0 ? "get" : words[at];
             if (at >= 0) words.RemoveRange(at, words.Count - at);
+            if (words.IndexOf("and") > 0) words.RemoveRange(words.IndexOf("and"), words.Count - words.IndexOf("and"));
             while (words.Count > 2 && ReadVerbs.Contains(words[words.Count - 1])) words.RemoveAt(words.Count - 1);
             // One family under several spellings: without the words of OtherWords, the two-letter
             // prefix, a plural s and the underscores.
@@ -132,8 +133,7 @@ namespace SqlServer.StandIn
                 row = new Row { Id = ++_lastId };
                 rows.Add(row);
                 foreach (var input in inputs) row.Values[input.Key] = input.Value;
-                row.Values[key ?? outName ?? thingId] = row.Id;
-                foreach (var name in runIds.Concat(handBack.Select(p => StandInParameter.Column(p.ParameterName))).Concat(new[] { "pk" }))
+                foreach (var name in new[] { key ?? outName ?? thingId, "pk" }.Concat(runIds).Concat(handBack.Select(p => StandInParameter.Column(p.ParameterName))))
                     if (!inputs.ContainsKey(name) || IsEmpty(inputs[name])) row.Values[name] = row.Id;
             }
             else
