@@ -1,13 +1,19 @@
 // Stand-in for the school's SQL Server database and its stored procedures. The real procedures
 // cannot be had here, so this keeps rows in memory, one store per connection string shared by all
 // connections of the process, grouped by procedure family: the procedure's name without its schema
-// and its last word (a last word get, prep, detail, view, list or search before it is dropped too
-// while three or more words remain: "x_thing_list_get" reads family "x_thing"). By the last word:
-//   save, insert, add, update, create  write one row from the input parameters and hand back its id;
-//   get, prep, detail, view, list, search  return the matching rows and fill the output parameters
-//                                          named like their columns from the first of them;
-//   delete, remove  delete the matching rows and return their count;
-//   any other word  returns an empty result.
+// and without its last verb word and what follows it, and without "and" and what follows it (a get,
+// prep, detail, view, list or search left last is dropped too while three or more words remain:
+// "x_thing_list_get" reads family "x_thing"). Names that differ only by a two-letter prefix, the
+// words item, items, new, single, manage, pattern and all, a plural s or underscores are one family
+// ("si_adm_tests_get" reads what "si_adm_test_save" wrote). By the verb:
+//   save, insert, add, update, create  write one row from the input parameters; a new row's id goes
+//       back in every output or input-output Int32 that came in empty, and the row keeps it under
+//       those names, under <words>_id for each run of the family's last words and as pk;
+//   get, prep, detail, view, list, search, or none (a view's leading v dropped)  return the matching
+//       rows and fill the output parameters named like their columns from the first of them;
+//   delete, del, remove  delete the matching rows and return their count.
+// An id parameter of a read or delete also matches a column whose name ends with it. Ids are unique
+// in a store. What a real procedure computes from other tables or from XML is not done here.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -65,10 +71,9 @@ namespace SqlServer.StandIn
             int at = words.FindLastIndex(w => WriteVerbs.Contains(w) || ReadVerbs.Contains(w) || DeleteVerbs.Contains(w));
             string verb = at < 0 ? "get" : words[at];
             if (at >= 0) words.RemoveRange(at, words.Count - at);
-            if (words.IndexOf("and") > 0) words.RemoveRange(words.IndexOf("and"), words.Count - words.IndexOf("and"));
+            int and = words.IndexOf("and");
+            if (and > 0) words.RemoveRange(and, words.Count - and);
             while (words.Count > 2 && ReadVerbs.Contains(words[words.Count - 1])) words.RemoveAt(words.Count - 1);
-            // One family under several spellings: without the words of OtherWords, the two-letter
-            // prefix, a plural s and the underscores.
             var kept = words.Where(w => !OtherWords.Contains(w)).ToList();
             if (kept.Count > 1 && kept[0].Length == 2) kept.RemoveAt(0);
             if (kept.Count == 0) return Empty(parameters);
@@ -76,10 +81,9 @@ namespace SqlServer.StandIn
             lock (_lock)
             {
                 if (WriteVerbs.Contains(verb)) return Save(kept, verb, parameters);
-                if (ReadVerbs.Contains(verb)) return Read(string.Concat(kept), parameters);
                 if (DeleteVerbs.Contains(verb)) return Delete(string.Concat(kept), parameters);
+                return Read(string.Concat(kept), parameters);
             }
-            return Empty(parameters);
         }
 
         internal Outcome Empty(List<DbParameter> parameters)
