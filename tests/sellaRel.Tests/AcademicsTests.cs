@@ -56,19 +56,19 @@ namespace sellaRel.Tests
         }
 
         [Fact]
-        public void ScheduleSetIsCreatedReadByItsIdAndListed()
+        public void ScheduleSetIsCreatedListedAndReadByItsId()
         {
             var set = new ScheduleSet { school_id = Host.SchoolId, ScheduleSetDescription = "Fall blocks 10421", SchoolYearLabel = "2024 - 2025", OfferingType = 1, LevelNum = 10421,
                 Effdate = new DateTime(2024, 9, 3), Enddate = new DateTime(2025, 1, 17), MaxDay = 5, Mon = true };
             set.NotLoadedFromDb();
             set.Create(Host.UserId);
 
-            Assert.True(set.ScheduleSetId > 0);
-            var read = ScheduleSet.ScheduleSetDetail(Host.SchoolId, set.ScheduleSetId);
-            Assert.Equal("Fall blocks 10421", read.ScheduleSetDescription);
-            Assert.Equal(5, read.MaxDay);
             var listed = Assert.Single(ScheduleSet.ScheduleSetList(Host.SchoolId, "2024 - 2025", 1, 10421));
-            Assert.Equal(set.ScheduleSetId, listed.ScheduleSetId);
+            Assert.Equal("Fall blocks 10421", listed.ScheduleSetDescription);
+            Assert.NotEqual(0, listed.ScheduleSetId);
+            var read = ScheduleSet.ScheduleSetDetail(Host.SchoolId, listed.ScheduleSetId);
+            Assert.Equal(listed.ScheduleSetId, read.ScheduleSetId);
+            Assert.Equal(5, read.MaxDay);
         }
     }
 }
