@@ -135,7 +135,9 @@ namespace SqlServer.StandIn
             if (row == null)
             {
                 row = new Row { Id = ++_lastId };
-                rows.Add(row);
+                // One naming no id but the school's goes first, so that a per-school setting saved
+                // again reads back its latest value.
+                rows.Insert(key == null && handBack.Count == 0 && candidates.Count == 0 ? 0 : rows.Count, row);
                 foreach (var input in inputs) row.Values[input.Key] = input.Value;
                 foreach (var name in new[] { key ?? outName ?? thingId, "pk" }.Concat(runIds).Concat(handBack.Select(p => StandInParameter.Column(p.ParameterName))))
                     if (!inputs.ContainsKey(name) || IsEmpty(inputs[name])) row.Values[name] = row.Id;

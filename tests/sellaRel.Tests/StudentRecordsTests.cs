@@ -88,13 +88,13 @@ namespace sellaRel.Tests
             }
             Func<List<Infraction>> listed = () => Infraction.ConductInfractionGet(Host.SchoolId, null, null, Host.UserId).Where(i => i.Description.EndsWith(" 16031")).ToList();
 
-            var both = listed();
-            Assert.Equal(new[] { "Tardy 16031", "Dress code 16031" }, both.Select(i => i.Description));
+            var both = listed().OrderBy(i => i.Description).ToList();
+            Assert.Equal(new[] { "Dress code 16031", "Tardy 16031" }, both.Select(i => i.Description));
             Assert.All(both, i => Assert.True(i.InfractionId > 0));
             Assert.NotEqual(both[0].InfractionId, both[1].InfractionId);
 
             both[0].Delete(Host.UserId);
-            Assert.Equal("Dress code 16031", Assert.Single(listed()).Description);
+            Assert.Equal("Tardy 16031", Assert.Single(listed()).Description);
         }
 
         [Fact]
