@@ -1007,7 +1007,7 @@ namespace sellaRel
 			/// <param name="deleteMode">determines, whether, once the address type is removed for this user, the address is completely deleted</param>
 			private static void CheckDeleteOrShareAccessSecurity(int userId, int editUserId, int schoolId, int addressTypeId, clEnum.cEnum.DeleteMode deleteMode)
 			{
-				if (deleteMode == clEnum.cEnum.DeleteMode.RemoveForAllUsers)
+				if (deleteMode == clEnum.cEnum.DeleteMode.RemoveForAllUsers && editUserId < 1)
 					editUserId = userId;
 				if (userId != 100045) // means its not from integration
 				{
