@@ -389,8 +389,9 @@ namespace sellaRel
                             // Add level2 Object
                             if (l2Obj != null && l2Obj.FieldsToNull != null && l2Obj.FieldsToNull.ToArray().GetUpperBound(0) > -1)
                             {
-                                nameList.Add(pInfo2.Name);
-                                l2Obj.FieldsToNull = FieldsToNullOverride(l2Obj.FieldsToNull, nameList);
+                                List<String> l2NameList = new List<String>(nameList);
+                                l2NameList.Add(pInfo2.Name);
+                                l2Obj.FieldsToNull = FieldsToNullOverride(l2Obj.FieldsToNull, l2NameList);
                                 baseObjList.Add(l2Obj, 3);// Add level2 Object
                             }
                         }
@@ -810,7 +811,7 @@ namespace sellaRel
                         }
                         else if (Information.IsNumeric(param.Value))
                         {
-                            if ((int)param.Value > 0)
+                            if (Convert.ToDouble(param.Value) > 0)
                             {
                                 xml.Append(cXBO.ToParamXml(param));
                             }
