@@ -525,6 +525,11 @@ namespace sellaRel
                                             FieldsToNull.Add(fields.Key.FieldsToNull[i]
                                                 .Replace(dataMember[0].Name, fieldsToNullColumn[0].ColumnName));
                                         }
+                                        else
+                                        {
+                                            FieldsToNull.Add(fields.Key.FieldsToNull[i]
+                                                .Replace(propertyInfo.Name, fieldsToNullColumn[0].ColumnName));
+                                        }
                                         break;
                                     }
                                     if (strColumn != fieldsToNullColumn[0].ColumnName)
@@ -617,11 +622,11 @@ namespace sellaRel
                         continue;
                     }
 
-                    // pNameList already holds the parent name, so the first nested entry gets a
+                    // pNameList already holds the parent name, so each nested entry gets a
                     // two-part prefix. For example, child Address with grandchild Geo turns "Lat"
                     // into "Address_Geo_Lat".
-                    pNameList.Add(pi.Name);
-                    baseObj.FieldsToNull = FieldsToNullOverride(baseObj.FieldsToNull, pNameList);
+                    var nestedNameList = new List<string>(pNameList) { pi.Name };
+                    baseObj.FieldsToNull = FieldsToNullOverride(baseObj.FieldsToNull, nestedNameList);
                     fieldsForNull.Add(baseObj, 3);
                 }
             }
@@ -640,6 +645,7 @@ namespace sellaRel
             var strName = new StringBuilder();
             foreach (var item in inputList)
             {
+                strName.Clear();
                 foreach (var name in pNameList)
                 {
                     if (strName.Length > 0)
@@ -1029,7 +1035,7 @@ namespace sellaRel
                         }
                         else if (Microsoft.VisualBasic.Information.IsNumeric(filterField.Value))
                         {
-                            if (((int)filterField.Value) > 0)
+                            if (Convert.ToDouble(filterField.Value) > 0)
                             {
                                 xmlFilterParams.Append(cXBO.ToParamXml(filterField));
                             }
