@@ -20,7 +20,7 @@ namespace sellaRel.ListManager
             using (IDataReader dr = DbProviderFactory.GetDbProvider(schoolId).ListDetailsGet(loggedInUserId, savedListId))
             {
                 if (dr == null) throw new cBLException("User is not authorized for this operation.");
-                dr.Read();
+                if (!dr.Read()) return dt;
                 switch ((SavedListType)dr["list_type"])
                 {
                     case SavedListType.Advanced:
@@ -52,7 +52,7 @@ namespace sellaRel.ListManager
             {
                 if (dr != null)
                 {
-                    dr.Read();
+                    if (!dr.Read()) return null;
                     // Run the sql
                     StringBuilder sb = new StringBuilder();
                     sb.Append(dr["saved_complete"].ToString());
