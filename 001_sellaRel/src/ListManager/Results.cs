@@ -24,7 +24,8 @@ namespace sellaRel.ListManager
                 if (rdr == null)
                     throw new cBLException("User is not authorized for this operation.", ExceptionCode.Authorization);
 
-                rdr.Read();
+                if (!rdr.Read())
+                    return null;
 
                 // Only the first row's list_type is read: 0 runs the basic path, 1 the advanced
                 // path, and any other value returns null.
