@@ -93,7 +93,13 @@ namespace sellaRel
 
         public int GetValues(object[] values)
         {
-            return _dr.GetValues(values);
+            int count = _dr.GetValues(values);
+            for (int i = 0; i < count; i++)
+            {
+                if (!IsFieldAllowed(i))
+                    values[i] = null;
+            }
+            return count;
         }
 
         /// <summary>
@@ -303,23 +309,24 @@ namespace sellaRel
         {
             _drIsReallyOpen = true;
 
-            bool recordFetched = _dr.Read();
+            while (true)
+            {
+                bool recordFetched = _dr.Read();
 
-            // When the wrapped reader is exhausted, false comes back without consulting
-            // isRecordAllowed, because there is no current row to test.
-            if (!recordFetched)
-            {
-                return recordFetched;
-            }
-            else
-            {
-                // A rejected row is skipped by calling Read again, so one call may pass several
-                // rows. Example: rows A, B, C with B rejected; the first Read returns A, the
-                // second reads B, rejects it and returns on C, the third returns false.
-                if (isRecordAllowed())
+                // When the wrapped reader is exhausted, false comes back without consulting
+                // isRecordAllowed, because there is no current row to test.
+                if (!recordFetched)
+                {
                     return recordFetched;
+                }
                 else
-                    return this.Read();
+                {
+                    // A rejected row is skipped by reading again, so one call may pass several
+                    // rows. Example: rows A, B, C with B rejected; the first Read returns A, the
+                    // second reads B, rejects it and returns on C, the third returns false.
+                    if (isRecordAllowed())
+                        return recordFetched;
+                }
             }
         }
 
