@@ -324,20 +324,24 @@ namespace sellaRel
         }
 
         /// <summary>
-        /// Moves the inner reader forward, and if the new row is hidden, calls itself again. It
+        /// Moves the inner reader forward, and if the new row is hidden, moves forward again. It
         /// returns true only on an allowed row and false when the inner reader runs out. Example:
         /// with rows A and B hidden and C allowed, one call reads A, B and C and returns true on C.
         /// </summary>
         public bool Read()
         {
             _drIsReallyOpen = true;
-            bool weHaveRecord = _dr.Read();
+            bool weHaveRecord;
+            do
+            {
+                weHaveRecord = _dr.Read();
 
-            // At the end of the data the false result is returned as it is, so isRecordAllowed is
-            // never asked about a row that doesn't exist.
-            if (!weHaveRecord) return weHaveRecord;
+                // At the end of the data the false result is returned as it is, so isRecordAllowed is
+                // never asked about a row that doesn't exist.
+                if (!weHaveRecord) return weHaveRecord;
+            } while (!isRecordAllowed());
 
-            return isRecordAllowed() ? weHaveRecord : Read();
+            return weHaveRecord;
         }
 
         public int Depth
