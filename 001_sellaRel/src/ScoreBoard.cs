@@ -1010,12 +1010,13 @@ namespace sellaRel
                             // this call.
                             writer.Close();
 
-                            // If any write above throws, this assignment is skipped and rv stays
-                            // empty, so resultsSave then sends an empty string.
+                            // If any write above throws, this assignment is skipped and the
+                            // exception passes on to the caller, so resultsSave sends nothing.
                             rv = sb.ToString();
                         }
                         catch (Exception)
                         {
+                            throw;
                         }
                     }
                 }
