@@ -292,8 +292,9 @@ namespace sellaRel
                 if (underlyingType.BaseType != null && underlyingType.BaseType.Equals(typeof(System.Enum)))
                 {
                     // Numeric values, including numeric strings such as "3", go through
-                    // Convert.ToInt32 first; other values go to Enum.ToObject as they are, and
-                    // anything it throws is swallowed by the catch.
+                    // Convert.ToInt32 first; member names given as text go to Enum.Parse, other
+                    // values go to Enum.ToObject as they are, and anything thrown is swallowed by
+                    // the catch.
                     if (Microsoft.VisualBasic.Information.IsNumeric(propValue))
                         objPropertyInfo.SetValue(
                         objObject,
@@ -302,7 +303,7 @@ namespace sellaRel
                     else
                         objPropertyInfo.SetValue(
                         objObject,
-                        Enum.ToObject(underlyingType, propValue),
+                        propValue is string ? Enum.Parse(underlyingType, (string)propValue) : Enum.ToObject(underlyingType, propValue),
                         null);
                 }
                 else
