@@ -383,7 +383,7 @@ namespace sellaRel {
 								objObjs.Add(preSubObj);
 							}
 						}
-					} while (dr.Read());
+					} while (ManageDataReader && dr.Read());
 					foreach (System.Collections.Generic.KeyValuePair<ObjectInfo, System.Collections.IList> pair in setDict) {
 						SetValueInProperty(objObj, pair.Key.ParentPropInfo, pair.Value);
 					}
