@@ -175,13 +175,10 @@ namespace sellaRel
                     // --- IT'S AN OBJECT!!!
                     if (propSubElemName.Length > 0)
                     {
-                        if (!subElements.Contains(propSubElemName))
+                        if ((subElemName.Length == 0) && !subElements.Contains(propSubElemName))
                         {
                             // First time visiting this node - create attribs
                             subElements.Add(propSubElemName);
-                            writer.WriteStartElement(propSubElemName);
-                            ConvertPropertiesToAttributes(bllObject, writer, objProperties, propSubElemName, fieldToExclude, handleGenericLists);
-                            writer.WriteEndElement();
                         }
                         continue;
                     }
@@ -202,6 +199,13 @@ namespace sellaRel
 
                 WriteAttribute(propName, bllObject, propInfo, writer, null);
 
+            }
+
+            foreach (string subElement in subElements)
+            {
+                writer.WriteStartElement(subElement);
+                ConvertPropertiesToAttributes(bllObject, writer, objProperties, subElement, fieldToExclude, handleGenericLists);
+                writer.WriteEndElement();
             }
 
             if(handleGenericLists && hasGenericCollection)
@@ -323,7 +327,7 @@ namespace sellaRel
                 }
                 resultPropValue = nullValue;
             }
-            if (propInfo.PropertyType.IsSubclassOf(typeof(IList)))
+            if (typeof(IList).IsAssignableFrom(propInfo.PropertyType))
             {
                 return;
             }
@@ -349,7 +353,7 @@ namespace sellaRel
             {
                 writer.WriteAttributeString(attributeName, resultPropValue.ToString());
             }
-            else if (propInfo.PropertyType.IsSubclassOf(typeof(Object)))
+            else if (!propInfo.PropertyType.IsValueType && propInfo.PropertyType.IsSubclassOf(typeof(Object)))
             {
                 writer.WriteStartElement(attributeName);
                 PropertyInfo[] subClassProps = cCBO.GetPropertyInfo(resultPropValue.GetType());
@@ -569,7 +573,7 @@ namespace sellaRel
             StringBuilder sb = new StringBuilder();
             PropertyInfo[] objProperties = cCBO.GetPropertyInfo(bllObject.GetType());
 
-            if (bllObject.GetType().IsSubclassOf(typeof(IList)))
+            if (typeof(IList).IsAssignableFrom(bllObject.GetType()))
             {
                 throw new cBLDataTypeException("ILists cannot be converted to attributes");
             }
@@ -661,7 +665,7 @@ namespace sellaRel
                 {
                     writer.WriteStartElement(lMap.ElemName);
                 }
-                foreach (object child in propValues)
+                foreach (object child in propValues ?? new object[0])
                 {
                     ToSpElementXml(child, lMap.ElemMap, writer);
                 }
