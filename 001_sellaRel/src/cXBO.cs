@@ -386,10 +386,10 @@ namespace sellaRel
                 if (!subChild.Equals(subElemName))
                 {
                     //write element if we have to, don't write element if we're not supposed to
-                    if (subChild.Length == 0 && subElemName.Length > 0)
+                    if (subElemName.Length > 0)
                     {
-                        // Inside a sub element call, top-level properties belong to the parent
-                        // call and are skipped here.
+                        // Inside a sub element call, top-level properties and those of other sub
+                        // elements belong to the parent call and are skipped here.
                         continue;
                     }
                     //handle element
@@ -556,7 +556,7 @@ namespace sellaRel
                 value = nullValue;
             }
 
-            if (propInfo.PropertyType.IsSubclassOf(typeof(IList)))
+            if (typeof(IList).IsAssignableFrom(propInfo.PropertyType))
             {
                 return;
             }
@@ -587,9 +587,9 @@ namespace sellaRel
                 // of the current thread.
                 writer.WriteAttributeString(attributeName, value.ToString());
             }
-            else if (propInfo.PropertyType.IsSubclassOf(typeof(Object)))
+            else if (!propInfo.PropertyType.IsValueType && propInfo.PropertyType.IsSubclassOf(typeof(Object)))
             {
-                // Any other class or struct type reaches this branch and becomes a child element
+                // Any other class type reaches this branch and becomes a child element
                 // named after the attribute, holding that value's properties through the same
                 // property writer; because it writes an element, it must come after the parent's
                 // attributes.
@@ -616,7 +616,7 @@ namespace sellaRel
             PropertyInfo[] objProperties = cCBO.GetPropertyInfo(bllObject.GetType());
 
             // Lists are rejected with cBLDataTypeException before any XML is written.
-            if (bllObject.GetType().IsSubclassOf(typeof(IList)))
+            if (typeof(IList).IsAssignableFrom(bllObject.GetType()))
             {
                 throw new cBLDataTypeException("ILists cannot be converted to attributes");
             }
@@ -836,6 +836,8 @@ namespace sellaRel
                 // The property value is cast to ICollection, so the mapped property must hold a
                 // collection; a value of any other type throws InvalidCastException.
                 ICollection list = (ICollection)o;
+                if (list == null)
+                    continue;
                 if (!string.IsNullOrEmpty(lmap.ElemName))
                     writer.WriteStartElement(lmap.ElemName);
                 foreach (object subObj in list)
