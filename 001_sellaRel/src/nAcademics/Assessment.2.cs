@@ -151,7 +151,10 @@ namespace sellaRel.nAcademics
             Assessment ass = null;
             reader = DbProviderFactory.GetDbProvider(schoolId).AssessmentGet(assessmentId);
             ass = cCBO.FillType<Assessment>(reader);
-            Assessment.populateQuestions(ass, includeCorrectAnswers);
+            if (ass != null)
+            {
+                Assessment.populateQuestions(ass, includeCorrectAnswers);
+            }
             return ass;
         }
 
