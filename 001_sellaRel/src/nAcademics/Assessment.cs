@@ -281,8 +281,8 @@ namespace sellaRel.nAcademics
                         }
 
                         // Answer elements are attached to q, the last question element read before
-                        // them.
-                        if (reader.Name == "answer" && reader.NodeType == XmlNodeType.Element && reader.AttributeCount > 0){
+                        // them, when q has an Answers list; otherwise they are skipped.
+                        if (reader.Name == "answer" && reader.NodeType == XmlNodeType.Element && reader.AttributeCount > 0 && q.Answers != null){
                             a = new AssessmentAnswer();
                             a.Description = reader.GetAttribute("desc");
                             a.SortOrder = Convert.ToInt32(reader.GetAttribute("sort"));
