@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 using quateBex.nDalInterfaces;
 namespace sellaRel.nAcademics
@@ -389,7 +390,7 @@ namespace sellaRel.nAcademics
                                 foreach (AssessmentAnswer answer in tQuestion.Answers)
                                 {
                                     i++;
-                                    if (tQuestion.Response.Contains(i.ToString())) { answer.Selected = true; }
+                                    if (responseHasIndex(tQuestion.Response, i)) { answer.Selected = true; }
                                     if (!showCorrectAnswers && tQuestion.Correct != AssessmentQuestion.correctType.CORRECT) { answer.IsCorrect = false; }
                                 }
                             }
@@ -447,7 +448,7 @@ namespace sellaRel.nAcademics
                                 {
                                     tAnswer = answer;
                                     i++;
-                                    if (response.Contains(i.ToString())) { tAnswer.NumberSelected += 1; }
+                                    if (responseHasIndex(response, i)) { tAnswer.NumberSelected += 1; }
                                 }
                                 break;
                             case 2:
@@ -588,7 +589,7 @@ namespace sellaRel.nAcademics
                                 foreach(AssessmentAnswer answer in tAssess.Answers)
                                 {
                                     i++;
-                                    if (tQuestion.Response.Contains(i.ToString())) 
+                                    if (responseHasIndex(tQuestion.Response, i)) 
                                     { 
                                         answer.Selected =true;
                                         if (!answer.IsCorrect) { tQuestion.Correct = AssessmentQuestion.correctType.INCORRECT;}
@@ -626,7 +627,7 @@ namespace sellaRel.nAcademics
 
                 if (QuestionsCorrect>0)
                 {
-                    Percentage = (int)((int)TotalPoints * 100d/assignment.MaxScore); //Base it off # of points not correct/total quetstions..using total points assigned  
+                    Percentage = (int)(TotalPoints * 100d/assignment.MaxScore); //Base it off # of points not correct/total quetstions..using total points assigned  
                 }
                 else
                 {
@@ -662,6 +663,15 @@ namespace sellaRel.nAcademics
                 }
             }
             return tReturn;
+        }
+
+        private static bool responseHasIndex(string response, int index)
+        {
+            foreach (string part in Regex.Split(response, @"\D+"))
+            {
+                if (part == index.ToString()) { return true; }
+            }
+            return false;
         }
 
         protected void getRetakeStatus()
