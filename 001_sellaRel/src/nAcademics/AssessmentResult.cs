@@ -185,13 +185,13 @@ namespace sellaRel.nAcademics
         /// Time the assignment was submitted or the last time it was saved.
         /// </summary>
         [DataMember]
-        public double? SavedMilliseconds { get { return SavedTime.TotalMilliseconds; } }
+        public double? SavedMilliseconds { get { return SavedTime.TotalMilliseconds; } private set { } }
 
         /// <summary>
         /// Date the assignment was submitted or the last time it was saved.
         /// </summary>
         [DataMember]
-        public DateTime SavedDateTime { get { return DateTime.Today.Add(SavedTime); } }
+        public DateTime SavedDateTime { get { return DateTime.Today.Add(SavedTime); } private set { } }
         
         /// <summary>
         /// Indicates whether or not the student will be able to retake the assessment.
@@ -405,7 +405,7 @@ namespace sellaRel.nAcademics
                                     foreach (AssessmentAnswer answer in aQuestion.Answers)
                                     {
                                         i++;
-                                        if (aQuestion.Response.Contains(i.ToString()))
+                                        if (responseHasIndex(aQuestion.Response, i))
                                             answer.Selected = true;
 
                                         if (!showAnswerKey && aQuestion.Correct != AssessmentQuestion.correctType.CORRECT)
@@ -469,7 +469,7 @@ namespace sellaRel.nAcademics
                                     foreach (AssessmentAnswer answer in aQuestion.Answers)
                                     {
                                         i++;
-                                        if (responseText.Contains(i.ToString()))
+                                        if (responseHasIndex(responseText, i))
                                             answer.NumberSelected++;
                                     }
                                     break;
@@ -619,7 +619,7 @@ namespace sellaRel.nAcademics
                                 foreach (AssessmentAnswer answer in item.Answers)
                                 {
                                     i++;
-                                    if (oQuestion.Response.Contains(i.ToString()))
+                                    if (responseHasIndex(oQuestion.Response, i))
                                     {
                                         answer.Selected = true;
                                         if (!answer.IsCorrect)
@@ -667,7 +667,7 @@ namespace sellaRel.nAcademics
 
                 // calculate the percentage
                 if (QuestionsCorrect > 0)
-                    Percentage = (int)((int)TotalPoints.Value * 100d / assign.MaxScore);
+                    Percentage = (int)(TotalPoints.Value * 100d / assign.MaxScore);
                 else
                     Percentage = 0;
             }
@@ -710,6 +710,14 @@ namespace sellaRel.nAcademics
                 }
             }
             return returnQuestion;
+        }
+
+        /// <summary>
+        /// Determine whether the response lists the given answer index.
+        /// </summary>
+        private static bool responseHasIndex(string response, int index)
+        {
+            return response.Split(response.Where(c => !char.IsDigit(c)).Distinct().ToArray()).Contains(index.ToString());
         }
 
         /// <summary>
