@@ -321,8 +321,7 @@ namespace sellaRel.nAcademics
         {
             Dictionary<int, DateTime> schedule = new Dictionary<int, DateTime>();
 
-            IDataReader data = ((IDbDataProviderForAssignment)DbProviderFactory.GetDbProvider(schoolID)).AssignmentDefaultTimeGet(schoolID, associationID, schoolYearLabel, 58, sectionList);
-
+            using (IDataReader data = ((IDbDataProviderForAssignment)DbProviderFactory.GetDbProvider(schoolID)).AssignmentDefaultTimeGet(schoolID, associationID, schoolYearLabel, 58, sectionList))
             while (data.Read())
             {
                 if (!data.IsDBNull(0))
