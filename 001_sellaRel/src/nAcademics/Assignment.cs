@@ -215,11 +215,12 @@ namespace sellaRel.nAcademics
         {
             Dictionary<int, System.DateTime> listDueDateAssignDate = new Dictionary<int, DateTime>();
 
-            IDataReader objReader = ((IDbDataProviderForAssignment)DbProviderFactory.GetDbProvider(schoolID)).AssignmentDefaultTimeGet(
+            using (IDataReader objReader = ((IDbDataProviderForAssignment)DbProviderFactory.GetDbProvider(schoolID)).AssignmentDefaultTimeGet(
                  associationID,
                  schoolYearLabel,
                  58,
-                 sectionList);
+                 sectionList))
+            {
  
 
             while (objReader.Read())
@@ -245,6 +246,8 @@ namespace sellaRel.nAcademics
                         listDueDateAssignDate.Add(sectionID, dateDueTime);
                     }
                 }
+            }
+
             }
 
             return listDueDateAssignDate;
