@@ -634,6 +634,7 @@ namespace sellaRel.nAcademics
                 }
 
                 Assignment2 tmpA = AssignmentSectionLinksGet(school_id.Value, _assignmentId);
+                if (tmpA == null) { tmpA = new Assignment2(); }
 
                 foreach (AssignmentSectionLink asl in tmpA._sectionLinks)
                 {
@@ -819,7 +820,7 @@ namespace sellaRel.nAcademics
                         xWriter.WriteAttributeString("num", (AssignmentId != 0 ? num.ToString() : "1"));
                         xWriter.WriteAttributeString("type", "1");
                         xWriter.WriteAttributeString("pk", sec.SectionId.ToString());
-                        xWriter.WriteAttributeString("primary", num == 0 ? "1" : "0");
+                        xWriter.WriteAttributeString("primary", num == 1 ? "1" : "0");
                         xWriter.WriteAttributeString("adate", sec.ADate.ToString("d", ci));
                         xWriter.WriteAttributeString("ddate", sec.DDate.ToString("d", ci));
                         xWriter.WriteAttributeString("atime", sec.ATime.ToString("t", ci));
@@ -1049,7 +1050,7 @@ namespace sellaRel.nAcademics
                         else
                         {
                             //delete the file
-                            File.Delete(uploaded);
+                            RemoveTempFile(uploaded);
                         }
                     }
                     #endregion
@@ -1212,7 +1213,7 @@ namespace sellaRel.nAcademics
                             else
                             {
                                 //delete the file
-                                File.Delete(uploaded);
+                                RemoveTempFile(uploaded);
                             }
                         }
                         else
@@ -1324,7 +1325,8 @@ namespace sellaRel.nAcademics
         {
             string xml = BuildAddExistingXml();
 
-            IDataReader drt = ((IDbDataProviderForAssignment)DbProviderFactory.GetDbProvider(school_id.Value)).Assignment2AddExisting(xml, loggedInUserId);
+            using (IDataReader drt = ((IDbDataProviderForAssignment)DbProviderFactory.GetDbProvider(school_id.Value)).Assignment2AddExisting(xml, loggedInUserId))
+            {
 
             string oldFile;
             string newFile;
@@ -1356,6 +1358,7 @@ namespace sellaRel.nAcademics
             }
 
             return assID;
+            }
         }
 
         public string CreateNotificationXML(int actionId, int assignmentId)
@@ -1481,7 +1484,7 @@ namespace sellaRel.nAcademics
                 return false;
             }
 
-            if (File.Exists(origFilePath))
+            if (File.Exists(origFilePath) && File.Exists(newFilePath))
             {
                 File.Delete(origFilePath);
             }
@@ -1501,6 +1504,16 @@ namespace sellaRel.nAcademics
             string ftpimages = System.Configuration.ConfigurationManager.AppSettings["ftpimagesPhysicalPath"] + this.SchoolId.ToString() + "\\download\\";
 
             string filePath = PathInFolder(ftpimages, name);
+
+            if (filePath != null && File.Exists(filePath))
+            {
+                File.Delete(filePath);
+            }
+        }
+
+        private void RemoveTempFile(string tmpName)
+        {
+            string filePath = String.IsNullOrEmpty(tmpName) ? null : PathInFolder(System.Configuration.ConfigurationManager.AppSettings["pdTempPhysicalPath"], Path.GetFileName(tmpName));
 
             if (filePath != null && File.Exists(filePath))
             {
