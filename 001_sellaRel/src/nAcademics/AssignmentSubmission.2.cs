@@ -571,8 +571,8 @@ namespace sellaRel.nAcademics
                     case SortColumns.Grade:
                         return CompareDecimal(x, y, column, sort);
                     default:
-                        string s1 = x.GetType().GetProperty(column.ToString()).GetValue(x, null).ToString();
-                        string s2 = y.GetType().GetProperty(column.ToString()).GetValue(y, null).ToString();                       
+                        string s1 = column == SortColumns.LastSubmitDate ? x.LastSubmitDate.Ticks.ToString("D19") : x.GetType().GetProperty(column.ToString()).GetValue(x, null).ToString();
+                        string s2 = column == SortColumns.LastSubmitDate ? y.LastSubmitDate.Ticks.ToString("D19") : y.GetType().GetProperty(column.ToString()).GetValue(y, null).ToString();                       
                         if (s1 == s2)                        
                             return (column == SortColumns.StudentName) ? 0: Compare(x, y, SortColumns.StudentName, SortType.ASC);
                         
