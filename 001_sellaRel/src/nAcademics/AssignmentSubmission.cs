@@ -323,9 +323,9 @@ namespace sellaRel.nAcademics
             /// <returns></returns>
             private int Compare(AssignmentSubmission x, AssignmentSubmission y, SortColumns column, SortType sort)
             {
-                // FileSize and AssignmentIndexID compare as integers and Grade as a decimal. Every
-                // other column (StudentName, SectionName, LastSubmitDate) compares as the text of
-                // its value.
+                // FileSize and AssignmentIndexID compare as integers, Grade as a decimal and
+                // LastSubmitDate as a DateTime. Every other column (StudentName, SectionName)
+                // compares as the text of its value.
                 switch (column)
                 {
                     case AssignmentSubmission.SortColumns.FileSize:
@@ -333,11 +333,15 @@ namespace sellaRel.nAcademics
                         return CompareInteger(x, y, column, sort);
                     case AssignmentSubmission.SortColumns.Grade:
                         return CompareDecimal(x, y, column, sort);
+                    case AssignmentSubmission.SortColumns.LastSubmitDate:
+                        int dateComp = x.LastSubmitDate.CompareTo(y.LastSubmitDate);
+                        if (dateComp == 0)
+                            return Compare(x, y, AssignmentSubmission.SortColumns.StudentName, AssignmentSubmission.SortType.ASC);
+                        return sort == AssignmentSubmission.SortType.ASC ? dateComp : (sort == AssignmentSubmission.SortType.DESC ? -dateComp : 0);
                     default:
                         // Reads the property named by the enum and calls ToString on its value, so
-                        // the value must not be null. LastSubmitDate is therefore compared as
-                        // formatted text, not as a DateTime, and string.CompareTo applies
-                        // current-culture rules.
+                        // the value must not be null. string.CompareTo applies current-culture
+                        // rules.
                         string compOne = x.GetType().GetProperty(column.ToString()).GetValue(x, null).ToString();
                         string compTwo = y.GetType().GetProperty(column.ToString()).GetValue(y, null).ToString();
 
