@@ -85,7 +85,7 @@ namespace sellaRel.nAcademics
                     if (section.DeleteSection) { writer.WriteAttributeString("rmv", "true"); }
 
                     writer.WriteStartElement("Groupowners");
-                    foreach (OfferingSectionTeacher teacher in section.TeacherList)
+                    foreach (OfferingSectionTeacher teacher in section.TeacherList ?? new List<OfferingSectionTeacher>())
                     {
                         if (teacher.FacultyUserId > 0)
                         {
@@ -99,7 +99,7 @@ namespace sellaRel.nAcademics
                     writer.WriteEndElement();
 
                     writer.WriteStartElement("members");
-                    foreach (OfferingSectionStudent student in section.StudentList)
+                    foreach (OfferingSectionStudent student in section.StudentList ?? new List<OfferingSectionStudent>())
                     {
                         if (student.StudentUserId > 0)
                         {
