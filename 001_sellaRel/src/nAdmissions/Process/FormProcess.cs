@@ -433,8 +433,10 @@ namespace sellaRel.nAdmissions.Process
             {
                 //we are looking for all selected users
                 relationships = new List<CandidateRelationships>();
-                relationships.AddRange(PrefillUsers);
-                relationships.AddRange(NewUsers);
+                if (PrefillUsers != null)
+                    relationships.AddRange(PrefillUsers);
+                if (NewUsers != null)
+                    relationships.AddRange(NewUsers);
 
                 // Each duplicate group is added whole, so every candidate in a group reaches the
                 // XML filter, which then keeps only the selected ones.
