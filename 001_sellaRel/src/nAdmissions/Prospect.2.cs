@@ -777,11 +777,21 @@ namespace sellaRel.nAdmissions
             ManageAttachmentFilename(this.EduSupportAttachment);
             ManageAttachmentFilename(this.AgeVerificationAttachment);
 
+            int previousOfficerId = 0;
+            if (this.ProspectInstanceId > 0)
+            {
+                using (DataSet prior = ((IDbDataProviderForAdmissions)DbProviderFactory.GetDbProvider(school_id.Value)).ProspectInfoGet(this.ProspectInstanceId.Value, 0))
+                {
+                    if (prior.Tables.Count > 0 && prior.Tables[0].Rows.Count > 0 && !System.DBNull.Value.Equals(prior.Tables[0].Rows[0]["admissions_officer_id"]))
+                        previousOfficerId = System.Convert.ToInt32(prior.Tables[0].Rows[0]["admissions_officer_id"]);
+                }
+            }
+
             ((IDbDataProviderForAdmissions)DbProviderFactory.GetDbProvider(school_id.Value)).ProspectInfoSave(this, GetEducationalConsultantXML(), GetCustomFieldXML());
 
             if (this.ProspectInstanceId > 0 && this.ProspectCheckList.AdmOfficerUser.user_id > 0)
             {
-                if (this.ProspectCheckList.AdmOfficerUser.user_id != _officerId)
+                if (this.ProspectCheckList.AdmOfficerUser.user_id != previousOfficerId)
                 {
                     QueueNotification(this.ProspectInstanceId, this.school_id);
                 }
