@@ -523,10 +523,21 @@ namespace sellaRel.nAdmissions
             ManageAttachmentFilename(AgeVerificationAttachment );
             
             IDbDataProviderForAdmissions facilityDB = (IDbDataProviderForAdmissions)DbProviderFactory.GetDbProvider(school_id.Value);
+            int previousOfficerId = 0;
+            if (ProspectInstanceId > 0)
+            {
+                using (DataSet prevDs = facilityDB.ProspectInfoGet(ProspectInstanceId.Value, 0))
+                {
+                    if (prevDs.Tables.Count > 0 && prevDs.Tables[0].Rows.Count > 0 && !DBNull.Value.Equals(prevDs.Tables[0].Rows[0]["admissions_officer_id"]))
+                    {
+                        previousOfficerId = Convert.ToInt32(prevDs.Tables[0].Rows[0]["admissions_officer_id"]);
+                    }
+                }
+            }
             facilityDB.ProspectInfoSave(this, GetEducationalConsultantXML(), GetCustomFieldXML());
             if (ProspectInstanceId > 0 && ProspectInstanceId != null && ProspectCheckList.AdmOfficerUser.user_id > 0 && ProspectCheckList.AdmOfficerUser.user_id != null)
             {
-                if (ProspectCheckList.AdmOfficerUser.user_id != _officerId)
+                if (ProspectCheckList.AdmOfficerUser.user_id != previousOfficerId)
                 {
                     QueueNotification(ProspectInstanceId, school_id);
                 }
