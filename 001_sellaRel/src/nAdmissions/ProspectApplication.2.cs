@@ -162,7 +162,7 @@ namespace sellaRel.nAdmissions
 
             if (!String.IsNullOrEmpty(AttachmentFile.Attachment))
             {
-                if (!AttachmentFile.Attachment.Contains(ProspectApplicationId.ToString()))
+                if (!AttachmentFile.Attachment.StartsWith(ProspectApplicationId + "_"))
                 {
                     if (!String.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
                     {
