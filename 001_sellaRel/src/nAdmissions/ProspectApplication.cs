@@ -187,9 +187,9 @@ namespace sellaRel.nAdmissions
  
             if (!String.IsNullOrEmpty(AttachmentFile.Attachment))
             {
-                // The prefix is added only for a fresh upload whose name does not yet contain the
-                // id, so a name already stored as 45_form.pdf is kept as is.
-                if (!AttachmentFile.Attachment.Contains(ProspectApplicationId.ToString())
+                // The prefix is added only for a fresh upload whose name does not yet start with the
+                // "id_" prefix, so a name already stored as 45_form.pdf is kept as is.
+                if (!AttachmentFile.Attachment.StartsWith(ProspectApplicationId.ToString() + "_")
                     && !String.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
                 {
                     AttachmentFile.Attachment = ProspectApplicationId + "_" + AttachmentFile.Attachment;
