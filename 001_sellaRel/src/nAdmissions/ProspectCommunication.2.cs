@@ -156,7 +156,7 @@ namespace sellaRel.nAdmissions
             if (!string.IsNullOrEmpty(AttachmentFile.Attachment) && !string.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
             {
                 clUtility utility = new clUtility(school_id.Value, loggedInUserId, null);
-                utility.fileFuncs.MoveToFtpImages(AttachmentFile.AttachmentTemp, CommunicationId.Value.ToString(CultureInfo.InvariantCulture) + "_" + AttachmentFile.Attachment, "admissions\\communication");
+                utility.fileFuncs.MoveToFtpImages(System.IO.Path.GetFileName(AttachmentFile.AttachmentTemp), CommunicationId.Value.ToString(CultureInfo.InvariantCulture) + "_" + AttachmentFile.Attachment, "admissions\\communication");
             }
             return CommunicationId.Value;
         }
@@ -186,7 +186,7 @@ namespace sellaRel.nAdmissions
             }
             if (!string.IsNullOrEmpty(AttachmentFile.Attachment))
             {
-                if (!AttachmentFile.Attachment.Contains(CommunicationId.ToString()) && !string.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
+                if (!AttachmentFile.Attachment.StartsWith(CommunicationId.ToString() + "_", StringComparison.Ordinal) && !string.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
                 {
                     AttachmentFile.Attachment = CommunicationId.ToString() + "_" + AttachmentFile.Attachment;
                 }
@@ -203,7 +203,7 @@ namespace sellaRel.nAdmissions
                 clUtility utility = new clUtility(school_id.Value, loggedInUserId, null);
                 if (!string.IsNullOrEmpty(AttachmentFile.AttachmentRemove))
                 {
-                    if (!AttachmentFile.AttachmentRemove.Contains(CommunicationId.ToString()))
+                    if (!AttachmentFile.AttachmentRemove.StartsWith(CommunicationId.ToString() + "_", StringComparison.Ordinal))
                     {
                         AttachmentFile.AttachmentRemove = CommunicationId.ToString() + "_" + AttachmentFile.AttachmentRemove;
                     }
@@ -211,7 +211,7 @@ namespace sellaRel.nAdmissions
                 }
                 if (!string.IsNullOrEmpty(AttachmentFile.Attachment) && !string.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
                 {
-                    utility.fileFuncs.MoveToFtpImages(AttachmentFile.AttachmentTemp, AttachmentFile.Attachment, "admissions\\communication");
+                    utility.fileFuncs.MoveToFtpImages(System.IO.Path.GetFileName(AttachmentFile.AttachmentTemp), AttachmentFile.Attachment, "admissions\\communication");
                 }
             }
             return CommunicationId.Value;
