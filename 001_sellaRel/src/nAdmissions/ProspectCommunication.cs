@@ -188,7 +188,7 @@ namespace sellaRel.nAdmissions
 
             if (!String.IsNullOrEmpty(this.AttachmentFile.Attachment))
             {
-                if (!this.AttachmentFile.Attachment.Contains(CommunicationId.ToString()) && !String.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
+                if (!this.AttachmentFile.Attachment.StartsWith(CommunicationId.ToString() + "_", StringComparison.Ordinal) && !String.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
                 {
                     this.AttachmentFile.Attachment = CommunicationId.ToString() + "_" + this.AttachmentFile.Attachment;
                 }
@@ -209,7 +209,7 @@ namespace sellaRel.nAdmissions
                 FileUtility dataUtil = new FileUtility(school_id.Value, loggedInUserId);
                 if (!String.IsNullOrEmpty(this.AttachmentFile.AttachmentRemove))
                 {
-                    if (!this.AttachmentFile.AttachmentRemove.Contains(CommunicationId.ToString()))
+                    if (!this.AttachmentFile.AttachmentRemove.StartsWith(CommunicationId.ToString() + "_", StringComparison.Ordinal))
                     {
                         this.AttachmentFile.AttachmentRemove = CommunicationId.ToString() + "_" + this.AttachmentFile.AttachmentRemove;
                     }
