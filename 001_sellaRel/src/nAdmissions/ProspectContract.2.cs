@@ -501,7 +501,7 @@ namespace sellaRel.nAdmissions
                     }
                     
 
-                    lastContractId = (int)reader["contract_id"];                   
+                    lastContractId = ((reader["contract_id"] != DBNull.Value) ? (int)reader["contract_id"] : 0);
                     lastContractFeeId = ((reader["contract_fee_id"] != DBNull.Value) ? (int)reader["contract_fee_id"] : 0);
 
                 }
@@ -552,7 +552,7 @@ namespace sellaRel.nAdmissions
             AttachmentFile.AttachmentRemove = FileNameOnly(AttachmentFile.AttachmentRemove);
             if (!String.IsNullOrEmpty(AttachmentFile.Attachment))
             {
-                if (!AttachmentFile.Attachment.Contains(ContractId.ToString()) && !String.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
+                if (!AttachmentFile.Attachment.StartsWith(ContractId.ToString() + "_", StringComparison.Ordinal) && !String.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
                 {
                     AttachmentFile.Attachment = ContractId.ToString() + "_" + AttachmentFile.Attachment;
                 }
@@ -566,7 +566,7 @@ namespace sellaRel.nAdmissions
 
                 if (!String.IsNullOrEmpty(AttachmentFile.AttachmentRemove))
                 {
-                    if (!AttachmentFile.AttachmentRemove.Contains(ContractId.ToString()))
+                    if (!AttachmentFile.AttachmentRemove.StartsWith(ContractId.ToString() + "_", StringComparison.Ordinal))
                     {
                         AttachmentFile.AttachmentRemove = ContractId.ToString() + "_" + AttachmentFile.AttachmentRemove;
                     }
