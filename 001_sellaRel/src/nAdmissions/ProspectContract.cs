@@ -369,7 +369,7 @@ namespace sellaRel.nAdmissions
                         seed.ProspectFees.Add(fee);
                     }
 
-                    currentContractId = (int)reader["contract_id"];
+                    currentContractId = reader["contract_id"] != DBNull.Value ? (int)reader["contract_id"] : 0;
                     currentFeeId = reader["contract_fee_id"] != DBNull.Value ? (int)reader["contract_fee_id"] : 0;
                 }
             }
@@ -411,7 +411,7 @@ namespace sellaRel.nAdmissions
             }
             if (!string.IsNullOrEmpty(this.AttachmentFile.Attachment))
             {
-                if (!this.AttachmentFile.Attachment.Contains(ContractId.ToString()) && !string.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
+                if (!this.AttachmentFile.Attachment.StartsWith(ContractId.ToString() + "_", StringComparison.Ordinal) && !string.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
                 {
                     this.AttachmentFile.Attachment = ContractId.ToString() + "_" + this.AttachmentFile.Attachment;
                 }
@@ -423,7 +423,7 @@ namespace sellaRel.nAdmissions
                 FileUtility fileUtil = new FileUtility(school_id.Value, loggedInUserId, null);
                 if (!string.IsNullOrEmpty(this.AttachmentFile.AttachmentRemove))
                 {
-                    if (!this.AttachmentFile.AttachmentRemove.Contains(ContractId.ToString()))
+                    if (!this.AttachmentFile.AttachmentRemove.StartsWith(ContractId.ToString() + "_", StringComparison.Ordinal))
                     {
                         this.AttachmentFile.AttachmentRemove = ContractId.ToString() + "_" + this.AttachmentFile.AttachmentRemove;
                     }
