@@ -190,10 +190,10 @@ namespace sellaRel.nAdmissions
                 this.AttachmentFile = new AttachmentFile();
             }
 
-            //+ the attachment file process is the field has value, and field does not contain the id
+            //+ the attachment file process is the field has value, and field does not start with the id prefix
             if (!String.IsNullOrEmpty(this.AttachmentFile.Attachment))
             {
-                if (!this.AttachmentFile.Attachment.Contains(DecisionId.ToString()) && !String.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
+                if (!this.AttachmentFile.Attachment.StartsWith(DecisionId.ToString() + "_", StringComparison.Ordinal) && !String.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
                 {
                     //  rename the attachment file name to include the primary key
                     //  e.g. [primary key]_ + [file name] 100_test.txt
@@ -213,7 +213,7 @@ namespace sellaRel.nAdmissions
                 //+ then delete the file
                 if (!String.IsNullOrEmpty(this.AttachmentFile.AttachmentRemove))
                 {
-                    if (!this.AttachmentFile.AttachmentRemove.Contains(DecisionId.ToString()))
+                    if (!this.AttachmentFile.AttachmentRemove.StartsWith(DecisionId.ToString() + "_", StringComparison.Ordinal))
                     {
                         //  the stored file name includes the primary key
                         //  e.g. [primary key]_ + [file name] 100_test.txt
