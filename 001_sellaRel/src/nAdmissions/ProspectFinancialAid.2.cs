@@ -344,7 +344,7 @@ namespace sellaRel.nAdmissions
 
             if (!string.IsNullOrEmpty(this.AttachmentFile.Attachment))
             {
-                if (!(this.AttachmentFile.Attachment.Contains(FinaidId.ToString())) && !string.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
+                if (!(this.AttachmentFile.Attachment.StartsWith(FinaidId.ToString() + "_", StringComparison.Ordinal)) && !string.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
                 {
                     this.AttachmentFile.Attachment = FinaidId.ToString() + "_" + this.AttachmentFile.Attachment;
                 }
