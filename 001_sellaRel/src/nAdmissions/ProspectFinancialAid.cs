@@ -516,7 +516,7 @@ namespace sellaRel.nAdmissions
 			if(!string.IsNullOrEmpty(this.AttachmentFile.Attachment))
             {
 				this.AttachmentFile.Attachment = Path.GetFileName(this.AttachmentFile.Attachment);
-				if(!this.AttachmentFile.Attachment.Contains(FinaidId.ToString()) && !string.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
+				if(!this.AttachmentFile.Attachment.StartsWith(FinaidId.ToString() + "_", StringComparison.Ordinal) && !string.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
                 {
               		this.AttachmentFile.Attachment = FinaidId.ToString() + "_" + this.AttachmentFile.Attachment;
 				}
@@ -526,8 +526,8 @@ namespace sellaRel.nAdmissions
             {
                 if (AmountGranted > 0)
                 {
-                    decimal disbursementAmountsSum = (from r in Dates select r.Amount.GetValueOrDefault()).Sum();
-                    if (disbursementAmountsSum != (decimal)AmountGranted)
+                    decimal disbursementAmountsSum = (from r in Dates ?? new List<ProspectFinancialAidDate>() select r.Amount.GetValueOrDefault()).Sum();
+                    if (Dates != null && disbursementAmountsSum != (decimal)AmountGranted)
                     {
                         // the user must have edited the disbursement amounts, so redistribute them to account for the new total
                         MoneyDistributer.ProportionallyAdjustAmounts<ProspectFinancialAidDate>((decimal)AmountGranted, Dates);
@@ -544,8 +544,8 @@ namespace sellaRel.nAdmissions
 			{
             	if (AmountGranted > 0)
             	{
-                	decimal responsibilityAmountsSum = (from r in Responsibility select r.Amount.GetValueOrDefault()).Sum();
-                	if (responsibilityAmountsSum != (decimal)AmountGranted)
+                	decimal responsibilityAmountsSum = (from r in Responsibility ?? new List<ProspectFinancialAidResponsibility>() select r.Amount.GetValueOrDefault()).Sum();
+                	if (Responsibility != null && responsibilityAmountsSum != (decimal)AmountGranted)
                 	{
 						MoneyDistributer.ProportionallyAdjustAmounts<ProspectFinancialAidResponsibility>((decimal)AmountGranted, Responsibility);
                 	}
