@@ -239,6 +239,8 @@ namespace sellaRel.nAdmissions
                 this.AttachmentFile = new AttachmentFile();
             }
 
+            this.AttachmentFile.Attachment = System.IO.Path.GetFileName(this.AttachmentFile.Attachment);
+
             InterviewId = DbProviderFactory.GetDbProvider((int)school_id).ProspectInterviewSave((IProspectInterview)this);
 
 
@@ -274,6 +276,9 @@ namespace sellaRel.nAdmissions
             {
                 this.AttachmentFile = new AttachmentFile();
             }
+
+            this.AttachmentFile.Attachment = System.IO.Path.GetFileName(this.AttachmentFile.Attachment);
+            this.AttachmentFile.AttachmentRemove = System.IO.Path.GetFileName(this.AttachmentFile.AttachmentRemove);
 
             if (!string.IsNullOrEmpty(this.AttachmentFile.Attachment))
             {
