@@ -252,7 +252,7 @@ namespace sellaRel.nAdmissions
 
             if (!String.IsNullOrEmpty(this.AttachmentFile.Attachment))
             {
-                if (!this.AttachmentFile.Attachment.Contains(ReferenceId.ToString()) && !String.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
+                if (!this.AttachmentFile.Attachment.StartsWith(ReferenceId.ToString() + "_", StringComparison.Ordinal) && !String.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
                 {
                     this.AttachmentFile.Attachment = ReferenceId.ToString() + "_" + this.AttachmentFile.Attachment;
                 }
