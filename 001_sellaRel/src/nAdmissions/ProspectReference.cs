@@ -182,7 +182,7 @@ namespace sellaRel.nAdmissions
 
             if (!string.IsNullOrEmpty(AttachmentFile.Attachment))
             {
-                if (!AttachmentFile.Attachment.Contains(ReferenceId.ToString()) && !string.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
+                if (!AttachmentFile.Attachment.StartsWith(ReferenceId.ToString() + "_", StringComparison.Ordinal) && !string.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
                 {
                     //contains only new file name
                     AttachmentFile.Attachment = ReferenceId.ToString() + "_" + AttachmentFile.Attachment;
@@ -198,7 +198,7 @@ namespace sellaRel.nAdmissions
                 FileUtility futil = new FileUtility(school_id.Value, loggedInUserId);
                 if (!string.IsNullOrEmpty(AttachmentFile.AttachmentRemove))
                 {
-                    if (!AttachmentFile.AttachmentRemove.Contains(ReferenceId.ToString()))
+                    if (!AttachmentFile.AttachmentRemove.StartsWith(ReferenceId.ToString() + "_", StringComparison.Ordinal))
                     {
                         AttachmentFile.AttachmentRemove = ReferenceId.ToString() + "_" + AttachmentFile.AttachmentRemove;
                     }
