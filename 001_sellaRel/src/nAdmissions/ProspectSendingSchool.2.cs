@@ -399,13 +399,13 @@ namespace sellaRel.nAdmissions
             int userId
             )
         {
-            cLogger.LogBLAction(schoolId, loggedInUserId, "ProspectSendingSchool.DeleteObject", clEnum.cEnum.ActionType.INSERT);
+            cLogger.LogBLAction(schoolId, loggedInUserId, "ProspectSendingSchool.DeleteObject", clEnum.cEnum.ActionType.Delete);
             ((IDbDataProviderForAdmissions)DbProviderFactory.GetDbProvider(schoolId)).ProspectSendingSchoolDelete(prospectSendingSchoolId, userId, loggedInUserId);
         }
 
         protected override int UpdateObject(int loggedInUserId)
         {
-            cLogger.LogBLAction(this.school_id.Value, loggedInUserId, "ProspectSendingSchool.UpdateObject", clEnum.cEnum.ActionType.INSERT);
+            cLogger.LogBLAction(this.school_id.Value, loggedInUserId, "ProspectSendingSchool.UpdateObject", clEnum.cEnum.ActionType.UPDATE);
             this.last_modify_user_id = loggedInUserId;
             if (AttachmentFile == null)
                 AttachmentFile = new AttachmentFile();
