@@ -315,7 +315,7 @@ namespace sellaRel.nAdmissions
 
             if (!string.IsNullOrEmpty(AttachmentFile.Attachment))
             {
-                if (!AttachmentFile.Attachment.Contains(ProspectSendingSchoolId.Value.ToString()) && !string.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
+                if (!AttachmentFile.Attachment.StartsWith(ProspectSendingSchoolId.Value.ToString() + "_", StringComparison.Ordinal) && !string.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
                 {
                     //contains only new file name
                     AttachmentFile.Attachment = ProspectSendingSchoolId.Value.ToString() + "_" + AttachmentFile.Attachment;
@@ -331,7 +331,7 @@ namespace sellaRel.nAdmissions
                 FileUtility futil = new FileUtility(school_id.Value, loggedInUserId);
                 if (!string.IsNullOrEmpty(AttachmentFile.AttachmentRemove))
                 {
-                    if (!AttachmentFile.AttachmentRemove.Contains(ProspectSendingSchoolId.Value.ToString()))
+                    if (!AttachmentFile.AttachmentRemove.StartsWith(ProspectSendingSchoolId.Value.ToString() + "_", StringComparison.Ordinal))
                     {
                         AttachmentFile.AttachmentRemove = ProspectSendingSchoolId.Value.ToString() + "_" + AttachmentFile.AttachmentRemove;
                     }
