@@ -244,6 +244,7 @@ namespace sellaRel.nAdmissions
                     if (!string.IsNullOrEmpty(dr["pk"].ToString()) && prev_id != (int)dr["pk"])
                     {
                         pt = new ProspectTest();
+                        prev_subtype = 0;
                         pt.TestScoreId = (int)dr["pk"];
                         pt.TestDate = dr["display_date"] == DBNull.Value ? default(DateTime) : Convert.ToDateTime(dr["display_date"]);
                         if (!DBNull.Value.Equals(dr["overall_score"]))
@@ -353,7 +354,7 @@ namespace sellaRel.nAdmissions
 
             if (!string.IsNullOrEmpty(this.AttachmentFile.Attachment))
             {
-                if (!this.AttachmentFile.Attachment.Contains(this.TestScoreId.ToString()) && !string.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
+                if (!this.AttachmentFile.Attachment.StartsWith(this.TestScoreId.ToString() + "_", StringComparison.Ordinal) && !string.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
                 {
                     this.AttachmentFile.Attachment = this.TestScoreId.ToString() + "_" + this.AttachmentFile.Attachment;
                 }
