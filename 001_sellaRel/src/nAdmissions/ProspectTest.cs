@@ -144,12 +144,12 @@ namespace sellaRel.nAdmissions
 						prospectTest = new ProspectTest();
 						prospectTest.TestScoreId = (int)dr["pk"];
 						
-						prospectTest.TestDate = dr["display_date"] == DBNull.Value ? default(DateTime) : Convert.ToDateTime(dr["display_date"]);
+						prospectTest.TestDate = dr["display_date"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(dr["display_date"]);
 						if (!DBNull.Value.Equals(dr["overall_score"]))
 						{
 							prospectTest.OverallScore = Convert.ToDouble(dr["overall_score"]);
 						}
-						prospectTest.RegisteredDate = dr["registered_date"] == DBNull.Value ? default(DateTime) : Convert.ToDateTime(dr["registered_date"]);
+						prospectTest.RegisteredDate = dr["registered_date"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(dr["registered_date"]);
 						prospectTest.RegisteredLocation = dr["registered_location"].ToString();
 						if (!DBNull.Value.Equals(dr["proctor_id"]))
 						{
@@ -280,7 +280,7 @@ namespace sellaRel.nAdmissions
             }
             if (!String.IsNullOrEmpty(this.AttachmentFile.Attachment))
             {
-                if (!this.AttachmentFile.Attachment.Contains(TestScoreId.ToString()) && !String.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
+                if (!this.AttachmentFile.Attachment.StartsWith(TestScoreId.ToString() + "_", StringComparison.Ordinal) && !String.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
                 {
                     this.AttachmentFile.Attachment = TestScoreId.ToString() + "_" + this.AttachmentFile.Attachment;
                 }
@@ -292,7 +292,7 @@ namespace sellaRel.nAdmissions
                 FileUtility fu = new FileUtility((int)this.school_id, loggedInUserId);
                 if (!String.IsNullOrEmpty(this.AttachmentFile.AttachmentRemove))
                 {
-					if (!this.AttachmentFile.AttachmentRemove.Contains(TestScoreId.ToString()))
+					if (!this.AttachmentFile.AttachmentRemove.StartsWith(TestScoreId.ToString() + "_", StringComparison.Ordinal))
 					{
 						this.AttachmentFile.AttachmentRemove = TestScoreId.ToString() + "_" + this.AttachmentFile.AttachmentRemove;
 					}
