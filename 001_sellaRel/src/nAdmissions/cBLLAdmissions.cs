@@ -29,7 +29,7 @@ namespace sellaRel.nAdmissions
         [DataMember][DALColumn("no_show")] public bool? NoShow { get; set; }
         [DataMember][DALColumn("checklist_item_id")] public int? ChecklistItemId { get; set; }
         [DataMember][DALColumn("checklist_item_status")] public int? ChecklistItemStatus { get; set; }
-        [DALColumn("checklist_item_status")] [DataMember] public DateTime? ChecklistItemStatusDate { get; set; }
+        [DALColumn("checklist_item_status_date")] [DataMember] public DateTime? ChecklistItemStatusDate { get; set; }
         [DataMember][JsonProperty(TypeNameHandling = TypeNameHandling.Objects)][DALSubInfo(typeof(AttachmentFile))] public quateBex.nBusObjInterfaces.nAdmissions.IAttachmentFile AttachmentFile { get; set; }
         [DataMember] public string Comment { get; set; }
         [DataMember][JsonProperty(TypeNameHandling = TypeNameHandling.Objects)][DALSubInfo(typeof(VisitType))] public quateBex.nBusObjInterfaces.nAdmissions.IVisitType VisitType { get; set; }
