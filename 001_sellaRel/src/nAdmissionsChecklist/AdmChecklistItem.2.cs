@@ -190,7 +190,7 @@ namespace sellaRel.nAdmissionsChecklist
             AttachmentFile.AttachmentRemove = AttachmentFileName(AttachmentFile.AttachmentRemove);
             if (!string.IsNullOrEmpty(AttachmentFile.Attachment))
             {
-                if (!AttachmentFile.Attachment.Contains(this.ChecklistItemId.ToString()) && !string.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
+                if (!AttachmentFile.Attachment.StartsWith(this.ChecklistItemId.ToString() + "_", StringComparison.Ordinal) && !string.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
                 {
                     AttachmentFile.Attachment = this.ChecklistItemId.ToString() + "_" + AttachmentFile.Attachment;
                 }
@@ -201,7 +201,7 @@ namespace sellaRel.nAdmissionsChecklist
                 FileUtility fu = new FileUtility(school_id.Value, loggedInUserId, null);
                 if(!string.IsNullOrEmpty(AttachmentFile.AttachmentRemove))
                 {
-                    if (!AttachmentFile.AttachmentRemove.Contains(this.ChecklistItemId.ToString()))
+                    if (!AttachmentFile.AttachmentRemove.StartsWith(this.ChecklistItemId.ToString() + "_", StringComparison.Ordinal))
                     {
                         AttachmentFile.AttachmentRemove = this.ChecklistItemId.ToString() + "_" + AttachmentFile.AttachmentRemove;
                     }
