@@ -186,7 +186,7 @@ namespace sellaRel.nAdmissionsChecklist
 
             if (!string.IsNullOrEmpty(AttachmentFile.Attachment))
             {
-                if (!AttachmentFile.Attachment.Contains(ChecklistItemId.ToString()) && !string.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
+                if (!AttachmentFile.Attachment.StartsWith(ChecklistItemId.ToString() + "_", StringComparison.Ordinal) && !string.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
                     AttachmentFile.Attachment = ChecklistItemId.ToString() + "_" + AttachmentFile.Attachment;
             }
 
@@ -198,7 +198,7 @@ namespace sellaRel.nAdmissionsChecklist
 
                 if (!string.IsNullOrEmpty(AttachmentFile.AttachmentRemove))
                 {
-                    if (!AttachmentFile.AttachmentRemove.Contains(ChecklistItemId.ToString())) AttachmentFile.AttachmentRemove = ChecklistItemId.ToString() + "_" + AttachmentFile.AttachmentRemove;
+                    if (!AttachmentFile.AttachmentRemove.StartsWith(ChecklistItemId.ToString() + "_", StringComparison.Ordinal)) AttachmentFile.AttachmentRemove = ChecklistItemId.ToString() + "_" + AttachmentFile.AttachmentRemove;
                     f.fileFuncs.DeleteFile(@"admissions\checklist", AttachmentFile.AttachmentRemove);
                 }
                 if (!string.IsNullOrEmpty(AttachmentFile.Attachment) && !string.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
