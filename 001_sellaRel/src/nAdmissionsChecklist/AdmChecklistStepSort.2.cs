@@ -74,7 +74,7 @@ namespace sellaRel.nAdmissionsChecklist
                 ((IDbDataProviderForAdmChecklist)DbProviderFactory.GetDbProvider((int)school_id)).AdmChecklistStepItemSortSave(this);
             }
 
-            return ChecklistId.Value;
+            return ChecklistId.GetValueOrDefault();
         }
 
         private string GenerateSortXml() 
