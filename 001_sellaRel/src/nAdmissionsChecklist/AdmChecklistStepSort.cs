@@ -152,7 +152,7 @@ namespace sellaRel.nAdmissionsChecklist
                 writer.WriteStartDocument ();
                 writer.WriteStartElement("steps");
 
-                foreach (AdmChecklistStep step in ChecklistSteps)
+                foreach (AdmChecklistStep step in ChecklistSteps ?? new List<AdmChecklistStep>())
                 {
                     // Sort numbers follow list position in steps of 10, not any stored order:
                     // three steps get 10, 20 and 30.
