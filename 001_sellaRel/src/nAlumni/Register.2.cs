@@ -25,7 +25,7 @@ namespace sellaRel.nAlumni
             }
             catch (Exception)
             {
-                return false;
+                throw;
             }
             finally
             {
