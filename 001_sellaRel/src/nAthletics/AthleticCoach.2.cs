@@ -277,10 +277,10 @@ namespace sellaRel.nAthletics
             xmlRoot.AppendChild(xmlCoach);
             xmlAddCoach.AppendChild(xmlRoot);
 
-            // The full name of the user looked up for this coach's user_id is passed to the save
+            // The full name of the logged-in user is passed to the save
             // as the performed-by text.
             User actionUser = User.UserDetailsGet(school_id.Value, LoggedInUserId,
-                user_id.Value,cEnum.eTypeOfPermission.View);
+                LoggedInUserId,cEnum.eTypeOfPermission.View);
             string actionPerformedBy = actionUser.firstname + " " + actionUser.lastname;
 
 
