@@ -32,8 +32,8 @@ namespace sellaRel.nAthletics
         /// <summary>
         /// Produces &lt;conferences&gt;&lt;conference conference_id="3"
         /// conference_description="Name"/&gt;…&lt;/conferences&gt; without an XML declaration. An
-        /// empty list gives an empty string. Any error while writing clears the builder, so the
-        /// caller gets an empty string and never partial XML.
+        /// empty list gives an empty string. Any error while writing clears the builder and is
+        /// rethrown, so the caller never gets partial XML.
         /// </summary>
         private static string BuildBulkXml(List<AthleticConference> items)
         {
@@ -69,6 +69,7 @@ namespace sellaRel.nAthletics
                 catch (Exception)
                 {
                     sb.Remove(0, sb.Length);
+                    throw;
                 }
             }
             return sb.ToString();
