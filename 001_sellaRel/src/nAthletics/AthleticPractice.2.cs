@@ -328,7 +328,9 @@ namespace sellaRel.nAthletics
                 }
 
                 // Save the game
-                DbProviderFactory.GetDbProvider(school_id.Value).AthleticPracticeBulkSave(PracticeId, v_XML, loggedInUserId);
+                using (IDataReader r = DbProviderFactory.GetDbProvider(school_id.Value).AthleticPracticeBulkSave(PracticeId, v_XML, loggedInUserId))
+                {
+                }
 
                 if (SendNotification)
                 {
