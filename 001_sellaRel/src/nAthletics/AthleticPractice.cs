@@ -183,7 +183,9 @@ namespace sellaRel.nAthletics
 
                 // Unlike create, the returned reader is not read here, so PracticeId keeps its
                 // current value for the notification below.
-                dataProvider.AthleticPracticeBulkSave(this.PracticeId, asXML, loggedInUserId);
+                using (System.Data.IDataReader rIDs = dataProvider.AthleticPracticeBulkSave(this.PracticeId, asXML, loggedInUserId))
+                {
+                }
 
                 if (SendNotification)
                 {
