@@ -1931,6 +1931,7 @@ namespace sellaRel.nAthletics
         /// <summary>
         /// Variable to signal if we should display self game, based on scoreboard's setting.
         /// </summary>
+        [ThreadStatic]
         private static bool _showSelf = false;
         /// <summary>
         /// AthleticScheduleGet Method: Gets an AthleticSchedule Item
@@ -1979,9 +1980,9 @@ namespace sellaRel.nAthletics
                             OpponentScore _os = new OpponentScore();
                             _os.Id = cNull.CheckNullInteger(dsSchedule.Tables[0].Rows[0]["opponent_id" + _i]);
                             _os.Name = cNull.CheckNull(dsSchedule.Tables[0].Rows[0]["opponent" + _i]);
-                            _os.WinLoss = cNull.CheckNull(dsSchedule.Tables[0].Rows[0]["winloss" + _i]);
-                            _os.Score = cNull.CheckNull(dsSchedule.Tables[0].Rows[0]["score" + _i]);
-                            _as.Opponents.Add(_os);
+                            _os.WinLoss = dsSchedule.Tables[0].Columns.Contains("winloss" + _i) ? cNull.CheckNull(dsSchedule.Tables[0].Rows[0]["winloss" + _i]) : "";
+                            _os.Score = dsSchedule.Tables[0].Columns.Contains("score" + _i) ? cNull.CheckNull(dsSchedule.Tables[0].Rows[0]["score" + _i]) : "";
+                            _as._opponents[_i - 1] = _os;
                         }
                     }
                 }
@@ -1990,8 +1991,8 @@ namespace sellaRel.nAthletics
             }
             else
             {
-                // AthleticScheduleDataGet returns null when the schedule has no score rows, so the
-                // caller gets null in that case even if the schedule itself exists.
+                // AthleticScheduleDataGet returns null when the schedule row cannot be loaded, so
+                // the caller gets null in that case.
                 return null;
             }
         }
@@ -2037,8 +2038,8 @@ namespace sellaRel.nAthletics
                 // datetime, leaving no upper bound.
                 endDate = System.Data.SqlTypes.SqlDateTime.MaxValue.Value;
             }
-            // Set before filling so SetOppId sees it while rows are read; the field is static, so
-            // the value stays in force for every instance until the next call changes it.
+            // Set before filling so SetOppId sees it while rows are read; the field is per thread,
+            // so the value stays in force on this thread until the next call changes it.
             _showSelf = showSelf;
             // teamId and schoolYearLabel are passed through to the provider as given;
             // includePractice is already a bool, so the conversion does not change it.
@@ -2172,14 +2173,14 @@ namespace sellaRel.nAthletics
         /// <returns>DataSet</returns>
         private static DataSet AthleticScheduleDataGet(int schoolId, int teamId, int scheduleId, bool publishSettingsOnly)
         {
-            // Stays null until the first score row is read, because the schedule row is loaded
-            // only inside the score loop.
+            // Stays null until the schedule row is loaded below.
             DataSet ds = null;
             if (!publishSettingsOnly)
             {
                 // Score rows for the schedule, one for each opponent that has a result; the using
                 // block disposes this reader.
                 IDataReader rdScores = ((IDbDataProviderForAthletics)DbProviderFactory.GetDbProvider(schoolId)).AthleticScheduleScoresGet(scheduleId);
+                ds = ((IDbDataProviderForAthletics)DbProviderFactory.GetDbProvider(schoolId)).AthleticScheduleItemGet(teamId, scheduleId);
                 using (rdScores)
                 {
                     // Each row names an opponent number, an opponent id, a winloss and a score.
@@ -2203,8 +2204,8 @@ namespace sellaRel.nAthletics
 
                     }
                 }
-                // No score rows means no dataset, so the caller gets null here.
-                if (ds == null) return null;
+                // No schedule row means no dataset, so the caller gets null here.
+                if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0) return null;
                 //Get Publish Settings
                 rdScores = ((IDbDataProviderForAthletics)DbProviderFactory.GetDbProvider(schoolId)).AthleticScheduleSettingsGet(teamId).CreateDataReader();
                 using (rdScores)
@@ -2279,7 +2280,7 @@ namespace sellaRel.nAthletics
             using (var ds = AthleticScheduleDataGet((int)this.school_id, this.AthleticTeam.Id ?? 0, 0, true))
             {
                 // When there are no settings, PublishSchedule keeps whatever the caller set.
-                if (ds != null) this.PublishSchedule = cNull.CheckNullBoolean(ds.Tables[0].Rows[0]["publish_schedule"]);
+                if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0) this.PublishSchedule = cNull.CheckNullBoolean(ds.Tables[0].Rows[0]["publish_schedule"]);
             }
             
             //Create XMLs
@@ -2303,9 +2304,9 @@ namespace sellaRel.nAthletics
             //Log Action
             cLogger.LogBLAction((int)this.school_id, loggedInUserId, "AthleticSchedule.UpdateObject", cEnum.ActionType.Update);
             int _success = 0;
-            // Throws only when both the schedule id and the team id are 0 or less; either one
-            // being positive lets the update go on.
-            if (cNull.CheckNullInteger(this.ScheduleId) <= 0 && cNull.CheckNullInteger(this.AthleticTeam.Id) <= 0)
+            // Throws when either the schedule id or the team id is 0 or less; both must be
+            // positive for the update to go on.
+            if (cNull.CheckNullInteger(this.ScheduleId) <= 0 || cNull.CheckNullInteger(this.AthleticTeam.Id) <= 0)
             {
                 throw new cBLException("Schedule ID and TeamId are Required for Update: " + this.GetType().Name, ExceptionCode.requiredParameterMissing);
             }
@@ -2409,13 +2410,13 @@ namespace sellaRel.nAthletics
         /// <returns>Resulting List<OpponentScore></returns>
         private List<OpponentScore> GetOpponentUpdates(List<OpponentScore> existing, List<OpponentScore> curr)
         {
-            // Every opponent passed in must carry an id of at least 1, otherwise the update fails
-            // here before any merge.
+            // Every filled opponent slot passed in must carry an id of at least 1, otherwise the
+            // update fails here before any merge.
             if (curr != null && curr.Count > 0)
             {
                 foreach (OpponentScore _o in curr)
                 {
-                    if (cNull.CheckNullInteger(_o.Id) < 1)
+                    if (_o != null && cNull.CheckNullInteger(_o.Id) < 1)
                     {
                         throw new cBLException("ID is Required for AthleticOpponent: " + this.GetType().Name, ExceptionCode.requiredParameterMissing);
                     }
