@@ -1391,7 +1391,7 @@ namespace sellaRel.nAthletics
                                 WinLoss = cNull.CheckNull(ds.Tables[0].Rows[0]["winloss" + i]),
                                 Score = cNull.CheckNull(ds.Tables[0].Rows[0]["score" + i])
                             };
-                            result.Opponents.Add(oppObj);
+                            result._opponents[i - 1] = oppObj;
                         }
 
                     }
@@ -1689,7 +1689,7 @@ namespace sellaRel.nAthletics
             // caller did not resend. The merged list replaces the whole slot array before the XML
             // is built.
             AthleticSchedule _existing = AthleticScheduleGet((int)school_id, loggedInUserId, AthleticTeam.Id ?? 0, ScheduleId);
-            Opponents = GetOpponentUpdates(_existing.Opponents, Opponents);
+            Opponents = GetOpponentUpdates(_existing != null ? _existing.Opponents : null, Opponents);
             BuildScheduleXml();
             BuildTransportationXml();
             BuildOfficialsXml();
@@ -1779,7 +1779,7 @@ namespace sellaRel.nAthletics
                 {
                     foreach (OpponentScore obj in curr)
                     {
-                        if (cNull.CheckNullInteger(obj.Id) < 1)
+                        if (obj != null && cNull.CheckNullInteger(obj.Id) < 1)
                         {
                             throw new cBLException("ID is Required for AthleticOpponent: " + this.GetType().Name
                                 , ExceptionCode.InsufficientInformationForOperation);
