@@ -717,7 +717,14 @@ namespace sellaRel.nAthletics
         public List<OpponentScore> Opponents
         {
             get { return _opponents.ToList(); }
-            set { _opponents = value.ToArray(); }
+            set
+            {
+                _opponents = value.ToArray();
+                if (_opponents.Length < 10)
+                {
+                    Array.Resize(ref _opponents, 10);
+                }
+            }
         }
 
         private OpponentScore[] _opponents = new OpponentScore[10];
