@@ -561,10 +561,10 @@ namespace sellaRel.nAthletics
             // removing from that list leaves the entry unchanged, but the OpponentScore objects in
             // it are the same instances the entry holds.
             get{ return _opponents.ToList();}
-            // Replaces the whole array with a copy of the incoming list, so the number of slots
-            // becomes the list's length. Unlike the scalar setters, this one does not call
-            // MakeDirty.
-            set { _opponents = value.ToArray(); }
+            // Replaces the whole array with a copy of the incoming list, keeping at least ten
+            // slots; a null list leaves every slot empty. Unlike the scalar setters, this one does
+            // not call MakeDirty.
+            set { _opponents = new OpponentScore[Math.Max(10, value == null ? 0 : value.Count)]; if (value != null) { value.CopyTo(_opponents); } }
         }
 
         #region Opponent and Score private methods
