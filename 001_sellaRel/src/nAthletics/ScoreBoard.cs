@@ -843,6 +843,7 @@ namespace sellaRel.nAthletics
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
             }
             return xml;
