@@ -119,9 +119,9 @@ namespace sellaRel.nAttendance
             using (var ds = DbProviderFactory.GetDbProvider(schoolId).AttendanceCategoryList(CategoryId))
             {
                 // The category fields come from the rows, and the excuse list is then filled from
-                // the same rows without the ExcuseTypeId filter used in the list method.
+                // the same rows with the ExcuseTypeId filter used in the list method.
                 ac = cCBO.FillType<AttendanceCategory>(ds.CreateDataReader());
-                ac.ExcuseList = cCBO.FillList<AttendanceExcuse>(ds.CreateDataReader());
+                ac.ExcuseList = cCBO.FillList<AttendanceExcuse>(ds.CreateDataReader()).Where(x => x.ExcuseTypeId > 0).ToList();
             }
             return ac;
         }
