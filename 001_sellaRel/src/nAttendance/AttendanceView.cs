@@ -225,7 +225,7 @@ namespace sellaRel.nAttendance
                         objWriter.WriteAttributeString("s_time", section.StartTime.ToShortTimeString());
                         // e_time is written only when EndTime's string form differs from this
                         // fixed literal; otherwise the element carries just id and s_time.
-                        if (section.EndTime.ToString() != "1/1/0001 12:00:00 AM")
+                        if (section.EndTime.ToString(System.Globalization.CultureInfo.InvariantCulture) != "01/01/0001 00:00:00")
                         {
                             objWriter.WriteAttributeString("e_time", section.EndTime.ToShortTimeString());
                         }
