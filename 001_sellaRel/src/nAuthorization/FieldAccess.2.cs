@@ -1074,7 +1074,7 @@ namespace sellaRel.nAuthorization
                     }
                 }
 
-                if (reader.IsClosed == false)
+                if (reader != null && reader.IsClosed == false)
                 {
                     reader.Close();
                 }
@@ -1129,7 +1129,7 @@ namespace sellaRel.nAuthorization
                     }
                 }
 
-                if (reader.IsClosed == false)
+                if (reader != null && reader.IsClosed == false)
                 {
                     reader.Close();
                 }
@@ -1191,7 +1191,7 @@ namespace sellaRel.nAuthorization
                     }
                 }
 
-                if (reader.IsClosed == false)
+                if (reader != null && reader.IsClosed == false)
                 {
                     reader.Close();
                 }
