@@ -296,7 +296,7 @@ namespace sellaRel.nAuthorization
         #endregion
         #region set values
         /// <summary>
-        /// Puts the field's bit into its part's publish mask by adding the bit value. Fields in no
+        /// Puts the field's bit into its part's publish mask by setting the bit value. Fields in no
         /// part change nothing, because no case matches partNumber 0. Example: starting from a
         /// zeroed part one, adding lastname (1) and then suffix (64) leaves 65, and
         /// GetDefaultPublishXML would then write 65 for pub_part 0.
@@ -309,13 +309,13 @@ namespace sellaRel.nAuthorization
             switch (partNumber)
             {
                 case 1:
-                    _PartOnePublishValue = (_PartOnePublishValue + fieldValue);
+                    _PartOnePublishValue = (_PartOnePublishValue | fieldValue);
                     break;
                 case 2:
-                    _PartTwoPublishValue = (_PartTwoPublishValue + fieldValue);
+                    _PartTwoPublishValue = (_PartTwoPublishValue | fieldValue);
                     break;
                 case 3:
-                    _PartThreePublishValue = (_PartThreePublishValue + fieldValue);
+                    _PartThreePublishValue = (_PartThreePublishValue | fieldValue);
                     break;
             }
         }
@@ -1254,7 +1254,7 @@ namespace sellaRel.nAuthorization
                         }
                     }
                 }
-                if (!dr.IsClosed) { dr.Close(); }
+                if (dr != null && !dr.IsClosed) { dr.Close(); }
             }
         }
         /// <summary>
@@ -1302,7 +1302,7 @@ namespace sellaRel.nAuthorization
                         }
                     }
                 }
-                if (!dr.IsClosed) { dr.Close(); }
+                if (dr != null && !dr.IsClosed) { dr.Close(); }
             }
         }
         /// <summary>
@@ -1353,7 +1353,7 @@ namespace sellaRel.nAuthorization
                         }
                     }
                 }
-                if (!dr.IsClosed) { dr.Close(); }
+                if (dr != null && !dr.IsClosed) { dr.Close(); }
             }
         }
         /// <summary>
