@@ -453,7 +453,7 @@ namespace sellaRel.nAuthorization
             if (v != null)
             {
                 v.integration_type_list = new List<IntgIntegrationType>();
-                v.integration_type_list.Add(IntgIntegrationType.BUNDLE);
+                v.integration_type_list.Add(integrationType);
             }
             return v;
         }
