@@ -65,7 +65,7 @@ namespace sellaRel.nAward
 		/// </summary>
         protected override int UpdateObject(int loggedInUserId)
         {
-            cLogger.LogBLAction(school_id.Value, loggedInUserId, "AwardEdit.UpdateObject", clEnum.cEnum.ActionType.Insert);
+            cLogger.LogBLAction(school_id.Value, loggedInUserId, "AwardEdit.UpdateObject", clEnum.cEnum.ActionType.Update);
             DbProviderFactory.GetDbProvider(school_id.Value).AwardSave(loggedInUserId, this);
 			return 0;
 		}
@@ -74,7 +74,7 @@ namespace sellaRel.nAward
 		/// </summary>
         protected override int DeleteObject(int loggedInUserId)
         {
-            cLogger.LogBLAction(school_id.Value, loggedInUserId, "AwardEdit.DeleteObject", clEnum.cEnum.ActionType.Insert);
+            cLogger.LogBLAction(school_id.Value, loggedInUserId, "AwardEdit.DeleteObject", clEnum.cEnum.ActionType.Delete);
             DbProviderFactory.GetDbProvider(school_id.Value).AwardDelete(
                 loggedInUserId, this);
 			return 0;
