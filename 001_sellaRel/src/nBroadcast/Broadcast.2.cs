@@ -491,7 +491,9 @@ namespace sellaRel.nBroadcast
    string pattern = @"\D";
    Regex re = new Regex(pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
-   BroadcastWhitelist resultWhitelist = whitelist.Find(l => re.Replace(l.ToAddressOrNumber, "") == re.Replace(toAddNum, ""));
+   BroadcastWhitelist resultWhitelist = whitelist.Find(l => toAddNum.Contains("@")
+    ? string.Equals((l.ToAddressOrNumber ?? "").Trim(), toAddNum.Trim(), StringComparison.OrdinalIgnoreCase)
+    : re.Replace(l.ToAddressOrNumber, "") == re.Replace(toAddNum, ""));
 
    bFound = !(resultWhitelist == null);
 
