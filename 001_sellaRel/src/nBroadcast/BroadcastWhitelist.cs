@@ -183,7 +183,8 @@ namespace sellaRel.nBroadcast
 
             // Finds the first entry whose digits equal the target's digits, so formatting is
             // ignored: (555) 123-4567 and 555.123.4567 both reduce to 5551234567 and match.
-            // Letters and punctuation play no part in the comparison.
+            // Letters and punctuation play no part in the comparison, except that an entry with no
+            // digits is compared whole against the target, ignoring case.
             BroadcastWhitelist entry = whitelist.Find(l =>
             {
                 const string strRegexExcludeNonDigits = @"\D";
@@ -193,7 +194,11 @@ namespace sellaRel.nBroadcast
                 // NullReferenceException before Find runs.
                 Regex re = new Regex(strRegexExcludeNonDigits, RegexOptions.Singleline | RegexOptions.IgnoreCase);
 
-                return (re.Replace(l.ToAddressOrNumber, "") == re.Replace(toAddNum, ""));
+                string entryDigits = re.Replace(l.ToAddressOrNumber, "");
+                string targetDigits = re.Replace(toAddNum, "");
+                if (entryDigits.Length == 0)
+                    return string.Equals(l.ToAddressOrNumber, toAddNum, StringComparison.OrdinalIgnoreCase);
+                return (entryDigits == targetDigits);
             });
 
             // An empty list always yields false.
