@@ -116,6 +116,9 @@ namespace sellaRel.nCCProcessing.Gateways
                     clCCProcessing.nGateway.StoreDirectDebitAccountInfoReply sddairRes = bbps.StoreDirectDebitAccountInfo(sddairReq);
                     if (!String.IsNullOrEmpty(sddairRes.AccountToken)) {
                         ProccInfo.AccountToken = new System.Guid(sddairRes.AccountToken);
+                        AcctInfo.CCPTransComplete = true;
+                        AcctInfo.CCPTransResult = "Successful";
+                        return AcctInfo.CCPTransResult;
                     }
                 } else {
                     clCCProcessing.nUtils.cBBPS bbps = new clCCProcessing.nUtils.cBBPS(AcctInfo.SchoolId, 0);
@@ -131,6 +134,9 @@ namespace sellaRel.nCCProcessing.Gateways
                     clCCProcessing.nGateway.StoreCardInfoReply sciRes = bbps.StoreCardInfo(sciReq);
                     if (!String.IsNullOrEmpty(sciRes.CardToken)) {
                         ProccInfo.CardToken = new System.Guid(sciRes.CardToken);
+                        AcctInfo.CCPTransComplete = true;
+                        AcctInfo.CCPTransResult = "Successful";
+                        return AcctInfo.CCPTransResult;
                     }
                 }
             } else {
