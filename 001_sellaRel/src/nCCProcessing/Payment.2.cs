@@ -223,6 +223,9 @@ namespace sellaRel.nCCProcessing
                             success = (bool)ccpAcctInfo.CCPTransComplete;
                             ccProcBBMS = null;
                             break;
+                        default:
+                            success = false;
+                            break;
                     }
                 }
             }
