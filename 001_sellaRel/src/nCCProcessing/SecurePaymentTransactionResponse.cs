@@ -169,12 +169,12 @@ namespace sellaRel.nCCProcessing {
           payment.Update (userId);
 
           if (isSuccess) {
-              // Only responsibility and application lines with a positive Amount are copied, so
-              // lines of 50, 0 and -10 leave just the 50 line. Amount is still the online
-              // payment's full amount, not the sum of the kept lines.
+              // Responsibility lines with a non-zero Amount are copied, so lines of 50, 0 and -10
+              // leave the 50 and -10 lines and sum to the online payment's full amount. Application
+              // lines are copied only with a positive Amount.
               var newPayment = new sellaRel.nFinancials.Payment {
                   school_id = schoolId,
-                  Responsibility = payment.Responsibility.FindAll (r => r.Amount > 0),
+                  Responsibility = payment.Responsibility.FindAll (r => r.Amount != 0),
                   Applications = payment.Applications.FindAll(r => r.Amount > 0),
                   Amount = payment.Amount,
                   UserId = payment.PayerId,
