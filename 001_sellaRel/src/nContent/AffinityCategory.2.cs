@@ -146,7 +146,7 @@ namespace sellaRel.nContent
         }
         protected override int UpdateObject(int loggedInUserId)
         {
-            cLogger.LogBLAction(school_id.Value, loggedInUserId, "AffinityCategory.UpdateObject", cEnum.ActionType.Create);            
+            cLogger.LogBLAction(school_id.Value, loggedInUserId, "AffinityCategory.UpdateObject", cEnum.ActionType.Update);            
             group_id = ((IDbDataProviderForAffinity)DbProviderFactory.GetDbProvider(school_id.Value)).AffinityCategorySave(loggedInUserId, group_id, this);
             return group_id;
         }
@@ -156,7 +156,7 @@ namespace sellaRel.nContent
             {
                 throw new cBLException("Affinity Category ID must be greater than zero and not null.", ExceptionCode.INVALID_PARAMETERS);
             }
-            cLogger.LogBLAction(school_id.Value, loggedInUserId, "AffinityCategory.DeleteObject", cEnum.ActionType.Create);
+            cLogger.LogBLAction(school_id.Value, loggedInUserId, "AffinityCategory.DeleteObject", cEnum.ActionType.Delete);
             ((IDbDataProviderForAffinity)DbProviderFactory.GetDbProvider(school_id.Value)).AffinityCategoryDelete(loggedInUserId, group_id);
 
             return 0;
