@@ -82,9 +82,10 @@ namespace sellaRel.nContent
             quateBex.cLogger.LogBLAction(school_id.Value, loggedInUserId, "Affinity.UpdateObject", clEnum.cEnum.ActionType.Update);
             IDbDataProviderForAffinity provider = (IDbDataProviderForAffinity)DbProviderFactory.GetDbProvider(school_id.Value);
 
-            IDataReader dr = provider.AffinityBioSave(loggedInUserId, this);
-
-            dr.NextResult();
+            using (IDataReader dr = provider.AffinityBioSave(loggedInUserId, this))
+            {
+                dr.NextResult();
+            }
             return 0;
         }
 
