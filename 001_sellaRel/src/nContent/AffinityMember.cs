@@ -218,10 +218,12 @@ namespace sellaRel.nContent
 
         protected override int UpdateObject(Int32 loggedInUserId)
         {
-            IDataReader r = DbProviderFactory.GetDbProvider((int)this.school_id).AffinityBioSave(loggedInUserId, this);
-            // Advances the reader past its first result set without reading any value, then
-            // reports 0.
-            r.NextResult();
+            using (IDataReader r = DbProviderFactory.GetDbProvider((int)this.school_id).AffinityBioSave(loggedInUserId, this))
+            {
+                // Advances the reader past its first result set without reading any value, then
+                // reports 0.
+                r.NextResult();
+            }
 
             return 0;
         }
