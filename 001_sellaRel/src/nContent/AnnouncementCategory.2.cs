@@ -257,7 +257,7 @@ namespace sellaRel.nContent
         protected override int UpdateObject(int loggedInUserId)
         {
             cLogger.LogBLAction(school_id.Value, loggedInUserId, "AnnouncementCategory.UpdateObject",
-                                cEnum.ActionType.Add);
+                                cEnum.ActionType.Update);
 
             var dp = (IDbDataProviderForAnnouncement)DbProviderFactory.GetDbProvider(school_id.Value);
 
@@ -269,7 +269,7 @@ namespace sellaRel.nContent
         protected override int DeleteObject(int loggedInUserId)
         {
             cLogger.LogBLAction(school_id.Value, loggedInUserId, "AnnouncementCatergory.DeleteObject",
-                                cEnum.ActionType.Add);
+                                cEnum.ActionType.Delete);
 
             if (group_id < 1)
                 throw new cBLException("Announement Category ID must be not null and greater than zero.",
