@@ -519,7 +519,7 @@ namespace sellaRel.nContent
             IDbDataProviderForAnnouncement dp = (IDbDataProviderForAnnouncement)DbProviderFactory.GetDbProvider(schoolId);
 
             var rdr = dp.AnnouncementEditGet(loggedInUserId,
-                3, groupId, contextLabelId, contextValue, announcmentId);
+                accessLevel, groupId, contextLabelId, contextValue, announcmentId);
 
             var result = cCBO.FillType<AnnouncementItem>(rdr);
             return result;
@@ -627,6 +627,7 @@ namespace sellaRel.nContent
             catch (Exception)
             {
                 output.Remove(0, output.Length);
+                throw;
             }
 
             return output.ToString();
