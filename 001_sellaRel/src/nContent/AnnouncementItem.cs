@@ -457,12 +457,15 @@ namespace sellaRel.nContent
                             {
                                 filter.Append(AnnouncementItem.GetFutureCompare(adjustedTime, ci));
                             }
+                            else if (expired)
+                            {
+                                // Reached with expired alone.
+                                filter.Append(AnnouncementItem.GetExpiredCompare(adjustedTime, ci));
+                            }
                             else
                             {
-                                // Reached with expired alone and also when all three flags are
-                                // false, so an all-false request returns expired rows rather than
-                                // none.
-                                filter.Append(AnnouncementItem.GetExpiredCompare(adjustedTime, ci));
+                                // All three flags are false, so no row is kept.
+                                filter.Append("id is null");
                             }
                         }
                         dv.RowFilter = filter.ToString();
@@ -551,7 +554,7 @@ namespace sellaRel.nContent
             int accessLevel, int contextLabelId, int contextValue, int announcmentId)
         {
             return cCBO.FillType<AnnouncementItem>(((IDbDataProviderForAnnouncement)DbProviderFactory.GetDbProvider(schoolId))
-                .AnnouncementEditGet(loggedInUserId, 3, groupId, contextLabelId, contextValue, announcmentId));
+                .AnnouncementEditGet(loggedInUserId, accessLevel, groupId, contextLabelId, contextValue, announcmentId));
         }
 
         /// <summary>
