@@ -146,7 +146,8 @@ namespace sellaRel.nContent
             if (group_id < 1)
                 throw new cBLException("Audio Category ID must be greater than zero and not null.", ExceptionCode.DALInvalidParams);
 
-            IDataReader reader2 = DbProviderFactory.GetDbProvider(school_id.Value).AudioCategoryDelete(loggedInUserId, this.group_id);
+            using (IDataReader reader2 = DbProviderFactory.GetDbProvider(school_id.Value).AudioCategoryDelete(loggedInUserId, this.group_id))
+            {
             string filepath = ConfigurationManager.AppSettings["ftpimagesPhysicalPath"] + school_id.Value.ToString() + "\\audio\\";
             while (reader2.Read())
             {
@@ -154,6 +155,7 @@ namespace sellaRel.nContent
                     DeleteExistingFile(filepath + reader2["filename"]);
                 if (reader2["thumb_filename"] != null)
                     DeleteExistingFile(filepath + reader2["thumb_filename"]);
+            }
             }
 
             return group_id;
