@@ -152,7 +152,8 @@ namespace sellaRel.nContent
 
 
             // get the files of the category being deleted
-            IDataReader reader = (DbProviderFactory.GetDbProvider((int)school_id) as IDbDataProviderForAudio).AudioCategoryDelete(loggedInUserId, group_id);
+            using (IDataReader reader = (DbProviderFactory.GetDbProvider((int)school_id) as IDbDataProviderForAudio).AudioCategoryDelete(loggedInUserId, group_id))
+            {
 
             // For example, a configured path of D:\ftp\ and school 12 give D:\ftp\12\audio\. Each
             // file name from the reader is appended to it as is.
@@ -174,6 +175,7 @@ namespace sellaRel.nContent
                 }
 
 
+            }
             }
 
 
