@@ -107,7 +107,7 @@ namespace sellaRel.nContent {
         [DataMember]
         public List<OpponentScore> Opponents {
             get { return _opponents.ToList(); }
-            set { _opponents = value.ToArray(); }
+            set { _opponents = new OpponentScore[Math.Max(10, value.Count)]; value.CopyTo(_opponents); }
         }
 
 
@@ -420,9 +420,11 @@ namespace sellaRel.nContent {
                 foreach (var eventToAdd in itemsForThisDate) {
                     var evt = (CalendarItem)eventToAdd.MemberwiseClone();
                     evt.CalendarDate = calDate;
+                    evt.last_item = false;
                     resultList.Add(evt);
                 }
             }
+            if (resultList.Count > 0) resultList[resultList.Count - 1].last_item = true;
             return resultList;
        }
 
