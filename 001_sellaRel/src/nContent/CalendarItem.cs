@@ -343,6 +343,7 @@ namespace sellaRel.nContent {
                 // Replaces the whole backing array with the list's contents in order, so list
                 // entry 0 becomes what opponent_name1 and opponent_id1 read.
                 _opponents = value.ToArray();
+                if (_opponents.Length < 10) Array.Resize(ref _opponents, 10);
             }
         }
 
