@@ -291,6 +291,7 @@ namespace sellaRel.nContent
                 catch (Exception)
                 {
                     attachments.Remove(0, attachments.Length);
+                    throw;
                 }
             }
 
