@@ -171,7 +171,7 @@ namespace sellaRel.nContent {
         }
         /// <summary>
         /// Builds the attachments XML for the provider, or returns an empty string when there are
-        /// no attachments or writing throws. A new file gives, for example, attachments wrapping
+        /// no attachments; an error while writing is passed on. A new file gives, for example, attachments wrapping
         /// one item with attachment_type 0, content_item_id 0, delete_ind 0, attachment_filename
         /// notes.pdf and attachment_file_type_id 3.
         /// </summary>
@@ -179,7 +179,7 @@ namespace sellaRel.nContent {
             StringBuilder xmlContent = new StringBuilder("");
             if (Attachments!=null && Attachments.Count>0) {
                 // CheckCharacters makes invalid XML characters in descriptions or text throw,
-                // which the catch turns into an empty result; OmitXmlDeclaration stops
+                // which the catch passes on to the caller; OmitXmlDeclaration stops
                 // WriteStartDocument from writing a declaration.
                 var XS = new XmlWriterSettings { CheckCharacters = true, CloseOutput = true, OmitXmlDeclaration = true };
 
@@ -216,6 +216,7 @@ namespace sellaRel.nContent {
                         xml.Close();
                     } catch (Exception) {
                         xmlContent.Remove(0, xmlContent.Length);
+                        throw;
                     }
                 }
             }
