@@ -185,7 +185,14 @@ namespace sellaRel.nContent
 
            IDataReader rdr;
             rdr =   DbProviderFactory.GetDbProvider((int)school_id).DownloadCategoryDelete(loggedInUserId, group_id);
-            RemoveDownloadFiles(rdr, loggedInUserId);
+            try
+            {
+                RemoveDownloadFiles(rdr, loggedInUserId);
+            }
+            finally
+            {
+                rdr.Dispose();
+            }
 
             return group_id;
 
