@@ -515,7 +515,7 @@ namespace sellaRel.nContent
         }
         /// <summary>
         /// Serializes Groups into a Groups/Data XML string; an exception while writing clears the
-        /// text written so far.
+        /// text written so far and is passed on.
         /// </summary>
         protected string BuildGroupsXML()
         {
@@ -571,13 +571,14 @@ namespace sellaRel.nContent
                 catch (Exception)
                 {
                     workXml.Remove(0, workXml.Length);
+                    throw;
                 }
             }
             return workXml.ToString();
         }
         /// <summary>
         /// Writes one ITEM per selected group, each carrying this item's DownloadID. An empty
-        /// Groups list writes nothing, and an exception clears the output.
+        /// Groups list writes nothing, and an exception clears the output and is passed on.
         /// </summary>
         protected string BuildAddExistingXml(Boolean createCopy)
         {
@@ -623,6 +624,7 @@ namespace sellaRel.nContent
                 catch (Exception)
                 {
                     retVal.Remove(0, retVal.Length);
+                    throw;
                 }
             }
             return retVal.ToString();
