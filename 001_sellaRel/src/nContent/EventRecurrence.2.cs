@@ -177,9 +177,9 @@ namespace sellaRel.nContent
 
             if (idr != null)
             {
-                idr.Read();
-
-                item = idr["pattern"].ToString();
+                try
+                {
+                item = idr.Read() ? idr["pattern"].ToString() : string.Empty;
                 if (!string.IsNullOrEmpty(item))
                 {
                     WebResource.cManager manager = new WebResource.cManager();
@@ -313,6 +313,11 @@ namespace sellaRel.nContent
                                 break;
                         }
                     }
+                }
+                }
+                finally
+                {
+                    idr.Dispose();
                 }
             }
 
