@@ -354,6 +354,7 @@ namespace sellaRel.nContent
             catch (Exception)
             {
                 sb.Remove(0,sb.Length);
+                throw;
             }
 
             return sb.ToString();
