@@ -206,8 +206,7 @@ namespace sellaRel.nContent
                 writer.WriteStartDocument();
                 writer.WriteStartElement("Groups");
 
-                // A null Groups list throws here, and that exception is handled by the catch
-                // below.
+                // A null Groups list throws here, and the catch below passes that exception on.
                 foreach (ContentGroup group in this.Groups)
                 {
                     writer.WriteStartElement("Data");
@@ -255,9 +254,10 @@ namespace sellaRel.nContent
             }
             catch (Exception)
             {
-                // The catch clears whatever was written so far and does not rethrow, so
-                // FaqItemSave is still called with the builder's remaining content.
+                // The catch clears whatever was written so far and rethrows, so FaqItemSave is
+                // not called with incomplete groups.
                 sb.Remove(0, sb.Length);
+                throw;
             }
             finally
             {
