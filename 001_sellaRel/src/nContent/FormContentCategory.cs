@@ -637,9 +637,10 @@ namespace sellaRel.nContent
             if (group_id < 1)
                 throw new sellaRel.nBlExceptions.cBLException("Download Category ID must be not null and must be greater than zero.", sellaRel.nBlExceptions.ExceptionCode.InvalidArgument);
 
-            IDataReader rdr = ((IDbDataProviderForDownload)DbProviderFactory.GetDbProvider(school_id.Value)).DownloadCategoryDelete(loggedInUserId, group_id);
-
-            RemoveDownloadFiles(rdr, loggedInUserId);
+            using (IDataReader rdr = ((IDbDataProviderForDownload)DbProviderFactory.GetDbProvider(school_id.Value)).DownloadCategoryDelete(loggedInUserId, group_id))
+            {
+                RemoveDownloadFiles(rdr, loggedInUserId);
+            }
 
             // Returns the deleted category's id, whereas FaqCategory.DeleteObject returns 0.
             return group_id;
