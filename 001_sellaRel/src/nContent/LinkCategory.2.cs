@@ -362,11 +362,12 @@ namespace sellaRel.nContent
             if(group_id < 1)
                 throw new nBlExceptions.cBLException("Link Category ID must be not null and greater than zero.", nBlExceptions.ExceptionCode.EntityArgumentException);
             IDbDataProviderForLink prov = (IDbDataProviderForLink)DbProviderFactory.GetDbProvider(school_id.Value);
-            IDataReader reader = prov.LinkCategoryDelete(loggedInUserId, group_id);
-
-            #region " Remove the Large, Thumb and Zoom Photos related to this category's links."
-            RemoveLinkPhotoFiles(reader);
-            #endregion
+            using (IDataReader reader = prov.LinkCategoryDelete(loggedInUserId, group_id))
+            {
+                #region " Remove the Large, Thumb and Zoom Photos related to this category's links."
+                RemoveLinkPhotoFiles(reader);
+                #endregion
+            }
 
             return group_id;
         }
