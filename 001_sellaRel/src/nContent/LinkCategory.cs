@@ -488,10 +488,12 @@ namespace sellaRel.nContent
                     "Link Category ID must be not null and greater than zero.",
                     ExceptionCode.PrimaryKeyViolation);
             }
-            IDataReader reader = ((IDbDataProviderForLink)DbProviderFactory.GetDbProvider(school_id.Value)).LinkCategoryDelete(loggedInUserId, this.group_id);
-            // Files are removed only after the database delete returns; if the delete throws, no
-            // file is touched.
-            RemoveLinkPhotoFiles(reader);
+            using (IDataReader reader = ((IDbDataProviderForLink)DbProviderFactory.GetDbProvider(school_id.Value)).LinkCategoryDelete(loggedInUserId, this.group_id))
+            {
+                // Files are removed only after the database delete returns; if the delete throws, no
+                // file is touched.
+                RemoveLinkPhotoFiles(reader);
+            }
             return this.group_id;
         }
 
