@@ -538,6 +538,10 @@ namespace sellaRel.nContent
                 {
                     RemoveLinkPhotoFiles(reader, loggedInUserId);
                 }
+                else
+                {
+                    reader.Close();
+                }
                 return id;
             }
             else
@@ -612,9 +616,13 @@ namespace sellaRel.nContent
                         {
                             filterBuilder.Append(GetFutureCompare(adjustedTime, ci));
                         }
-                        else
+                        else if (expired)
                         {
                             filterBuilder.Append(GetExpiredCompare(adjustedTime, ci));
+                        }
+                        else
+                        {
+                            filterBuilder.Append("id is null");
                         }
                     }
                 }
@@ -813,6 +821,7 @@ namespace sellaRel.nContent
             catch (Exception)
             {
                 outputBuilder.Remove(0, outputBuilder.Length);
+                throw;
             }
             return outputBuilder.ToString();
         }
