@@ -426,6 +426,10 @@ namespace sellaRel.nContent
                     RemoveLinkPhotoFiles(result, loggedInUserId);
 				
 				}
+				else
+				{
+					result.Close();
+				}
 				return linkID;
 			}
 			
@@ -626,7 +630,7 @@ namespace sellaRel.nContent
 
 		/// <summary>
 		/// Builds &lt;Groups&gt; with one &lt;Data&gt; element per group; any exception clears the
-		/// buffer, so the caller receives an empty string.
+		/// buffer and is passed on to the caller.
 		/// </summary>
 		protected string BuildGroupsXML()
 		{
@@ -688,6 +692,7 @@ namespace sellaRel.nContent
 				catch (Exception e)
 				{
 					XmlString.Remove(0,XmlString.Length);
+					throw;
 				}
 			}
 			return XmlString.ToString();
@@ -731,7 +736,7 @@ namespace sellaRel.nContent
 			int groupId = this.GroupId;
 			// With no group id, the category comes from the primary group's context label, which
 			// decides the image size limits below.
-			if (groupId == 0 && this.Groups != null && this.Groups.Count > 0)
+			if (groupId == 0 && this.Groups != null && this.Groups.Any(g => g.PrimaryInd == true))
 			{
 				groupId = LinkGroupIDGet(school_id.Value, this.Groups.FirstOrDefault(g => g.PrimaryInd == true).ContextLabelId);
 			}
