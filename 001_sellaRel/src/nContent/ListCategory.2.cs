@@ -286,7 +286,7 @@ namespace sellaRel.nContent
         {
             quateBex.cLogger.LogBLAction(school_id.Value, loggedInUserId,
                 "ListCategory.UpdateObject",
-                ActionType.Create);
+                ActionType.Update);
 
             IDbDataProviderForList provider = (IDbDataProviderForList)DbProviderFactory.GetDbProvider(school_id.Value);
 
@@ -299,16 +299,17 @@ namespace sellaRel.nContent
         {
             quateBex.cLogger.LogBLAction(school_id.Value, loggedInUserId,
                 "ListCategory.DeleteObject",
-                ActionType.Create);
+                ActionType.Delete);
 
             if (group_id < 1)
                 throw new cBLException("List Category ID must be not null and greater than zero.", ExceptionCode.ArgumentException);
 
             IDbDataProviderForList provider = (IDbDataProviderForList)DbProviderFactory.GetDbProvider(school_id.Value);
 
-            IDataReader reader = provider.ListCategoryDelete(loggedInUserId, group_id);
-
-            this.RemoveListPhotoFiles(reader);
+            using (IDataReader reader = provider.ListCategoryDelete(loggedInUserId, group_id))
+            {
+                this.RemoveListPhotoFiles(reader);
+            }
 
             return group_id;
         }
