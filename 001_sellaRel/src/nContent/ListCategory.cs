@@ -219,11 +219,12 @@ namespace sellaRel.nContent
 
             }
 
-            IDataReader dr = ((quateBex.nDalInterfaces.IDbDataProviderForList)DbProviderFactory.GetDbProvider(school_id.Value)).ListCategoryDelete(loggedInUserId, group_id);
-
-            // File removal runs only after the provider's delete and is driven by the rows that
-            // delete returns.
-            RemoveListPhotoFiles(dr);
+            using (IDataReader dr = ((quateBex.nDalInterfaces.IDbDataProviderForList)DbProviderFactory.GetDbProvider(school_id.Value)).ListCategoryDelete(loggedInUserId, group_id))
+            {
+                // File removal runs only after the provider's delete and is driven by the rows that
+                // delete returns.
+                RemoveListPhotoFiles(dr);
+            }
 
             return this.group_id;
         }
