@@ -427,6 +427,7 @@ namespace sellaRel.nContent
             catch (Exception)
             {
                 tmp.Remove(0, tmp.Length);
+                throw;
             }
 
             return tmp.ToString();
