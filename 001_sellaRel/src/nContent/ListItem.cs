@@ -403,9 +403,9 @@ namespace sellaRel.nContent
                 {
 
                     // Any failure, including a null Groups list or a failed group lookup, discards
-                    // the partial output, so the method returns an empty string instead of
-                    // half-written XML.
+                    // the partial output and is passed on to the caller.
                     outXml.Remove(0, outXml.Length);
+                    throw;
                 }
             }
 
