@@ -695,8 +695,10 @@ namespace sellaRel.nContent
                 throw new cBLException("News Category ID must be not null and greater than zero.",
                     ExceptionCode.InvalidArgument);
             }
-            IDataReader reader = DbProviderFactory.GetDbProvider(school_id.Value).NewsCategoryDelete(loggedInUserId, group_id);
-            RemoveNewsPhotoFiles(reader);
+            using (IDataReader reader = DbProviderFactory.GetDbProvider(school_id.Value).NewsCategoryDelete(loggedInUserId, group_id))
+            {
+                RemoveNewsPhotoFiles(reader);
+            }
             return group_id;
         }
 
@@ -707,7 +709,7 @@ namespace sellaRel.nContent
 
             while (reader.Read())
             {
-                if (reader["file_name"] != null)
+                if (reader["file_name"] != null && reader["file_name"] != DBNull.Value)
                 {
                     try
                     {
