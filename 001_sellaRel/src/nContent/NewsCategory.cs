@@ -820,12 +820,13 @@ namespace sellaRel.nContent
             }
 
             //delete the object
-            var reader = DbProviderFactory.GetDbProvider((int)school_id).NewsCategoryDelete(loggedInUserId, group_id);
-
-            // The delete call returns a reader of the category's photo file names. The files are
-            // removed only after the database delete, so a failing file removal never leaves
-            // database rows that point to deleted files.
-            RemoveNewsPhotoFiles(reader);
+            using (var reader = DbProviderFactory.GetDbProvider((int)school_id).NewsCategoryDelete(loggedInUserId, group_id))
+            {
+                // The delete call returns a reader of the category's photo file names. The files are
+                // removed only after the database delete, so a failing file removal never leaves
+                // database rows that point to deleted files.
+                RemoveNewsPhotoFiles(reader);
+            }
 
             // Returns the id of the deleted category, which stays set on the object.
             return group_id;
