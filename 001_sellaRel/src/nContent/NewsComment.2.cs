@@ -171,7 +171,11 @@ namespace sellaRel.nContent
             if (comments.Count > 0)
             {
                 CommentComparer commentComparer = new CommentComparer();
-                comments.Sort(commentComparer);
+                comments.Sort((a, b) =>
+                {
+                    int result = commentComparer.Compare(a, b);
+                    return result != 0 ? result : a.NewsId.CompareTo(b.NewsId);
+                });
                 
                 int newsId = 0; //new news id
                 NewsComment curNewsComment = new NewsComment(); //return object
