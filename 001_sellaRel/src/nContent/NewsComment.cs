@@ -217,7 +217,7 @@ namespace sellaRel.nContent
                 // Brings comments with the same headline next to each other so the loop below can
                 // group them in one pass. List.Sort is not stable, so comments under one headline
                 // can come out in a different order than the provider returned them.
-                allComments.Sort(comparer);
+                allComments.Sort((a, b) => { int r = comparer.Compare(a, b); return r != 0 ? r : a.NewsId.CompareTo(b.NewsId); });
                 int lastNewsId = 0;
 
                 NewsComment c = new NewsComment();
