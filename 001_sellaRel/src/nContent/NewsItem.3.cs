@@ -298,9 +298,9 @@ namespace sellaRel.nContent
         {
             get
             {
-                // Checks the inner list directly instead of the photo_list property, so reading
-                // this URL does not restamp the school fields on the photos first.
-                if (_photo_list.InternalList.Count > 0 && !string.IsNullOrEmpty(_photo_list.InternalList[0].zoom_filename))
+                // Checks through the photo_list property, so reading this URL stamps the school
+                // fields on the photos first.
+                if (photo_list.Count > 0 && !string.IsNullOrEmpty(photo_list[0].zoom_filename))
                 {
                     return _photo_list.FirstElement.zoom_filename_URL;
                 }
@@ -1026,7 +1026,7 @@ namespace sellaRel.nContent
                     // A row adds a photo only when its large file name differs from every photo
                     // already collected, so rows that repeat a photo once per group add nothing.
                     // The row's flat photo fields are copied into a fresh PhotoItem.
-                    if (!ContainsLargeFilename(found.photo_list, n.large_filename))
+                    if (!string.IsNullOrEmpty(n.large_filename) && !ContainsLargeFilename(found.photo_list, n.large_filename))
                     {
                         PhotoItem newPhotoSet = new PhotoItem();
                         found.photo_list.Add(newPhotoSet);
