@@ -334,7 +334,7 @@ namespace sellaRel.nContent
 			{
 				// Like the large and thumb URLs, this returns "" unless the first photo has a
 				// non-empty zoom filename.
-				if (_photo_list.InternalList.Count > 0 && !String.IsNullOrEmpty(_photo_list.InternalList[0].zoom_filename))
+				if (photo_list.Count > 0 && !String.IsNullOrEmpty(photo_list[0].zoom_filename))
 					return _photo_list.FirstElement.zoom_filename_URL;
 				return "";
 			}
@@ -908,6 +908,8 @@ namespace sellaRel.nContent
                         //we are going to supply all the groups that this user has permission to view
                         //loggedInUserId can't be null, it will always exist by the time it gets here
                         List<NewsCategory> categoryList = NewsCategory.NewsCategoryList(schoolId, loggedInUserId);
+                        if (categoryList == null || categoryList.Count == 0)
+                            return new List<NewsItem>();
                         searchGroupIds = GetIncludeGroupsCsv(categoryList);
                     }
                     else
@@ -1108,7 +1110,7 @@ namespace sellaRel.nContent
                 if (found != null)
                 {
                     //is this an additional photo?
-                    if (!ContainsLargeFilename(found.photo_list, n.large_filename))
+                    if (!String.IsNullOrEmpty(n.large_filename) && !ContainsLargeFilename(found.photo_list, n.large_filename))
                     {
                         PhotoItem photo = new PhotoItem();
                         found.photo_list.Add(photo);
