@@ -219,7 +219,7 @@ namespace sellaRel.nContent
 
         protected override int UpdateObject(int loggedInUserId)
         {
-            cLogger.LogBLAction(school_id.Value, loggedInUserId, "TextCategory.UpdateObject", cEnum.ActionType.Create);
+            cLogger.LogBLAction(school_id.Value, loggedInUserId, "TextCategory.UpdateObject", cEnum.ActionType.Update);
             group_id = DbProviderFactory.GetDbProvider(school_id.Value).TextCategorySave(loggedInUserId, this);
             return group_id;
         }
