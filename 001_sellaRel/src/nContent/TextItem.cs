@@ -134,6 +134,11 @@ namespace sellaRel.nContent
                 ((IDbDataProviderForText)DbProviderFactory.GetDbProvider(schoolId)).GroupTextGet(250, groupID, contextLabelId, sectionID);
 
             TextItem t = cCBO.FillType<TextItem>(reader);
+
+            if (t == null)
+            {
+                return new List<TextItem>();
+            }
            
             List<TextItem> texts = null;
             // An AlbumID above zero means the section's text lives in a media album, and the
