@@ -385,6 +385,7 @@ namespace sellaRel.nContent
             catch (Exception)
             {
                 sb.Remove(0, sb.Length);
+                throw;
             }
             return sb.ToString();
         }
@@ -463,6 +464,7 @@ namespace sellaRel.nContent
             catch (Exception)
             {
                 sb.Remove(0, sb.Length);
+                throw;
             }
             return sb.ToString();
         }
@@ -498,6 +500,7 @@ namespace sellaRel.nContent
             catch (Exception)
             {
                 sb.Remove(0, sb.Length);
+                throw;
             }
             return sb.ToString();
         }
@@ -541,6 +544,7 @@ namespace sellaRel.nContent
             catch (Exception)
             {
                 sb.Remove(0, sb.Length);
+                throw;
             }
             return sb.ToString();
         }
