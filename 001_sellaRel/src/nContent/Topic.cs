@@ -406,6 +406,7 @@ namespace sellaRel.nContent
                 catch (Exception)
                 {
                     groupXml.Remove(0, groupXml.Length);
+                    throw;
                 }
             }
             return groupXml.ToString();
@@ -487,6 +488,7 @@ namespace sellaRel.nContent
                 }
                 catch (Exception) {
                     groupXml.Remove(0, groupXml.Length);
+                    throw;
                 }
                 
             }
@@ -574,6 +576,7 @@ namespace sellaRel.nContent
                 catch (Exception)
                 {
                     sortXml.Remove(0, sortXml.Length);
+                    throw;
                 }
             }
             return sortXml.ToString();
