@@ -559,7 +559,7 @@ namespace sellaRel.nContent
                         writer.WriteStartElement("nD");
                         writer.WriteAttributeString("id", item.TriviaAnswerId.ToString());
                         writer.WriteAttributeString("ans", item.Answer.ToString());
-                        writer.WriteAttributeString("expl", item.AnswerText.ToString());                        
+                        writer.WriteAttributeString("expl", item.AnswerText);
                         writer.WriteAttributeString("correct", item.CorrectAnswer.ToString());
                         writer.WriteAttributeString("d", item.DeleteAns.ToString());
                         writer.WriteEndElement();
@@ -573,6 +573,7 @@ namespace sellaRel.nContent
             {
                 //Invalid built...
                 sb.Remove(0, sb.Length);
+                throw;
             }
             return sb.ToString();
         }
@@ -647,6 +648,7 @@ namespace sellaRel.nContent
             {
                 //Invalid built...
                 sb.Remove(0, sb.Length);
+                throw;
             }
             return sb.ToString();
         }
