@@ -338,8 +338,8 @@ namespace sellaRel.nContent
 
             using (XmlWriter writer = XmlWriter.Create(sb, settings))
             {
-                // Any exception while writing, such as one from a null AnswerText or a character
-                // CheckCharacters rejects, is swallowed here rather than passed to the caller.
+                // Any exception while writing, such as one from a character CheckCharacters
+                // rejects, clears the text and is passed to the caller.
                 try
                 {
                     writer.WriteStartDocument();
@@ -353,7 +353,7 @@ namespace sellaRel.nContent
 
                             writer.WriteAttributeString("id", answer.TriviaAnswerId.ToString());
                             writer.WriteAttributeString("ans", answer.Answer.ToString());
-                            writer.WriteAttributeString("expl", answer.AnswerText.ToString());
+                            writer.WriteAttributeString("expl", answer.AnswerText);
                             writer.WriteAttributeString("correct", answer.CorrectAnswer.ToString());
                             writer.WriteAttributeString("d", answer.DeleteAns.ToString());
 
@@ -367,6 +367,7 @@ namespace sellaRel.nContent
                 catch (Exception)
                 {
                     sb.Remove(0, sb.Length); //Reset query string to ""
+                    throw;
                 }
             }
             return sb.ToString();
@@ -478,6 +479,7 @@ namespace sellaRel.nContent
                 catch (Exception)
                 {
                     sb.Remove(0, sb.Length); //Reset query string to ""
+                    throw;
                 }
             }
             return sb.ToString();
