@@ -100,7 +100,7 @@ namespace sellaRel.nContent
             }
             set
             {
-                if (_largewidth == 0)
+                if (value == 0)
                 {
                     _largewidth = null;
                 }
@@ -130,7 +130,7 @@ namespace sellaRel.nContent
             }
             set
             {
-                if (_largeheight == 0)
+                if (value == 0)
                 {
                     _largeheight = null;
                 }
