@@ -210,7 +210,8 @@ namespace sellaRel.nContent
             }
             // Delete the object
 
-            IDataReader reader = DbProviderFactory.GetDbProvider(school_id.Value).VideoCategoryDelete(loggedInUserId, group_id);
+            using (IDataReader reader = DbProviderFactory.GetDbProvider(school_id.Value).VideoCategoryDelete(loggedInUserId, group_id))
+            {
             string ftpimagePhysPath = System.Configuration.ConfigurationManager.AppSettings["ftpimagesPhysicalPath"] + school_id.Value.ToString() + "\\video\\";
             while (reader.Read())
             {
@@ -219,6 +220,7 @@ namespace sellaRel.nContent
                 if (reader["thumb_filename"] != null)
                     DeleteExistingFile(ftpimagePhysPath + reader["thumb_filename"]);
 
+            }
             }
             return group_id;
         }
