@@ -144,6 +144,7 @@ namespace sellaRel.nContent
             // subfolder. No separator is added after the setting, so it must end with one.
             // Example: a setting ending in images\ and school 42 give images\42\video\.
             string serverPath = ConfigurationManager.AppSettings["ftpimagesPhysicalPath"] + school_id.Value.ToString() + "\\video\\";
+            using (outputFileReader)
             while (outputFileReader.Read())
             {
                 // A database null reads as DBNull rather than null and passes this check. Joined
