@@ -145,7 +145,7 @@ namespace sellaRel.nContent
                     xmlw.WriteAttributeString("context_value", ContextValue.ToString());
                     xmlw.WriteAttributeString("selected", "1");
                     xmlw.WriteAttributeString("primary_ind", "1");
-                    xmlw.WriteAttributeString("pub_date", DateTime.Now.ToLongTimeString());
+                    xmlw.WriteAttributeString("pub_date", DateTime.Now.ToString("s"));
                     xmlw.WriteAttributeString("exp_date", "");
                     xmlw.WriteAttributeString("sort_order", this.SortOrder.ToString());
 
@@ -158,6 +158,7 @@ namespace sellaRel.nContent
                 catch (Exception)
                 {
                     strbXml.Remove(0, strbXml.Length);
+                    throw;
                 }
             }
 
