@@ -132,9 +132,9 @@ namespace sellaRel.nContent
                         // always empty.
                         writer.WriteAttributeString("selected", "1");
                         writer.WriteAttributeString("primary_ind", "1");
-                        // Only the current local time of day is written here, formatted by the
-                        // current culture.
-                        writer.WriteAttributeString("pub_date", DateTime.Now.ToLongTimeString());
+                        // The current local date and time is written here in the culture-independent
+                        // sortable form.
+                        writer.WriteAttributeString("pub_date", DateTime.Now.ToString("s"));
                         writer.WriteAttributeString("exp_date", "");
                         writer.WriteAttributeString("sort_order", this.SortOrder.ToString());
                         writer.WriteEndElement();
@@ -145,9 +145,10 @@ namespace sellaRel.nContent
                     }
                     catch (Exception)
                     {
-                        // Any failure while writing discards partial output, so WidgetSave
-                        // receives an empty string rather than a truncated fragment.
+                        // Any failure while writing discards partial output and is passed on,
+                        // so WidgetSave never runs with an empty or truncated fragment.
                         sb.Remove(0, sb.Length);
+                        throw;
                     }
                 }
             }
@@ -184,6 +185,7 @@ namespace sellaRel.nContent
                     catch (Exception)
                     {
                         sb.Remove(0, sb.Length);
+                        throw;
                     }
                 }
             }
