@@ -455,7 +455,7 @@ namespace sellaRel.nContent
             }
             else
             {
-                if (this.icon != null)
+                if (this.icon == null)
                 {
                     newIconName = string.Empty;
                 }
