@@ -140,6 +140,8 @@ namespace sellaRel.nDataDirect
                         throw new cBLAuthorizationException("Invalid Access");
                     }
                 }
+
+                throw;
             }
 
             return dataDirectResult;
@@ -185,6 +187,8 @@ namespace sellaRel.nDataDirect
                         throw new cBLAuthorizationException("Invalid Access");
                     }
                 }
+
+                throw;
             }
 
             return dataDirectResultList;
