@@ -3,8 +3,7 @@
  * column names, optionally renamed. GetValidColumns first works out which reader columns to keep
  * and what to call them, and GetFromReader then copies one row's values under those names. Get
  * returns only the first row, while GetList returns every row. A SQL error numbered 80001 becomes
- * an authorization exception; other SQL errors are caught without rethrowing, so the caller
- * receives an empty result or list.
+ * an authorization exception; other SQL errors are rethrown to the caller.
  */
 using System;
 using System.Data;
@@ -141,6 +140,7 @@ namespace sellaRel.nDataDirect
                 {
                     throw new cBLAuthorizationException("Invalid Access");
                 }
+                throw;
             }
             return result;
         }
@@ -171,6 +171,7 @@ namespace sellaRel.nDataDirect
                 {
                     throw new cBLAuthorizationException("Invalid Access");
                 }
+                throw;
             }
             return results;
         }
