@@ -994,6 +994,7 @@ namespace sellaRel.nDirectory
                     {
                         int preferredOrdinal = dr.GetOrdinal("preferred_ind");
                         bool preferred;
+                        currentUserID = 0;
                         while (dr.Read())
                         {
                             if (userRanks.ContainsKey(Convert.ToInt32(dr["user_id"])))
@@ -1302,7 +1303,7 @@ namespace sellaRel.nDirectory
                     string first = string.Empty;
                     string second = string.Empty;
 
-                    if (_useMaiden && x.GetType().GetProperty("MaidenName").GetValue(x, null) != null)
+                    if (_useMaiden && column == SortColumns.LastName && x.GetType().GetProperty("MaidenName").GetValue(x, null) != null)
                     {
                         first = x.GetType().GetProperty("MaidenName").GetValue(x, null).ToString();
                     }
@@ -1311,7 +1312,7 @@ namespace sellaRel.nDirectory
                         first = x.GetType().GetProperty(column.ToString()).GetValue(x, null).ToString();
                     }
 
-                    if (_useMaiden && y.GetType().GetProperty("MaidenName").GetValue(y, null) != null)
+                    if (_useMaiden && column == SortColumns.LastName && y.GetType().GetProperty("MaidenName").GetValue(y, null) != null)
                     {
                         second = y.GetType().GetProperty("MaidenName").GetValue(y, null).ToString();
                     }
