@@ -1121,8 +1121,8 @@ namespace sellaRel.nDirectory {
         static public List<DirectoryResults> GetFamilyResultsList(IDataReader dr, ref Dictionary<string, DirectoryResults> level1ParentList, ref Dictionary<string, DirectoryResults> level2ParentList, Directory.GroupByOptions groupBy)
 		{
 			// Set on every kept row of the first pass, so that pass leaves it holding the last
-			// kept user id. The second pass then compares each row against it to find the first
-			// row of each user.
+			// kept user id. The second pass starts it again at 0 and compares each row against it
+			// to find the first row of each user.
 			int oldUserID = 0;
 			// User id of the most recent A-ranked row; the B and C rows that follow are credited
 			// to this family.
@@ -1221,6 +1221,7 @@ namespace sellaRel.nDirectory {
                     {
                         int indOrdinal = dr.GetOrdinal("preferred_ind");
                         bool preferred;
+                        oldUserID = 0;
 
                         while (dr.Read())
                         {
