@@ -309,7 +309,7 @@ namespace sellaRel.nDirectory
                     // looks like 12_value
                     if(facet.IndexOf("_", StringComparison.Ordinal) > 0)
 					{
-						indexID_Value = facet.Split(seperator);
+						indexID_Value = facet.Split(seperator, 2);
 
 						//we need to exclude the one the user is updating (exluding the value)
 						// tie search by passing in the facet index id (path is relative)
