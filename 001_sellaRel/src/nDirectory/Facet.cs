@@ -220,7 +220,7 @@ namespace sellaRel.nDirectory
                         // fails, even when earlier entries were valid.
                         if (xs.IndexOf("_", StringComparison.Ordinal) > 0)
                         {
-                            selFacet = xs.Split('_');
+                            selFacet = xs.Split(new[] { '_' }, 2);
                             // This is an ordinal text compare against the invariant-culture form
                             // of excludeId, so "03_x" is not treated as index 3.
                             if (selFacet[0] != excludeId.ToString(CultureInfo.InvariantCulture))
