@@ -424,6 +424,16 @@ namespace sellaRel.nEEConnect
                 writer.WriteEndElement();
 
                 writer.WriteStartElement("param");
+                writer.WriteAttributeString("param_id", EEConnectParameters.EEApiVendorID.ToString("D"));
+                writer.WriteAttributeString("param_data", ApiVendorId);
+                writer.WriteEndElement();
+
+                writer.WriteStartElement("param");
+                writer.WriteAttributeString("param_id", EEConnectParameters.EEApiVendorKey.ToString("D"));
+                writer.WriteAttributeString("param_data", ApiVendorKey);
+                writer.WriteEndElement();
+
+                writer.WriteStartElement("param");
                 writer.WriteAttributeString("param_id", EEConnectParameters.EESyncUsers.ToString("D"));
                 if (SyncUsers)
                     writer.WriteAttributeString("param_data", "1");
