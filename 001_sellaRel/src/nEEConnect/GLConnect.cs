@@ -339,6 +339,11 @@ namespace sellaRel.nEEConnect
 
                 GL_FinancialDeposit deposit = result.Deposits.FirstOrDefault();
 
+                if (deposit == null)
+                {
+                    return null;
+                }
+
                 if (!string.IsNullOrEmpty(deposit.Message))
                 {
                     throw new ApplicationException(deposit.Message);
