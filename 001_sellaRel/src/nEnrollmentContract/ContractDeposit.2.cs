@@ -106,7 +106,7 @@ namespace sellaRel.nEnrollmentContract
                         {
                             xmlWriter.WriteAttributeString("id", deposit.DepositId.Value.ToString(CultureInfo.InvariantCulture));
                         }
-                        xmlWriter.WriteAttributeString("amt", deposit.DepositAmount.ToString());
+                        xmlWriter.WriteAttributeString("amt", deposit.DepositAmount.Value.ToString(CultureInfo.InvariantCulture));
                         xmlWriter.WriteAttributeString("grade", deposit.GradeId.ToString());
                         xmlWriter.WriteEndElement();
                     }
