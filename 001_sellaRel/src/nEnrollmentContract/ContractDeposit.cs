@@ -85,7 +85,8 @@ namespace sellaRel.nEnrollmentContract {
 										CultureInfo.InvariantCulture));
 							writer.WriteAttributeString(
 								"amt",
-								deposit.DepositAmount.ToString());
+								deposit.DepositAmount.Value.ToString(
+									CultureInfo.InvariantCulture));
 							writer.WriteAttributeString(
 								"grade",
 								deposit.GradeId.ToString());
