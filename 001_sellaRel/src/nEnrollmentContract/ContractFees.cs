@@ -158,7 +158,7 @@ namespace sellaRel.nEnrollmentContract {
 
 		protected override int UpdateObject(int loggedInUserId) {
 			this.GradesXML = ContractGrade.GenerateGradesXml(
-								this.Grades);
+								this.Grades ?? new List<ContractGrade>());
 			// Works the same as create: one provider save serves both cases, and its returned id
 			// replaces FeeId.
 			this.FeeId = ((IDbDataProviderForEnrollmentContract)DbProviderFactory
