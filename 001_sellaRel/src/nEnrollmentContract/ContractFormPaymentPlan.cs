@@ -90,7 +90,7 @@ namespace sellaRel.nEnrollmentContract
           {
             formPlan.PaymentPlan = new sellaRel.nFinancials.PaymentPlan() 
             {
-              PaymentPlanHeaderId = (int) formPlan.PaymentPlanHeaderId
+              PaymentPlanHeaderId = formPlan.PaymentPlanHeaderId.GetValueOrDefault()
             };
           }
           else
