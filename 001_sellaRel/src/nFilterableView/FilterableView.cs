@@ -330,6 +330,11 @@ namespace sellaRel.nFilterableView
                     index = (CurrentPage - 1) * PageSize;
                 }
 
+                if (index >= resultList.Count)
+                {
+                    index = ((resultList.Count - 1) / PageSize) * PageSize;
+                }
+
                 //don't allow index/count to exceed current range
                 if (index + count > resultList.Count - 1)
                 {
