@@ -145,7 +145,7 @@ namespace sellaRel.nFilterableView.nConduct
                     PropertyName = "AuthorName",
                     Width = 172,
                     DisplayLink = true,
-                    SortColumn = "StudentName",
+                    SortColumn = "AuthorName",
                     Description = "Who reported the infraction"
                 },
                 new ViewColumn
