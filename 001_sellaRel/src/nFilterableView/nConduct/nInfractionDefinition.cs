@@ -133,7 +133,7 @@ namespace sellaRel.nFilterableView.nConduct
                     PropertyName = "AuthorName",
                     Width = 172,
                     DisplayLink = true,
-                    SortColumn = "StudentName",
+                    SortColumn = "AuthorName",
                     Description = "Who reported the infraction"
                 },
                 new ViewColumn()
@@ -219,7 +219,7 @@ namespace sellaRel.nFilterableView.nConduct
                 {
                     Category = "Infraction",
                     FilterLabel = "Infraction Type",
-                    Column = Columns.FirstOrDefault(c => c.DisplayName == "Infraction Id"),
+                    Column = Columns.FirstOrDefault(c => c.DisplayName == "Infraction Type"),
                     FilterOn = "infraction_id",
                     Selected = true
                 }
