@@ -218,21 +218,21 @@ namespace sellaRel.nFilterableView.nFilter
                     }
                     else if(CurrencyValue1 != null)
                     {
-                        // Only the lower amount was given, so rows at or below it are kept, using
+                        // Only the lower amount was given, so rows below it are kept, using
                         // parameter 1.
                         addParameters = true;
-                        filterStatement = filterColumn + " <= @" + filterColumn + "1";
-                        SummaryText += " is less than or equal to " + ((decimal)CurrencyValue1.Value).ToString("C");
+                        filterStatement = filterColumn + " < @" + filterColumn + "1";
+                        SummaryText += " is less than " + ((decimal)CurrencyValue1.Value).ToString("C");
                     }
                     else if(CurrencyValue2 != null)
                     {
-                        // Only the upper amount was given, so rows at or above it are kept, using
+                        // Only the upper amount was given, so rows above it are kept, using
                         // parameter 2 alone.
                         addParameters = true;
                         addParameter1 = false;
                         addParameter2 = true;
-                        filterStatement = filterColumn + " >= @" +filterColumn +"2";
-                        SummaryText += " is greater than or equal to " +((decimal)CurrencyValue2.Value).ToString("C");
+                        filterStatement = filterColumn + " > @" +filterColumn +"2";
+                        SummaryText += " is greater than " +((decimal)CurrencyValue2.Value).ToString("C");
                     }
 
                     break;
