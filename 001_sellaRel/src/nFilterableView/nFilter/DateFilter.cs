@@ -3,7 +3,7 @@
  * parameters and a readable summary. PopulateValues lists every DateOptions member keyed by its
  * integer value. GetFilterQuery reads SelectedOption, plus IntegerValue1 for a day count or
  * DateValue1 and DateValue2 for a range, and works out a start and end date. It then stretches the
- * end to the last second of its day and appends the two Date parameters to the caller's list.
+ * end to the last second of its day and appends the two DateTime parameters to the caller's list.
  * School-year bounds come from the current school year for the given school and viewer.
  */
 using System;
@@ -106,7 +106,7 @@ namespace sellaRel.nFilterableView.nFilter
             bool addParameters = true;
             string filterStatement = string.Empty;
             // Both bounds start at DateTime.MinValue; in the Range case with missing dates they
-            // keep that value, and it is what the summary prints.
+            // keep that value, and no condition or summary is produced.
             DateTime? filterStartDate = new DateTime?(DateTime.MinValue);
             DateTime? filterEndDate = new DateTime?(DateTime.MinValue);
             SqlParameter sqlParameter;
@@ -208,18 +208,20 @@ namespace sellaRel.nFilterableView.nFilter
                     else //no dates are checked with verify, so just include all records.
                     {
                         addParameters = false;
+                        SummaryText = string.Empty;
                     }
 
-                    // The summary is appended in both branches; when the dates were missing, it
-                    // prints the initial DateTime.MinValue bounds.
-                    SummaryText += " is between " + filterStartDate.Value.ToShortDateString() + " and " + filterEndDate.Value.ToShortDateString();
+                    // The summary is appended only when both dates were given.
+                    if (addParameters)
+                        SummaryText += " is between " + filterStartDate.Value.ToShortDateString() + " and " + filterEndDate.Value.ToShortDateString();
 
                     break;
                 case DateOptions.ShowAll:
-                    // ShowAll clears the bounds and the summary but leaves addParameters true, so
-                    // the between condition is still produced with both parameters set to null.
+                    // ShowAll clears the bounds and the summary and sets addParameters to false, so
+                    // no between condition is produced and all records are included.
                     filterStartDate = null;
                     filterEndDate = null;
+                    addParameters = false;
 
                     SummaryText = string.Empty;
                     break;
@@ -238,10 +240,10 @@ namespace sellaRel.nFilterableView.nFilter
                 // names written into the condition.
                 filterStatement = filterColumn + " between @" + filterColumn + "1 and " + "@" + filterColumn + "2";
 
-                sqlParameter = new SqlParameter("@" + filterColumn + "1", System.Data.SqlDbType.Date);
+                sqlParameter = new SqlParameter("@" + filterColumn + "1", System.Data.SqlDbType.DateTime);
                 sqlParameter.Value = filterStartDate;
                 parameters.Add(sqlParameter);
-                sqlParameter = new SqlParameter("@" + filterColumn + "2", System.Data.SqlDbType.Date);
+                sqlParameter = new SqlParameter("@" + filterColumn + "2", System.Data.SqlDbType.DateTime);
                 sqlParameter.Value = filterEndDate;
                 parameters.Add(sqlParameter);
             }
