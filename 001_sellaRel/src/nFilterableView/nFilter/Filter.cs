@@ -285,6 +285,8 @@ namespace sellaRel.nFilterableView.nFilter
                 DateValue2 = copy.DateValue2;
                 TextValue1 = copy.TextValue1;
                 TextValue2 = copy.TextValue2;
+                CurrencyValue1 = copy.CurrencyValue1;
+                CurrencyValue2 = copy.CurrencyValue2;
                 SelectedValuesList = copy.SelectedValuesList;
                 if (!string.IsNullOrEmpty(SelectedValuesList))
                 {
