@@ -78,7 +78,7 @@ namespace sellaRel.nFilterableView.nFilter
                         break;
                     case MultiSelectOptions.DoesNotHaveAny:
                         // The reverse test: empty text or null counts as having none.
-                        ret = filterColumn + " = '' or " + filterColumn + " is null";
+                        ret = "(" + filterColumn + " = '' or " + filterColumn + " is null)";
                         break;
                     case MultiSelectOptions.HasTheseSpecificOnes:
                     // The specific-ones choice and any unknown key produce no condition, and the
