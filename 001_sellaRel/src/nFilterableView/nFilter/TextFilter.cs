@@ -75,7 +75,7 @@ namespace sellaRel.nFilterableView.nFilter
                 }
                 whereClause.Append(")");
 
-                finalWhereClause = whereClause.ToString();
+                finalWhereClause = count >= 0 ? whereClause.ToString() : string.Empty;
 
                 // Column must not be null here; entries are joined with or, e.g. Name contains flu
                 // or cold.
