@@ -263,7 +263,7 @@ namespace sellaRel.nFinancials
             }
 
             var check = new List<DateTime>();
-            check.AddRange(Enumerable.Range(0, (End.Value.AddDays(1) - Begin.Value).Days).Select(offset => Begin.Value.AddDays(offset)));
+            check.AddRange(Enumerable.Range(0, (End.Value.Date.AddDays(1) - Begin.Value.Date).Days).Select(offset => Begin.Value.Date.AddDays(offset)));
             // Except keeps only the days in the range that no period covers. Overlapping periods
             // and days outside the range do not raise this error.
             var missing = Enumerable.Except(check, days).ToList();
