@@ -379,9 +379,9 @@ namespace sellaRel.nFinancials
 
 					// The first monthly slot falls in the post date's year. If the post date is
 					// already past that day, the start moves to the same day one year later. A day
-					// that does not exist in the starting month makes the DateTime constructor
-					// throw ArgumentOutOfRangeException.
-					DateTime             postingStartDate   = new DateTime(postDate.Year, (int)biPostSetting.StartingMonth.Value, (int)biPostSetting.DayOfMonth.Value);
+					// that does not exist in the starting month is moved to that month's last day.
+					int                  startDay           = Math.Min((int)biPostSetting.DayOfMonth.Value, DateTime.DaysInMonth(postDate.Year, (int)biPostSetting.StartingMonth.Value));
+					DateTime             postingStartDate   = new DateTime(postDate.Year, (int)biPostSetting.StartingMonth.Value, startDay);
 
 					if(postDate > postingStartDate) 	//we need to make the posting start date next year
 						postingStartDate = postingStartDate.AddYears(1);
@@ -481,7 +481,8 @@ namespace sellaRel.nFinancials
 		/// Rebuilds the defaults for the old amount. If the user's lines differ from them in count,
 		/// account or amount, those lines are returned untouched, preserving manual edits. If they
 		/// match, the single debit line takes the new total and the credit lines are re-split by
-		/// the multipliers that CompareDistributionLists copied onto them.
+		/// the multipliers that CompareDistributionLists copied onto them. Annual defaults, which
+		/// carry monthly lines, are instead rebuilt for the new total.
 		/// </summary>
 		internal static List<Distribution> RedistributeChargeDistributions(int loggedInUserId, Charge previousCharge,
 																						DistributionUpdateInfo modifiedTransInfo)
@@ -490,6 +491,14 @@ namespace sellaRel.nFinancials
 
 			if(!CompareDistributionLists(defaultDists, modifiedTransInfo.Distributions))
 				return modifiedTransInfo.Distributions;
+
+			// Annual defaults carry several debit lines or several post dates, so they are rebuilt
+			// for the new total.
+			if(defaultDists.Count(d => d.DebitAmount.HasValue) > 1 || defaultDists.Select(d => d.PostDate).Distinct().Count() > 1)
+			{
+				previousCharge.BaseAmount = modifiedTransInfo.Amount.Value;
+				return CreateChargeDistributions(loggedInUserId, previousCharge);
+			}
 
 			// Charge defaults carry one debit line, the AR summary line, so the first debit line
 			// found is the one that takes the new total.
