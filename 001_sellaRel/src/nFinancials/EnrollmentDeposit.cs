@@ -85,9 +85,9 @@ namespace sellaRel.nFinancials
                     return Dates.ToXml("dates", delegate(XmlWriter writer, EnrollmentDepositDate item)
                     {
                         writer.WriteAttributeString("date", item.Date.ToSortableDateString());
-                        // Decimal ToString() with no arguments formats with the current culture,
-                        // so the decimal separator depends on the thread's culture.
-                        writer.WriteAttributeString("amount", item.Amount.ToString());
+                        // Decimal is formatted with the invariant culture, so the decimal
+                        // separator does not depend on the thread's culture.
+                        writer.WriteAttributeString("amount", item.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     });
                 }
                 else
