@@ -184,9 +184,9 @@ namespace sellaRel.nFinancials.Import
 
         private string[] SplitPastedRow(string row)
         {
-            // Empty entries are kept, so two separators in a row give an empty column. Spaces also
+            // Empty entries are dropped, so two separators in a row give no empty column. Spaces also
             // separate, so a name containing a space spans two columns.
-            return row.Split(new[] { "\t", ",", " " }, StringSplitOptions.None);
+            return row.Split(new[] { "\t", ",", " " }, StringSplitOptions.RemoveEmptyEntries);
         }
 
         private StudentNameImportItem GetStudentNameRow(string[] columns)
