@@ -98,7 +98,7 @@ namespace sellaRel.nFinancials.Import
         private string _fee;
         private string _amount;
         [DataMember]
-        [DALColumn("due_ date")]
+        [DALColumn("due_date")]
         public string DueDate
         {
             get { return _dueDate; }
