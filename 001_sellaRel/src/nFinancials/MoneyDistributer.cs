@@ -42,7 +42,7 @@ namespace sellaRel.nFinancials
             {
                 // Each new share is the item's fraction of the old total applied to the new
                 // amount. Old amounts of 1, 1 and 1 scaled to 1.00 give 0.33 each, one cent short.
-                item.Amount = Math.Truncate((decimal)item.Amount / originalTotal * amount * 100) / 100;
+                item.Amount = originalTotal == 0 ? Math.Truncate(amount / sortedList.Length * 100) / 100 : Math.Truncate((decimal)item.Amount / originalTotal * amount * 100) / 100;
             }
             DistributeRemainders(amount, sortedList);
         }
