@@ -114,7 +114,7 @@ namespace sellaRel.nFinancials
 
                         if (item.Multiplier != null)
                         {
-                            writer.WriteAttributeString("multiplier", item.Multiplier.Value.ToString());
+                            writer.WriteAttributeString("multiplier", item.Multiplier.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
                         }
 
                         // Each header becomes a child billingItemHeader element under its
