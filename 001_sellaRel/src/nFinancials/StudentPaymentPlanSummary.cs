@@ -59,7 +59,7 @@ namespace sellaRel.nFinancials
         [DataMember]
         public decimal? AmountPaid { get; set; }
         [DataMember]
-        public decimal? PlanBalance { get { return PlanAmount == null || AmountPaid == null ? null : (decimal?)PlanAmount.Value - AmountPaid.Value; } }
+        public decimal? PlanBalance { get { return PlanAmount == null || AmountPaid == null ? null : (decimal?)PlanAmount.Value - AmountPaid.Value; } private set { } }
         [DataMember]
         public decimal? NextPaymentAmount { get; set; }
         [DataMember]
