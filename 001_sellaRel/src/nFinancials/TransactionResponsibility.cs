@@ -5,6 +5,7 @@
  * on derived types does not carry through.
  */
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
 using quateBex;
@@ -46,7 +47,7 @@ namespace sellaRel.nFinancials
                     // an amount carries just its user_id.
                     if (item.Amount.HasValue)
                     {
-                        writer.WriteAttributeString("amount", item.Amount.ToString());
+                        writer.WriteAttributeString("amount", item.Amount.Value.ToString(CultureInfo.InvariantCulture));
                     }
                 });
             }
