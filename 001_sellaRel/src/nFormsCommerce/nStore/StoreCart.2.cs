@@ -514,7 +514,7 @@ namespace sellaRel.nFormsCommerce.nStore
             {
                 var qty = item.Attributes.GetNamedItem("qty").Value;
                 int n = 0;
-                if (!int.TryParse(qty, out n) || n < 0)
+                if (!int.TryParse(qty, out n) || n <= 0)
                 {
                     return false;
                 }
