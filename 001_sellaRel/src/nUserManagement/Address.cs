@@ -982,7 +982,7 @@ namespace sellaRel.nUserManagement
 
 		private static void CheckDeleteOrShareAccessSecurity(int userId, int editUserId, int schoolId, int addressTypeId, DeleteMode deleteMode)
 		{
-			if (deleteMode == DeleteMode.RemoveForAllUsers)
+			if (deleteMode == DeleteMode.RemoveForAllUsers && editUserId < 1)
 				editUserId = userId;
 
 			if (userId == 100045)
