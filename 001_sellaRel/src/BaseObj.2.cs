@@ -322,6 +322,10 @@ namespace sellaRel
                                             {
                                                 FieldsToNull.Add(bKeyValue.Key.FieldsToNull[j].Replace(dataMemberAttrib[0].Name, dalColumnAttribs[0].ColumnName));
                                             }
+                                            else
+                                            {
+                                                FieldsToNull.Add(bKeyValue.Key.FieldsToNull[j].Replace(pInfo.Name, dalColumnAttribs[0].ColumnName));
+                                            }
                                         }
                                     }
                                     else
