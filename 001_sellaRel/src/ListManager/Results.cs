@@ -65,7 +65,8 @@ namespace sellaRel.ListManager
                     return null;
                 }
 
-                rdr.Read();
+                if (!rdr.Read())
+                    return null;
                 StringBuilder sb = new StringBuilder();
                 // A stored text containing [Last Name] gets " order by [Last Name] " and then the
                 // option clause; text without that column gets only the option clause. T-SQL
