@@ -179,7 +179,7 @@ namespace sellaRel {
 							if (Information.IsNumeric(propValue)) {
 								objPropertyInfo.SetValue(objObject, Enum.ToObject(underlyingType, Convert.ToInt32(propValue)), null);
 							} else {
-								objPropertyInfo.SetValue(objObject, Enum.ToObject(underlyingType, propValue), null);
+								objPropertyInfo.SetValue(objObject, propValue is string ? Enum.Parse(underlyingType, (string)propValue) : Enum.ToObject(underlyingType, propValue), null);
 							}
 						} else {
 							// Properties of type other than Enums:
