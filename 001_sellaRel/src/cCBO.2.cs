@@ -677,7 +677,7 @@ namespace sellaRel
                                 subinfoProp.ObjProperties, subinfoProp.DatareaderOrdinals);
                             objList.Add(o);
                         }
-                    } while (dr.Read());
+                    } while (ManageDataReader && dr.Read());
 
                     // final binding of all found lists
                     foreach (KeyValuePair<ObjectInfo, IList> pair in ListBinding)
@@ -690,8 +690,7 @@ namespace sellaRel
             }
             finally
             {
-                // When the caller manages the reader it stays open and positioned after the last
-                // row.
+                // When the caller manages the reader it stays open and on the row it was on.
                 if (ManageDataReader)
                 {
                     if (dr != null)
