@@ -401,16 +401,10 @@ namespace sellaRel
                             continue;
                         }
                         // Example: with properties name, address.line1 and address.city at the top
-                        // level, name is written as an attribute, address.line1 opens <address>
-                        // and the recursive call writes line1 and city inside it, and address.city
-                        // is then skipped because address is already in writtenOut.
+                        // level, name is written as an attribute, address.line1 notes <address>
+                        // for after the loop, and address.city is then skipped because address is
+                        // already in writtenOut.
                         writtenOut.Add(subChild);
-                        // XmlWriter accepts attributes on an element only before its first child
-                        // element, so properties written as attributes at this level have to come
-                        // before the first sub element property in the property order.
-                        writer.WriteStartElement(subChild);
-                        ConvertPropertiesToAttributes(bllObject, writer, objProperties, subChild, fieldToExclude, handleGenericLists);
-                        writer.WriteEndElement();
                         continue;
                     }
                 }
@@ -434,6 +428,15 @@ namespace sellaRel
 
                 //write attribute
                 WriteAttribute(localSubPath, bllObject, pInfo, writer, null);
+            }
+
+            // XmlWriter accepts attributes on an element only before its first child element, so
+            // the sub elements, where the recursive call writes line1 and city, come last.
+            foreach (string subElement in writtenOut)
+            {
+                writer.WriteStartElement(subElement);
+                ConvertPropertiesToAttributes(bllObject, writer, objProperties, subElement, fieldToExclude, handleGenericLists);
+                writer.WriteEndElement();
             }
 
             //don't go any farther in element creation, the "recursion" is done
