@@ -4,6 +4,7 @@ using sellaRel.nAuthorization;
 using sellaRel.nBlExceptions;
 using sellaRel.nP3Engine;
 using sellaRel.nSecurity;
+using sellaRel.nVendor;
 using Xunit;
 
 namespace sellaRel.Tests
@@ -66,6 +67,15 @@ namespace sellaRel.Tests
 
             Assert.Equal(progress, tabs["Progress"]);
             Assert.True(tabs["Contact Card"]);
+        }
+
+        // A search filter may hold any numeric value, not only an int.
+        [Fact]
+        public void VendorStatsAreSearchedWithALongFilterValue()
+        {
+            var fields = new RepoFilterFieldCollection { new RepoFilterField { FieldName = "user_id", Datatype = "bigint", Value = 10155L } };
+
+            Assert.Null(VendorObjectStats.IntgVendorObjStats(Host.SchoolId, Host.UserId, cEnum.IntgVendor.InfoTrac, cEnum.IntgIntegrationType.SchoolSSO, cEnum.eType.Building, fields));
         }
     }
 }
