@@ -3,6 +3,7 @@ using System.Linq;
 using sellaRel.nBackgroundJobs;
 using sellaRel.nGoogleApi;
 using sellaRel.nUserFile;
+using sellaRel.ListManager;
 using Xunit;
 
 namespace sellaRel.Tests
@@ -71,6 +72,12 @@ namespace sellaRel.Tests
         public void FileSizesShowInTheLargestUnitThatFits(long bytes, string shown)
         {
             Assert.Equal(shown, UserFile.FormatKilobytes(bytes));
+        }
+
+        [Fact]
+        public void ResultsOfAListThatIsNotSavedAreNull()
+        {
+            Assert.Null(Results.ResultsGet(Host.SchoolId, Host.UserId, 10191));
         }
     }
 }
