@@ -185,6 +185,9 @@ namespace sellaRel.nAcademics
             
             Assessment assessment = cCBO.FillType<Assessment>(DbProviderFactory.GetDbProvider(schoolId).AssessmentGet(assessmentId,userId, assignmentIndexId));
 
+            if (assessment == null)
+                return null;
+
             populateQuestions(assessment,includeCorrectAnswers);
 
             // The raw XML still holds every correct and possible attribute whatever
@@ -472,7 +475,10 @@ namespace sellaRel.nAcademics
             Assessment ass = null;
             reader = DbProviderFactory.GetDbProvider(schoolId).AssessmentGet(assessmentId);
             ass = cCBO.FillType<Assessment>(reader);
-            Assessment.populateQuestions(ass, includeCorrectAnswers);
+            if (ass != null)
+            {
+                Assessment.populateQuestions(ass, includeCorrectAnswers);
+            }
             return ass;
         }
     }
