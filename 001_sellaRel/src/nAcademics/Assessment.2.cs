@@ -209,7 +209,7 @@ namespace sellaRel.nAcademics
                             newQuestion.Answers = new List<AssessmentAnswer>();
                         }
                     }
-                    if (reader.Name == "answer" && reader.NodeType == XmlNodeType.Element && reader.AttributeCount > 0)
+                    if (reader.Name == "answer" && reader.NodeType == XmlNodeType.Element && reader.AttributeCount > 0 && newQuestion.Answers != null)
                     {
                         newAnswer = new AssessmentAnswer();
                         newAnswer.Description = reader.GetAttribute("desc");
