@@ -130,7 +130,7 @@ namespace sellaRel.nAdmissionsChecklist
                 // match the steps at this point.
                 provider.AdmChecklistStepItemSortSave(this);
             }
-            return ChecklistId.Value;
+            return ChecklistId.GetValueOrDefault();
         }
 
         /// <summary>
