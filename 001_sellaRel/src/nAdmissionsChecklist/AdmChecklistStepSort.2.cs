@@ -92,7 +92,7 @@ namespace sellaRel.nAdmissionsChecklist
 
             w.WriteStartDocument();
             w.WriteStartElement("steps");
-            foreach (AdmChecklistStep step in this.ChecklistSteps)
+            foreach (AdmChecklistStep step in this.ChecklistSteps ?? new List<AdmChecklistStep>())
             {
                 stepSort += 10;
                 w.WriteStartElement("step");
