@@ -70,5 +70,39 @@ namespace sellaRel.Tests
             Assert.Equal(listed.ScheduleSetId, read.ScheduleSetId);
             Assert.Equal(5, read.MaxDay);
         }
+
+        // A question turned from multiple choice into an essay keeps its answer list; the quiz still loads, and an id with no row gives null.
+        [Fact]
+        public void AssessmentLoadsAnEssayQuestionThatKeptItsAnswers()
+        {
+            var quiz = new Assessment { school_id = Host.SchoolId, AssessmentDescription = "Quiz 10431", Questions = new List<AssessmentQuestion> {
+                new AssessmentQuestion { QuestionTypeId = 1, Description = "Explain", SortOrder = 1, Answers = new List<AssessmentAnswer> { new AssessmentAnswer { Description = "old option", SortOrder = 1 } } },
+                new AssessmentQuestion { QuestionTypeId = 3, Description = "Pick", SortOrder = 2, Answers = new List<AssessmentAnswer> { new AssessmentAnswer { Description = "A", SortOrder = 1, IsCorrect = true } } } } };
+            quiz.NotLoadedFromDb();
+            int id = quiz.Create(Host.UserId);
+
+            var read = Assessment.AssessmentGet(Host.SchoolId, id, true, false);
+            Assert.Equal(new[] { "Explain", "Pick" }, read.Questions.Select(q => q.Description));
+            Assert.Equal("A", Assert.Single(read.Questions[1].Answers).Description);
+            Assert.Null(Assessment.AssessmentGet(Host.SchoolId, 10439, true, false));
+        }
+
+        [Fact]
+        public void SubmissionsSortByLastSubmitDateInTimeOrder()
+        {
+            var list = new List<AssignmentSubmission> {
+                new AssignmentSubmission { StudentName = "Adams", LastSubmitDate = new DateTime(2025, 1, 6) },
+                new AssignmentSubmission { StudentName = "Baker", LastSubmitDate = new DateTime(2024, 12, 9) } };
+
+            list.Sort(new AssignmentSubmission.SubmissionComparer(AssignmentSubmission.SortColumns.LastSubmitDate, AssignmentSubmission.SortType.ASC));
+            Assert.Equal(new[] { "Baker", "Adams" }, list.Select(x => x.StudentName));
+        }
+
+        [Fact]
+        public void OfferSectionWithoutTeachersOrStudentsIsSaved()
+        {
+            var sections = new List<OfferSection> { new OfferSection { SectionId = 10441, SectionIdentifier = "A" } };
+            OfferSection.OfferSectionSave(Host.SchoolId, 1, 10440, 0, sections, Host.UserId, true);
+        }
     }
 }
