@@ -566,7 +566,7 @@ namespace sellaRel.nAdmissions
                 if(!string.IsNullOrEmpty(AttachmentFile.AttachmentRemove))
                 {
 					AttachmentFile.AttachmentRemove = Path.GetFileName(AttachmentFile.AttachmentRemove);
-					if(!AttachmentFile.AttachmentRemove.Contains(FinaidId.ToString()))
+					if(!AttachmentFile.AttachmentRemove.StartsWith(FinaidId.ToString() + "_", StringComparison.Ordinal))
 					{
 						AttachmentFile.AttachmentRemove = FinaidId.ToString() + "_" + AttachmentFile.AttachmentRemove;
 					}
