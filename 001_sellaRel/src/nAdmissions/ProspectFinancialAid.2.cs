@@ -359,7 +359,7 @@ namespace sellaRel.nAdmissions
 
                 if (!string.IsNullOrEmpty(this.AttachmentFile.AttachmentRemove))
                 {
-                    if (!(this.AttachmentFile.AttachmentRemove.Contains(FinaidId.ToString())))
+                    if (!(this.AttachmentFile.AttachmentRemove.StartsWith(FinaidId.ToString() + "_", StringComparison.Ordinal)))
                     {
                         this.AttachmentFile.AttachmentRemove = FinaidId.ToString() + "_" + this.AttachmentFile.AttachmentRemove;
                     }
