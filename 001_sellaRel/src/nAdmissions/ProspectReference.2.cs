@@ -267,7 +267,7 @@ namespace sellaRel.nAdmissions
 
                 if (!String.IsNullOrEmpty(this.AttachmentFile.AttachmentRemove))
                 {
-                    if (!this.AttachmentFile.AttachmentRemove.Contains(ReferenceId.ToString()))
+                    if (!this.AttachmentFile.AttachmentRemove.StartsWith(ReferenceId.ToString() + "_", StringComparison.Ordinal))
                     {
                         this.AttachmentFile.AttachmentRemove = ReferenceId.ToString() + "_" + this.AttachmentFile.AttachmentRemove;
                     }
