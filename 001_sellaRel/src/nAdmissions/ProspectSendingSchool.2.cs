@@ -412,7 +412,7 @@ namespace sellaRel.nAdmissions
             
             if (!string.IsNullOrEmpty(AttachmentFile.Attachment))
             {
-                if (!AttachmentFile.Attachment.Contains(this.ProspectSendingSchoolId.Value.ToString()))
+                if (!AttachmentFile.Attachment.StartsWith(this.ProspectSendingSchoolId.Value.ToString() + "_", StringComparison.Ordinal))
                     if (!string.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
                         AttachmentFile.Attachment = this.ProspectSendingSchoolId.Value.ToString() + "_" + AttachmentFile.Attachment;
             }
@@ -423,7 +423,7 @@ namespace sellaRel.nAdmissions
                 sellaRel.nTools.FileUtility util = new nTools.FileUtility(this.school_id.Value, loggedInUserId);
                 if (!string.IsNullOrEmpty(AttachmentFile.AttachmentRemove))
                 {
-                    if (!AttachmentFile.AttachmentRemove.Contains(this.ProspectSendingSchoolId.Value.ToString()))
+                    if (!AttachmentFile.AttachmentRemove.StartsWith(this.ProspectSendingSchoolId.Value.ToString() + "_", StringComparison.Ordinal))
                         AttachmentFile.AttachmentRemove = this.ProspectSendingSchoolId.Value.ToString() + "_" + AttachmentFile.AttachmentRemove;
                     util.fileFuncs.DeleteFile("admissions\\sendingschool", AttachmentFile.AttachmentRemove);
                 }
