@@ -229,7 +229,7 @@ namespace sellaRel.nAdmissions
             }
             if (!string.IsNullOrEmpty(AttachmentFile.Attachment))
             {
-                if (!AttachmentFile.Attachment.Contains(DecisionId.ToString()) && !string.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
+                if (!AttachmentFile.Attachment.StartsWith(DecisionId.ToString() + "_", StringComparison.Ordinal) && !string.IsNullOrEmpty(AttachmentFile.AttachmentTemp))
                 {
                     AttachmentFile.Attachment = DecisionId.ToString() + "_" +
                         AttachmentFile.Attachment;
@@ -244,7 +244,7 @@ namespace sellaRel.nAdmissions
 
                 if (!string.IsNullOrEmpty(AttachmentFile.AttachmentRemove))
                 {
-                    if (!AttachmentFile.AttachmentRemove.Contains(DecisionId.ToString()))
+                    if (!AttachmentFile.AttachmentRemove.StartsWith(DecisionId.ToString() + "_", StringComparison.Ordinal))
                     {
                         AttachmentFile.AttachmentRemove = DecisionId.ToString() + "_" +
                             AttachmentFile.AttachmentRemove;
