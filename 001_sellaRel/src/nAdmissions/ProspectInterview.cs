@@ -182,10 +182,10 @@ namespace sellaRel.nAdmissions
                 this.AttachmentFile = new AttachmentFile();
             }
 
-            //+ the attachment file process is the field has value, and field does not contain the id
+            //+ the attachment file process is the field has value, and field does not start with the id prefix
             if (!String.IsNullOrEmpty(this.AttachmentFile.Attachment))
             {
-                if (!this.AttachmentFile.Attachment.Contains(InterviewId.ToString()) && !String.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
+                if (!this.AttachmentFile.Attachment.StartsWith(InterviewId.ToString() + "_", StringComparison.Ordinal) && !String.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
                 {
                     //  rename the attachment file name to include the primary key
                     //  e.g. [primary key]_ + [file name] 100_test.txt
@@ -204,7 +204,7 @@ namespace sellaRel.nAdmissions
                 //+ then delete the file
                 if (!String.IsNullOrEmpty(this.AttachmentFile.AttachmentRemove))
                 {
-                    if (!this.AttachmentFile.AttachmentRemove.Contains(InterviewId.ToString()))
+                    if (!this.AttachmentFile.AttachmentRemove.StartsWith(InterviewId.ToString() + "_", StringComparison.Ordinal))
                     {
                         //  the stored file name includes the primary key
                         //  e.g. [primary key]_ + [file name] 100_test.txt
