@@ -282,7 +282,7 @@ namespace sellaRel.nAdmissions
 
             if (!string.IsNullOrEmpty(this.AttachmentFile.Attachment))
             {
-                if (!(this.AttachmentFile.Attachment.Contains(InterviewId.ToString())) && !string.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
+                if (!(this.AttachmentFile.Attachment.StartsWith(InterviewId.ToString() + "_", StringComparison.Ordinal)) && !string.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
                 {
                     this.AttachmentFile.Attachment = InterviewId.ToString() + "_" + this.AttachmentFile.Attachment;
                 }
@@ -297,7 +297,7 @@ namespace sellaRel.nAdmissions
 
                 if (!string.IsNullOrEmpty(this.AttachmentFile.AttachmentRemove))
                 {
-                    if (!(this.AttachmentFile.AttachmentRemove.Contains(InterviewId.ToString())))
+                    if (!(this.AttachmentFile.AttachmentRemove.StartsWith(InterviewId.ToString() + "_", StringComparison.Ordinal)))
                     {
                         this.AttachmentFile.AttachmentRemove = InterviewId.ToString() + "_" + this.AttachmentFile.AttachmentRemove;
                     }
