@@ -109,7 +109,7 @@ namespace sellaRel.nAdmissions
 
             if (!String.IsNullOrEmpty(this.AttachmentFile.Attachment))
             {
-                if (!this.AttachmentFile.Attachment.Contains(VisitId.ToString()) && !String.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
+                if (!this.AttachmentFile.Attachment.StartsWith(VisitId.ToString() + "_", StringComparison.Ordinal) && !String.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
                 {
                     this.AttachmentFile.Attachment = VisitId.ToString() + "_" + this.AttachmentFile.Attachment;
                 }
@@ -123,7 +123,7 @@ namespace sellaRel.nAdmissions
                 //Delete old attachment file 
                 if (!String.IsNullOrEmpty(this.AttachmentFile.AttachmentRemove))
                 {
-                    if (!this.AttachmentFile.AttachmentRemove.Contains(VisitId.ToString()))
+                    if (!this.AttachmentFile.AttachmentRemove.StartsWith(VisitId.ToString() + "_", StringComparison.Ordinal))
                     {
                         this.AttachmentFile.AttachmentRemove = VisitId.ToString() + "_" + this.AttachmentFile.AttachmentRemove;
                     }
