@@ -246,10 +246,10 @@ namespace sellaRel.nAdmissions
                         pt = new ProspectTest();
                         prev_subtype = 0;
                         pt.TestScoreId = (int)dr["pk"];
-                        pt.TestDate = dr["display_date"] == DBNull.Value ? default(DateTime) : Convert.ToDateTime(dr["display_date"]);
+                        pt.TestDate = dr["display_date"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(dr["display_date"]);
                         if (!DBNull.Value.Equals(dr["overall_score"]))
                             pt.OverallScore = Convert.ToDouble(dr["overall_score"]);
-                        pt.RegisteredDate = dr["registered_date"] == DBNull.Value ? default(DateTime) : Convert.ToDateTime(dr["registered_date"]);
+                        pt.RegisteredDate = dr["registered_date"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(dr["registered_date"]);
                         pt.RegisteredLocation = dr["registered_location"].ToString();
                         if (!DBNull.Value.Equals(dr["proctor_id"]))
                             pt.ProctorBy = Convert.ToInt32(dr["proctor_id"]);
@@ -366,7 +366,7 @@ namespace sellaRel.nAdmissions
                 FileUtility fu = new FileUtility(this.school_id.Value, loggedInUserId, null);
                 if (!string.IsNullOrEmpty(this.AttachmentFile.AttachmentRemove))
                 {
-                    if (!this.AttachmentFile.AttachmentRemove.Contains(this.TestScoreId.ToString()))
+                    if (!this.AttachmentFile.AttachmentRemove.StartsWith(this.TestScoreId.ToString() + "_", StringComparison.Ordinal))
                     {
                         this.AttachmentFile.AttachmentRemove = this.TestScoreId.ToString() + "_" + this.AttachmentFile.AttachmentRemove;
                     }
