@@ -143,9 +143,9 @@ namespace sellaRel.nTestScore
             if (!String.IsNullOrEmpty(this.AttachmentFile))
             {
                 // The ID prefix is added only for a fresh upload whose name does not already
-                // contain the ID text. With ID 42, an existing name 42_report.pdf is left as it
-                // is. The check is a substring match, not a prefix match.
-                if ((!this.AttachmentFile.Contains(TestScoreId.ToString()))&& (!String.IsNullOrEmpty(this.AttachmentTemp)))
+                // start with "ID_". With ID 42, an existing name 42_report.pdf is left as it
+                // is.
+                if ((!this.AttachmentFile.StartsWith(TestScoreId.ToString() + "_", StringComparison.Ordinal))&& (!String.IsNullOrEmpty(this.AttachmentTemp)))
                 {
                     this.AttachmentFile = TestScoreId.ToString() + "_" + this.AttachmentFile;
                 }
@@ -158,7 +158,7 @@ namespace sellaRel.nTestScore
                 // stored name, the new file is not the one deleted.
                 if (!String.IsNullOrEmpty(this.AttachmentRemove))
                 {
-                    if (!this.AttachmentRemove.Contains(TestScoreId.ToString()))
+                    if (!this.AttachmentRemove.StartsWith(TestScoreId.ToString() + "_", StringComparison.Ordinal))
                     {
                         this.AttachmentRemove = TestScoreId.ToString() + "_" + this.AttachmentRemove;
                     }
