@@ -405,7 +405,7 @@ namespace sellaRel.nTestScore
             // Save/move the attachment
             if (!string.IsNullOrEmpty(AttachmentFile))
             {
-                if (!AttachmentFile.Contains(this.TestScoreId.ToString()))
+                if (!AttachmentFile.StartsWith(this.TestScoreId.ToString() + "_", StringComparison.Ordinal))
                 {
                     if (!string.IsNullOrEmpty(AttachmentTemp))
                     { 
@@ -420,7 +420,7 @@ namespace sellaRel.nTestScore
 
                 if (!string.IsNullOrEmpty(AttachmentRemove))
                 {
-                    if (!AttachmentRemove.Contains(this.TestScoreId.ToString()))
+                    if (!AttachmentRemove.StartsWith(this.TestScoreId.ToString() + "_", StringComparison.Ordinal))
                     { 
                         this.AttachmentRemove = this.TestScoreId.ToString() + "_" + this.AttachmentRemove;
                     }
