@@ -109,5 +109,42 @@ namespace sellaRel.Tests
             AdmissionsTest.AdmissionsTestDelete(Host.SchoolId, Host.UserId, id);
             Assert.DoesNotContain(AdmissionsTest.AdmissionsTestGet(Host.SchoolId, Host.UserId, null), t => t.AdmissionsTestId == id);
         }
+
+        [Fact]
+        public void ProspectTestWithoutDatesReadsBackNoDates()
+        {
+            var test = new ProspectTest { school_id = Host.SchoolId, UserId = 10631, Test = new nAdmissions.Test { TestId = 10632 }, RegisteredLocation = "Main hall" };
+            test.NotLoadedFromDb();
+            int id = test.Create(Host.UserId);
+
+            var read = ProspectTest.ProspectTestGet(Host.SchoolId, Host.UserId, 10631, id);
+            Assert.Equal("Main hall", read.RegisteredLocation);
+            Assert.Null(read.RegisteredDate);
+            Assert.Null(read.TestDate);
+        }
+
+        [Fact]
+        public void FinancialAidGrantedOnTermStartWithoutDateRowsIsUpdated()
+        {
+            var aid = new ProspectFinancialAid { school_id = Host.SchoolId, userId = 10641, FinancialAidId = 10642, SchoolYearLabel = "2025 - 2026", DisbursementMethod = clEnum.cEnum.DisbursementMethod.OnTheDate };
+            aid.NotLoadedFromDb();
+            int id = aid.Create(Host.UserId);
+
+            // Granted on term start (the default) with no date or responsibility rows, as a record without them is read.
+            var granted = new ProspectFinancialAid { school_id = Host.SchoolId, FinaidId = id, userId = 10641, FinancialAidId = 10642, SchoolYearLabel = "2025 - 2026", AmountGranted = 2500 };
+            granted.MakeDirty();
+            granted.Update(Host.UserId);
+            Assert.Equal(2500, Assert.Single(ProspectFinancialAid.ProspectFinancialAidGet(Host.SchoolId, Host.UserId, 10641, id)).AmountGranted);
+        }
+
+        [Fact]
+        public void FormProcessWithoutNewUsersFlattensItsPrefilledUsers()
+        {
+            // As a form process deserialized without its constructor, which leaves an absent list null.
+            var process = new nAdmissions.Process.FormProcess { NewUsers = null };
+            process.PrefillUsers.Add(new nAdmissions.Process.CandidateRelationships());
+
+            Assert.Single(process.FlattenRelationshipGroups());
+        }
     }
 }
