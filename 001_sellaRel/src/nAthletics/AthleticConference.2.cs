@@ -1,8 +1,8 @@
 /*
  * Holds an athletic conference's name and id, and turns a list of conferences into one XML string
  * for a single bulk call to the school's database provider. BuildBulkXml writes a conferences root
- * with one conference element per item, and any failure while writing yields an empty string
- * instead of an exception.
+ * with one conference element per item, and any failure while writing clears the output and is
+ * rethrown.
  */
 using System;
 using System.Collections.Generic;
@@ -98,6 +98,7 @@ namespace sellaRel.nAthletics
             {
                 // Partial output is cleared on failure, so the caller never gets half-written XML.
                 sb.Remove(0, sb.Length);
+                throw;
             }
             return sb.ToString();
         }
