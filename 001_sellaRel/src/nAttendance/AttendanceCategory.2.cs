@@ -84,7 +84,7 @@ namespace sellaRel.nAttendance
             using(DataSet ds = ((IDbDataProviderForAttendance)DbProviderFactory.GetDbProvider (schoolId)).AttendanceCategoryList (CategoryId))
             {
                 category = cCBO.FillType<AttendanceCategory> (ds.CreateDataReader ());
-                category.ExcuseList = cCBO.FillList<AttendanceExcuse> (ds.CreateDataReader ());
+                category.ExcuseList = cCBO.FillList<AttendanceExcuse> (ds.CreateDataReader ()).Where (x => x.ExcuseTypeId > 0).ToList ();
             }
             return category;
         }
