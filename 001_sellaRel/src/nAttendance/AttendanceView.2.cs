@@ -352,7 +352,7 @@ namespace sellaRel.nAttendance
                     xw.WriteStartElement("section");
                     xw.WriteAttributeString("id", sec.SectionId.ToString());
                     xw.WriteAttributeString("s_time", sec.StartTime.ToShortTimeString());
-                    if (sec.EndTime.ToString() != "1/1/0001 12:00:00 AM")
+                    if (sec.EndTime.ToString(System.Globalization.CultureInfo.InvariantCulture) != "01/01/0001 00:00:00")
                     {
                         xw.WriteAttributeString("e_time", sec.EndTime.ToShortTimeString());
                     }
