@@ -338,31 +338,31 @@ namespace sellaRel.nAuthorization
                     // of that part is touched per call.
                     if (edit)
                     {
-                        _PartOneProfileEditValue = (_PartOneProfileEditValue + fieldValue);
+                        _PartOneProfileEditValue = (_PartOneProfileEditValue | fieldValue);
                     }
                     else
                     {
-                        _PartOneProfileValue = (_PartOneProfileValue + fieldValue);
+                        _PartOneProfileValue = (_PartOneProfileValue | fieldValue);
                     }
                     break;
                 case 2:
                     if (edit)
                     {
-                        _PartTwoProfileEditValue = (_PartTwoProfileEditValue + fieldValue);
+                        _PartTwoProfileEditValue = (_PartTwoProfileEditValue | fieldValue);
                     }
                     else
                     {
-                        _PartTwoProfileValue = (_PartTwoProfileValue + fieldValue);
+                        _PartTwoProfileValue = (_PartTwoProfileValue | fieldValue);
                     }
                     break;
                 case 3:
                     if (edit)
                     {
-                        _PartThreeProfileEditValue = (_PartThreeProfileEditValue + fieldValue);
+                        _PartThreeProfileEditValue = (_PartThreeProfileEditValue | fieldValue);
                     }
                     else
                     {
-                        _PartThreeProfileValue = (_PartThreeProfileValue + fieldValue);
+                        _PartThreeProfileValue = (_PartThreeProfileValue | fieldValue);
                     }
                     break;
             }
