@@ -575,10 +575,8 @@ namespace sellaRel.nAuthorization
 
         /// <summary>
         /// Adds the field's bit to the publish mask of its part; unmapped fields change nothing
-        /// because no case handles part 0. The bit is added with + rather than set, which gives the
-        /// same value only while the bit is still clear. Each field is therefore added once to a
-        /// mask that lacks it. For example, starting from 0 and adding lastname twice yields 2, the
-        /// firstname bit.
+        /// because no case handles part 0. The bit is set, so adding a field twice leaves the mask
+        /// as adding it once.
         /// </summary>
         public void AddSelectedPublishField(FieldList field)
         {
@@ -592,13 +590,13 @@ namespace sellaRel.nAuthorization
             switch (partNumber)
             {
                 case 1:
-                    this._PartOnePublishValue = this._PartOnePublishValue + fieldMask;
+                    this._PartOnePublishValue = this._PartOnePublishValue | fieldMask;
                     break;
                 case 2:
-                    this._PartTwoPublishValue = this._PartTwoPublishValue + fieldMask;
+                    this._PartTwoPublishValue = this._PartTwoPublishValue | fieldMask;
                     break;
                 case 3:
-                    this._PartThreePublishValue = this._PartThreePublishValue + fieldMask;
+                    this._PartThreePublishValue = this._PartThreePublishValue | fieldMask;
                     break;
             }
         }
@@ -622,31 +620,31 @@ namespace sellaRel.nAuthorization
                 case 1:
                     if (edit)
                     {
-                        this._PartOneProfileEditValue = this._PartOneProfileEditValue + fieldMask;
+                        this._PartOneProfileEditValue = this._PartOneProfileEditValue | fieldMask;
                     }
                     else
                     {
-                        this._PartOneProfileValue = this._PartOneProfileValue + fieldMask;
+                        this._PartOneProfileValue = this._PartOneProfileValue | fieldMask;
                     }
                     break;
                 case 2:
                     if (edit)
                     {
-                        this._PartTwoProfileEditValue = this._PartTwoProfileEditValue + fieldMask;
+                        this._PartTwoProfileEditValue = this._PartTwoProfileEditValue | fieldMask;
                     }
                     else
                     {
-                        this._PartTwoProfileValue = this._PartTwoProfileValue + fieldMask;
+                        this._PartTwoProfileValue = this._PartTwoProfileValue | fieldMask;
                     }
                     break;
                 case 3:
                     if (edit)
                     {
-                        this._PartThreeProfileEditValue = this._PartThreeProfileEditValue + fieldMask;
+                        this._PartThreeProfileEditValue = this._PartThreeProfileEditValue | fieldMask;
                     }
                     else
                     {
-                        this._PartThreeProfileValue = this._PartThreeProfileValue + fieldMask;
+                        this._PartThreeProfileValue = this._PartThreeProfileValue | fieldMask;
                     }
                     break;
             }
