@@ -284,9 +284,9 @@ namespace sellaRel.nAthletics
             groupOwnerDoc.AppendChild(gElement);
 
             int retId;
-            // Loaded with modify permission for the acting user; the first and last name joined by
-            // a space are passed to the save as the display name.
-            User user = User.UserDetailsGet(school_id.Value, LoggedInUserId, user_id.Value, cEnum.eTypeOfPermission.modify);
+            // The acting user is loaded with modify permission; the first and last name joined by
+            // a space are passed to the save as the display name of who made the change.
+            User user = User.UserDetailsGet(school_id.Value, LoggedInUserId, LoggedInUserId, cEnum.eTypeOfPermission.modify);
             string username = user.firstname + " " + user.lastname;
 
             retId = DbProviderFactory.GetDbProvider(school_id.Value).AthleticCoachSave(this, groupOwnerDoc.OuterXml, LoggedInUserId, username);
