@@ -79,10 +79,10 @@ namespace sellaRel.nAthletics
         private string _rescheduledNote;
 
         /// <summary>
-        /// Static, so every instance shares it, and it keeps whatever the last ScoreBoardGet call
-        /// stored. While it is true, SetOppId leaves a slot in place when given a null id instead
-        /// of clearing it.
+        /// Per thread, so each request keeps whatever its last ScoreBoardGet call stored. While it
+        /// is true, SetOppId leaves a slot in place when given a null id instead of clearing it.
         /// </summary>
+        [ThreadStatic]
         static private bool _showSelf;
 
         // pvars that are defined by DALObjInterfaces
@@ -1432,8 +1432,8 @@ namespace sellaRel.nAthletics
                 endDate = SqlDateTime.MaxValue.Value;
             }
 
-            // Stored in the static field shared by all instances. Any later SetOppId call on any
-            // object sees this caller's value until the next ScoreBoardGet changes it.
+            // Stored in the per-thread static field. Any later SetOppId call on this thread sees
+            // this caller's value until the next ScoreBoardGet changes it.
             _showSelf = showSelf;
 
             using (IDataReader idr = DbProviderFactory.GetDbProvider(schoolId).ScoreBoardsGet(loggedInUserId, teamId, startDate, endDate, dateSort, schoolYearLabel, Convert.ToBoolean(includePractice),appInd))
