@@ -1677,9 +1677,9 @@ namespace sellaRel.nAthletics
 
         protected override int UpdateObject(int loggedInUserId)
         {
-            // The exception is raised only when both ids are non-positive. With either one set,
-            // the update continues.
-            if (cNull.CheckNullInteger(ScheduleId) <= 0 && cNull.CheckNullInteger(AthleticTeam.Id) <= 0)
+            // The exception is raised when either id is non-positive; both are needed for the
+            // update.
+            if (cNull.CheckNullInteger(ScheduleId) <= 0 || cNull.CheckNullInteger(AthleticTeam.Id) <= 0)
             {
                 throw new cBLException("Schedule ID and TeamId are Required for Update: " + this.GetType().Name
                     , ExceptionCode.InsufficientInformationForOperation);
