@@ -1343,9 +1343,8 @@ namespace sellaRel.nAthletics
 
         static public AthleticSchedule AthleticScheduleGet(int schoolId, int loggedInUserId, int teamId, int scheduleId) 
         {
-            // Returns null when AthleticScheduleDataGet gives no DataSet. That includes the case
-            // where the scores query returns no rows, because the item is loaded only inside that
-            // loop.
+            // Returns null when AthleticScheduleDataGet gives no DataSet, that is when the item
+            // row cannot be loaded.
             DataSet ds = AthleticScheduleDataGet(schoolId, teamId, scheduleId, false) ;
             if (ds == null)
             {
@@ -1388,8 +1387,8 @@ namespace sellaRel.nAthletics
                             {
                                 Id = cNull.CheckNullInteger(ds.Tables[0].Rows[0]["opponent_id" + i]),
                                 Name = cNull.CheckNull(ds.Tables[0].Rows[0]["opponent" + i]),
-                                WinLoss = cNull.CheckNull(ds.Tables[0].Rows[0]["winloss" + i]),
-                                Score = cNull.CheckNull(ds.Tables[0].Rows[0]["score" + i])
+                                WinLoss = ds.Tables[0].Columns.Contains("winloss" + i) ? cNull.CheckNull(ds.Tables[0].Rows[0]["winloss" + i]) : "",
+                                Score = ds.Tables[0].Columns.Contains("score" + i) ? cNull.CheckNull(ds.Tables[0].Rows[0]["score" + i]) : ""
                             };
                             result._opponents[i - 1] = oppObj;
                         }
@@ -1546,8 +1545,8 @@ namespace sellaRel.nAthletics
         static DataSet AthleticScheduleDataGet(int schoolId, int teamId, int scheduleId, bool publishSettingsOnly)
         {
             // In settings-only mode the result is just the team's settings DataSet. Otherwise the
-            // item DataSet is created on the first score row, so the method returns null when the
-            // scores query yields no rows.
+            // item DataSet is loaded after the scores query, and the method returns null when it
+            // holds no item row.
             DataSet ds = null;
 
             if (!publishSettingsOnly)
@@ -1559,12 +1558,10 @@ namespace sellaRel.nAthletics
                 // I tried to fix in SSMS, but did not succeed, so I created this new SP just to get the scores.
                 using (IDataReader idrScores = DbProviderFactory.GetDbProvider(schoolId).AthleticScheduleScoresGet(scheduleId))
                 {
+                    // get the base after already getting the score for the event, which avoids overwriting the sql query score.
+                    ds = DbProviderFactory.GetDbProvider(schoolId).AthleticScheduleItemGet(teamId, scheduleId);
                     while (idrScores.Read())
                     {
-                        if (ds == null) // get the base after already getting the score for the event, which avoids overwriting the sql query score.
-                        {
-                            ds = DbProviderFactory.GetDbProvider(schoolId).AthleticScheduleItemGet(teamId, scheduleId);
-                        }
 
                         // Each score row carries an opponent_num n. Its winloss and score are
                         // copied into new columns winlossn and scoren only when the item row's
@@ -1582,7 +1579,7 @@ namespace sellaRel.nAthletics
                     }
                 }
 
-                if (ds == null)
+                if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
                     return null;
 
                 // Add publishSchedule column.
@@ -1653,7 +1650,7 @@ namespace sellaRel.nAthletics
             // kept.
             using (DataSet ds = AthleticScheduleDataGet((int)school_id, AthleticTeam.Id ?? 0, 0, true))
             {
-                if (ds != null)
+                if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                 {
                     PublishSchedule = cNull.CheckNullBoolean(ds.Tables[0].Rows[0]["publish_schedule"]);
                 }
