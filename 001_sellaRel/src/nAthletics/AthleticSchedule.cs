@@ -777,9 +777,9 @@ namespace sellaRel.nAthletics
         /// <summary>
         /// Each read of the getter builds a new list from the ten-slot array. It therefore has ten
         /// entries, null where a slot is empty, and changes made to the returned list do not reach
-        /// the array. Only assigning the property replaces the array. The assigned list's length
-        /// becomes the new slot count, so the numbered opponent properties need at least as many
-        /// slots as the index they use.
+        /// the array. Only assigning the property replaces the array. The array keeps at least ten
+        /// slots, so the numbered opponent properties always find theirs; a null list leaves every
+        /// slot empty.
         /// </summary>
         [DataMember]
         public List<OpponentScore> Opponents
@@ -787,7 +787,8 @@ namespace sellaRel.nAthletics
             get { return _opponents.ToList(); }
             set
             {
-                _opponents = value.ToArray();
+                _opponents = new OpponentScore[Math.Max(10, value == null ? 0 : value.Count)];
+                if (value != null) { value.CopyTo(_opponents); }
             }
         }
 
