@@ -820,10 +820,14 @@ namespace sellaRel.nAthletics
             }
             set
             {
-                // Replaces the whole array with one sized to the list, so after assigning a list
-                // of three the numbered properties can only reach slots one to three; passing null
-                // makes ToArray throw ArgumentNullException.
+                // Replaces the whole array with a copy of the list, keeping at least ten slots so
+                // the numbered properties always find theirs; passing null makes ToArray throw
+                // ArgumentNullException.
                 _opponents = value.ToArray();
+                if (_opponents.Length < 10)
+                {
+                    Array.Resize(ref _opponents, 10);
+                }
             }
         }
         /// <summary>
