@@ -77,5 +77,21 @@ namespace sellaRel.Tests
 
             Assert.Null(VendorObjectStats.IntgVendorObjStats(Host.SchoolId, Host.UserId, cEnum.IntgVendor.InfoTrac, cEnum.IntgIntegrationType.SchoolSSO, cEnum.eType.Building, fields));
         }
+
+        // A field selected twice keeps its own bit and gives none to its neighbour.
+        [Fact]
+        public void FieldSelectedTwiceStaysTheOnlyOneSelected()
+        {
+            var access = new FieldAccess();
+            access.AddSelectedPublishField(FieldAccess.FieldList.lastname);
+            access.AddSelectedPublishField(FieldAccess.FieldList.lastname);
+            access.AddSelectedProfileField(FieldAccess.FieldList.lastname, false);
+            access.AddSelectedProfileField(FieldAccess.FieldList.lastname, false);
+
+            Assert.True(access.hasFieldViewAccess(FieldAccess.FieldList.lastname, FieldAccess.FieldAccessType.publish));
+            Assert.False(access.hasFieldViewAccess(FieldAccess.FieldList.firstname, FieldAccess.FieldAccessType.publish));
+            Assert.True(access.hasProfileFieldAccess(FieldAccess.FieldList.lastname));
+            Assert.False(access.hasProfileFieldAccess(FieldAccess.FieldList.firstname));
+        }
     }
 }
