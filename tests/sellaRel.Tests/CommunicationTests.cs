@@ -77,5 +77,14 @@ namespace sellaRel.Tests
                 Assert.Equal(ExceptionCode.ValidationFailed, Assert.Throws<cBLException>(() => item.Create(Host.UserId)).ExceptionCode);
             }
         }
+
+        [Fact]
+        public void EmailAddressIsWhitelistedOnlyWhenListed()
+        {
+            var whitelist = new List<BroadcastWhitelist> { new BroadcastWhitelist { ToAddressOrNumber = "coach@school.org" } };
+
+            Assert.True(BroadcastWhitelist.ToAddressNumberInWhiteList(whitelist, "Coach@School.org", Host.UserId));
+            Assert.False(BroadcastWhitelist.ToAddressNumberInWhiteList(whitelist, "parent@home.net", Host.UserId));
+        }
     }
 }
