@@ -59,5 +59,17 @@ namespace sellaRel.Tests
             listed.Delete(Host.UserId);
             Assert.DoesNotContain(AttendanceCategory.AttendanceCategoryList(Host.SchoolId, Host.UserId), c => c.CategoryDescription == "Medical 10521");
         }
+
+        [Fact]
+        public void ExcuseCategoryReadAloneHasNoBlankExcuse()
+        {
+            var category = new AttendanceCategory { school_id = Host.SchoolId, CategoryDescription = "Late 10531", CategorySort = 2, ExcuseList = new List<AttendanceExcuse>() };
+            category.NotLoadedFromDb();
+            int id = category.Create(Host.UserId);
+
+            var read = AttendanceCategory.AttendanceCategoryGet(Host.SchoolId, Host.UserId, id);
+            Assert.Equal("Late 10531", read.CategoryDescription);
+            Assert.Empty(read.ExcuseList);
+        }
     }
 }
