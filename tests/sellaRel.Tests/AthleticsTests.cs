@@ -91,5 +91,15 @@ namespace sellaRel.Tests
             team.NotLoadedFromDb();
             Assert.Throws<cBLException>(() => team.Create(Host.UserId));
         }
+
+        // The team has no schedule settings stored yet.
+        [Fact]
+        public void FirstScheduleOfATeamIsCreated()
+        {
+            var schedule = new AthleticSchedule { school_id = Host.SchoolId, AthleticTeam = new AthleticTeam { Id = 17131 }, Title = "Opener" };
+            schedule.NotLoadedFromDb();
+
+            Assert.True(schedule.Create(Host.UserId) > 0);
+        }
     }
 }
