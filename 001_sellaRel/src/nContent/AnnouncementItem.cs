@@ -595,8 +595,7 @@ namespace sellaRel.nContent
         /// <summary>
         /// Writes one Data element per entry in Groups inside a Groups root element, with no XML
         /// declaration, and returns the result as a string. Any exception while writing, including
-        /// a null Groups list or a character that CheckCharacters rejects, is swallowed and
-        /// produces an empty string.
+        /// a null Groups list or a character that CheckCharacters rejects, is passed on.
         /// </summary>
         protected string BuildGroupsXML()
         {
@@ -687,10 +686,10 @@ namespace sellaRel.nContent
                 }
                 catch (Exception)
                 {
-                    // Clears whatever was partly written, so a failure returns an empty string
-                    // rather than a fragment; CreateObject and UpdateObject pass that string on to
-                    // AnnouncementSave unchanged.
+                    // Clears whatever was partly written and passes the error on, so
+                    // AnnouncementSave is not called with incomplete groups.
                     strXml.Remove(0, strXml.Length);
+                    throw;
                 }
                 return strXml.ToString();
             }
