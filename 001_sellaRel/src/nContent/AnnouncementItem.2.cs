@@ -431,9 +431,13 @@ namespace sellaRel.nContent
                                     {
                                         rowfilter.Append(GetFutureCompare(adjustedTime, ci));
                                     }
-                                    else
+                                    else if (expired)
                                     {
                                         rowfilter.Append(GetExpiredCompare(adjustedTime, ci));
+                                    }
+                                    else
+                                    {
+                                        rowfilter.Append("id is null");
                                     }
                                 }
                             }
