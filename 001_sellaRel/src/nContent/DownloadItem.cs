@@ -384,11 +384,14 @@ namespace sellaRel.nContent
                         {
                             filter.Append(GetFutureCompare(adjustedTime, ci));
                         }
+                        else if (expired)
+                        {
+                            filter.Append(GetExpiredCompare(adjustedTime, ci));
+                        }
                         else
                         {
-                            // Reached when only expired is true, and also when all three flags are
-                            // false, so no flags at all still shows the expired items.
-                            filter.Append(GetExpiredCompare(adjustedTime, ci));
+                            // All three flags are false, so no row is kept.
+                            filter.Append("id is null");
                         }
                     }
 
