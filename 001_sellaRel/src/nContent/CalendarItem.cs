@@ -886,13 +886,14 @@ namespace sellaRel.nContent {
                     });
                 foreach (var entry in daysEntries) {
                     // MemberwiseClone is shallow, so the copies differ in CalendarDate but share
-                    // GroupList and the opponent array. Each copy also keeps the original's
-                    // last_item flag.
+                    // GroupList and the opponent array. Only the final copy is flagged last_item.
                     var calIt = (CalendarItem)entry.MemberwiseClone();
                     calIt.CalendarDate = calDate;
+                    calIt.last_item = false;
                     calendarItemEndList.Add(calIt);
                 }
             }
+            if (calendarItemEndList.Count > 0) calendarItemEndList[calendarItemEndList.Count - 1].last_item = true;
 
             return calendarItemEndList;
         }
