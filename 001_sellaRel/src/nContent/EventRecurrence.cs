@@ -104,10 +104,10 @@ namespace sellaRel.nContent
             string pattern = string.Empty;
             IDataReader dataReader = ((IDbDataProviderForEvents)(sellaRel.DbProviderFactory.GetDbProvider(schoolId))).EventRecurrenceView(recurrenceId);
             if (dataReader != null)
+            using (dataReader)
             {
                 // Only the first row is read, and both pattern and duration come from it.
-                dataReader.Read();
-                pattern = dataReader["pattern"].ToString();
+                pattern = dataReader.Read() ? dataReader["pattern"].ToString() : string.Empty;
                 if (!string.IsNullOrEmpty(pattern))
                 {
                     // The stored text goes through FixPattern before parsing, so the parser sees
