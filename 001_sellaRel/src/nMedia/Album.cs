@@ -688,7 +688,7 @@ namespace sellaRel.nMedia
 
                 // When all three flags are set, no date clause is added and every row with an
                 // album id is kept. Any other mix joins the chosen conditions with OR; with all
-                // three false, the final else applies and only expired albums are kept.
+                // three false, no album is kept.
                 if (!(active && future && expired))
                 {
                     // Dates between # marks in a RowFilter are read in US format, so en-US
@@ -728,9 +728,13 @@ namespace sellaRel.nMedia
                     {
                         awp.Append(GetFutureCompare(schoolLocalTime, ci));
                     }
-                    else
+                    else if (expired)
                     {
                         awp.Append(GetExpiredCompare(schoolLocalTime, ci));
+                    }
+                    else
+                    {
+                        awp.Append("album_id is null");
                     }
                 }
                 // Setting RowFilter applies the expression at once, and dataView.Count then counts
