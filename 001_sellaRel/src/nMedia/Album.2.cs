@@ -632,9 +632,13 @@ namespace sellaRel.nMedia
                     {
                         rowFilter.Append(GetFutureCompare(adjustedTime, ci));
                     }
-                    else
+                    else if (expired)
                     {
                         rowFilter.Append(GetExpiredCompare(adjustedTime, ci));
+                    }
+                    else
+                    {
+                        rowFilter.Append("album_id is null");
                     }
                 }
                 dv.RowFilter = rowFilter.ToString();
