@@ -213,7 +213,7 @@ namespace sellaRel.nMedia
             catch (Exception)
             {
                 sb.Remove(0, sb.Length);
-
+                throw;
             }
 
             return sb.ToString();
