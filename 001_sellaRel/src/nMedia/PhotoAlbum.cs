@@ -237,6 +237,7 @@ namespace sellaRel.nMedia
 			catch (Exception)
 			{
 				sb.Remove(0, sb.Length);
+				throw;
 			}
 			return sb.ToString();
 		}
