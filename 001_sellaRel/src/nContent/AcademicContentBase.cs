@@ -84,8 +84,8 @@ namespace sellaRel.nContent
                 {
                     writer.WriteStartDocument();
                     writer.WriteStartElement("Groups");
-                    // A null Groups throws here, inside the try, and so yields an empty string
-                    // like any other failure.
+                    // A null Groups throws here, inside the try, and is passed on like any other
+                    // failure.
                     foreach (ContentGroup cg in Groups)
                     {
                         writer.WriteStartElement("Data");
@@ -118,9 +118,9 @@ namespace sellaRel.nContent
                 }
                 catch (Exception)
                 {
-                    // Clears any partial XML so a failure returns an empty string instead of a
-                    // fragment; the exception is not rethrown.
+                    // Clears any partial XML and passes the exception on.
                     sb.Remove(0, sb.Length);
+                    throw;
                 }
 
                 // The string is taken before the using block disposes the writer, so nothing
