@@ -126,6 +126,7 @@ namespace sellaRel.nContent
             catch (Exception)
             {
                 sb.Remove(0, sb.Length);
+                throw;
             }
 
             return sb.ToString();
