@@ -527,6 +527,7 @@ namespace sellaRel.nContent
                 catch (Exception)
                 {
                     groupXml.Remove(0, groupXml.Length);
+                    throw;
                 }
                 
             }
