@@ -514,9 +514,13 @@ namespace sellaRel.nContent
 							{
 								filter.Append(GetFutureCompare(adjustedTime, ci));
 							}
-							else
+							else if (expired)
 							{
 								filter.Append(GetExpiredCompare(adjustedTime, ci));
+							}
+							else
+							{
+								filter.Append("id is null");
 							}
 						}
 						dv.RowFilter = filter.ToString();
