@@ -846,7 +846,7 @@ namespace sellaRel.nContent
             // The loop consumes the whole reader; it is not reused after this method.
             while (reader.Read())
             {
-                if (reader["file_name"] == null)
+                if (reader["file_name"] == null || reader["file_name"] == DBNull.Value)
                     continue;
 
                 // Each delete is tried on its own, so one file that cannot be removed (locked, no
