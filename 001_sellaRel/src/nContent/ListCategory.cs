@@ -240,7 +240,7 @@ namespace sellaRel.nContent
             while (reader.Read())
             {
                 // Each row's file_name is appended to that path and the file is deleted.
-                if (reader["file_name"] != null)
+                if (reader["file_name"] != null && reader["file_name"] != DBNull.Value)
                 {
                     // Any exception from a single delete is swallowed, so one failing file does
                     // not stop the remaining rows.
