@@ -323,7 +323,7 @@ namespace sellaRel.nContent
             while (reader.Read())
             {
                 // Delete the physical file from the server
-                if (reader["file_name"] != null)
+                if (reader["file_name"] != null && reader["file_name"] != DBNull.Value)
                 {
                     try {
                         System.IO.File.Delete(filepath + reader["file_name"]);
