@@ -193,7 +193,7 @@ namespace sellaRel.nContent
 
         protected override int UpdateObject(int loggedInUserId)
         {
-            cLogger.LogBLAction(school_id.Value, loggedInUserId, "VideoCategory.UpdateObject", clEnum.cEnum.ActionType.Create);
+            cLogger.LogBLAction(school_id.Value, loggedInUserId, "VideoCategory.UpdateObject", clEnum.cEnum.ActionType.Update);
 
             group_id = DbProviderFactory.GetDbProvider(school_id.Value).VideoCategorySave(loggedInUserId, group_id, this);
 
@@ -202,7 +202,7 @@ namespace sellaRel.nContent
 
         protected override int DeleteObject(int loggedInUserId)
         {
-            cLogger.LogBLAction(school_id.Value, loggedInUserId, "VideoCategory.DeleteObject", clEnum.cEnum.ActionType.Create);
+            cLogger.LogBLAction(school_id.Value, loggedInUserId, "VideoCategory.DeleteObject", clEnum.cEnum.ActionType.Delete);
 
             if (group_id < 1)
             {
