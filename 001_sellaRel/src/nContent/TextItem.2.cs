@@ -314,6 +314,10 @@ namespace sellaRel.nContent
             IDataReader r = DbProviderFactory.GetDbProvider(schoolId).GroupTextGet((int)clEnum.cEnum.ContentEnum.GROUP_TEXT, groupId, contextLabelId, sectionID);
             //build the album object from the data reader.
             TextItem t = cCBO.FillType<TextItem>(r);
+            if (t == null)
+            {
+                return new List<TextItem>();
+            }
             List<TextItem> tList = null;
 
             if (t.AlbumID > 0)
