@@ -195,6 +195,7 @@ namespace sellaRel.nContent
                 catch (Exception)
                 {
                     strbXml.Remove(0, strbXml.Length);
+                    throw;
                 }
             }
 
