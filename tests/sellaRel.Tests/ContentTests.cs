@@ -97,5 +97,13 @@ namespace sellaRel.Tests
 
             Assert.Equal(start.AddDays(1), added.Single().StartDate);
         }
+
+        [Fact]
+        public void NewsSearchByUserWithoutNewsCategoriesFindsNothing()
+        {
+            var news = NewsItem.NewsItemsViewerList(Host.SchoolId, Host.UserId, true, clEnum.cEnum.AssociationEnum.PageContent, 0, null, null, null, null, null, null, "Snow day", 1, 10, null);
+
+            Assert.Empty(news);
+        }
     }
 }
