@@ -232,7 +232,7 @@ namespace sellaRel.nFilterableView.nConduct
                 {
                     Category = "Infraction", 
                     FilterLabel = "Infraction Type",
-                    Column = Columns.FirstOrDefault( c => c.DisplayName == "Infraction Id"),
+                    Column = Columns.FirstOrDefault( c => c.DisplayName == "Infraction Type"),
                     FilterOn = "infraction_id",                         
                     Selected = true,                    
                     UserDefinedId = 2
