@@ -156,7 +156,7 @@ namespace sellaRel.nEnrollmentContract
         {
             cLogger.LogBLAction(school_id.Value, loggedInUserId, "ContractFee.UpdateObject", cEnum.ActionType.Modify);
 
-            GradesXML = ContractGrade.GenerateGradesXml(Grades);
+            GradesXML = ContractGrade.GenerateGradesXml(Grades ?? new List<ContractGrade>());
 
             IDbDataProviderForEnrollmentContract dbProvider = (IDbDataProviderForEnrollmentContract)DbProviderFactory.GetDbProvider(school_id.Value);
             FeeId = dbProvider.ContractFeeSave(this);
