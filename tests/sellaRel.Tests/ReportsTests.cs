@@ -73,5 +73,39 @@ namespace sellaRel.Tests
             Assert.Equal(3, result.TotalCount);
             Assert.Equal(2, result.TotalPages);
         }
+
+        [Fact]
+        public void PageBeyondTheLastShowsTheLastPage()
+        {
+            var view = new RecentChargeDefinition(Host.SchoolId, Host.UserId) { PageSize = 10, CurrentPage = 4 };
+            var rows = Enumerable.Range(1, 25).Select(d => new RecentCharge { Id = d, Date = new DateTime(2024, 1, d) }).ToList();
+
+            var page = view.ProcessResults(rows, new ViewResult { AllRowsReturned = true });
+
+            Assert.Equal(new[] { 21, 22, 23, 24, 25 }, page.Select(r => r.Id));
+        }
+
+        [Fact]
+        public void ChosenFilterOptionsGiveTheirConditions()
+        {
+            var view = new RecentChargeDefinition(Host.SchoolId, Host.UserId);
+            var date = view.Filters.Single(f => f.FilterLabel == "Charge date");
+            date.Selected = true;
+            date.SelectedOption = (int)DateFilter.DateOptions.ShowAll;
+            var amount = view.Filters.Single(f => f.FilterLabel == "Charge amount");
+            amount.Selected = true;
+            amount.SelectedOption = (int)AmountFilter.AmountOptions.NotBetween;
+            amount.CurrencyValue1 = 100m;
+            var query = new StringBuilder("select [id] from dbo.fv_charge with (nolock) where school_id = @school_id");
+            var parameters = new List<SqlParameter>();
+
+            view.AddFilterQueries(query, parameters, new ViewResult(), Host.SchoolId, Host.UserId);
+
+            Assert.EndsWith("where school_id = @school_id and amount < @amount1", query.ToString());
+            Assert.Equal(new object[] { 100m }, parameters.Select(p => p.Value));
+
+            var noAllergies = new MultiSelectOptionsFilter { FilterOn = "allergies", SelectedOption = 2 };
+            Assert.Equal("(allergies = '' or allergies is null)", noAllergies.GetFilterQuery(new List<SqlParameter>(), Host.SchoolId, Host.UserId));
+        }
     }
 }
