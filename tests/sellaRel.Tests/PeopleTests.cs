@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
 using sellaRel.nAlumni;
+using sellaRel.nAuthorization;
 using sellaRel.nBlExceptions;
 using sellaRel.nDirectory;
 using sellaRel.nUserManagement;
@@ -68,6 +72,39 @@ namespace sellaRel.Tests
             var address = HomeAddress(10145, "1 Main St", "P");
 
             Assert.Equal(ExceptionCode.accessDenied, Assert.Throws<cBLException>(() => address.Create(10146)).ExceptionCode);
+        }
+
+        [Fact]
+        public void FamilyPrintListHoldsTheLastMemberOfTheFirstPass()
+        {
+            var ranks = new DataTable();
+            ranks.Columns.Add("user_id", typeof(int));
+            ranks.Columns.Add("family_rank", typeof(string));
+            ranks.Columns.Add("spouse_id", typeof(int));
+            ranks.Columns.Add("lastname", typeof(string));
+            ranks.Rows.Add(10151, "1A", DBNull.Value, "Smith");
+            var fields = new DataTable();
+            fields.Columns.Add("user_id", typeof(int));
+            fields.Columns.Add("pub_field_id", typeof(int));
+            fields.Columns.Add("pub_field_value", typeof(string));
+            fields.Columns.Add("preferred_ind", typeof(bool));
+            fields.Rows.Add(10151, (int)FieldAccess.FieldList.lastname, "Smith", DBNull.Value);
+            var data = new DataSet();
+            data.Tables.Add(ranks);
+            data.Tables.Add(fields);
+            Dictionary<string, DirectoryResults> level1 = null, level2 = null;
+
+            var member = Assert.Single(DirectoryResults.GetFamilyResultsList(data.CreateDataReader(), ref level1, ref level2, Directory.GroupByOptions.None));
+
+            Assert.Equal(10151, member.UserID);
+            Assert.Equal("Smith", member.LastName);
+        }
+
+        [Fact]
+        public void FacetValueKeepsItsUnderscores()
+        {
+            Assert.Equal("<facets><facet facet_index_id=\"5\" facet_value=\"Class_of_2020\" /></facets>",
+                Facet.GetFacetXMLForDirectorySearch(3, new List<string> { "3_Red", "5_Class_of_2020" }));
         }
     }
 }
