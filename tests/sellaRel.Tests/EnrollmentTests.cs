@@ -61,5 +61,19 @@ namespace sellaRel.Tests
             ContractType.DeleteContractType(Host.SchoolId, Host.UserId, id);
             Assert.Empty(ContractType.ContractTypeGet(Host.SchoolId, Host.UserId, id, null));
         }
+
+        [Fact]
+        public void ContractFeeIsUpdatedWithoutItsGrades()
+        {
+            var fee = new ContractFee { school_id = Host.SchoolId, ApplicationFormId = 10341, FeeTypeId = 10342, Name = "Books", Amount = 80m, Grades = new List<ContractGrade>() };
+            fee.NotLoadedFromDb();
+            int id = fee.Create(Host.UserId);
+
+            var edited = new ContractFee { school_id = Host.SchoolId, FeeId = id, ApplicationFormId = 10341, FeeTypeId = 10342, Name = "Books and lab", Amount = 95m };
+            edited.MakeDirty();
+            edited.Update(Host.UserId);
+
+            Assert.Equal("Books and lab", ContractFee.ContractFeeGet(Host.SchoolId, Host.UserId, id).Name);
+        }
     }
 }
