@@ -68,7 +68,7 @@ namespace sellaRel.nFinancials
 						writer.WriteAttributeString("responsibility_type_code", ((int)item.ResponsibilityType).ToString());
 					}
 
-					writer.WriteAttributeString("base_amount", item.BaseAmount.ToString());
+					writer.WriteAttributeString("base_amount", item.BaseAmount.ToString(System.Globalization.CultureInfo.InvariantCulture));
 					if (item.IncludeInTRP)
 					{
 						writer.WriteAttributeString("trp", "1");
@@ -99,7 +99,7 @@ namespace sellaRel.nFinancials
 							writer.WriteAttributeString("user_id", r.UserId.ToString());
 							if (r.Amount.HasValue)
 							{
-								writer.WriteAttributeString("amount", r.Amount.ToString());
+								writer.WriteAttributeString("amount", r.Amount?.ToString(System.Globalization.CultureInfo.InvariantCulture));
 							}
 							writer.WriteEndElement();
 						}
@@ -123,15 +123,15 @@ namespace sellaRel.nFinancials
 								// credit otherwise.
 								if (d.DebitAmount.HasValue)
 								{
-									writer.WriteAttributeString("debit_amount", d.DebitAmount.ToString());
+									writer.WriteAttributeString("debit_amount", d.DebitAmount?.ToString(System.Globalization.CultureInfo.InvariantCulture));
 								}
 								else if (d.CreditAmount.HasValue)
 								{
-									writer.WriteAttributeString("credit_amount", d.CreditAmount.ToString());
+									writer.WriteAttributeString("credit_amount", d.CreditAmount?.ToString(System.Globalization.CultureInfo.InvariantCulture));
 								}
 								else
 								{
-									writer.WriteAttributeString(d.IsCredit == 0 ? "debit_amount" : "credit_amount", d.Amount.ToString());
+									writer.WriteAttributeString(d.IsCredit == 0 ? "debit_amount" : "credit_amount", d.Amount?.ToString(System.Globalization.CultureInfo.InvariantCulture));
 								}
 								if (d.PostDate.HasValue)
 								{
@@ -573,7 +573,7 @@ namespace sellaRel.nFinancials
 							writer.WriteAttributeString("payer_id", item.PayerId.ToString());
 						}
 
-						writer.WriteAttributeString("amount", (item.Amount ?? 0).ToString());
+						writer.WriteAttributeString("amount", (item.Amount ?? 0).ToString(System.Globalization.CultureInfo.InvariantCulture));
 					});
 			}
 
