@@ -293,7 +293,7 @@ namespace sellaRel.nFinancials
                 {
                     writer.WriteAttributeString("i", index.ToString());
                     index++;
-                    writer.WriteAttributeString("amount", item.Amount.ToString());
+                    writer.WriteAttributeString("amount", item.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     writer.WriteAttributeString("date", item.Date.ToSortableDateString());
 
                     // Only credits from the divided-dates method carry a plan date id; the
@@ -317,7 +317,7 @@ namespace sellaRel.nFinancials
                             // written for them.
                             if (itemResponsibility.Amount != null)
                             {
-                                writer.WriteAttributeString("amount", itemResponsibility.Amount.ToString());
+                                writer.WriteAttributeString("amount", itemResponsibility.Amount?.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
                             }
                             writer.WriteEndElement();
@@ -342,15 +342,15 @@ namespace sellaRel.nFinancials
                                 // CreditAmount; otherwise Amount is labelled by IsCredit.
                                 if (distribution.DebitAmount != null)
                                 {
-                                    writer.WriteAttributeString("debit_amount", distribution.DebitAmount.ToString());
+                                    writer.WriteAttributeString("debit_amount", distribution.DebitAmount?.ToString(System.Globalization.CultureInfo.InvariantCulture));
                                 } else if (distribution.CreditAmount != null)
                                 {
-                                    writer.WriteAttributeString("credit_amount", distribution.CreditAmount.ToString());
+                                    writer.WriteAttributeString("credit_amount", distribution.CreditAmount?.ToString(System.Globalization.CultureInfo.InvariantCulture));
                                 } else
                                 {
                                     // Example: IsCredit 0 and Amount 50 write debit_amount="50";
                                     // any other IsCredit value writes credit_amount="50".
-                                    writer.WriteAttributeString(distribution.IsCredit == 0 ? "debit_amount" : "credit_amount", distribution.Amount.ToString());
+                                    writer.WriteAttributeString(distribution.IsCredit == 0 ? "debit_amount" : "credit_amount", distribution.Amount?.ToString(System.Globalization.CultureInfo.InvariantCulture));
                                 }
 
                                 // The post date is optional and uses the same sortable format as
