@@ -1020,11 +1020,11 @@ namespace sellaRel.nFinancials
 							  writer.WriteAttributeString("account_name", item.AccountName);
 
 						  if(item.DebitAmount != null)
-							  writer.WriteAttributeString("debit_amount", item.DebitAmount.ToString());
+							  writer.WriteAttributeString("debit_amount", item.DebitAmount.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 						  else if(item.CreditAmount != null)
-							  writer.WriteAttributeString("credit_amount", item.CreditAmount.ToString());
+							  writer.WriteAttributeString("credit_amount", item.CreditAmount.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 						  else
-							  writer.WriteAttributeString(item.IsCredit == 0 ? "debit_amount" : "credit_amount", item.Amount.ToString());
+							  writer.WriteAttributeString(item.IsCredit == 0 ? "debit_amount" : "credit_amount", item.Amount?.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
 						  // Always written, even when PostStatus still holds the enum's default
 						  // value.
