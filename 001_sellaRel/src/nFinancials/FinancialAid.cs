@@ -142,7 +142,7 @@ namespace sellaRel.nFinancials
                     return Dates.ToXml("dates", (writer, item) =>
                                                                    {
                                                                        writer.WriteAttributeString("date", item.Date.ToSortableDateString());
-                                                                       writer.WriteAttributeString("multiplier", item.Multiplier.ToString()); 
+                                                                       writer.WriteAttributeString("multiplier", item.Multiplier.ToString(System.Globalization.CultureInfo.InvariantCulture)); 
                                                                    });
                 return "";
             }
@@ -185,7 +185,7 @@ namespace sellaRel.nFinancials
                                                                   // name is null or only whitespace, while
                                                                   // account_number and multiplier are always written.
                                                                   if (!string.IsNullOrWhiteSpace(item.AccountName)) writer.WriteAttributeString("account_name", item.AccountName);
-                                                                  writer.WriteAttributeString("multiplier", item.Multiplier.ToString());
+                                                                  writer.WriteAttributeString("multiplier", item.Multiplier.ToString(System.Globalization.CultureInfo.InvariantCulture));
                                                               });
                 // With no Distributions list the result is an empty string, not an empty root
                 // element.
