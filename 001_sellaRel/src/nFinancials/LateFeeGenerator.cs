@@ -280,8 +280,8 @@ namespace sellaRel.nFinancials
                     {
                         writer.WriteAttributeString("student_payment_plan_date_id", item.StudentPaymentPlanDateId.ToString());
                     }
-                    writer.WriteAttributeString("amount", item.Amount.ToString());
-                    writer.WriteAttributeString("amount_past_due", item.AmountPastDue.ToString());
+                    writer.WriteAttributeString("amount", item.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    writer.WriteAttributeString("amount_past_due", item.AmountPastDue.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     // Due dates use the sortable date format.
                     writer.WriteAttributeString("due_date", item.DueDate.ToSortableDateString());
                 });
