@@ -82,7 +82,7 @@ namespace sellaRel.nFinancials
                             writer.WriteAttributeString("id", item.Id.ToString());
                         writer.WriteAttributeString("date", item.Date.ToSortableDateString());
                         writer.WriteAttributeString("name", item.Name);
-                        writer.WriteAttributeString("multiplier", item.Multiplier.ToString());
+                        writer.WriteAttributeString("multiplier", item.Multiplier.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     });
                 }
                 else
