@@ -138,21 +138,21 @@ namespace sellaRel.nFinancials {
                             w.WriteAttributeString("end_date", item.EndDate.Value.ToSortableDateString());
                         }
                         if ((item.Amount != null)) {
-                            w.WriteAttributeString("amount", item.Amount.Value.ToString());
+                            w.WriteAttributeString("amount", item.Amount.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
                         }
                         // Aid amounts are written only when FinancialAidMethod is Amount, so
                         // values left on rows under another method are dropped from the XML even
                         // though the rows still hold them.
                         if ((((item.AmountWhenAidRequested != null) && (FinancialAidMethod == cEnum.EnrollmentDepositFinancialAidMethod.Amount)) && (item.AmountWhenAidRequested != null))) {
-                            w.WriteAttributeString("amount_when_aid_requested", item.AmountWhenAidRequested.Value.ToString());
+                            w.WriteAttributeString("amount_when_aid_requested", item.AmountWhenAidRequested.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
                         }
                         if ((((item.AmountWhenAidAwarded != null) && (FinancialAidMethod == cEnum.EnrollmentDepositFinancialAidMethod.Amount)) && (item.AmountWhenAidAwarded != null))) {
-                            w.WriteAttributeString("amount_when_aid_awarded", item.AmountWhenAidAwarded.Value.ToString());
+                            w.WriteAttributeString("amount_when_aid_awarded", item.AmountWhenAidAwarded.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
                         }
                         // The faculty amount follows the same rule, keyed on FacultyMethod being
                         // Amount.
                         if ((((item.AmountWhenFaculty != null) && (FacultyMethod == cEnum.EnrollmentDepositFacultyMethod.Amount)) && (item.AmountWhenFaculty != null))) {
-                            w.WriteAttributeString("amount_when_faculty", item.AmountWhenFaculty.Value.ToString());
+                            w.WriteAttributeString("amount_when_faculty", item.AmountWhenFaculty.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
                         }
                     });
                 }
@@ -169,7 +169,7 @@ namespace sellaRel.nFinancials {
                 if ((Dates != null)) {
                     return Dates.ToXml("dates", (w, item) => {
                         w.WriteAttributeString("date", item.Date.ToSortableDateString());
-                        w.WriteAttributeString("multiplier", item.Multiplier.ToString());
+                        w.WriteAttributeString("multiplier", item.Multiplier.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     });
                 }
                 return "";
@@ -205,7 +205,7 @@ namespace sellaRel.nFinancials {
                         if ((string.IsNullOrWhiteSpace(item.AccountName) == false)) {
                             w.WriteAttributeString("account_name", item.AccountName);
                         }
-                        w.WriteAttributeString("multiplier", item.Multiplier.ToString());
+                        w.WriteAttributeString("multiplier", item.Multiplier.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     });
                 }
                 return "";
