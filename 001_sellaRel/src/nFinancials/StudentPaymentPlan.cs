@@ -99,7 +99,7 @@ namespace sellaRel.nFinancials
                             {
                                 writer.WriteStartElement("dates");
                                 writer.WriteAttributeString("payment_plan_date_id", dateAmount.PaymentPlanDateId.ToString());
-                                writer.WriteAttributeString("amount", dateAmount.Amount.ToString());
+                                writer.WriteAttributeString("amount", dateAmount.Amount?.ToString(System.Globalization.CultureInfo.InvariantCulture));
                                 writer.WriteEndElement();
                             }
                         }
