@@ -63,7 +63,7 @@ namespace sellaRel.nFinancials
                 {
                     writer.WriteAttributeString("responsible_payer_id", item.ResponsiblePayerId.ToString());
                 }
-                writer.WriteAttributeString("amount", item.Amount.ToString());
+                writer.WriteAttributeString("amount", item.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }) : "";
         }
 
