@@ -382,7 +382,7 @@ namespace sellaRel.nFinancials
                                  .ToXml("grade_levels", (writer, item) =>
                                      {
                                          writer.WriteAttributeString("grade_id", item.GradeId.ToString());
-                                         writer.WriteAttributeString("amount", item.Amount.ToString());
+                                         writer.WriteAttributeString("amount", item.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture));
                                      })
                            : "";
             }
@@ -575,7 +575,7 @@ namespace sellaRel.nFinancials
                                        writer.WriteAttributeString("account_name", item.AccountName);
                                    }
 
-                                   writer.WriteAttributeString("multiplier", item.Multiplier.ToString());
+                                   writer.WriteAttributeString("multiplier", item.Multiplier.ToString(System.Globalization.CultureInfo.InvariantCulture));
                                })
                            : "";
             }
