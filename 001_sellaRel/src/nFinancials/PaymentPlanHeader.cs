@@ -45,7 +45,7 @@ namespace sellaRel.nFinancials
         /// in use.
         /// </summary>
         [DataMember]
-        public bool InUse { get { return UsedOnContractForm || UsedOnStudentContract; } }
+        public bool InUse { get { return UsedOnContractForm || UsedOnStudentContract; } private set { } }
         ///////// <-- PAYMENT PLAN HEADER
 
         public static List<PaymentPlanHeader> PaymentPlanHeaderList(int schoolId)
