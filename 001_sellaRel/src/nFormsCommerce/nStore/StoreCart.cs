@@ -586,7 +586,7 @@ namespace sellaRel.nFormsCommerce.nStore
             {
                 var qty = node.Attributes.GetNamedItem("qty").Value;
                 var num = 0;
-                if (!int.TryParse(qty, out num) || num < 0)
+                if (!int.TryParse(qty, out num) || num <= 0)
                 {
                     return false;
                 }
