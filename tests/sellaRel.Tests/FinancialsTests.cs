@@ -92,5 +92,56 @@ namespace sellaRel.Tests
 
             Assert.Equal(error, Assert.Throws<cBLException>(() => AgingPeriod.AgingPeriodListSave(Host.SchoolId, Host.UserId, periods)).BaseMessage);
         }
+
+        // A billing year whose Begin carries a time of day is covered by periods starting on that day.
+        [Fact]
+        public void BillingYearBeginningAtATimeOfDayIsSaved()
+        {
+            var year = new BillingYear { school_id = Host.SchoolId, SchoolYearId = 10140, Begin = new DateTime(2024, 8, 1, 8, 0, 0), End = new DateTime(2025, 6, 30),
+                StatementPeriods = new List<BillingYear.BillingYearStatementPeriod> {
+                    new BillingYear.BillingYearStatementPeriod { BeginPeriod = new DateTime(2024, 8, 1), EndPeriod = new DateTime(2024, 12, 31) },
+                    new BillingYear.BillingYearStatementPeriod { BeginPeriod = new DateTime(2025, 1, 1), EndPeriod = new DateTime(2025, 6, 30) } } };
+            year.MakeDirty();
+
+            year.Update(Host.UserId);
+        }
+
+        // Annual posting on a day that the starting month lacks, and a new total spread over lines that are all zero.
+        [Fact]
+        public void AnnualPostingPastTheMonthsLastDayAndZeroLinesAreDistributed()
+        {
+            var accounts = new List<BillingItem.BillingItemDistribution> { new BillingItem.BillingItemDistribution { AccountNumber = "4000", AccountName = "Tuition", Multiplier = 1m } };
+            var annual = new BillingItem.BillingItemPostSetting { PostMethodCode = cEnum.BillingItemPostMethod.Annually, DayOfMonth = 31, StartingMonth = 9, NumberOfMonths = 2 };
+            var setting = new BillingDistributionSetting { ARSummaryAccountNumber = "1200", ARSummaryAccountName = "Receivables" };
+            var charge = new Charge { school_id = Host.SchoolId, BaseAmount = 100m, PostDate = new DateTime(2024, 8, 1) };
+
+            var credits = Distribution.CreateChargeDistributions(accounts, annual, charge, null, setting).Where(d => d.CreditAmount.HasValue).ToList();
+            Assert.Equal(100m, credits.Sum(d => d.CreditAmount));
+            Assert.Equal(new DateTime(2024, 9, 30), credits.Min(d => d.PostDate));
+
+            var lines = new List<Distribution> { new Distribution { Amount = 0m }, new Distribution { Amount = 0m }, new Distribution { Amount = 0m } };
+            MoneyDistributer.ProportionallyAdjustAmounts(90m, lines);
+            Assert.Equal(new decimal?[] { 30m, 30m, 30m }, lines.Select(d => d.Amount));
+        }
+
+        private class PastedRows : quateBex.nBusObjInterfaces.nFinancials.Import.IChargeImportDataProvider
+        {
+            public List<quateBex.nBusObjInterfaces.nFinancials.Import.IChargeImportItem> Rows;
+            public int SchoolId { get; set; }
+            public int LoggedInUserId { get; set; }
+            public IEnumerable<quateBex.nBusObjInterfaces.nFinancials.Import.IChargeImportItem> GetRecordsToImport<T>(string fileName) where T : quateBex.nBusObjInterfaces.nFinancials.Import.IChargeImportItem { return null; }
+            public List<string> GetColumnNames(string fileName) { return null; }
+            public List<T> MatchRecords<T>(List<quateBex.nBusObjInterfaces.nFinancials.Import.IChargeImportItem> list, cEnum.ChargeImportType type) where T : quateBex.nBusObjInterfaces.nFinancials.Import.IChargeImportResult { Rows = list; return new List<T>(); }
+        }
+
+        // Names pasted as "first, last" reach matching as first and last name.
+        [Fact]
+        public void PastedNamesSeparatedByCommaAndSpaceAreMatchedByName()
+        {
+            var provider = new PastedRows { SchoolId = Host.SchoolId, LoggedInUserId = Host.UserId };
+            new sellaRel.nFinancials.Import.ChargeImportMatcher(provider).MatchPastedRecords("Jane, Smith\nJohn, Jones");
+
+            Assert.Equal(new[] { "Jane Smith", "John Jones" }, provider.Rows.Cast<sellaRel.nFinancials.Import.StudentNameImportItem>().Select(r => r.FirstName + " " + r.LastName));
+        }
     }
 }
