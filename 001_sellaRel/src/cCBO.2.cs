@@ -292,8 +292,9 @@ namespace sellaRel
                 if (underlyingType.BaseType != null && underlyingType.BaseType.Equals(typeof(System.Enum)))
                 {
                     // Numeric values, including numeric strings such as "3", go through
-                    // Convert.ToInt32 first; other values go to Enum.ToObject as they are, and
-                    // anything it throws is swallowed by the catch.
+                    // Convert.ToInt32 first; member names given as text go to Enum.Parse, other
+                    // values go to Enum.ToObject as they are, and anything thrown is swallowed by
+                    // the catch.
                     if (Microsoft.VisualBasic.Information.IsNumeric(propValue))
                         objPropertyInfo.SetValue(
                         objObject,
@@ -302,7 +303,7 @@ namespace sellaRel
                     else
                         objPropertyInfo.SetValue(
                         objObject,
-                        Enum.ToObject(underlyingType, propValue),
+                        propValue is string ? Enum.Parse(underlyingType, (string)propValue) : Enum.ToObject(underlyingType, propValue),
                         null);
                 }
                 else
@@ -676,7 +677,7 @@ namespace sellaRel
                                 subinfoProp.ObjProperties, subinfoProp.DatareaderOrdinals);
                             objList.Add(o);
                         }
-                    } while (dr.Read());
+                    } while (ManageDataReader && dr.Read());
 
                     // final binding of all found lists
                     foreach (KeyValuePair<ObjectInfo, IList> pair in ListBinding)
@@ -689,8 +690,7 @@ namespace sellaRel
             }
             finally
             {
-                // When the caller manages the reader it stays open and positioned after the last
-                // row.
+                // When the caller manages the reader it stays open and on the row it was on.
                 if (ManageDataReader)
                 {
                     if (dr != null)

@@ -386,10 +386,10 @@ namespace sellaRel
                 if (!subChild.Equals(subElemName))
                 {
                     //write element if we have to, don't write element if we're not supposed to
-                    if (subChild.Length == 0 && subElemName.Length > 0)
+                    if (subElemName.Length > 0)
                     {
-                        // Inside a sub element call, top-level properties belong to the parent
-                        // call and are skipped here.
+                        // Inside a sub element call, top-level properties and those of other sub
+                        // elements belong to the parent call and are skipped here.
                         continue;
                     }
                     //handle element
@@ -401,16 +401,10 @@ namespace sellaRel
                             continue;
                         }
                         // Example: with properties name, address.line1 and address.city at the top
-                        // level, name is written as an attribute, address.line1 opens <address>
-                        // and the recursive call writes line1 and city inside it, and address.city
-                        // is then skipped because address is already in writtenOut.
+                        // level, name is written as an attribute, address.line1 notes <address>
+                        // for after the loop, and address.city is then skipped because address is
+                        // already in writtenOut.
                         writtenOut.Add(subChild);
-                        // XmlWriter accepts attributes on an element only before its first child
-                        // element, so properties written as attributes at this level have to come
-                        // before the first sub element property in the property order.
-                        writer.WriteStartElement(subChild);
-                        ConvertPropertiesToAttributes(bllObject, writer, objProperties, subChild, fieldToExclude, handleGenericLists);
-                        writer.WriteEndElement();
                         continue;
                     }
                 }
@@ -434,6 +428,15 @@ namespace sellaRel
 
                 //write attribute
                 WriteAttribute(localSubPath, bllObject, pInfo, writer, null);
+            }
+
+            // XmlWriter accepts attributes on an element only before its first child element, so
+            // the sub elements, where the recursive call writes line1 and city, come last.
+            foreach (string subElement in writtenOut)
+            {
+                writer.WriteStartElement(subElement);
+                ConvertPropertiesToAttributes(bllObject, writer, objProperties, subElement, fieldToExclude, handleGenericLists);
+                writer.WriteEndElement();
             }
 
             //don't go any farther in element creation, the "recursion" is done
@@ -556,7 +559,7 @@ namespace sellaRel
                 value = nullValue;
             }
 
-            if (propInfo.PropertyType.IsSubclassOf(typeof(IList)))
+            if (typeof(IList).IsAssignableFrom(propInfo.PropertyType))
             {
                 return;
             }
@@ -587,9 +590,9 @@ namespace sellaRel
                 // of the current thread.
                 writer.WriteAttributeString(attributeName, value.ToString());
             }
-            else if (propInfo.PropertyType.IsSubclassOf(typeof(Object)))
+            else if (!propInfo.PropertyType.IsValueType && propInfo.PropertyType.IsSubclassOf(typeof(Object)))
             {
-                // Any other class or struct type reaches this branch and becomes a child element
+                // Any other class type reaches this branch and becomes a child element
                 // named after the attribute, holding that value's properties through the same
                 // property writer; because it writes an element, it must come after the parent's
                 // attributes.
@@ -616,7 +619,7 @@ namespace sellaRel
             PropertyInfo[] objProperties = cCBO.GetPropertyInfo(bllObject.GetType());
 
             // Lists are rejected with cBLDataTypeException before any XML is written.
-            if (bllObject.GetType().IsSubclassOf(typeof(IList)))
+            if (typeof(IList).IsAssignableFrom(bllObject.GetType()))
             {
                 throw new cBLDataTypeException("ILists cannot be converted to attributes");
             }
@@ -836,6 +839,8 @@ namespace sellaRel
                 // The property value is cast to ICollection, so the mapped property must hold a
                 // collection; a value of any other type throws InvalidCastException.
                 ICollection list = (ICollection)o;
+                if (list == null)
+                    continue;
                 if (!string.IsNullOrEmpty(lmap.ElemName))
                     writer.WriteStartElement(lmap.ElemName);
                 foreach (object subObj in list)

@@ -4,6 +4,7 @@ using sellaRel.nAuthorization;
 using sellaRel.nBlExceptions;
 using sellaRel.nP3Engine;
 using sellaRel.nSecurity;
+using sellaRel.nVendor;
 using Xunit;
 
 namespace sellaRel.Tests
@@ -66,6 +67,31 @@ namespace sellaRel.Tests
 
             Assert.Equal(progress, tabs["Progress"]);
             Assert.True(tabs["Contact Card"]);
+        }
+
+        // A search filter may hold any numeric value, not only an int.
+        [Fact]
+        public void VendorStatsAreSearchedWithALongFilterValue()
+        {
+            var fields = new RepoFilterFieldCollection { new RepoFilterField { FieldName = "user_id", Datatype = "bigint", Value = 10155L } };
+
+            Assert.Null(VendorObjectStats.IntgVendorObjStats(Host.SchoolId, Host.UserId, cEnum.IntgVendor.InfoTrac, cEnum.IntgIntegrationType.SchoolSSO, cEnum.eType.Building, fields));
+        }
+
+        // A field selected twice keeps its own bit and gives none to its neighbour.
+        [Fact]
+        public void FieldSelectedTwiceStaysTheOnlyOneSelected()
+        {
+            var access = new FieldAccess();
+            access.AddSelectedPublishField(FieldAccess.FieldList.lastname);
+            access.AddSelectedPublishField(FieldAccess.FieldList.lastname);
+            access.AddSelectedProfileField(FieldAccess.FieldList.lastname, false);
+            access.AddSelectedProfileField(FieldAccess.FieldList.lastname, false);
+
+            Assert.True(access.hasFieldViewAccess(FieldAccess.FieldList.lastname, FieldAccess.FieldAccessType.publish));
+            Assert.False(access.hasFieldViewAccess(FieldAccess.FieldList.firstname, FieldAccess.FieldAccessType.publish));
+            Assert.True(access.hasProfileFieldAccess(FieldAccess.FieldList.lastname));
+            Assert.False(access.hasProfileFieldAccess(FieldAccess.FieldList.firstname));
         }
     }
 }

@@ -24,7 +24,8 @@ namespace sellaRel.ListManager
                 if (rdr == null)
                     throw new cBLException("User is not authorized for this operation.", ExceptionCode.Authorization);
 
-                rdr.Read();
+                if (!rdr.Read())
+                    return null;
 
                 // Only the first row's list_type is read: 0 runs the basic path, 1 the advanced
                 // path, and any other value returns null.
@@ -64,7 +65,8 @@ namespace sellaRel.ListManager
                     return null;
                 }
 
-                rdr.Read();
+                if (!rdr.Read())
+                    return null;
                 StringBuilder sb = new StringBuilder();
                 // A stored text containing [Last Name] gets " order by [Last Name] " and then the
                 // option clause; text without that column gets only the option clause. T-SQL

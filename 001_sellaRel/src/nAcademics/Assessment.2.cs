@@ -151,7 +151,10 @@ namespace sellaRel.nAcademics
             Assessment ass = null;
             reader = DbProviderFactory.GetDbProvider(schoolId).AssessmentGet(assessmentId);
             ass = cCBO.FillType<Assessment>(reader);
-            Assessment.populateQuestions(ass, includeCorrectAnswers);
+            if (ass != null)
+            {
+                Assessment.populateQuestions(ass, includeCorrectAnswers);
+            }
             return ass;
         }
 
@@ -206,7 +209,7 @@ namespace sellaRel.nAcademics
                             newQuestion.Answers = new List<AssessmentAnswer>();
                         }
                     }
-                    if (reader.Name == "answer" && reader.NodeType == XmlNodeType.Element && reader.AttributeCount > 0)
+                    if (reader.Name == "answer" && reader.NodeType == XmlNodeType.Element && reader.AttributeCount > 0 && newQuestion.Answers != null)
                     {
                         newAnswer = new AssessmentAnswer();
                         newAnswer.Description = reader.GetAttribute("desc");

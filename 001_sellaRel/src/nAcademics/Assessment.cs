@@ -185,6 +185,9 @@ namespace sellaRel.nAcademics
             
             Assessment assessment = cCBO.FillType<Assessment>(DbProviderFactory.GetDbProvider(schoolId).AssessmentGet(assessmentId,userId, assignmentIndexId));
 
+            if (assessment == null)
+                return null;
+
             populateQuestions(assessment,includeCorrectAnswers);
 
             // The raw XML still holds every correct and possible attribute whatever
@@ -281,8 +284,8 @@ namespace sellaRel.nAcademics
                         }
 
                         // Answer elements are attached to q, the last question element read before
-                        // them.
-                        if (reader.Name == "answer" && reader.NodeType == XmlNodeType.Element && reader.AttributeCount > 0){
+                        // them, when q has an Answers list; otherwise they are skipped.
+                        if (reader.Name == "answer" && reader.NodeType == XmlNodeType.Element && reader.AttributeCount > 0 && q.Answers != null){
                             a = new AssessmentAnswer();
                             a.Description = reader.GetAttribute("desc");
                             a.SortOrder = Convert.ToInt32(reader.GetAttribute("sort"));
@@ -472,7 +475,10 @@ namespace sellaRel.nAcademics
             Assessment ass = null;
             reader = DbProviderFactory.GetDbProvider(schoolId).AssessmentGet(assessmentId);
             ass = cCBO.FillType<Assessment>(reader);
-            Assessment.populateQuestions(ass, includeCorrectAnswers);
+            if (ass != null)
+            {
+                Assessment.populateQuestions(ass, includeCorrectAnswers);
+            }
             return ass;
         }
     }

@@ -29,7 +29,7 @@ namespace sellaRel.nAdmissions
         [DataMember][DALColumn("no_show")] public bool? NoShow { get; set; }
         [DataMember][DALColumn("checklist_item_id")] public int? ChecklistItemId { get; set; }
         [DataMember][DALColumn("checklist_item_status")] public int? ChecklistItemStatus { get; set; }
-        [DALColumn("checklist_item_status")] [DataMember] public DateTime? ChecklistItemStatusDate { get; set; }
+        [DALColumn("checklist_item_status_date")] [DataMember] public DateTime? ChecklistItemStatusDate { get; set; }
         [DataMember][JsonProperty(TypeNameHandling = TypeNameHandling.Objects)][DALSubInfo(typeof(AttachmentFile))] public quateBex.nBusObjInterfaces.nAdmissions.IAttachmentFile AttachmentFile { get; set; }
         [DataMember] public string Comment { get; set; }
         [DataMember][JsonProperty(TypeNameHandling = TypeNameHandling.Objects)][DALSubInfo(typeof(VisitType))] public quateBex.nBusObjInterfaces.nAdmissions.IVisitType VisitType { get; set; }
@@ -109,7 +109,7 @@ namespace sellaRel.nAdmissions
 
             if (!String.IsNullOrEmpty(this.AttachmentFile.Attachment))
             {
-                if (!this.AttachmentFile.Attachment.Contains(VisitId.ToString()) && !String.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
+                if (!this.AttachmentFile.Attachment.StartsWith(VisitId.ToString() + "_", StringComparison.Ordinal) && !String.IsNullOrEmpty(this.AttachmentFile.AttachmentTemp))
                 {
                     this.AttachmentFile.Attachment = VisitId.ToString() + "_" + this.AttachmentFile.Attachment;
                 }
@@ -123,7 +123,7 @@ namespace sellaRel.nAdmissions
                 //Delete old attachment file 
                 if (!String.IsNullOrEmpty(this.AttachmentFile.AttachmentRemove))
                 {
-                    if (!this.AttachmentFile.AttachmentRemove.Contains(VisitId.ToString()))
+                    if (!this.AttachmentFile.AttachmentRemove.StartsWith(VisitId.ToString() + "_", StringComparison.Ordinal))
                     {
                         this.AttachmentFile.AttachmentRemove = VisitId.ToString() + "_" + this.AttachmentFile.AttachmentRemove;
                     }

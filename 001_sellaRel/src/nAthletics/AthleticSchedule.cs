@@ -79,10 +79,10 @@ namespace sellaRel.nAthletics
         private string _rescheduledNote;
 
         /// <summary>
-        /// Static, so every instance shares it, and it keeps whatever the last ScoreBoardGet call
-        /// stored. While it is true, SetOppId leaves a slot in place when given a null id instead
-        /// of clearing it.
+        /// Per thread, so each request keeps whatever its last ScoreBoardGet call stored. While it
+        /// is true, SetOppId leaves a slot in place when given a null id instead of clearing it.
         /// </summary>
+        [ThreadStatic]
         static private bool _showSelf;
 
         // pvars that are defined by DALObjInterfaces
@@ -777,9 +777,9 @@ namespace sellaRel.nAthletics
         /// <summary>
         /// Each read of the getter builds a new list from the ten-slot array. It therefore has ten
         /// entries, null where a slot is empty, and changes made to the returned list do not reach
-        /// the array. Only assigning the property replaces the array. The assigned list's length
-        /// becomes the new slot count, so the numbered opponent properties need at least as many
-        /// slots as the index they use.
+        /// the array. Only assigning the property replaces the array. The array keeps at least ten
+        /// slots, so the numbered opponent properties always find theirs; a null list leaves every
+        /// slot empty.
         /// </summary>
         [DataMember]
         public List<OpponentScore> Opponents
@@ -787,7 +787,8 @@ namespace sellaRel.nAthletics
             get { return _opponents.ToList(); }
             set
             {
-                _opponents = value.ToArray();
+                _opponents = new OpponentScore[Math.Max(10, value == null ? 0 : value.Count)];
+                if (value != null) { value.CopyTo(_opponents); }
             }
         }
 
@@ -1343,9 +1344,8 @@ namespace sellaRel.nAthletics
 
         static public AthleticSchedule AthleticScheduleGet(int schoolId, int loggedInUserId, int teamId, int scheduleId) 
         {
-            // Returns null when AthleticScheduleDataGet gives no DataSet. That includes the case
-            // where the scores query returns no rows, because the item is loaded only inside that
-            // loop.
+            // Returns null when AthleticScheduleDataGet gives no DataSet, that is when the item
+            // row cannot be loaded.
             DataSet ds = AthleticScheduleDataGet(schoolId, teamId, scheduleId, false) ;
             if (ds == null)
             {
@@ -1388,10 +1388,10 @@ namespace sellaRel.nAthletics
                             {
                                 Id = cNull.CheckNullInteger(ds.Tables[0].Rows[0]["opponent_id" + i]),
                                 Name = cNull.CheckNull(ds.Tables[0].Rows[0]["opponent" + i]),
-                                WinLoss = cNull.CheckNull(ds.Tables[0].Rows[0]["winloss" + i]),
-                                Score = cNull.CheckNull(ds.Tables[0].Rows[0]["score" + i])
+                                WinLoss = ds.Tables[0].Columns.Contains("winloss" + i) ? cNull.CheckNull(ds.Tables[0].Rows[0]["winloss" + i]) : "",
+                                Score = ds.Tables[0].Columns.Contains("score" + i) ? cNull.CheckNull(ds.Tables[0].Rows[0]["score" + i]) : ""
                             };
-                            result.Opponents.Add(oppObj);
+                            result._opponents[i - 1] = oppObj;
                         }
 
                     }
@@ -1432,8 +1432,8 @@ namespace sellaRel.nAthletics
                 endDate = SqlDateTime.MaxValue.Value;
             }
 
-            // Stored in the static field shared by all instances. Any later SetOppId call on any
-            // object sees this caller's value until the next ScoreBoardGet changes it.
+            // Stored in the per-thread static field. Any later SetOppId call on this thread sees
+            // this caller's value until the next ScoreBoardGet changes it.
             _showSelf = showSelf;
 
             using (IDataReader idr = DbProviderFactory.GetDbProvider(schoolId).ScoreBoardsGet(loggedInUserId, teamId, startDate, endDate, dateSort, schoolYearLabel, Convert.ToBoolean(includePractice),appInd))
@@ -1546,8 +1546,8 @@ namespace sellaRel.nAthletics
         static DataSet AthleticScheduleDataGet(int schoolId, int teamId, int scheduleId, bool publishSettingsOnly)
         {
             // In settings-only mode the result is just the team's settings DataSet. Otherwise the
-            // item DataSet is created on the first score row, so the method returns null when the
-            // scores query yields no rows.
+            // item DataSet is loaded after the scores query, and the method returns null when it
+            // holds no item row.
             DataSet ds = null;
 
             if (!publishSettingsOnly)
@@ -1559,12 +1559,10 @@ namespace sellaRel.nAthletics
                 // I tried to fix in SSMS, but did not succeed, so I created this new SP just to get the scores.
                 using (IDataReader idrScores = DbProviderFactory.GetDbProvider(schoolId).AthleticScheduleScoresGet(scheduleId))
                 {
+                    // get the base after already getting the score for the event, which avoids overwriting the sql query score.
+                    ds = DbProviderFactory.GetDbProvider(schoolId).AthleticScheduleItemGet(teamId, scheduleId);
                     while (idrScores.Read())
                     {
-                        if (ds == null) // get the base after already getting the score for the event, which avoids overwriting the sql query score.
-                        {
-                            ds = DbProviderFactory.GetDbProvider(schoolId).AthleticScheduleItemGet(teamId, scheduleId);
-                        }
 
                         // Each score row carries an opponent_num n. Its winloss and score are
                         // copied into new columns winlossn and scoren only when the item row's
@@ -1582,7 +1580,7 @@ namespace sellaRel.nAthletics
                     }
                 }
 
-                if (ds == null)
+                if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
                     return null;
 
                 // Add publishSchedule column.
@@ -1653,7 +1651,7 @@ namespace sellaRel.nAthletics
             // kept.
             using (DataSet ds = AthleticScheduleDataGet((int)school_id, AthleticTeam.Id ?? 0, 0, true))
             {
-                if (ds != null)
+                if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                 {
                     PublishSchedule = cNull.CheckNullBoolean(ds.Tables[0].Rows[0]["publish_schedule"]);
                 }
@@ -1677,9 +1675,9 @@ namespace sellaRel.nAthletics
 
         protected override int UpdateObject(int loggedInUserId)
         {
-            // The exception is raised only when both ids are non-positive. With either one set,
-            // the update continues.
-            if (cNull.CheckNullInteger(ScheduleId) <= 0 && cNull.CheckNullInteger(AthleticTeam.Id) <= 0)
+            // The exception is raised when either id is non-positive; both are needed for the
+            // update.
+            if (cNull.CheckNullInteger(ScheduleId) <= 0 || cNull.CheckNullInteger(AthleticTeam.Id) <= 0)
             {
                 throw new cBLException("Schedule ID and TeamId are Required for Update: " + this.GetType().Name
                     , ExceptionCode.InsufficientInformationForOperation);
@@ -1689,7 +1687,7 @@ namespace sellaRel.nAthletics
             // caller did not resend. The merged list replaces the whole slot array before the XML
             // is built.
             AthleticSchedule _existing = AthleticScheduleGet((int)school_id, loggedInUserId, AthleticTeam.Id ?? 0, ScheduleId);
-            Opponents = GetOpponentUpdates(_existing.Opponents, Opponents);
+            Opponents = GetOpponentUpdates(_existing != null ? _existing.Opponents : null, Opponents);
             BuildScheduleXml();
             BuildTransportationXml();
             BuildOfficialsXml();
@@ -1779,7 +1777,7 @@ namespace sellaRel.nAthletics
                 {
                     foreach (OpponentScore obj in curr)
                     {
-                        if (cNull.CheckNullInteger(obj.Id) < 1)
+                        if (obj != null && cNull.CheckNullInteger(obj.Id) < 1)
                         {
                             throw new cBLException("ID is Required for AthleticOpponent: " + this.GetType().Name
                                 , ExceptionCode.InsufficientInformationForOperation);

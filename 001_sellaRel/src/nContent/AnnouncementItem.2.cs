@@ -431,9 +431,13 @@ namespace sellaRel.nContent
                                     {
                                         rowfilter.Append(GetFutureCompare(adjustedTime, ci));
                                     }
-                                    else
+                                    else if (expired)
                                     {
                                         rowfilter.Append(GetExpiredCompare(adjustedTime, ci));
+                                    }
+                                    else
+                                    {
+                                        rowfilter.Append("id is null");
                                     }
                                 }
                             }
@@ -519,7 +523,7 @@ namespace sellaRel.nContent
             IDbDataProviderForAnnouncement dp = (IDbDataProviderForAnnouncement)DbProviderFactory.GetDbProvider(schoolId);
 
             var rdr = dp.AnnouncementEditGet(loggedInUserId,
-                3, groupId, contextLabelId, contextValue, announcmentId);
+                accessLevel, groupId, contextLabelId, contextValue, announcmentId);
 
             var result = cCBO.FillType<AnnouncementItem>(rdr);
             return result;
@@ -627,6 +631,7 @@ namespace sellaRel.nContent
             catch (Exception)
             {
                 output.Remove(0, output.Length);
+                throw;
             }
 
             return output.ToString();

@@ -457,12 +457,15 @@ namespace sellaRel.nContent
                             {
                                 filter.Append(AnnouncementItem.GetFutureCompare(adjustedTime, ci));
                             }
+                            else if (expired)
+                            {
+                                // Reached with expired alone.
+                                filter.Append(AnnouncementItem.GetExpiredCompare(adjustedTime, ci));
+                            }
                             else
                             {
-                                // Reached with expired alone and also when all three flags are
-                                // false, so an all-false request returns expired rows rather than
-                                // none.
-                                filter.Append(AnnouncementItem.GetExpiredCompare(adjustedTime, ci));
+                                // All three flags are false, so no row is kept.
+                                filter.Append("id is null");
                             }
                         }
                         dv.RowFilter = filter.ToString();
@@ -551,7 +554,7 @@ namespace sellaRel.nContent
             int accessLevel, int contextLabelId, int contextValue, int announcmentId)
         {
             return cCBO.FillType<AnnouncementItem>(((IDbDataProviderForAnnouncement)DbProviderFactory.GetDbProvider(schoolId))
-                .AnnouncementEditGet(loggedInUserId, 3, groupId, contextLabelId, contextValue, announcmentId));
+                .AnnouncementEditGet(loggedInUserId, accessLevel, groupId, contextLabelId, contextValue, announcmentId));
         }
 
         /// <summary>
@@ -592,8 +595,7 @@ namespace sellaRel.nContent
         /// <summary>
         /// Writes one Data element per entry in Groups inside a Groups root element, with no XML
         /// declaration, and returns the result as a string. Any exception while writing, including
-        /// a null Groups list or a character that CheckCharacters rejects, is swallowed and
-        /// produces an empty string.
+        /// a null Groups list or a character that CheckCharacters rejects, is passed on.
         /// </summary>
         protected string BuildGroupsXML()
         {
@@ -684,10 +686,10 @@ namespace sellaRel.nContent
                 }
                 catch (Exception)
                 {
-                    // Clears whatever was partly written, so a failure returns an empty string
-                    // rather than a fragment; CreateObject and UpdateObject pass that string on to
-                    // AnnouncementSave unchanged.
+                    // Clears whatever was partly written and passes the error on, so
+                    // AnnouncementSave is not called with incomplete groups.
                     strXml.Remove(0, strXml.Length);
+                    throw;
                 }
                 return strXml.ToString();
             }

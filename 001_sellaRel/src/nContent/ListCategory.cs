@@ -219,11 +219,12 @@ namespace sellaRel.nContent
 
             }
 
-            IDataReader dr = ((quateBex.nDalInterfaces.IDbDataProviderForList)DbProviderFactory.GetDbProvider(school_id.Value)).ListCategoryDelete(loggedInUserId, group_id);
-
-            // File removal runs only after the provider's delete and is driven by the rows that
-            // delete returns.
-            RemoveListPhotoFiles(dr);
+            using (IDataReader dr = ((quateBex.nDalInterfaces.IDbDataProviderForList)DbProviderFactory.GetDbProvider(school_id.Value)).ListCategoryDelete(loggedInUserId, group_id))
+            {
+                // File removal runs only after the provider's delete and is driven by the rows that
+                // delete returns.
+                RemoveListPhotoFiles(dr);
+            }
 
             return this.group_id;
         }
@@ -239,7 +240,7 @@ namespace sellaRel.nContent
             while (reader.Read())
             {
                 // Each row's file_name is appended to that path and the file is deleted.
-                if (reader["file_name"] != null)
+                if (reader["file_name"] != null && reader["file_name"] != DBNull.Value)
                 {
                     // Any exception from a single delete is swallowed, so one failing file does
                     // not stop the remaining rows.

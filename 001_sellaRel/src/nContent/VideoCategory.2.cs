@@ -193,7 +193,7 @@ namespace sellaRel.nContent
 
         protected override int UpdateObject(int loggedInUserId)
         {
-            cLogger.LogBLAction(school_id.Value, loggedInUserId, "VideoCategory.UpdateObject", clEnum.cEnum.ActionType.Create);
+            cLogger.LogBLAction(school_id.Value, loggedInUserId, "VideoCategory.UpdateObject", clEnum.cEnum.ActionType.Update);
 
             group_id = DbProviderFactory.GetDbProvider(school_id.Value).VideoCategorySave(loggedInUserId, group_id, this);
 
@@ -202,7 +202,7 @@ namespace sellaRel.nContent
 
         protected override int DeleteObject(int loggedInUserId)
         {
-            cLogger.LogBLAction(school_id.Value, loggedInUserId, "VideoCategory.DeleteObject", clEnum.cEnum.ActionType.Create);
+            cLogger.LogBLAction(school_id.Value, loggedInUserId, "VideoCategory.DeleteObject", clEnum.cEnum.ActionType.Delete);
 
             if (group_id < 1)
             {
@@ -210,7 +210,8 @@ namespace sellaRel.nContent
             }
             // Delete the object
 
-            IDataReader reader = DbProviderFactory.GetDbProvider(school_id.Value).VideoCategoryDelete(loggedInUserId, group_id);
+            using (IDataReader reader = DbProviderFactory.GetDbProvider(school_id.Value).VideoCategoryDelete(loggedInUserId, group_id))
+            {
             string ftpimagePhysPath = System.Configuration.ConfigurationManager.AppSettings["ftpimagesPhysicalPath"] + school_id.Value.ToString() + "\\video\\";
             while (reader.Read())
             {
@@ -219,6 +220,7 @@ namespace sellaRel.nContent
                 if (reader["thumb_filename"] != null)
                     DeleteExistingFile(ftpimagePhysPath + reader["thumb_filename"]);
 
+            }
             }
             return group_id;
         }
