@@ -136,7 +136,7 @@ namespace sellaRel.nFormsCommerce.nStore {
                                                int last_modify_user_id,
                                                int loggedInUserId) {
 
-            cLogger.LogBLAction(schoolId, loggedInUserId, "StoreCategoryDelete", clEnum.cEnum.ActionType.Add);
+            cLogger.LogBLAction(schoolId, loggedInUserId, "StoreCategoryDelete", clEnum.cEnum.ActionType.Delete);
 
             DbProviderFactory.GetDbProvider(schoolId).StoreCategoryDelete(category_id, last_modify_user_id);
         }
