@@ -170,6 +170,13 @@ namespace sellaRel.nFormsCommerce.nStore
             IDataReader r = DbProviderFactory.GetDbProvider(schoolId).
                 StoreLogoProductGet(productId);
             List<StoreLogo> storeLogoProduct = cCBO.FillList<StoreLogo>(r);
+            if (storeLogoProduct != null)
+            {
+                foreach (StoreLogo c in storeLogoProduct)
+	            {
+                    c.school_id = schoolId;
+	            }
+            }
             return storeLogoProduct;
         }
 
@@ -198,7 +205,7 @@ namespace sellaRel.nFormsCommerce.nStore
         public static List<StoreLogo> StoreLogosGet(int schoolId, int loggedInUserId)
         {
             List<StoreLogo> l = StoreLogoCategoriesGet(schoolId, 0, loggedInUserId);
-            return l.FindAll(i => cNull.CheckNullInteger(i.LogoCategoryId) > 0);
+            return l.FindAll(i => cNull.CheckNullInteger(i.LogoId) > 0);
         }
         #region Logo Category
 
