@@ -183,14 +183,13 @@ namespace sellaRel.nFormsCommerce.nStore
         }
 
         /// <summary>
-        /// Runs the same category query, but this overload filters on LogoCategoryId instead of
-        /// LogoId. A row with LogoCategoryId 3 and LogoId 0 is kept here but dropped by the
-        /// overload above.
+        /// Runs the same category query and, like the overload above, filters on LogoId. A row
+        /// with LogoCategoryId 3 and LogoId 0 is dropped here as well.
         /// </summary>
         public static List<StoreLogo> StoreLogosGet(int schoolId, int loggedInUserId)
         {
             List<StoreLogo> l = StoreLogoCategoriesGet(schoolId, 0, loggedInUserId);
-            return l.FindAll(i => cNull.CheckNullInteger(i.LogoCategoryId) > 0);
+            return l.FindAll(i => cNull.CheckNullInteger(i.LogoId) > 0);
         }
         #endregion
         #region StoreLogoCategoryItemSave
