@@ -262,6 +262,7 @@ namespace sellaRel.nFormsCommerce.nStore
             set { _studentAccount = value; }
         }
 
+        [WebApiNotExposed]
         public string CardNumberEncrypted
         {
             get { return nTools.cEncryption.DecryptTripleDES(CardNumber); }
