@@ -118,7 +118,7 @@ namespace sellaRel.nFormsCommerce.nStore
         [DataMember]
         public string StudentAccount { get; set; }
 
-        [DataMember]
+        [IgnoreDataMember]
         public string CardNumberEncrypted
         {
             get
