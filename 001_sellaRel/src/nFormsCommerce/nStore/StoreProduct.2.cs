@@ -690,8 +690,8 @@ namespace sellaRel.nFormsCommerce.nStore
                             r = xDate.CompareTo(yDate);
                             break;
                         default:
-                            var xString = x.GetType().GetProperty(_field).GetValue(x, null).ToString();
-                            var yString = y.GetType().GetProperty(_field).GetValue(y, null).ToString();
+                            var xString = Convert.ToString(x.GetType().GetProperty(_field).GetValue(x, null));
+                            var yString = Convert.ToString(y.GetType().GetProperty(_field).GetValue(y, null));
                             r = xString.CompareTo(yString);
                             break;
                     }
