@@ -439,8 +439,7 @@ namespace sellaRel.nFormsCommerce.nStore
 
         /// <summary>
         /// Subtotal, Tax, Total and Balance are auto-properties with no backing field. SortProduct
-        /// compares the first three numerically, while Balance, not in its numeric list, would be
-        /// compared as text.
+        /// compares all four numerically.
         /// </summary>
         [DALColumn("subtotal")]
         [WebApiNotExposed()]
@@ -994,17 +993,20 @@ namespace sellaRel.nFormsCommerce.nStore
                 {
                     switch (f)
                     {
-                        // Price, Tax, Total and Subtotal are unboxed and compared as decimals, so
-                        // 9.50 sorts before 10.00. The cast works because all four properties are
-                        // decimal.
+                        // Price, Tax, Total, Subtotal, Cost, SalePrice, Balance and InventoryCount
+                        // are converted and compared as decimals, so 9.50 sorts before 10.00.
                         case "Price":
                         case "Tax":
                         case "Total":
                         case "Subtotal":
+                        case "Cost":
+                        case "SalePrice":
+                        case "Balance":
+                        case "InventoryCount":
                             // GetProperty runs on every comparison, so sorting n items repeats the
                             // reflection lookup roughly n log n times.
-                            decimal xval = (decimal)(x.GetType().GetProperty(f).GetValue(x, null));
-                            decimal yval = (decimal)(y.GetType().GetProperty(f).GetValue(y, null));
+                            decimal xval = Convert.ToDecimal(x.GetType().GetProperty(f).GetValue(x, null));
+                            decimal yval = Convert.ToDecimal(y.GetType().GetProperty(f).GetValue(y, null));
                             retval = xval.CompareTo(yval);
                             break;
 
@@ -1017,8 +1019,8 @@ namespace sellaRel.nFormsCommerce.nStore
                             break;
 
                         // Any other field is compared through ToString with culture-aware string
-                        // comparison, so non-text values order as text. Cost 10.00 sorts before
-                        // 9.50 because "1" precedes "9". Booleans put "False" before "True", and
+                        // comparison, so non-text values order as text. Booleans put "False"
+                        // before "True", and
                         // an enum such as Publish orders by member name. A null property value
                         // throws on ToString.
                         default:
