@@ -13,6 +13,8 @@ namespace sellaRel.nFormsCommerce.nStore
         private int _groupIdForMainList = 0;
         private int _facultyIdForMainList = 0;
         private string _group_faculty_name;
+        private int _faculty_user_id = 0;
+        private string _faculty_name;
         private bool _reqProduct = false;
 
         #endregion
@@ -50,11 +52,11 @@ namespace sellaRel.nFormsCommerce.nStore
         {
             get
             {
-                return _faculty_group_id;
+                return _faculty_user_id;
             }
             set
             {
-                _faculty_group_id = value;
+                _faculty_user_id = value;
             }
         }
 
@@ -89,11 +91,11 @@ namespace sellaRel.nFormsCommerce.nStore
         {
             get
             {
-                return _group_faculty_name;
+                return _faculty_name;
             }
             set
             {
-                _group_faculty_name = value;
+                _faculty_name = value;
             }
         }
 
