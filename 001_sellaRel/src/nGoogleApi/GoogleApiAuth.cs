@@ -489,7 +489,7 @@ namespace sellaRel.nGoogleApi
                             gapi.ClientId = "";
                             gapi.ClientSecret = "";
                         }
-                        else if (code.Length == 0)
+                        else if (code == null || code.Length == 0)
                         {
                             gapi.Status = (Int32)GoogleApiStatus.OneTimeCodeMissing;
                         }
@@ -562,11 +562,13 @@ namespace sellaRel.nGoogleApi
                 // GetResponse throws WebException for error statuses, so those replies reach the
                 // WebException handler. The non-OK branch below sees only other non-200 replies
                 // that did not throw.
-                HttpWebResponse response = (HttpWebResponse)wr.GetResponse();
-
+                using (HttpWebResponse response = (HttpWebResponse)wr.GetResponse())
+                {
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    var responseContent = new StreamReader(response.GetResponseStream()).ReadToEnd();
+                    String responseContent;
+                    using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+                        responseContent = reader.ReadToEnd();
 
                     // The JSON body is read into a string dictionary. A missing access_token gives
                     // an empty token, and a missing or non-numeric expires_in makes
@@ -610,6 +612,7 @@ namespace sellaRel.nGoogleApi
                 {
                     Status = (Int32)GoogleApiStatus.AccessTokenFail;
                     Message = response.StatusCode.ToString() + " " + response.StatusDescription;
+                }
                 }
             }
             catch (WebException we)
@@ -882,12 +885,16 @@ namespace sellaRel.nGoogleApi
 
             HttpWebRequest wr = (HttpWebRequest)WebFactory.GetWeb().Create(GoogleApiAuth.DiscoveryUrl);
             wr.Method = "GET";
-            HttpWebResponse response = (HttpWebResponse)wr.GetResponse();
-
-            if (response.StatusCode == HttpStatusCode.OK)
+            using (HttpWebResponse response = (HttpWebResponse)wr.GetResponse())
             {
-                var responseContent = new StreamReader(response.GetResponseStream()).ReadToEnd();
-                gds = JsonConvert.DeserializeObject<Dictionary<String, Object>>(responseContent);
+                if (response.StatusCode == HttpStatusCode.OK)
+                {
+                    using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+                    {
+                        var responseContent = reader.ReadToEnd();
+                        gds = JsonConvert.DeserializeObject<Dictionary<String, Object>>(responseContent);
+                    }
+                }
             }
 
             return gds;
@@ -1089,11 +1096,13 @@ namespace sellaRel.nGoogleApi
 
             try
             {
-                HttpWebResponse response = (HttpWebResponse)wr.GetResponse();
-
+                using (HttpWebResponse response = (HttpWebResponse)wr.GetResponse())
+                {
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    var responseContent = new StreamReader(response.GetResponseStream()).ReadToEnd();
+                    String responseContent;
+                    using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+                        responseContent = reader.ReadToEnd();
 
                     Dictionary<String, String> oauthVals = JsonConvert.
                         DeserializeObject<Dictionary<String, String>>(responseContent);
@@ -1143,6 +1152,7 @@ namespace sellaRel.nGoogleApi
                     // errors below map to AccessTokenFail.
                     Status = (Int32)GoogleApiStatus.RefreshTokenFail;
                     Message = response.StatusCode.ToString() + " " + response.StatusDescription;
+                }
                 }
             }
             catch (WebException we)
