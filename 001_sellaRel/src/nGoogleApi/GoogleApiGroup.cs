@@ -58,7 +58,7 @@ namespace sellaRel.nGoogleApi
                 // left out of the body, but directMembersCount and adminCreated are value types
                 // and are still sent as 0 and false.
                 var g = new GoogleApiGroup { email = gr, name = groupName, description = groupDescription };
-                var reqBody = Encoding.ASCII.GetBytes(JsonConvert.SerializeObject(g, Formatting.None, new JsonSerializerSettings {NullValueHandling = NullValueHandling.Ignore}));
+                var reqBody = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(g, Formatting.None, new JsonSerializerSettings {NullValueHandling = NullValueHandling.Ignore}));
                 var req = (HttpWebRequest)WebFactory.GetWeb().Create(GroupUrl + "?access_token=" + gapi.AccessToken);
                 req.Method = "POST";
                 // ContentLength is the byte count of the encoded body and must match what is
@@ -66,7 +66,7 @@ namespace sellaRel.nGoogleApi
                 req.ContentLength = reqBody.Length;
                 req.ContentType = "application/json";
                 using (var reqWrite = req.GetRequestStream()) { reqWrite.Write(reqBody, 0, reqBody.Length); }
-                var resp = (HttpWebResponse)req.GetResponse();
+                using (var resp = (HttpWebResponse)req.GetResponse())
                 // GetResponse throws WebException for error statuses, so those reach
                 // HandleWebException; this else branch only sees other non-200 statuses.
                 if (resp.StatusCode == HttpStatusCode.OK)
@@ -108,7 +108,7 @@ namespace sellaRel.nGoogleApi
                 // not the bare id that CreateGroup joins with the domain.
                 var req = (HttpWebRequest)WebFactory.GetWeb().Create(GroupUrl + "/" + gr + "?access_token=" + gapi.AccessToken);
                 req.Method = "DELETE";
-                var resp = (HttpWebResponse) req.GetResponse();
+                using (var resp = (HttpWebResponse) req.GetResponse())
                 // Both 200 and 204 count as a successful delete and are logged the same way.
                 if (resp.StatusCode == HttpStatusCode.OK)
                 {
