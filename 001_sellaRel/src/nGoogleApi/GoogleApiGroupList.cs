@@ -67,10 +67,12 @@ namespace sellaRel.nGoogleApi
                     if (list.nextPageToken != null && list.nextPageToken.Length > 0) { url = url + "&pageToken=" + list.nextPageToken; }
                     var req = (HttpWebRequest)WebFactory.GetWeb().Create(url);
                     req.Method = "GET";
-                    var resp = (HttpWebResponse)req.GetResponse();
+                    using (var resp = (HttpWebResponse)req.GetResponse())
                     if (resp.StatusCode == HttpStatusCode.OK)
                     {
-                        var gglist = JsonConvert.DeserializeObject<GoogleApiGroupList>(new StreamReader(resp.GetResponseStream()).ReadToEnd());
+                        string body;
+                        using (var sr = new StreamReader(resp.GetResponseStream())) { body = sr.ReadToEnd(); }
+                        var gglist = JsonConvert.DeserializeObject<GoogleApiGroupList>(body);
                         if (gglist.kind != null && gglist.kind == GroupsKind)
                         {
                             // The logged token is the one sent with this request, so the first
