@@ -85,12 +85,12 @@ namespace sellaRel.nGoogleApi
                 req.ContentLength = reqBody.Length;
                 req.ContentType = "application/json";
                 using (var reqWrite = req.GetRequestStream()) { reqWrite.Write(reqBody, 0, reqBody.Length); }
-                var resp = (HttpWebResponse)req.GetResponse();
+                using (var resp = (HttpWebResponse)req.GetResponse())
                 if (resp.StatusCode == HttpStatusCode.OK)
                 {
                     // The ref member takes the parsed reply even when the kind check fails, and
                     // the result then stays Fail.
-                    member = JsonConvert.DeserializeObject<GoogleApiGroupMember>(new StreamReader(resp.GetResponseStream()).ReadToEnd());
+                    using (var sr = new StreamReader(resp.GetResponseStream())) { member = JsonConvert.DeserializeObject<GoogleApiGroupMember>(sr.ReadToEnd()); }
                     if (member != null && member.kind == MemberKind)
                     {
                         gapi.AuditLog(cls, true, rq, null);
@@ -126,7 +126,7 @@ namespace sellaRel.nGoogleApi
             {
                 var req = (HttpWebRequest)WebFactory.GetWeb().Create(GoogleApiGroup.GroupUrl + "/" + gr + "/members/" + em + "?access_token=" + gapi.AccessToken);
                 req.Method = "DELETE";
-                var resp = (HttpWebResponse)req.GetResponse();
+                using (var resp = (HttpWebResponse)req.GetResponse())
                 // 200 and 204 both count as success and are logged identically.
                 if (resp.StatusCode == HttpStatusCode.OK)
                 {
