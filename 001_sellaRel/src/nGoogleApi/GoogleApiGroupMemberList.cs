@@ -56,7 +56,8 @@ namespace sellaRel.nGoogleApi
                     if (list.nextPageToken != null && list.nextPageToken.Length > 0) { url = url + "&pageToken=" + list.nextPageToken; }
                     var req = (HttpWebRequest)WebFactory.GetWeb().Create(url);
                     req.Method = "GET";
-                    var resp = (HttpWebResponse)req.GetResponse();
+                    using (var resp = (HttpWebResponse)req.GetResponse())
+                    {
                     if (resp.StatusCode == HttpStatusCode.OK)
                     {
                         var gmlist = JsonConvert.DeserializeObject<GoogleApiGroupMemberList>(new StreamReader(resp.GetResponseStream()).ReadToEnd());
@@ -86,6 +87,7 @@ namespace sellaRel.nGoogleApi
                     else
                     {
                         gapi.AuditLog(cls, false, rq, ((int)resp.StatusCode).ToString()+" "+resp.StatusDescription);
+                    }
                     }
                 }
             }
