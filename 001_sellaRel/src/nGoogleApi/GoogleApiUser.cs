@@ -78,7 +78,7 @@ namespace sellaRel.nGoogleApi
                     // HttpWebRequest.GetResponse throws WebException on error statuses such as 404
                     // for an unknown user, so those reach HandleWebException. The else branch only
                     // sees other statuses that do not count as errors.
-                    HttpWebResponse response = (HttpWebResponse)wrGetURL.GetResponse();
+                    using (HttpWebResponse response = (HttpWebResponse)wrGetURL.GetResponse())
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
                         var results = JsonConvert.DeserializeObject<GoogleApiUser>(new StreamReader(response.GetResponseStream()).ReadToEnd());
@@ -149,7 +149,7 @@ namespace sellaRel.nGoogleApi
                         stream.Write(data, 0, data.Length);
                     }
 
-                    HttpWebResponse response = (HttpWebResponse)wrGetURL.GetResponse();
+                    using (HttpWebResponse response = (HttpWebResponse)wrGetURL.GetResponse())
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
                         var results = JsonConvert.DeserializeObject<GoogleApiUser>(new StreamReader(response.GetResponseStream()).ReadToEnd());
@@ -202,7 +202,7 @@ namespace sellaRel.nGoogleApi
                     var json = JsonConvert.SerializeObject(gapiUser,
                         Newtonsoft.Json.Formatting.None,
                         new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
-                    var data = System.Text.Encoding.ASCII.GetBytes(json);
+                    var data = System.Text.Encoding.UTF8.GetBytes(json);
 
                     HttpWebRequest wrGetURL;
                     // Posted to the collection URL with no address in the path, since the new
@@ -217,7 +217,7 @@ namespace sellaRel.nGoogleApi
                         stream.Write(data, 0, data.Length);
                     }
 
-                    HttpWebResponse response = (HttpWebResponse)wrGetURL.GetResponse();
+                    using (HttpWebResponse response = (HttpWebResponse)wrGetURL.GetResponse())
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
                         var results = JsonConvert.DeserializeObject<GoogleApiUser>(new StreamReader(response.GetResponseStream()).ReadToEnd());
@@ -268,7 +268,7 @@ namespace sellaRel.nGoogleApi
                 var json = JsonConvert.SerializeObject(gapiUser,
                     Formatting.None,
                     new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
-                var data = System.Text.Encoding.ASCII.GetBytes(json);
+                var data = System.Text.Encoding.UTF8.GetBytes(json);
 
                 HttpWebRequest wrGetURL;
                 wrGetURL = (HttpWebRequest)WebFactory.GetWeb().Create(UserUrl + "?access_token=" + gapi.AccessToken);
@@ -280,7 +280,7 @@ namespace sellaRel.nGoogleApi
                     stream.Write(data, 0, data.Length);
                 }
 
-                HttpWebResponse response = (HttpWebResponse)wrGetURL.GetResponse();
+                using (HttpWebResponse response = (HttpWebResponse)wrGetURL.GetResponse())
                 if (response.StatusCode == HttpStatusCode.OK) {
                     user = JsonConvert.DeserializeObject<GoogleApiUser>(new StreamReader(response.GetResponseStream()).ReadToEnd());
                     // Success here rests on kind equalling UserKind rather than on primaryEmail. A
@@ -318,7 +318,7 @@ namespace sellaRel.nGoogleApi
                 wrGetURL = (HttpWebRequest)WebFactory.GetWeb().Create(UserUrl + "/" + userEmail + "?access_token=" + gapi.AccessToken);
                 wrGetURL.Method = "DELETE";
 
-                HttpWebResponse response = (HttpWebResponse)wrGetURL.GetResponse();
+                using (HttpWebResponse response = (HttpWebResponse)wrGetURL.GetResponse())
                 if (response.StatusCode == HttpStatusCode.OK) {
                     gapi.AuditLog(function, true, logUser, null);
                     retVal = GoogleApiAuth.GoogleApiResult.Success;
