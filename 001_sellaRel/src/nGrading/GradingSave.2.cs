@@ -195,7 +195,7 @@ namespace sellaRel.nGrading
             formulaXmlSetting.OmitXmlDeclaration = true;
 
             System.Text.StringBuilder formulaXmlSb = new System.Text.StringBuilder(string.Empty);
-            if (formulaXml.Capacity > 0)
+            if (formulaXml.Count > 0)
             {
                 using (XmlWriter wtr = XmlWriter.Create(formulaXmlSb, formulaXmlSetting))
                 {
