@@ -90,6 +90,7 @@ namespace sellaRel.nGroups
         public List<cEnum.ContentEnum> PossibleContentBase
         {
             get { return possibleContentBase; }
+            private set { possibleContentBase = value; }
         }
 
         protected List<cEnum.ContentEnum> possibleContent;
@@ -97,6 +98,7 @@ namespace sellaRel.nGroups
         public List<cEnum.ContentEnum> PossibleContentList
         {
             get { return possibleContent; }
+            private set { possibleContent = value; }
         }
 
         protected List<cEnum.ContentEnum> nonEditableContent;
@@ -104,6 +106,7 @@ namespace sellaRel.nGroups
         public List<cEnum.ContentEnum> NonEditableContentList
         {
             get { return nonEditableContent; }
+            private set { nonEditableContent = value; }
         }
 
         protected List<cEnum.ContentEnum> nonEditableContentBase;
@@ -111,6 +114,7 @@ namespace sellaRel.nGroups
         public List<cEnum.ContentEnum> NonEditableContentBaseList
         {
             get { return nonEditableContentBase; }
+            private set { nonEditableContentBase = value; }
         }
 
         /// <summary>
@@ -122,6 +126,7 @@ namespace sellaRel.nGroups
         public List<cEnum.ContentEnum> ViewableContentBase
         {
             get { return viewableContentBase; }
+            private set { viewableContentBase = value; }
         }
 
         protected List<cEnum.ContentEnum> viewableContent;
@@ -129,6 +134,7 @@ namespace sellaRel.nGroups
         public List<cEnum.ContentEnum> ViewableContent
         {
             get { return viewableContent; }
+            private set { viewableContent = value; }
         }
 
         /// <summary>
