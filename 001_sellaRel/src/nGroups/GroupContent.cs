@@ -62,7 +62,7 @@ namespace sellaRel.nGroups
                     case cEnum.ContentEnum.School_TeacherList:
                         return "Members";
                     case cEnum.ContentEnum.School_RosterView:
-                        return "Classmantes";
+                        return "Classmates";
                     case cEnum.ContentEnum.School_ClassGiving:
                         return "Class Giving";
                     case cEnum.ContentEnum.School_GroupFactsAndFigures:
@@ -74,6 +74,7 @@ namespace sellaRel.nGroups
                         return this.Content.ToString().Replace("School_", "").Replace("_", " ");
                 }
             }
+            private set { }
         }
 
         public GroupContent()
