@@ -196,15 +196,15 @@ namespace sellaRel.nGroups
             }
             if (this.CourseLength <= 0)
             {
-                str = str + ((str.Length > 0) ? ", " : "CourseLength must be greater than zero");
+                str = str + ((str.Length > 0) ? ", " : "") + "CourseLength must be greater than zero";
             }
             if (this.LevelNum <= 0)
             {
-                str = str + ((str.Length > 0) ? ", " : "LevelNum must be greater than zero");
+                str = str + ((str.Length > 0) ? ", " : "") + "LevelNum must be greater than zero";
             }
             if ((this.DepartmentList == null) || (this.DepartmentList.Count == 0))
             {
-                str = str + ((str.Length > 0) ? ", " : "At least one Department must be supplied");
+                str = str + ((str.Length > 0) ? ", " : "") + "At least one Department must be supplied";
             }
             if (!string.IsNullOrEmpty(str))
             {
