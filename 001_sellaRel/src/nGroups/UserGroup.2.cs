@@ -585,6 +585,7 @@ namespace sellaRel.nGroups
                             label.Append(", ");
                         label.Append(ugi.DurationLabel);
                     }
+                    i++;
                 }
                 ug.DurationList = label.ToString(); //assign the collected labels to the selected group
             }
