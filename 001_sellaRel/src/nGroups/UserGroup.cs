@@ -435,9 +435,9 @@ namespace sellaRel.nGroups
                 {
                     if (idx == 0) //just do this once - if this is the selected section OR if this group is the only group found
                     {
-                        // A row with a course length of 1 wins outright. It becomes the result
-                        // with only its own duration label, and the loop stops, so no later row is
-                        // looked at.
+                        // A first row with a course length of 1 wins outright. It becomes the
+                        // result with only its own duration label, and the loop stops, so no later
+                        // row is looked at.
                         if (ug.CourseLength == 1)
                         {
                             ret = ug;
@@ -466,6 +466,7 @@ namespace sellaRel.nGroups
                         }
                         sDurationList.Append(ug.DurationLabel);
                     }
+                    idx++;
                 }
 
                 // Worked example: rows for sections 10 (Fall) and 11 (Spring), both with course
