@@ -23,9 +23,11 @@ namespace sellaRel.nLog
                     {
                         EventLog.CreateEventSource(SourceName, LogName);
                     }
-                    EventLog applog = new EventLog();
-                    applog.Source = SourceName;
-                    applog.WriteEntry(type + " SID-" + schoolid.ToString() + ": " + m, EventLogEntryType.Information, 2);
+                    using (EventLog applog = new EventLog())
+                    {
+                        applog.Source = SourceName;
+                        applog.WriteEntry(type + " SID-" + schoolid.ToString() + ": " + m, EventLogEntryType.Information, 2);
+                    }
                 }
             }
         }
