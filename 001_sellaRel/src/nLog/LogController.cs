@@ -171,13 +171,13 @@ namespace sellaRel.nLog
         {
             get
             {
-                // A null LogDate returns null; a time in the midnight hour returns an empty string
-                // because only Hour above 0 counts as a time, so 00:30 shows nothing while 09:15
-                // shows its short time.
+                // A null LogDate returns null; a time of exactly midnight returns an empty string
+                // because only a non-zero time of day counts as a time, so 00:00 shows nothing
+                // while 00:30 shows its short time.
                 this._LogTimeDisplay = String.Empty;
                 //Either date or time...only display if not empty
                 if (this.LogDate == null) return null;
-                else if (this.LogDate.Value.Hour > 0) this._LogTimeDisplay = this.LogDate.Value.ToShortTimeString();
+                else if (this.LogDate.Value.TimeOfDay > TimeSpan.Zero) this._LogTimeDisplay = this.LogDate.Value.ToShortTimeString();
 
                 return this._LogTimeDisplay;
             }
