@@ -369,7 +369,7 @@ namespace sellaRel.nLti {
             // domain always beats it.
             int domainLength = 0;
 
-            if (this.Domains.Count > 0) {
+            if (this.Domains != null && this.Domains.Count > 0) {
                 try {
                     // Parsing throws UriFormatException for input that isn't a well-formed
                     // absolute URI; it is caught below.
