@@ -34,8 +34,8 @@ namespace sellaRel.nLti
 
         /// <summary>
         /// Turns stored points back into a 0 to 1 fraction, for example 45 of 50 points gives 0.9.
-        /// It is null when either value is missing or negative, or when the points exceed the
-        /// maximum.
+        /// It is null when either value is missing or negative, when the maximum is zero, or when
+        /// the points exceed the maximum.
         /// </summary>
         public Double? ltiScore
         {
@@ -43,7 +43,7 @@ namespace sellaRel.nLti
             {
                 Double? score = null;
 
-                if (pointsEarned != null && pointsEarned >= 0 && maxPoints != null && maxPoints >= 0 && pointsEarned <= maxPoints)
+                if (pointsEarned != null && pointsEarned >= 0 && maxPoints != null && maxPoints > 0 && pointsEarned <= maxPoints)
                 {
                     score = (double)pointsEarned / (double)maxPoints;
                 }
