@@ -190,8 +190,8 @@ namespace sellaRel.nLti
     /// Returns one Groups element holding a single Data element. For a tool placed with context
     /// label 3, context value 120 and sort order 0, the Data element holds group_id from the
     /// lookup, context_label_id 3, context_value 120, selected 1 and sort_order 0. It returns an
-    /// empty string when school_id is null, and also when any step throws, including the group id
-    /// lookup, because the catch clears the builder.
+    /// empty string when school_id is null; when any step throws, including the group id lookup,
+    /// the catch clears the builder and passes the exception on to the caller.
     /// </summary>
     public string BuildSaveGroupXml()
     {
@@ -230,6 +230,7 @@ namespace sellaRel.nLti
           catch (Exception)
           {
             xmlString.Remove(0, xmlString.Length);
+            throw;
           }
         }
       }
