@@ -129,7 +129,7 @@ namespace sellaRel.nMedia
 
 		        return CoverFilePath + cover_filename;
 		    }
-            set { _cover_filename = ""; }
+            set { }
 		}
 
         [DataMember(Name = "CoverCaption")]
