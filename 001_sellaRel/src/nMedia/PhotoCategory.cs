@@ -441,7 +441,7 @@ namespace sellaRel.nMedia
 
         protected override int UpdateObject(int loggedInUserId)
         {
-            cLogger.LogBLAction(this.school_id.Value, loggedInUserId, "PhotoCategory.UpdateObject", ActionType.Create);
+            cLogger.LogBLAction(this.school_id.Value, loggedInUserId, "PhotoCategory.UpdateObject", ActionType.Update);
             this.group_id = DbProviderFactory.GetDbProvider(school_id.Value).
                 PhotoCategorySave(loggedInUserId, this.group_id, this);
 
@@ -450,7 +450,7 @@ namespace sellaRel.nMedia
 
         protected override int DeleteObject(int loggedInUserId)
         {
-            cLogger.LogBLAction(this.school_id.Value, loggedInUserId, "PhotoCategory.DeleteObject", ActionType.Create);
+            cLogger.LogBLAction(this.school_id.Value, loggedInUserId, "PhotoCategory.DeleteObject", ActionType.Delete);
             if (this.group_id < 1)
                 throw new cBLException("Photo Category ID must be not null and greater than zero.",
                     nBlExceptions.ExceptionCode.InvalidArgumentPassed);
@@ -458,7 +458,8 @@ namespace sellaRel.nMedia
             IDataReader rdr =
                 DbProviderFactory.GetDbProvider(this.school_id.Value).PhotoCategoryDelete(loggedInUserId,
                     this.group_id, (int)ContentEnum.Photo);
-            RemovePhotoFiles(rdr);
+            using (rdr)
+                RemovePhotoFiles(rdr);
 
             return this.group_id;
         }
