@@ -155,9 +155,8 @@ namespace sellaRel.nMedia
             {
                 string assocId = Convert.ToInt32(item.association_id).ToString();
                 string groupId = item.group_id.ToString();
-                // AID is the association id as a number, while CID is written through the enum's
-                // ToString.
-                sb.Append("<Item AID=\"" + assocId + "\" CID=\"" + content + "\" PK=\"" + groupId + "\"></Item>");
+                // AID is the association id as a number, and CID is the content id as a number.
+                sb.Append("<Item AID=\"" + assocId + "\" CID=\"" + Convert.ToInt32(content) + "\" PK=\"" + groupId + "\"></Item>");
             }
             sb.Append("</Items>");
 
