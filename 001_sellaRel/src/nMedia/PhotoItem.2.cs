@@ -590,7 +590,8 @@ namespace sellaRel.nMedia
         {
             quateBex.cLogger.LogBLAction(schoolId, loggedInUserId, "PhotoItemAlbumList", clEnum.cEnum.ActionType.LIST);
 
-            IDataReader reader = DbProviderFactory.GetDbProvider(schoolId).PhotoItem_MLAlbumList(loggedInUserId, albumId, searchString, includeGroupsXml, logView);
+            using (IDataReader reader = DbProviderFactory.GetDbProvider(schoolId).PhotoItem_MLAlbumList(loggedInUserId, albumId, searchString, includeGroupsXml, logView))
+            {
             List<PhotoItem> photos = cCBO.FillList<PhotoItem>(reader, false);
             List<PhotoItem> referenced_photos = new List<PhotoItem>();
 
@@ -600,6 +601,7 @@ namespace sellaRel.nMedia
                 if (photo.photo_id != last_photo_id)
                 {
                     photo.FtpSubdir = "photo";
+                    photo.school_id = schoolId;
                     referenced_photos.Add(photo);
                     last_photo_id = photo.photo_id;
                 }
@@ -619,6 +621,7 @@ namespace sellaRel.nMedia
             }
 
             return referenced_photos;
+            }
         }
 
         /// <summary>
