@@ -414,7 +414,8 @@ namespace sellaRel.nMedia
         public static List<PhotoItem> PhotoItemAlbumList(int schoolId, int loggedInUserId, int albumId, string searchString, string includeGroupsXml, bool logView)
         {
             // get data reader and fill photo item object
-            IDataReader idr = ((IDbDataProviderForMedia)DbProviderFactory.GetDbProvider(schoolId)).PhotoItem_MLAlbumList(loggedInUserId, albumId, searchString, includeGroupsXml, logView);
+            using (IDataReader idr = ((IDbDataProviderForMedia)DbProviderFactory.GetDbProvider(schoolId)).PhotoItem_MLAlbumList(loggedInUserId, albumId, searchString, includeGroupsXml, logView))
+            {
 
             // The same reader serves two result sets: photo rows first, then tag rows keyed by
             // file_id.
@@ -428,6 +429,7 @@ namespace sellaRel.nMedia
             {
                 if (obj.photo_id != file_id)
                 {
+                    obj.school_id = schoolId;
                     obj.FtpSubdir = "photo";
                     pi.Add(obj);
 
@@ -452,6 +454,7 @@ namespace sellaRel.nMedia
             }
 
             return pi;
+            }
         }
 
         public static List<PhotoItem> PhotoAlbumFilesGet(int schoolId, int albumId, int fileId, bool processedOnly)
