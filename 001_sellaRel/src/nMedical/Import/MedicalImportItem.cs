@@ -80,7 +80,7 @@ namespace sellaRel.nMedical.Import
             if (!string.IsNullOrEmpty(value))
             {
                 var dt = default(DateTime);
-                if (DateTime.TryParse(value, out dt) && (SqlDateTime)dt >= SqlDateTime.MinValue)
+                if (DateTime.TryParse(value, out dt) && dt >= SqlDateTime.MinValue.Value)
                 {
                     return dt;
                 }
