@@ -145,7 +145,7 @@ namespace sellaRel.nMedical
         {
             // The source file is closed when this method returns, and decryption uses both school
             // and student ids.
-            using (var stream = new FileStream(filePath, System.IO.FileMode.Open))
+            using (var stream = new FileStream(filePath, System.IO.FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 IStreamEncryptor encryptor = new MedicalAttachmentFileEncryptor(schoolId, studentId);
 
