@@ -412,10 +412,11 @@ namespace sellaRel.nMedical
                                 break;
                             case WorklistPropertyKeyPhysician:
                                 // Seven empty pieces mean the physician field is empty; once some
-                                // row has set the width, a full run of blanks is written.
-                                if (data == "||||||" && maxSpacesList.ContainsKey(pair.Key))
+                                // row has set the width, a full run of blanks is written; before
+                                // that, a single blank.
+                                if (data == "||||||")
                                 {
-                                    AddMissingSpaces(maxSpacesList[pair.Key], 0, ref list);
+                                    AddMissingSpaces(maxSpacesList.ContainsKey(pair.Key) ? maxSpacesList[pair.Key] : 1, 0, ref list);
                                 }
                                 else
                                 {
@@ -426,9 +427,9 @@ namespace sellaRel.nMedical
                             case WorklistPropertyKeySecondary:
                                 // Same test for the providers, whose empty value is twelve empty
                                 // pieces.
-                                if (data == "|||||||||||" && maxSpacesList.ContainsKey(pair.Key))
+                                if (data == "|||||||||||")
                                 {
-                                    AddMissingSpaces(maxSpacesList[pair.Key], 0, ref list);
+                                    AddMissingSpaces(maxSpacesList.ContainsKey(pair.Key) ? maxSpacesList[pair.Key] : 1, 0, ref list);
                                 }
                                 else
                                 {
@@ -439,9 +440,9 @@ namespace sellaRel.nMedical
                                 // The provincial plan's empty value is three empty pieces. Filled
                                 // values go to the default branch of GetConcatenatedData, one cell
                                 // per piece.
-                                if (data == "||" && maxSpacesList.ContainsKey(pair.Key))
+                                if (data == "||")
                                 {
-                                    AddMissingSpaces(maxSpacesList[pair.Key], 0, ref list);
+                                    AddMissingSpaces(maxSpacesList.ContainsKey(pair.Key) ? maxSpacesList[pair.Key] : 1, 0, ref list);
                                 }
                                 else
                                 {
@@ -674,7 +675,7 @@ namespace sellaRel.nMedical
                         case WorklistPropertyKeyMedication:
                             parsedHeaderList.Add(propertyKey + "_" + i);
                             parsedHeaderList.Add(propertyKey + "_Dosage_" + i);
-                            parsedHeaderList.Add(propertyKey + "_TimesADay_" + i);
+                            parsedHeaderList.Add(propertyKey + "_Times_A_Day_" + i);
                             parsedHeaderList.Add(propertyKey + "_Frequency_" + i);
                             parsedHeaderList.Add(propertyKey + "_Location_" + i);
                             break;
@@ -985,10 +986,10 @@ namespace sellaRel.nMedical
                             // so no headers are stored for them.
                             if (maxParentPhonesHeader.ContainsKey(countParent))
                             {
-                                // p ends one past the number of comma entries. The stored list is
-                                // replaced when it splits into fewer pieces than p; an empty entry
-                                // (one piece) is replaced by a two-phone list, where p is 3.
-                                if (maxParentPhonesHeader[countParent].Split(',').Length < p)
+                                // The stored list is replaced when it splits into fewer pieces
+                                // than this row's list has names; an empty entry (one piece) is
+                                // replaced by a one-phone list of two names.
+                                if (maxParentPhonesHeader[countParent].Split(',').Length < parsedList.Count)
                                 {
                                     maxParentPhonesHeader[countParent] = string.Join(",", parsedList);
                                 }
