@@ -370,6 +370,8 @@ namespace sellaRel.nMedical
       var allergy = GetAllergy(school_id.Value, Id.Value, loggedInUserId);
       NotLoadedFromDb();
       DbProviderFactory.GetDbProvider(school_id.Value).StudentMedicalAllergyDelete(loggedInUserId, this);
+      if (allergy == null)
+        return 0;
       
       // Delete the attachments
       var aDel = allergy.Attachments.Select(a => new MedicalAttachment { Id = a.Id, FileName = a.FileName, MarkForDelete = true}).ToList();
