@@ -233,8 +233,11 @@ namespace sellaRel.nMedical
 
             // Builds new objects that carry only Id and FileName, each with MarkForDelete set, and
             // passes them to ManageAttachmentFiles after the row is deleted.
-            List<MedicalAttachment> attachments = existing.Attachments.Select(a => new MedicalAttachment() { Id = a.Id, FileName = a.FileName, MarkForDelete = true }).ToList();
-            MedicalAttachment.ManageAttachmentFiles(attachments, "studentcondition", this.school_id.Value, loggedInUserId);
+            if (existing != null && existing.Attachments != null)
+            {
+                List<MedicalAttachment> attachments = existing.Attachments.Select(a => new MedicalAttachment() { Id = a.Id, FileName = a.FileName, MarkForDelete = true }).ToList();
+                MedicalAttachment.ManageAttachmentFiles(attachments, "studentcondition", this.school_id.Value, loggedInUserId);
+            }
 
             return 0;
         }
