@@ -175,7 +175,7 @@ namespace sellaRel.nMessage
                         lastname = reader["lastname"].ToString(),
                         school_id = schoolId,
                     };
-                    if (reader["thumb_filename"] != null)
+                    if (reader["thumb_filename"] != DBNull.Value)
                     {
                         u.profile_photo = new PhotoItem
                         {
@@ -221,7 +221,7 @@ namespace sellaRel.nMessage
             GenerateParticipantXML();
 
             Message msg = new Message();
-            if (Messages.Count > 0)
+            if (Messages != null && Messages.Count > 0)
             {
                 msg = Messages[0];
             }
