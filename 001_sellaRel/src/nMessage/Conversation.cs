@@ -259,7 +259,7 @@ namespace sellaRel.nMessage
                         school_id = schoolId
                     };
 
-                    if (reader["thumb_filename"] != null)
+                    if (reader["thumb_filename"] != null && reader["thumb_filename"] != DBNull.Value)
                     {
                         user.profile_photo = new PhotoItem();
                         user.profile_photo.thumb_filename = reader["thumb_filename"].ToString();
