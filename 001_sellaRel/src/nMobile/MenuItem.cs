@@ -78,6 +78,7 @@ namespace sellaRel.nMobile
         public MenuPageType.PageTypeEnum PageType
         {
             get { return (MenuPageType.PageTypeEnum)PageTypeId; }
+            private set { }
         }
 
         /// <summary>
@@ -90,6 +91,7 @@ namespace sellaRel.nMobile
                 
                 return MenuPageType.PageTypeLabelGet(PageType); 
             }
+            private set { }
         }
 
         [DataMember]
@@ -113,7 +115,7 @@ namespace sellaRel.nMobile
         {
             get
             {
-                if (SecurityRoles.Length > 30)
+                if (SecurityRoles != null && SecurityRoles.Length > 30)
                 {
                     StringBuilder sb = new StringBuilder(SecurityRoles.Substring(0,27)).Append("...");
                     return sb.ToString();
@@ -121,6 +123,7 @@ namespace sellaRel.nMobile
                 return SecurityRoles;
                 
             }
+            private set { }
         }
 
         [DataMember]
