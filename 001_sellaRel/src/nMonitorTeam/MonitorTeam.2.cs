@@ -221,7 +221,7 @@ namespace sellaRel.nMonitorTeam
 
         protected override int DeleteObject(int loggedInUserId)
         {
-            cLogger.LogBLAction((int)school_id, loggedInUserId, "MonitorTeam.DeleteObject", cEnum.ActionType.Add);
+            cLogger.LogBLAction((int)school_id, loggedInUserId, "MonitorTeam.DeleteObject", cEnum.ActionType.Delete);
             DbProviderFactory.GetDbProvider((int)school_id).MonitorTeamDelete(this);
             return 0;
         }
@@ -256,7 +256,7 @@ namespace sellaRel.nMonitorTeam
 
         public static void MonitorTeamMemberDelete(int schoolId, int loggedInUserId, int monitorTeamId, int memberId)
         {
-            cLogger.LogBLAction(schoolId, loggedInUserId, "MonitorTeamMember.MonitorTeamMemberDelete", cEnum.ActionType.Add);
+            cLogger.LogBLAction(schoolId, loggedInUserId, "MonitorTeamMember.MonitorTeamMemberDelete", cEnum.ActionType.Delete);
             DbProviderFactory.GetDbProvider(schoolId).MonitorTeamMemberDelete(monitorTeamId, memberId, loggedInUserId);
         }
     }
