@@ -125,8 +125,8 @@ namespace sellaRel.nNotification
                     case SortColumns.TotalMessages:
                         return CompareInteger(x, y, column, sort);
                     default:
-                            string xValue = x.GetType().GetProperty(column.ToString()).GetValue(x, null).ToString();
-                            string yValue = y.GetType().GetProperty(column.ToString()).GetValue(y, null).ToString();
+                            string xValue = Convert.ToString(x.GetType().GetProperty(column.ToString()).GetValue(x, null));
+                            string yValue = Convert.ToString(y.GetType().GetProperty(column.ToString()).GetValue(y, null));
                         if (xValue == yValue)
                         {
                             return 0;
