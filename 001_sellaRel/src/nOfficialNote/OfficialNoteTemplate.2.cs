@@ -293,7 +293,10 @@ namespace sellaRel.nOfficialNote
                 returnObj = cCBO.FillType<OfficialNoteTemplate>(ds.Tables[0].CreateDataReader());
             }
 
-            returnObj.TemplateId = templateId;
+            if (returnObj != null)
+            {
+                returnObj.TemplateId = templateId;
+            }
             return returnObj;
         }
 
