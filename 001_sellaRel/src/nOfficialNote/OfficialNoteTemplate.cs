@@ -374,7 +374,11 @@ namespace sellaRel.nOfficialNote
 
             // TemplateId is overwritten with the requested id after filling, so the returned
             // object carries the id that was asked for. The assignment also calls MakeDirty.
-            info.TemplateId = templateId;
+            if (info != null)
+            {
+                info.TemplateId = templateId;
+            }
+
             return info;
         }
 
