@@ -230,7 +230,7 @@ namespace sellaRel.nOfficialNote
 
         protected override int DeleteObject(int loggedInUserId)
         {
-            cLogger.LogBLAction(school_id.Value, loggedInUserId, "OfficialNoteType.DeleteObject", cEnum.ActionType.Insert);
+            cLogger.LogBLAction(school_id.Value, loggedInUserId, "OfficialNoteType.DeleteObject", cEnum.ActionType.Delete);
 
             ((IDbDataProviderForOfficialNote)DbProviderFactory.GetDbProvider(school_id.Value)).OfficialNoteTypeDelete(loggedInUserId, this);
 
