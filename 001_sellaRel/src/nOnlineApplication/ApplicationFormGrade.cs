@@ -45,15 +45,15 @@ namespace sellaRel.nOnlineApplication
                             grade.Description = val;
 
                         // The flag is read as an integer and then turned into a bool, so "1" gives
-                        // true and "0" gives false. A value such as "true" makes Convert.ToInt32
-                        // throw FormatException.
+                        // true and "0" gives false. A value such as "true" or "false" is read as
+                        // an XML boolean; any other text throws FormatException.
                         val = rdr.GetAttribute("selected_ind");
                         if (val != null)
-                            grade.Selected = Convert.ToBoolean(Convert.ToInt32(val));
+                            grade.Selected = ParseFlag(val);
 
                         val = rdr.GetAttribute("used_ind");
                         if (val != null)
-                            grade.InUse = Convert.ToBoolean(Convert.ToInt32(val));
+                            grade.InUse = ParseFlag(val);
 
                         grades.Add(grade);
                     }
@@ -61,6 +61,12 @@ namespace sellaRel.nOnlineApplication
 
                 return grades;
             }
+        }
+
+        private static bool ParseFlag(string val)
+        {
+            int n;
+            return int.TryParse(val, out n) ? n != 0 : XmlConvert.ToBoolean(val);
         }
 
         /// <summary>
