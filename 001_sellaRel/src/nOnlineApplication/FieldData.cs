@@ -277,7 +277,7 @@ namespace sellaRel.nOnlineApplication
             DateTime currentDate = DateTime.Today;
             if (DataType == "D")
             {
-                if (!DateTime.TryParse(Data.ToString(), out currentDate))
+                if (Data == null || !DateTime.TryParse(Data.ToString(), out currentDate))
                 {
                     throw new cBLException("Invalid Date.", ExceptionCode.InvalidValue, "FieldData", "Data");
                 }
@@ -353,7 +353,7 @@ namespace sellaRel.nOnlineApplication
             {
                 if (!AttachmentFile.AttachmentRemove.StartsWith(this.ApplicantDataId + "_"))
                 {
-                    AttachmentFile.AttachmentRemove = this.ApplicantDataId + "_" + FieldElementItemId + "_" + AttachmentFile.AttachmentRemove;
+                    AttachmentFile.AttachmentRemove = this.ApplicantDataId + "_" + FieldId + "_" + AttachmentFile.AttachmentRemove;
                 }
             }
             var hasAttachmentBlock = FieldId == 26;
