@@ -270,7 +270,7 @@ namespace sellaRel.nOnlineApplication
             if(this.ElementItem != null && this.ElementItem.Id == 3 && this.ElementItem.AttachmentFile != null)
             {
                 attachment = true;
-                if (!string.IsNullOrEmpty(this.ElementItem.AttachmentFile.Attachment))
+                if (!string.IsNullOrEmpty(this.ElementItem.AttachmentFile.Attachment) && !this.ElementItem.AttachmentFile.Attachment.StartsWith("fbi" + this.FieldElementItemId.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) + "_", StringComparison.Ordinal))
                 {
                     this.ElementItem.AttachmentFile.Attachment = "fbi" + this.FieldElementItemId.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) + "_" + this.ElementItem.AttachmentFile.Attachment;
                 }
@@ -285,7 +285,7 @@ namespace sellaRel.nOnlineApplication
                 {
                     if (!this.ElementItem.AttachmentFile.AttachmentRemove.Contains(this.FieldElementItemId.ToString()))
                     {
-                        this.ElementItem.AttachmentFile.AttachmentRemove = this.FieldElementItemId.ToString() + "_" + this.ElementItem.AttachmentFile.AttachmentRemove;
+                        this.ElementItem.AttachmentFile.AttachmentRemove = "fbi" + this.FieldElementItemId.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) + "_" + this.ElementItem.AttachmentFile.AttachmentRemove;
                     }
                     fileFuncs.fileFuncs.DeleteFile(@"admissions\onlineapp", this.ElementItem.AttachmentFile.AttachmentRemove);
                 }
