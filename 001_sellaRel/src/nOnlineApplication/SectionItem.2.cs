@@ -739,7 +739,7 @@ namespace sellaRel.nOnlineApplication
             {
                 headerImage = true;
 
-                    if (!string.IsNullOrEmpty(ElementItem.AttachmentFile.Attachment))
+                    if (!string.IsNullOrEmpty(ElementItem.AttachmentFile.Attachment) && !ElementItem.AttachmentFile.Attachment.StartsWith("si" + SectionItemId.Value.ToString(CultureInfo.InvariantCulture) + "_", StringComparison.Ordinal))
                     {
                         ElementItem.AttachmentFile.Attachment = "si" + SectionItemId.Value.ToString(CultureInfo.InvariantCulture) + "_" + ElementItem.AttachmentFile.Attachment;
                     }
@@ -756,9 +756,9 @@ namespace sellaRel.nOnlineApplication
                 FileUtility fileUtil = new FileUtility(school_id.Value, loggedInUserId, null);
                 if (!string.IsNullOrEmpty(ElementItem.AttachmentFile.AttachmentRemove))
                 {
-                    if (!ElementItem.AttachmentFile.AttachmentRemove.Contains(SectionItemId.ToString()))
+                    if (!ElementItem.AttachmentFile.AttachmentRemove.StartsWith("si" + SectionItemId.Value.ToString(CultureInfo.InvariantCulture) + "_", StringComparison.Ordinal))
                     {
-                        ElementItem.AttachmentFile.AttachmentRemove = SectionItemId + "_" + ElementItem.AttachmentFile.AttachmentRemove;
+                        ElementItem.AttachmentFile.AttachmentRemove = "si" + SectionItemId.Value.ToString(CultureInfo.InvariantCulture) + "_" + ElementItem.AttachmentFile.AttachmentRemove;
                     }
 
                     fileUtil.fileFuncs.DeleteFile(Path.Combine("admissions", "onlineapp"), ElementItem.AttachmentFile.AttachmentRemove);
