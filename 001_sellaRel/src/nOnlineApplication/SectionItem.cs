@@ -149,7 +149,7 @@ namespace sellaRel.nOnlineApplication
         
         public static List<SectionItem> SectionItemFieldElementGet(int schoolId, int loggedInUserId, int masterUserId, int applicationFormId, int sectionItemId, int fieldElementItemId, int? keyId)
         {
-            return SectionItem.SectionItemGet(schoolId, loggedInUserId, masterUserId, applicationFormId, null, null, sectionItemId, null, keyId);
+            return SectionItem.SectionItemGet(schoolId, loggedInUserId, masterUserId, applicationFormId, null, null, sectionItemId, fieldElementItemId, keyId);
         }
 
 		public static List<SectionItem> SectionItemDataGet(int schoolId, int loggedInUserId, int masterUserId, int formDataId, int? blockId) 
@@ -652,7 +652,7 @@ namespace sellaRel.nOnlineApplication
 							//this wasn't saved in the key in attachment file update earlier because
 							//we wouldn't know it until after writing attachmentFile data
 							if(!this.ElementItem.AttachmentFile.AttachmentRemove.Contains(SectionItemId.ToString())) {
-								this.ElementItem.AttachmentFile.AttachmentRemove = SectionItemId.ToString() + "_" + this.ElementItem.AttachmentFile.AttachmentRemove;
+								this.ElementItem.AttachmentFile.AttachmentRemove = "si" + SectionItemId.Value.ToString(CultureInfo.InvariantCulture) + "_" + this.ElementItem.AttachmentFile.AttachmentRemove;
 							}
 							fileUtility.fileFuncs.DeleteFile(folder, this.ElementItem.AttachmentFile.AttachmentRemove);
 						}
@@ -692,7 +692,7 @@ namespace sellaRel.nOnlineApplication
 		//this will find the first field of each field id
 		public Dictionary<int, FieldElementItem> GetFieldDictionary() {
 			Dictionary<int, FieldElementItem> items = new Dictionary<int,FieldElementItem>();
-			foreach(FieldElementItem item in FieldElementItems) {
+			foreach(FieldElementItem item in FieldElementItems ?? new List<FieldElementItem>()) {
 				if(item.FieldItem != null && item.FieldItem.FieldData != null && item.FieldItem.FieldData.FieldId > 0 && !items.ContainsKey(item.FieldItem.FieldData.FieldId)) {
 					items.Add(item.FieldItem.FieldData.FieldId, item);
 				}
@@ -704,7 +704,7 @@ namespace sellaRel.nOnlineApplication
 		//there is an assumption that the ordinal is not important in this case
 		public Dictionary<int, FieldElementItem> GetFieldBlockDictionary() {
 			Dictionary<int, FieldElementItem> items = new Dictionary<int, FieldElementItem>();
-			foreach(FieldElementItem item in FieldElementItems) {
+			foreach(FieldElementItem item in FieldElementItems ?? new List<FieldElementItem>()) {
 				if(item.FieldItem != null && item.FieldItem.FieldData != null && item.FieldBlockId != null) {
 					if(!items.ContainsKey(item.FieldBlockId.Value)) {
 						items.Add(item.FieldBlockId.Value, item);
