@@ -321,7 +321,7 @@ namespace sellaRel.nOnlineForm
             xml.SetAttributeValue("country", cNull.CheckNull(securePaymentResultInfo.BillingCountry));
 
             xml.SetAttributeValue("acctnum", cNull.CheckNull(securePaymentResultInfo.CreditCardLast4).Trim());
-            xml.SetAttributeValue("ccv", cNull.CheckNull(securePaymentResultInfo.CardCCV).ToString(CultureInfo.InvariantCulture));
+            xml.SetAttributeValue("ccv", string.Empty);
             xml.SetAttributeValue("exp", cNull.CheckNull(securePaymentResultInfo.CreditCardExpiry));
 
             return xml.ToString();
@@ -450,8 +450,11 @@ namespace sellaRel.nOnlineForm
                 {
                     var fbi = new XElement("fbi");
                     fbi.SetAttributeValue("id", elementItem.FieldItem.FieldData.FieldId.ToString(CultureInfo.InvariantCulture));
-                    fbi.SetAttributeValue("data", elementItem.FieldItem.FieldData.FieldId == 205 ||
-                                                  elementItem.FieldItem.FieldData.FieldId == 311
+                    fbi.SetAttributeValue("data", elementItem.FieldBlockId == (int)cEnum.FieldBlock.CVV || elementItem.FieldBlockId == 313
+                        ? string.Empty
+                        : elementItem.FieldItem.FieldData.FieldId == 205 ||
+                                                  elementItem.FieldItem.FieldData.FieldId == 311 ||
+                                                  elementItem.FieldBlockId == (int)cEnum.FieldBlock.ACCOUNTNUMBER || elementItem.FieldBlockId == 312
                         ? cCCUtils.MaskCCNumber(
                             elementItem.FieldItem.FieldData.Data.ToString().Trim())
                         : elementItem.FieldItem.FieldData.Data.ToString().Trim());
