@@ -124,7 +124,7 @@ namespace sellaRel.nOnlineForm
         protected override int UpdateObject(int loggedInUserId)
         {
             cLogger.LogBLAction((int)school_id, loggedInUserId,
-                "SchoolForm.UpdateObject", clEnum.cEnum.ActionType.Create);
+                "SchoolForm.UpdateObject", clEnum.cEnum.ActionType.Update);
 
             //Save the basic data
             ((IDbDataProviderForSchoolForm)DbProviderFactory.GetDbProvider(this.school_id.Value))
