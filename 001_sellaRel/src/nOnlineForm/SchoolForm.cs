@@ -99,7 +99,7 @@ namespace sellaRel.nOnlineForm
 			SchoolForm form = FormGet(schoolId, loggedInUserId, onlineFormId);
 			// ToShortDateString uses the current culture's short date pattern. Example: a form
 			// named Field Trip gives "Field Trip - ", then that date, then ".csv".
-			return form.Name + " - " + DateTime.Today.ToShortDateString() + ".csv";
+			return form.Name + " - " + DateTime.Today.ToShortDateString().Replace('/', '-').Replace('\\', '-') + ".csv";
 		}
 
 
