@@ -111,6 +111,10 @@ namespace sellaRel.nOnlineSignup
                 ((IDbDataProviderForOnlineSignup)DbProviderFactory.GetDbProvider(schoolId))
                                  .OnlineSignupSelectionOrderSave(studentUserId, ordernums.ToString(), masterUserId);
             }
+            else
+            {
+                throw new cBLAuthorizationException("Invalid Access");
+            }
         }
 
         public static void OnlineSignupSelectionAlternateOrderSave(int schoolId, int studentUserId, int requestLeadSectionId, string[] alternateRequestOrder, int masterUserId,
@@ -146,6 +150,10 @@ namespace sellaRel.nOnlineSignup
             {
                 ((IDbDataProviderForOnlineSignup)DbProviderFactory.GetDbProvider(schoolId))
                                  .OnlineSignupSelectionAlternateOrderSave(studentUserId, requestLeadSectionId, alternateordernums.ToString(), masterUserId);
+            }
+            else
+            {
+                throw new cBLAuthorizationException("Invalid Access");
             }
         }
 
