@@ -187,7 +187,7 @@ namespace sellaRel.nP3Engine.nCultures
             SmallAMPMTimePattern = "h:mma";
             ShortMonthDatePattern = "MMM DD";
             ShortMonthDateTimePattern = "MMM DD, h:mma";
-            ShortDateSmallTimePattern = "M/D/YY h:mma";
+            ShortDateSmallTimePattern = "D/M/YY h:mma";
         }        
     }
 }
