@@ -38,7 +38,7 @@ namespace sellaRel.nP3Engine.nCultures
             SmallAMPMTimePattern = "H:mm";
             ShortMonthDatePattern = "DD MMM";
             ShortMonthDateTimePattern = "DD MMM, H:mm";
-            ShortDateSmallTimePattern = "M/D/YY H:mm";
+            ShortDateSmallTimePattern = "D.M.YY H:mm";
         }
     }
 }
