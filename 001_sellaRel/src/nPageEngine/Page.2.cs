@@ -609,7 +609,7 @@ namespace sellaRel.nPageEngine
             if (school_id == null || SiteId == null || PageTaskId == null)
                 return false;
             ((IDbDataProviderForPageEngine)DbProviderFactory.GetDbProvider(school_id.Value)).CrawlPageHtmlSet(SiteId.Value, PageTaskId.Value,Name,Html);
-            return false;
+            return true;
         }
 
         #endregion
@@ -1189,8 +1189,8 @@ namespace sellaRel.nPageEngine
                 xw.WriteAttributeString("pg",page.pgNbr.ToString());
                 xw.WriteAttributeString("sd", page.Name);
                 xw.WriteAttributeString("ct", page.CustomTitle);
-                xw.WriteAttributeString("mk", page.MetaDescription);
-                xw.WriteAttributeString("md", page.MetaKeywords);
+                xw.WriteAttributeString("mk", page.MetaKeywords);
+                xw.WriteAttributeString("md", page.MetaDescription);
                 xw.WriteAttributeString("sl", page.SSLLevel.ToString());
                 xw.WriteEndElement();
             }
