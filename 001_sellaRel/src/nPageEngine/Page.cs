@@ -768,6 +768,7 @@ namespace sellaRel.nPageEngine
             {
                 DbProviderFactory.GetDbProvider(school_id.Value)
                     .CrawlPageHtmlSet(SiteId.Value, PageTaskId.Value, Name, Html, NoIndex);
+                return (true);
             }
             return (false);
         }
@@ -872,7 +873,7 @@ namespace sellaRel.nPageEngine
             {
                 foreach (Page pg in pageList)
                 {
-                    if (pg.PageUrl.ToLower() == url.ToLower() && pg.MenuItemType != (int)MenuItemTypes.Url)
+                    if (pg.PageUrl != null && pg.PageUrl.ToLower() == url.ToLower() && pg.MenuItemType != (int)MenuItemTypes.Url)
                         page = pg;
 
                     if (page == null && pg.Pages != null)
@@ -1421,8 +1422,8 @@ namespace sellaRel.nPageEngine
                     writer.WriteAttributeString("pg", page.pgNbr.ToString());
                     writer.WriteAttributeString("sd", page.Name);
                     writer.WriteAttributeString("ct", page.CustomTitle);
-                    writer.WriteAttributeString("mk", page.MetaDescription);
-                    writer.WriteAttributeString("md", page.MetaKeywords);
+                    writer.WriteAttributeString("mk", page.MetaKeywords);
+                    writer.WriteAttributeString("md", page.MetaDescription);
                     // A null SSLLevel turns into an empty string here.
                     writer.WriteAttributeString("sl", page.SSLLevel.ToString());
 
