@@ -455,7 +455,7 @@ namespace sellaRel.nPageEngine
 		{
 			if (this.school_id == null) { throw new nBlExceptions.cBLException("School Id is required.", nBlExceptions.ExceptionCode.MissingRequiredField); }
 
-			cLogger.LogBLAction(this.school_id.Value, loggedInUserId, "SiteSettings.UpdateObject", clEnum.cEnum.ActionType.Create);
+			cLogger.LogBLAction(this.school_id.Value, loggedInUserId, "SiteSettings.UpdateObject", clEnum.cEnum.ActionType.Update);
 			int result = ((quateBex.nDalInterfaces.IDbDataProviderForPageEngine)DbProviderFactory.GetDbProvider(this.school_id.Value)).SiteSettingsSave(loggedInUserId, this, GetUrlXml(), GetMetaXml(), GetMenuXml());
 			return result;
 		}
