@@ -245,14 +245,18 @@ namespace sellaRel.nPageEngine
         }
 
         /// <summary>
-        /// Assigns SettingsString only when Settings has at least one entry. With null or empty
-        /// Settings, the string keeps its previous value, which is null on a fresh object.
+        /// Assigns SettingsString from Settings when Settings has at least one entry. With null or
+        /// empty Settings, the string is set to null, so clearing the settings is saved.
         /// </summary>
         public void GenerateSettingsString()
         {
             if (this.Settings != null && this.Settings.Count > 0)
             {
                 this.SettingsString = JsonConvert.SerializeObject(this.Settings);
+            }
+            else
+            {
+                this.SettingsString = null;
             }
         }
         #endregion
