@@ -487,12 +487,12 @@ namespace sellaRel.nPayment.nBBSP
                         ccGateway = (cEnum.CCGatewayEnum)acct.GatewayId;
                     }
                     //migrate active accounts that are for BBPS:
-                    if (acct.ActiveInd && ShouldMigrateGateway(ccGateway))
+                    if (acct.ActiveInd && acct.GatewayId != null && ShouldMigrateGateway(ccGateway))
                     {
                         ppAcctNum = nTools.cEncryption.DecryptTripleDES(acct.AccountNumber);
                         // For gateway id 5 the password column holds the pwd/sig XML, and each
                         // part is decrypted separately; for the others the whole column is one
-                        // encrypted password and ppAcctSig is not reassigned.
+                        // encrypted password and ppAcctSig is reset to empty.
                         if (acct.GatewayId.Value == 5)
                         {
                             //pull username and password from union encrypted field i.e. 'pwd' (username) and 'sig' (password) 
@@ -503,6 +503,7 @@ namespace sellaRel.nPayment.nBBSP
                         else
                         {
                             ppAcctPwd = nTools.cEncryption.DecryptTripleDES(acct.AccountPassword);
+                            ppAcctSig = "";
                         }
                         // The card list is passed on exactly as stored on the gateway account.
                         selectedCards = acct.SelectedCards;
