@@ -1,6 +1,6 @@
 /*
  * Manages hosted payment-page templates at a remote template web service on behalf of one school.
- * The constructor picks the endpoint from the server_level app setting and loads the school's
+ * The constructor points the proxy at the HTTPS endpoint and loads the school's
  * merchant user name, password and currency code from its database record. Each later create,
  * update, publish, list or delete call stamps a client-info header on the request and forwards it
  * to a lazily created proxy. The proxy is reached only through IEltelixSecurePaymentTemplates,
@@ -19,8 +19,7 @@ namespace sellaRel.nPayment.nBBSP {
         #region declare local variables
 
         /// <summary>
-        /// The constructor selects SecureUrl only when server_level is exactly "2" and Url in every
-        /// other case.
+        /// The constructor selects SecureUrl whatever the server_level setting holds.
         /// </summary>
         const string Url = "http://payments.eltelix.com/bbpayservice/additional_services/templateservices.asmx";
         const string SecureUrl = "https://payments.eltelix.com/bbpayservice/additional_services/templateservices.asmx";
@@ -79,9 +78,8 @@ namespace sellaRel.nPayment.nBBSP {
 
         public cBBSPTemplate(Int32 schoolId, Int32 masterUserId)
         {
-            // A missing setting reads as null and so also selects Url. For example, "1" or no
-            // entry gives Url, while "2" gives SecureUrl.
-            WebProxy.Url = (System.Configuration.ConfigurationManager.AppSettings["server_level"] == "2") ? SecureUrl : Url;
+            // The HTTPS endpoint is used for every server_level value, including a missing entry.
+            WebProxy.Url = SecureUrl;
             // Besides returning the credentials, this call sets currencyCode, because
             // GetCreds(int, int) copies the school's currency into this instance.
             WebProxy.Credentials = GetCreds(schoolId, masterUserId);
