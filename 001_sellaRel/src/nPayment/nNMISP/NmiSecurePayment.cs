@@ -455,8 +455,8 @@ namespace sellaRel.nPayment.nNMISP
             var retval = false;
             var doTransLogForReference = false;
             var result = "0";
-            // This blank object is what remains if the method returns early; after the post it is
-            // replaced by the one Step3ParseResponse builds.
+            // This blank object is what remains if the method returns early or the post returns no
+            // body; otherwise it is replaced by the one Step3ParseResponse builds.
             SecurePaymentTransactionResponse = new nCCProcessing.SecurePaymentTransactionResponse();
             NmiTokenId = tokenId;
 
@@ -575,13 +575,16 @@ namespace sellaRel.nPayment.nNMISP
                 LogResultText = ex.Message;
             }
             // Save data to special tables (PaymentsLog)
-            SecurePaymentTransactionResponse = Step3ParseResponse(SchoolId,
-                (int)AppID,
-                TransPK,
-                PsLoggedInUserId.Value,
-                "",
-                ResponseXml
-            );
+            if (ResponseXml != null)
+            {
+                SecurePaymentTransactionResponse = Step3ParseResponse(SchoolId,
+                    (int)AppID,
+                    TransPK,
+                    PsLoggedInUserId.Value,
+                    "",
+                    ResponseXml
+                );
+            }
 
             // Card holder and last four come from the response object parsed just above; the entry
             // is written whether the charge succeeded or not.
@@ -837,7 +840,7 @@ namespace sellaRel.nPayment.nNMISP
             HttpWebRequest objRequest = (HttpWebRequest)WebFactory.GetWeb().Create(PostUrl);
             // ContentLength must be the byte count of this same array, or the request body and its
             // declared length will disagree.
-            byte[] byteArray = Encoding.ASCII.GetBytes(requestXml);
+            byte[] byteArray = Encoding.UTF8.GetBytes(requestXml);
 
             // Set the ContentType property of the request
             objRequest.ContentType = "text/xml; encoding='utf-8'";
@@ -851,12 +854,16 @@ namespace sellaRel.nPayment.nNMISP
             dataStream.Close();
 
             //Get the response from the server
-            HttpWebResponse objResponse = (HttpWebResponse)objRequest.GetResponse();
-            if (objResponse.StatusCode == HttpStatusCode.OK)
+            using (HttpWebResponse objResponse = (HttpWebResponse)objRequest.GetResponse())
             {
-                Stream rstream = objResponse.GetResponseStream();
-                var sr = new StreamReader(rstream);
-                return sr.ReadToEnd();
+                if (objResponse.StatusCode == HttpStatusCode.OK)
+                {
+                    Stream rstream = objResponse.GetResponseStream();
+                    using (var sr = new StreamReader(rstream))
+                    {
+                        return sr.ReadToEnd();
+                    }
+                }
             }
 
             return null;
