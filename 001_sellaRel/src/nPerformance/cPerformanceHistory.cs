@@ -121,7 +121,7 @@ namespace sellaRel.nPerformance
                 //--------------------------------
                 if (xValue == yValue)
                 {
-                    return this.Compare(x, y, this.lSecondarySort, sort);
+                    return column == this.lSecondarySort ? 0 : this.Compare(x, y, this.lSecondarySort, sort);
                 }
 
                 //--------------------------------
@@ -170,7 +170,7 @@ namespace sellaRel.nPerformance
                 //--------------------------------
                 if (xValue == yValue)
                 {
-                    return this.Compare(x, y, this.lSecondarySort, sort);
+                    return column == this.lSecondarySort ? 0 : this.Compare(x, y, this.lSecondarySort, sort);
                 }
 
                 //--------------------------------
