@@ -315,7 +315,7 @@ namespace sellaRel.nPushpage
 
         public static IDataReader DistributionGroupUsersGet(int SchoolID, int loggedInUserId, int distributionGroupID, int viewerID)
         {
-            cLogger.LogBLAction(SchoolID, loggedInUserId, "DistributionGroupListsGet");
+            cLogger.LogBLAction(SchoolID, loggedInUserId, "DistributionGroupUsersGet");
             IDataReader r = cSqlDataProvider.Instance(SchoolID).DistributionGroupUsersGet(distributionGroupID, viewerID);
             return r;
         }
