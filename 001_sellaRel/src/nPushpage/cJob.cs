@@ -432,7 +432,8 @@ namespace sellaRel.nPushpage
     {
       // Example: the server clock reads 14:07 and hoursFromCentral is 1, so this gives today at
       // 15:07. A negative offset near midnight can land on yesterday.
-      DateTime ScheduledDefaultTime = Microsoft.VisualBasic.DateAndTime.Today.AddHours(DateTime.Now.Hour + hoursFromCentral).AddMinutes(DateTime.Now.Minute);
+      DateTime CurrentTime = DateTime.Now;
+      DateTime ScheduledDefaultTime = CurrentTime.Date.AddHours(CurrentTime.Hour + hoursFromCentral).AddMinutes(CurrentTime.Minute);
       int THRESHOLD_HOUR = System.Convert.ToInt32(2 + hoursFromCentral); //2am
 
       // Steps forward one minute at a time until the minute is a multiple of 15. Example: 15:07
