@@ -748,7 +748,7 @@ namespace sellaRel.nPushpage
         }
         /// <summary>
         /// Looks only at regions in the given column and returns one more than the largest
-        /// WorkingIndex among them, or 1 if the column has none.
+        /// SortOrder among them, or 1 if the column has none.
         /// </summary>
         public int GetNextContentSortOrder(int ColumnIndex)
         {
@@ -757,9 +757,9 @@ namespace sellaRel.nPushpage
             {
                 foreach (cContentRegion region in this.ContentRegionCollection)
                 {
-                    if (region.ColumnIndex == ColumnIndex && region.WorkingIndex > i)
+                    if (region.ColumnIndex == ColumnIndex && region.SortOrder > i)
                     {
-                        i = region.WorkingIndex;
+                        i = region.SortOrder;
                     }
                 }
             }
