@@ -757,7 +757,7 @@ namespace sellaRel.nPushpage
         }
 
         /// <summary>
-        /// Makes a single pass in list order. A region is bumped by one when another region in the
+        /// Repeats passes in list order until no region is bumped. A region is bumped by one when another region in the
         /// same column has the same SortOrder and a smaller ContentRegionID. Example: two regions
         /// in column 0, both with SortOrder 1 and ids 5 and 7, leave id 5 at 1 and move id 7 to 2.
         /// </summary>
@@ -768,6 +768,10 @@ namespace sellaRel.nPushpage
             if (ContentRegionCollection != null && ContentRegionCollection.Count > 0)
             {
                 bool someExists;
+                bool bumped;
+                do
+                {
+                bumped = false;
                 foreach (cContentRegion cr in ContentRegionCollection)
                 {
                     cContentRegion crInner = cr;
@@ -778,8 +782,10 @@ namespace sellaRel.nPushpage
                     if (someExists)
                     {
                         cr.SortOrder++;
+                        bumped = true;
                     }
                 }
+                } while (bumped);
             }
         }
 
@@ -970,7 +976,7 @@ namespace sellaRel.nPushpage
         }
 
         /// <summary>
-        /// Scans the regions in the given column and returns one more than the highest WorkingIndex
+        /// Scans the regions in the given column and returns one more than the highest SortOrder
         /// found, or 1 if the column has no regions.
         /// </summary>
         public int GetNextContentSortOrder(int ColumnIndex)
@@ -983,9 +989,9 @@ namespace sellaRel.nPushpage
                 {
                     if (cr.ColumnIndex == ColumnIndex)
                     {
-                        if (cr.WorkingIndex > retVal)
+                        if (cr.SortOrder > retVal)
                         {
-                            retVal = cr.WorkingIndex;
+                            retVal = cr.SortOrder;
                         }
                     }
                 }
