@@ -237,7 +237,7 @@ namespace sellaRel.nResourceBoard
                         resourceboardContainer.PersonaLevels.Add(pl);
                     }
                 }
-                if (!reader.IsClosed)
+                if (reader != null && !reader.IsClosed)
                 {
                     reader.Close();
                 }
