@@ -310,7 +310,7 @@ namespace sellaRel.nResourceBoard
                     }
                 }
                 // Closes the reader explicitly before the using block disposes it.
-                if (!dr.IsClosed)
+                if (dr != null && !dr.IsClosed)
                 {
                     dr.Close();
                 }
