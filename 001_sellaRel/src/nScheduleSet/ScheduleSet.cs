@@ -499,7 +499,7 @@ namespace sellaRel.nScheduleSet
                 }
                 scheduleSet.RotationList = cCBO.FillList<ScheduleSetRotation>(dataSet.Tables[2].CreateDataReader()).GroupBy(x => x.WeekInCycle).Select(x => x.First()).ToList();
                 List<ScheduleSetRotation.ScheduleSetRotationDay> weekDayList =
-                    cCBO.FillList<ScheduleSetRotation.ScheduleSetRotationDay>(dataSet.Tables[2].CreateDataReader());
+                    cCBO.FillList<ScheduleSetRotation.ScheduleSetRotationDay>(dataSet.Tables[2].CreateDataReader()).GroupBy(x => new { x.WeekInCycle, x.DayInCycle }).Select(x => x.First()).ToList();
                 List<ScheduleSetRotation.ScheduleSetRotationDay.ScheduleSetRotationDayMeeting> mettingList =
                     cCBO.FillList<ScheduleSetRotation.ScheduleSetRotationDay.ScheduleSetRotationDayMeeting>(dataSet.Tables[2].CreateDataReader());
                 foreach (ScheduleSetRotation week in scheduleSet.RotationList)
