@@ -236,13 +236,12 @@ namespace sellaRel.nSchoolInfo
         protected override Int32 CreateObject(Int32 loggedInUserId)
         {
             cLogger.LogBLAction(school_id.Value, loggedInUserId, "Duration.CreateObject", cEnum.ActionType.Write);
-            DbProviderFactory.GetDbProvider(school_id.Value).DurationSave(DurationId,
+            return DurationId = DbProviderFactory.GetDbProvider(school_id.Value).DurationSave(DurationId,
                       BeginDate, EndDate, DurationDescription,
                       DurationName, SortOrder, NumDaysDefault,
                       PrevYearEquivalent, SeasonId,
                       Offering, LevelNum, SchoolYear,
                       loggedInUserId);
-            return 0;
 
         }
 
