@@ -174,7 +174,7 @@ namespace sellaRel.nSchoolInfo
             // yields one entry.
             List<GradeLevel> gradeLevels = GradeLevelsGet(schoolId, loggedInUserId);
 
-            foreach (GradeLevel gradeLevel in gradeLevels)
+            foreach (GradeLevel gradeLevel in gradeLevels ?? new List<GradeLevel>())
             {
                 if (entryGradeLevels.Contains(gradeLevel.grade_id.Value))
                     returned.Add(gradeLevel);
@@ -192,7 +192,7 @@ namespace sellaRel.nSchoolInfo
             if (string.IsNullOrEmpty(gradeIdsCsv) || gradeIdsCsv.IndexOf(',') < 0)
             {
                 List<GradeLevel> gradeLevels = GradeLevelsGet(schoolId, 0);
-                foreach (GradeLevel gradeLevel in gradeLevels)
+                foreach (GradeLevel gradeLevel in gradeLevels ?? new List<GradeLevel>())
                     sb.Append(gradeLevel.grade_id.Value.ToString()).Append(",");
             }
             else
