@@ -1,7 +1,7 @@
 /*
  * Holds one school's address and contact details for a single school level. It loads one address
  * or all of them through the school's info data provider and saves changes back. Every text setter
- * passes its value through StringUtility.ScrubText, and most setters also call MakeDirty on the
+ * passes its value through StringUtility.ScrubText, and every setter also calls MakeDirty on the
  * base object. Before a save, FixStateProvince clears whichever of State or Province does not
  * apply to the country, so only one of the two is stored.
  */
@@ -86,6 +86,7 @@ namespace sellaRel.nSchoolInfo
             get { return _addressLine3; }
             set
             {
+                MakeDirty();
                 this._addressLine3 = StringUtility.ScrubText(value);
             }
         }
