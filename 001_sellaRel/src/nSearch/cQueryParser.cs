@@ -134,7 +134,7 @@ namespace sellaRel.nSearch
 						NoneWords += " ";
 					}
 					NoneWords += m1.Value.Replace(" -", "");
-					tmpQuery = tmpQuery.Replace(m1.Value, "");
+					tmpQuery = Regex.Replace(tmpQuery, Regex.Escape(m1.Value) + @"(?!\S)", "");
 				}
 			}
 
@@ -242,7 +242,7 @@ namespace sellaRel.nSearch
 				{
 					xWriter.WriteStartElement("type");
 					xWriter.WriteAttributeString("t", "a");
-					foreach (string wordItem in AllWords.Split(' '.ToString().ToCharArray()))
+					foreach (string wordItem in AllWords.Split(' '.ToString().ToCharArray(), StringSplitOptions.RemoveEmptyEntries))
 					{
 						xWriter.WriteStartElement("w");
 						xWriter.WriteAttributeString("v", wordItem);
@@ -316,7 +316,7 @@ namespace sellaRel.nSearch
 			{
 				// A single-letter word "b" is handled before the other words, while the text still
 				// has no <b> tags from this method. Inside the loop it is then skipped.
-				if (AllWords.ToLower().StartsWith("b ") || AllWords.Contains(" b "))
+				if (AllWords.Split(' ').Any(w => w.ToLower() == "b"))
 				{
 					outputText = Regex.Replace(outputText, @"(?![^<]*>)(" + Regex.Escape("b") + ")", "<b>$1</b>", RegexOptions.IgnoreCase | RegexOptions.Multiline);
 				}
@@ -331,7 +331,7 @@ namespace sellaRel.nSearch
 			
 			if (!string.IsNullOrEmpty(OrWords))
 			{
-				if (OrWords.ToLower().StartsWith("b ") || OrWords.Contains(" b "))
+				if (OrWords.Split(' ').Any(w => w.ToLower() == "b"))
 				{
 					outputText = Regex.Replace(outputText, @"(?![^<]*>)(" + Regex.Escape("b") + ")", "<b>$1</b>", RegexOptions.IgnoreCase | RegexOptions.Multiline);
 				}
@@ -371,7 +371,7 @@ namespace sellaRel.nSearch
 			// Get first occurance in text
 			if (!string.IsNullOrEmpty(AllWords))
 			{
-				foreach (string wordItem in AllWords.Split(' '))
+				foreach (string wordItem in AllWords.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
 				{
 					foundIndex = output.ToLower().IndexOf(wordItem.ToLower());
 					if (foundIndex > -1)
