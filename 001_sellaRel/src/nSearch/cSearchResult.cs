@@ -99,7 +99,7 @@ namespace sellaRel.nSearch
 			// after the first character, so "Gym | Library" gives true and "Gym" gives false.
 			get
 			{
-				var categoryGroupName = CategoryGroupName;
+				var categoryGroupName = CategoryGroupName ?? string.Empty;
 				if (categoryGroupName == " | " || categoryGroupName == " | ...")
 				{
 					categoryGroupName = string.Empty;
@@ -114,7 +114,7 @@ namespace sellaRel.nSearch
 			// comma, so "Gym | Library" becomes "Gym, Library".
 			get
 			{
-				var categories = CategoryGroupName;
+				var categories = CategoryGroupName ?? string.Empty;
 				if (categories == " | " || categories == " | ...")
 				{
 					return string.Empty;
