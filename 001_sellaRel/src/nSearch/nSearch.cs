@@ -190,7 +190,7 @@ namespace sellaRel.nSearch
                 oXmlWriter.WriteStartElement("type");
                 oXmlWriter.WriteAttributeString("t", "a");
 
-                foreach (string sWord in AllWords.Split(' '))
+                foreach (string sWord in AllWords.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     oXmlWriter.WriteStartElement("w");
                     oXmlWriter.WriteAttributeString("v", sWord);
@@ -318,7 +318,7 @@ namespace sellaRel.nSearch
             // Split out words
             if (!string.IsNullOrEmpty(AllWords))
             {
-                foreach (string word in AllWords.Split(' '))
+                foreach (string word in AllWords.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     sWord = word;
                     iIndex = sReturn.ToLower().IndexOf(sWord.ToLower());
