@@ -165,7 +165,7 @@ namespace sellaRel.nSecurity
                     catch (Exception)
                     {
                         authentication.AuthenticationResult = AuthenticationResultEnum.ExternalAuthServerDown;
-                        revertToInternal = true;
+                        revertToInternal = authentication.has_internal;
                     }
 
                     int? vendor = (int) authentication.vendor_id;
