@@ -166,7 +166,7 @@ namespace sellaRel.nSecurity
             Int32.TryParse(ConfigurationManager.AppSettings["server_level"], out serverLevel);
             if(serverLevel == 2)
             {
-                url = schoolUrl.live_url.Replace("http", "https");
+                url = schoolUrl.live_url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) ? "https://" + schoolUrl.live_url.Substring(7) : schoolUrl.live_url;
             }
             else if(serverLevel == 1)
             {
