@@ -152,7 +152,7 @@ namespace sellaRel.nSecurity
 
             if (serverlvl == (int) cEnum.ServerLevel.Staging)
             {
-                url = school.live_url.Replace("http", "https");
+                url = school.live_url.Replace("http://", "https://");
             }
             else if (serverlvl == (int) cEnum.ServerLevel.Dev)
             {
