@@ -336,7 +336,7 @@ namespace sellaRel.nSecurity {
 				StringBuilder strEncrypt = new StringBuilder("");
 				for (int i = 1; i <= Strings.Len(input); i++)
 				{
-					key = Strings.Asc(Strings.Mid(this.EncryptKey, i, 1));
+					key = Strings.Asc(Strings.Mid(this.EncryptKey, ((i - 1) % Strings.Len(this.EncryptKey)) + 1, 1));
 					result = Strings.Asc(Strings.Mid(input, i, 1));
 					bit = key ^ result;
 					strEncrypt.Append(Strings.Chr(bit));
