@@ -241,7 +241,7 @@ namespace sellaRel.nSecurity
 					for (int i = 1; i <= KeyLen; i++) {
 						rng.GetBytes(buffer);
 						double rnd = BitConverter.ToUInt32(buffer, 0) / ((double)uint.MaxValue + 1.0);
-						iChar = System.Convert.ToInt32((HiChr - LoChr + 1) * rnd + LoChr);
+						iChar = (int)Math.Floor((HiChr - LoChr + 1) * rnd + LoChr);
 						EncryptKey.Append(Microsoft.VisualBasic.Strings.Chr(iChar));
 						EncryptKey.Append("");
 					}
@@ -256,7 +256,7 @@ namespace sellaRel.nSecurity
 
 				for (i = 1; i <= Microsoft.VisualBasic.Strings.Len(input); i++) {
 
-					iOutput = Microsoft.VisualBasic.Strings.Asc(Microsoft.VisualBasic.Strings.Mid(this.EncryptKey, i, 1));
+					iOutput = Microsoft.VisualBasic.Strings.Asc(Microsoft.VisualBasic.Strings.Mid(this.EncryptKey, ((i - 1) % Microsoft.VisualBasic.Strings.Len(this.EncryptKey)) + 1, 1));
 
 					iInput = Microsoft.VisualBasic.Strings.Asc(Microsoft.VisualBasic.Strings.Mid(input, i, 1));
 
@@ -275,7 +275,7 @@ namespace sellaRel.nSecurity
 
 				for (i = 1; i <= Microsoft.VisualBasic.Strings.Len(input); i++)
 				{
-					iOutput = Microsoft.VisualBasic.Strings.Asc(Microsoft.VisualBasic.Strings.Mid(this.EncryptKey, i, 1));
+					iOutput = Microsoft.VisualBasic.Strings.Asc(Microsoft.VisualBasic.Strings.Mid(this.EncryptKey, ((i - 1) % Microsoft.VisualBasic.Strings.Len(this.EncryptKey)) + 1, 1));
 
 					iInput = Microsoft.VisualBasic.Strings.Asc(Microsoft.VisualBasic.Strings.Mid(input, i, 1));
 
