@@ -213,7 +213,7 @@ namespace sellaRel.nSecurity
                     if (this.ldap_type == cEnum.IntgVendor.LDAPGENERIC)
                     {
                         ldConn.AuthType = System.DirectoryServices.Protocols.AuthType.Basic;
-                        if (this.ldap_searchbase.Length > 0)
+                        if (!string.IsNullOrEmpty(this.ldap_searchbase))
                         {
                             uid = "uid=" + lUser + ",cn=users," + this.ldap_searchbase;
                         }
