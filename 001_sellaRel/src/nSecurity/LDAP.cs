@@ -211,6 +211,9 @@ namespace sellaRel.nSecurity
                     SearchResultEntry entry = response.Entries[0];
                     string userDN = entry.DistinguishedName;
 
+                    //an empty password would be an unauthenticated bind
+                    if (string.IsNullOrEmpty(lPwd)) return false;
+
                     //now we have the user DN, connect with entry credentials
                     ld.Credential = new NetworkCredential(userDN, lPwd);
 
