@@ -222,10 +222,12 @@ namespace sellaRel.nSecurity
                 authenticationTokenId);
 
             // The result is built here rather than read back. UserId and MasterUserId both take
-            // masterUserId, VendorId is None whatever vendor was saved, TokenId stays zero and
+            // masterUserId, VendorId is the vendor that was saved, TokenId stays zero and
             // LastAccessDate is the local clock.
             return new LoginContext(schoolId, masterUserId)
             {
+                VendorId = vendor,
+                Vendor = vendor != cEnum.IntgVendor.None ? Vendor.VendorGet(schoolId, (int)vendor) : null,
                 ClientIp = ipAddress,
                 LastAccessDate = DateTime.Now,
                 Token = token
