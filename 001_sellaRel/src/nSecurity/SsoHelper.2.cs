@@ -269,6 +269,10 @@ namespace sellaRel.nSecurity
 
             if (tokenData == null || tokenData.Length == 0)
                 return null;
+
+            //Validate the school_id in the token
+            if ((vendorObj.school_id != dataFields.school_id) || !vendorObj.school_id.HasValue)
+                return null;
             
             ValidateUserInToken(vendorObj, dataFields.school_id, dataFields.user_id);
 
