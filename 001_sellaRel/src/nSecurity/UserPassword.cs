@@ -397,6 +397,7 @@ namespace sellaRel.nSecurity
                 }
             }
 
+            rng.Dispose();
             return new string(arrNewPwd);
         }
 
