@@ -98,14 +98,16 @@ namespace sellaRel.nSecurity.VC_Service_Crap
         {
             var postData = "username=" + System.Web.HttpUtility.UrlEncode(username) + "&password=" + System.Web.HttpUtility.UrlEncode(password);
             Console.Out.WriteLine(_vcAuthUrl);
-            var client = new WebClient();
-            client.Headers.Add(HttpRequestHeader.ContentType, "application/x-www-form-urlencoded");
-            client.Credentials = _vcApiCred;
-            var enc = Encoding.ASCII.GetBytes(postData);
-            var byteArrayResult = client.UploadData(_vcAuthUrl, "POST", enc);
-            var result = System.Text.Encoding.ASCII.GetString(byteArrayResult);
-            Console.Out.WriteLine(result);
-            return result;
+            using (var client = new WebClient())
+            {
+                client.Headers.Add(HttpRequestHeader.ContentType, "application/x-www-form-urlencoded");
+                client.Credentials = _vcApiCred;
+                var enc = Encoding.ASCII.GetBytes(postData);
+                var byteArrayResult = client.UploadData(_vcAuthUrl, "POST", enc);
+                var result = System.Text.Encoding.ASCII.GetString(byteArrayResult);
+                Console.Out.WriteLine(result);
+                return result;
+            }
         }
     }
 }
