@@ -104,7 +104,7 @@ namespace sellaRel.nSite
 
                     foreach (School school in schools.Where(school => school.Name.StartsWith("The ")))
                     {
-                        school.Name = school.Name.Replace("The ", "") + " , The";
+                        school.Name = school.Name.Substring("The ".Length) + " , The";
                     }
                     schools.Sort(new SchoolComparer());
                 }
