@@ -19,12 +19,12 @@ namespace sellaRel.nSite
 
         public static int GetColWidthMedium(int PageWidth, int LeftSpacer, int MiddleSpacer, int RightSpacer)
         {
-            return Convert.ToInt32(Math.Ceiling(Convert.ToDecimal((PageWidth - LeftSpacer - MiddleSpacer - RightSpacer) / 2)));
+            return Convert.ToInt32(Math.Ceiling(Convert.ToDecimal(PageWidth - LeftSpacer - MiddleSpacer - RightSpacer) / 2));
         }
 
         public static int GetColWidthSkinny3(int PageWidth, int LeftSpacer, int MiddleSpacer, int RightSpacer)
         {
-            return Convert.ToInt32(Math.Ceiling(Convert.ToDecimal((PageWidth - LeftSpacer - 2 * MiddleSpacer - RightSpacer) / 3)));
+            return Convert.ToInt32(Math.Ceiling(Convert.ToDecimal(PageWidth - LeftSpacer - 2 * MiddleSpacer - RightSpacer) / 3));
         }
         #endregion Column Width Methods
 
