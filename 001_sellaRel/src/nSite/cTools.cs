@@ -43,7 +43,7 @@ namespace sellaRel.nSite
         /// </summary>
         public static int GetColWidthSkinny3(int PageWidth, int LeftSpacer, int MiddleSpacer, int RightSpacer)
         {
-            double ans = ((PageWidth - LeftSpacer - 2 * MiddleSpacer - RightSpacer) / 3);
+            double ans = ((PageWidth - LeftSpacer - 2 * MiddleSpacer - RightSpacer) / 3.0);
             return Convert.ToInt32(Math.Ceiling(Convert.ToDecimal(ans)));
         }
 
