@@ -1021,7 +1021,7 @@ namespace sellaRel.nSite.nStyle
             using (MemoryStream ms = new MemoryStream())
             {
                 ser.WriteObject(ms, this);
-                return Encoding.Default.GetString(ms.ToArray());
+                return Encoding.UTF8.GetString(ms.ToArray());
             }
         }
 
@@ -1052,7 +1052,7 @@ namespace sellaRel.nSite.nStyle
 
                 foreach (StyleValue styleValue in this.StyleSwatches.SelectMany(styleSwatch => styleSwatch.StyleElements).SelectMany(styleElement => styleElement.StyleValues))
                 {
-                    if (styleValue.StyleValueType != StyleValueTypes.BannerLogo || styleValue.StyleValueType != StyleValueTypes.FaviconImage)
+                    if (styleValue.StyleValueType != StyleValueTypes.BannerLogo && styleValue.StyleValueType != StyleValueTypes.FaviconImage)
                         AddXmlValue(xmlWrtr, styleValue);
                 }
 
