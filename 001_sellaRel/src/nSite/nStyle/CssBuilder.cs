@@ -482,7 +482,7 @@ namespace sellaRel.nSite.nStyle
             using (var ms = new MemoryStream())
             {
                 json.WriteObject(ms, this);
-                return Encoding.Default.GetString(ms.ToArray());
+                return Encoding.UTF8.GetString(ms.ToArray());
             }
         }
 
