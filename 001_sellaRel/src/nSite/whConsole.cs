@@ -100,7 +100,7 @@ namespace sellaRel.nSite
             /// </summary>
             public static UserData UserDataGet(int schoolId, int masterUserId, bool includeQuick)
             {
-                List<User> impersonateUsers = User.ImpersonateUsersGet(schoolId, masterUserId);
+                List<User> impersonateUsers = User.ImpersonateUsersGet(schoolId, masterUserId) ?? new List<User>();
                 UserData data = new UserData();
                 data.SchoolId = schoolId;
                 data.FavoriteUsers = impersonateUsers.Where(user => user.Favorite).ToList();
