@@ -174,7 +174,7 @@ namespace sellaRel.nSsatb
 			string reqUrl = ApiUrl + AccessTokenApi;
 			//message body is sent as a URLEncoded form
 			String postData = string.Format("grant_type=client_credentials&client_id={0}&client_secret={1}&scope={2}",
-				_pApiKey.internal_value.Trim(), _pSecretKey.internal_value.Trim(), _pSchoolCode.internal_value.Trim());
+				Uri.EscapeDataString(_pApiKey.internal_value.Trim()), Uri.EscapeDataString(_pSecretKey.internal_value.Trim()), Uri.EscapeDataString(_pSchoolCode.internal_value.Trim()));
 			// Same body with the secret masked; only this version is written to the log.
 			String logData = string.Format("grant_type=client_credentials&client_id={0}&client_secret={1}&scope={2}",
 				_pApiKey.internal_value.Trim(), "********", _pSchoolCode.internal_value.Trim());
@@ -204,12 +204,14 @@ namespace sellaRel.nSsatb
 					respData = theResponseData;
 					AccessResponse = JsonConvert.DeserializeObject<SsatbAccessResponse>(theResponseData);
 				}
+				HttpStatusCode statusCode = response.StatusCode;
+				string statusDesc = response.StatusDescription;
 				response.Close();
 				// Logging comes before the status checks, so an empty or unapproved token response
 				// is still recorded before the exception is thrown.
-				int saveResult = LogApiCall(AccessTokenApi, reqBegin.Value, reqEnd, reqUrl, logData, (int)response.StatusCode,
-					response.StatusDescription, respData, isRetry);
-				if (response.StatusCode == HttpStatusCode.OK)
+				int saveResult = LogApiCall(AccessTokenApi, reqBegin.Value, reqEnd, reqUrl, logData, (int)statusCode,
+					statusDesc, respData, isRetry);
+				if (statusCode == HttpStatusCode.OK)
 				{
 					if (AccessResponse == null)
 					{
@@ -224,7 +226,7 @@ namespace sellaRel.nSsatb
 				}
 				else
 				{
-					throw new cBLException(string.Format("RequestAccessToken error: {0}-{1}", (int)response.StatusCode, response.StatusDescription), ExceptionCode.webExceptionOccurred);
+					throw new cBLException(string.Format("RequestAccessToken error: {0}-{1}", (int)statusCode, statusDesc), ExceptionCode.webExceptionOccurred);
 				}
 			}
 			catch (WebException wex)
@@ -269,12 +271,14 @@ namespace sellaRel.nSsatb
 				{
 					respData = new StreamReader(response.GetResponseStream()).ReadToEnd();
 				}
+				HttpStatusCode statusCode = response.StatusCode;
+				string statusDesc = response.StatusDescription;
 				response.Close();
-				int result = LogApiCall(CompletedApplicationsApi, reqBegin.Value, reqEnd, reqUrl, null, (int)response.StatusCode,
-					response.StatusDescription, respData, isRetry);
-				if (response.StatusCode != HttpStatusCode.OK)
+				int result = LogApiCall(CompletedApplicationsApi, reqBegin.Value, reqEnd, reqUrl, null, (int)statusCode,
+					statusDesc, respData, isRetry);
+				if (statusCode != HttpStatusCode.OK)
 				{
-					throw new cBLException(string.Format("GetCompletedApplications error: {0}-{1}", (int)response.StatusCode, response.StatusDescription), ExceptionCode.webExceptionOccurred);
+					throw new cBLException(string.Format("GetCompletedApplications error: {0}-{1}", (int)statusCode, statusDesc), ExceptionCode.webExceptionOccurred);
 				}
 				// Reached only after a logged 200. Any exception leaves LastRequest unchanged, so
 				// the same window is asked for again on retry.
@@ -318,12 +322,14 @@ namespace sellaRel.nSsatb
 				{
 					respData = new StreamReader(response.GetResponseStream()).ReadToEnd();
 				}
+				HttpStatusCode statusCode = response.StatusCode;
+				string statusDesc = response.StatusDescription;
 				response.Close();
-				int result = LogApiCall(StudentApplicationApi, reqBegin.Value, reqEnd, reqUrl, null, (int)response.StatusCode,
-					response.StatusDescription, respData, isRetry);
-				if (response.StatusCode != HttpStatusCode.OK)
+				int result = LogApiCall(StudentApplicationApi, reqBegin.Value, reqEnd, reqUrl, null, (int)statusCode,
+					statusDesc, respData, isRetry);
+				if (statusCode != HttpStatusCode.OK)
 				{
-					throw new cBLException(string.Format("GetStudentApplication error: {0}-{1}", (int)response.StatusCode, response.StatusDescription), ExceptionCode.webExceptionOccurred);
+					throw new cBLException(string.Format("GetStudentApplication error: {0}-{1}", (int)statusCode, statusDesc), ExceptionCode.webExceptionOccurred);
 				}
 				return result;
 			}
@@ -350,7 +356,7 @@ namespace sellaRel.nSsatb
 				respStatusCode = (int) ((HttpWebResponse) wex.Response).StatusCode;
 				respStatusDesc = ((HttpWebResponse) wex.Response).StatusDescription;
 			}
-			int logResult = LogApiCall(requestType, requestBegin, requestEnd, requestUrl, null, respStatusCode,
+			int logResult = LogApiCall(requestType, requestBegin, requestEnd, requestUrl, requestData, respStatusCode,
 					respStatusDesc, wex.Message, retry);
 			return logResult;
 		}
