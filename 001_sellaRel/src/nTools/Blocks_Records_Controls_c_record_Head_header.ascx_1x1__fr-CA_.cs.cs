@@ -197,7 +197,7 @@ namespace sellaRel.nTools {
             byte[] fromEncrypt = DecryptRJ256(sEncrypted, key, IV);
 
             //strip off the trailing zeroes
-            return System.Text.Encoding.ASCII.GetString(fromEncrypt).TrimEnd('\0');
+            return System.Text.Encoding.UTF8.GetString(fromEncrypt).TrimEnd('\0');
         }
 
         public static byte[] EncryptRJ256(byte[] toEncrypt, byte[] key, byte[] IV) {
@@ -233,7 +233,7 @@ namespace sellaRel.nTools {
         public static string EncryptRJ256(string prm_text_to_encrypt, byte[] key, byte[] IV) {
             if (string.IsNullOrEmpty(prm_text_to_encrypt))
                 return string.Empty;
-            byte[] toEncrypt = System.Text.Encoding.ASCII.GetBytes(prm_text_to_encrypt);
+            byte[] toEncrypt = System.Text.Encoding.UTF8.GetBytes(prm_text_to_encrypt);
             byte[] encrypted = EncryptRJ256(toEncrypt, key, IV);
             return System.Convert.ToBase64String(encrypted);
         }
@@ -264,7 +264,7 @@ namespace sellaRel.nTools {
                 {
                     byte[] btInput = System.Text.Encoding.ASCII.GetBytes(sEncrypted);
                     byte[] btBuffer = new byte[btInput.Length + 32];
-                    using (System.IO.MemoryStream oStream = new System.IO.MemoryStream(btBuffer, true))
+                    using (System.IO.MemoryStream oStream = new System.IO.MemoryStream())
                     {
                         using (System.Security.Cryptography.CryptoStream cStream = new System.Security.Cryptography.CryptoStream(oStream, encryptor, System.Security.Cryptography.CryptoStreamMode.Write))
                         {
@@ -316,8 +316,8 @@ namespace sellaRel.nTools {
                     }
                 }
 
-            } catch (System.Exception ex) {
-                return ex.Message;
+            } catch (System.Exception) {
+                return string.Empty;
             }
         }
 
@@ -340,8 +340,8 @@ namespace sellaRel.nTools {
                         }
                     }
                 }
-            } catch (System.Exception ex) {
-                return ex.Message;
+            } catch (System.Exception) {
+                return string.Empty;
             }
         }
 
