@@ -69,7 +69,7 @@ namespace sellaRel.nTools
 		public cList<T> FillList<T>(string filePath, IStreamEncryptor encryptor)
 		{
 			// FileMode.Open requires the file to exist; otherwise FileNotFoundException is thrown.
-			using (var stream = new FileStream(filePath, FileMode.Open))
+			using (var stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
 			{
 				return FillList<T>(stream, encryptor);
 			}
@@ -173,7 +173,7 @@ namespace sellaRel.nTools
 		/// <returns></returns>
 		public cList<string> GetColumnNames(string filePath, IStreamEncryptor encryptor)
 		{
-			using (var stream = new FileStream(filePath, FileMode.Open))
+			using (var stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
 			{
 				return GetColumnNames(stream, encryptor);
 			}
