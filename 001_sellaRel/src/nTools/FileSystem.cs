@@ -28,7 +28,7 @@ namespace sellaRel.nTools
                     {
                         if (File.Exists(source))
                         {
-                            File.Copy(source, destination);
+                            File.Copy(source, Path.Combine(destination, Path.GetFileName(source)));
                         }
                     }
                 }
