@@ -13,7 +13,7 @@ namespace sellaRel.nTools
             Type rType = pType;
 
             bool isListOfT = false;
-            while (true)
+            while (rType != null)
             {
                 if (rType.FullName.StartsWith("System.Collections.Generic.List`"))
                 {
