@@ -157,7 +157,12 @@ namespace sellaRel.nTools
                 outStream.Position = 0;
                 using (GZipStream zipStream = new GZipStream(outStream, CompressionMode.Decompress))
                 {
-                    zipStream.Read(compressed, 0, compressed.Length);
+                    int total = 0;
+                    int read;
+                    while (total < compressed.Length && (read = zipStream.Read(compressed, total, compressed.Length - total)) > 0)
+                    {
+                        total += read;
+                    }
                 }
                 uncompressedValue = Encoding.UTF8.GetString(compressed);
             }
