@@ -227,7 +227,7 @@ namespace sellaRel.nTools {
                     byte[] encrypted;
                     byte[] toEncrypt = Encoding.ASCII.GetBytes(_result);
                     byte[] buffer = new byte[toEncrypt.Length + 32];
-                    using (MemoryStream msEncrypt = new MemoryStream(buffer, true)) {
+                    using (MemoryStream msEncrypt = new MemoryStream(buffer.Length)) {
                         using (CryptoStream csEncrypt = new CryptoStream(msEncrypt, encryptor, CryptoStreamMode.Write)) {
                             csEncrypt.Write(toEncrypt, 0, toEncrypt.Length);
                             csEncrypt.FlushFinalBlock();
@@ -263,8 +263,8 @@ namespace sellaRel.nTools {
                     }
                 }
             }
-            catch (Exception exception1) {
-                return exception1.Message;
+            catch (Exception) {
+                return string.Empty;
             }
         }
 
