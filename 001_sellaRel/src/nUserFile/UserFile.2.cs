@@ -359,7 +359,7 @@ using System.Web.Configuration;
 			}
 			else if (totalBytes >= 1024) 
 			{
-				size = System.Math.Round(Convert.ToDouble(totalBytes / 1024)) + " KB";
+				size = System.Math.Round(Convert.ToDouble(totalBytes) / 1024) + " KB";
 			}
 			else if (totalBytes < 1024 && totalBytes > 0) 
 			{
@@ -378,7 +378,7 @@ using System.Web.Configuration;
 			}
 			else
 			{
-				txt = this.Description;
+				txt = HttpUtility.HtmlEncode(this.Description);
 			}
 
 			string href = "<a href=\"" + this.GetDownloadLinkHref(schoolID, showUserID) + "\" class=\"" + linkClass + "\">" + txt + "</a>";
