@@ -62,7 +62,7 @@ namespace sellaRel.nUserManagement
         protected override int UpdateObject(int loggedInUserId, string[] propertiesToUpdate = null)
         {
             cLogger.LogBLAction(Convert.ToInt32(school_id.Value), loggedInUserId, "AddressExtended.Update",
-                cEnum.ActionType.Create);
+                cEnum.ActionType.Update);
 
             base.UpdateObject(loggedInUserId, null);
 
