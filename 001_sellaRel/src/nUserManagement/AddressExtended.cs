@@ -101,6 +101,7 @@ namespace sellaRel.nUserManagement {
                 nAuthorization.FieldAccess fa = permissions.GetPublishedFields(loggedInUserId, userId);
                 using (IDataReader dr1 = ((IDbDataProviderForAddress)DbProviderFactory.GetDbProvider(schoolId)).AddressPlusTypeGet(AddressID)) {
                     dr = new Address.PublishedFieldsEnforcer(dr1, fa);
+                    return cCBO.FillType<AddressExtended>(dr);
                 }
             } else {
                 dr = (IDataReader)((IDbDataProviderForAddress)DbProviderFactory.GetDbProvider(schoolId)).AddressPlusTypeGet(AddressID);
