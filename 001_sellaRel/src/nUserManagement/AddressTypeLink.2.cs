@@ -129,7 +129,7 @@ namespace sellaRel.nUserManagement
         public static void AddressTypeLinkDelete(int schoolId, int loggedInUserId, int userId, int addressId,
             int addressTypeId)
         {
-            cLogger.LogBLAction(schoolId, loggedInUserId, "AddressTypeLink.AddressTypeLinkDelete", cEnum.ActionType.Create);
+            cLogger.LogBLAction(schoolId, loggedInUserId, "AddressTypeLink.AddressTypeLinkDelete", cEnum.ActionType.Delete);
 
             IDbDataProviderForAddress dbUser = DbProviderFactory.GetDbProvider(schoolId);
             dbUser.AddressIndexDelete(userId, addressId, addressTypeId);
@@ -202,7 +202,7 @@ namespace sellaRel.nUserManagement
                         throw new cBLException(
                             string.Format("User {0} already has an address type of {1} ({2}).",
                             userId, atlExisting.address_type, atlExisting.address_type_id),
-                            ExceptionCode.NoDataFound);
+                            ExceptionCode.Duplicate);
                 }
             }
             if (iValidAddrIndexRecords < 1)
