@@ -475,11 +475,13 @@ namespace sellaRel.nUserManagement
             XmlWriter xWriter = XmlWriter.Create(sbXml, xmlWriterSettings);
             xWriter.WriteStartDocument();
             xWriter.WriteStartElement("Index");
+            bool hasData = false;
 
             foreach (PhoneTypeLink pht in this.phone_type_links_to_create)
             {
                 if (pht.user_id.HasValue && pht.user_id.Value > 0 && pht.phone_type_id.HasValue && pht.phone_type_id.Value > 0)
                 {
+                    hasData = true;
                     xWriter.WriteStartElement("Data");
                     xWriter.WriteAttributeString("user_id", pht.user_id.ToString());
                     xWriter.WriteAttributeString("phone_type_id", pht.phone_type_id.ToString());
@@ -490,7 +492,7 @@ namespace sellaRel.nUserManagement
             xWriter.WriteEndElement();
             xWriter.WriteEndDocument();
             xWriter.Close();
-            return sbXml.ToString();
+            return hasData ? sbXml.ToString() : string.Empty;
         }
 
         // ---------------------------------------------------
