@@ -47,7 +47,10 @@ namespace sellaRel.nUserManagement
 
         private static bool UsePublishFields { get; set; }
 
-        private static bool IsAdmin { get; set; }
+        [ThreadStatic]
+        private static bool _isAdmin;
+
+        private static bool IsAdmin { get { return _isAdmin; } set { _isAdmin = value; } }
 
         #region fields (DataContract)
         // I hate to do this, but I'm making it required to deliniate what fields are exposed to rest and what aren't
