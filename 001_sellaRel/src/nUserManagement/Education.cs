@@ -201,6 +201,13 @@ namespace sellaRel.nUserManagement
                 throw new nBlExceptions.cBLException("Education ID must be not null and greater than zero", nBlExceptions.ExceptionCode.invalid_data);
             }
             CheckEditAccessSecurity(loggedInUserId, userId, schoolId);
+            var owned = cCBO.FillList<Education>(((IDbDataProviderForEducation)DbProviderFactory.GetDbProvider(schoolId)).EducationGet(
+                userId
+                , educationId));
+            if (owned.Count == 0)
+            {
+                throw new nBlExceptions.cBLException("Education not editable.", nBlExceptions.ExceptionCode.no_access);
+            }
             return ((IDbDataProviderForEducation)DbProviderFactory.GetDbProvider(schoolId))
                 .EducationDelete(educationId);
         }
@@ -279,14 +286,13 @@ namespace sellaRel.nUserManagement
             var access = new FieldAccess();
             access.GetProfileFields(userId, viewUserId, schoolId);
             access.GetPublishFields(userId, viewUserId, schoolId);
-            IsAdmin = AccessFuncs.UserIsAdminInCategory(schoolId, userId);
+            var isAdmin = AccessFuncs.UserIsAdminInCategory(schoolId, userId);
 
             foreach(var e in eduList)
             {
-                var item = CheckViewAccessSecurity(e, userId, viewUserId, schoolId, access);
-                if (item != null)
+                if (access.CheckViewAccess(FieldAccess.FieldList.education, true, isAdmin, FieldAccess.FieldAccessType.publish_or_profile))
                 {
-                    result.Add(item);
+                    result.Add(e);
                 }
             }
 
@@ -313,9 +319,9 @@ namespace sellaRel.nUserManagement
         {
             var access = new FieldAccess();
             access.GetProfileFields(userId, viewUserId, schoolId);
-            IsAdmin = AccessFuncs.UserIsAdminInCategory(schoolId, userId);
+            var isAdmin = AccessFuncs.UserIsAdminInCategory(schoolId, userId);
 
-            if (!IsAdmin && ! access.hasProfileFieldAccess(FieldAccess.FieldList.education))
+            if (!isAdmin && ! access.hasProfileFieldAccess(FieldAccess.FieldList.education))
             {
                 throw new nBlExceptions.cBLException("Education not editable.", nBlExceptions.ExceptionCode.no_access);
             }
