@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
@@ -14,7 +15,9 @@ namespace sellaRel.nUserManagement
     {
         #region private Field Declarations
         private string _phoneNumber;
+        [ThreadStatic]
         private static bool _bUsePublishFields = false;
+        [ThreadStatic]
         private static bool _bIsAdmin = false;
         #endregion private Field Declarations
 
