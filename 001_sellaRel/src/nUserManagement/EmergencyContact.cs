@@ -3,7 +3,7 @@
  * email gets load rows through the school's data provider. For view-only callers, the gets pass
  * the rows through CheckViewAccessSecurity, which drops or blanks each contact according to the
  * viewer's ec_phone and ec_email field rights. Every surviving row is then stamped with the school
- * and the subject user. The static UsePublishFields and IsAdmin flags are shared by all calls and
+ * and the subject user. The static UsePublishFields and IsAdmin flags are kept per thread and
  * are set by the gets just before filtering. Saves run the other way: EmergencyContactManager
  * turns a whole contact list into one attribute-only XML string and hands it to the provider in a
  * single call.
@@ -132,16 +132,20 @@ namespace sellaRel.nUserManagement
         public int SortOrder { get; set; }
 		private string _phoneNumber;
 		/// <summary>
-		/// These flags are static, so every call in the process shares them. The gets assign them
+		/// These flags are static but kept per thread, so concurrent calls do not share them. The gets assign them
 		/// immediately before filtering, and the per-contact check reads them rather than taking
 		/// them as arguments.
 		/// </summary>
-		private static bool UsePublishFields { get; set; }
+		[System.ThreadStatic]
+		private static bool _usePublishFields;
+		private static bool UsePublishFields { get { return _usePublishFields; } set { _usePublishFields = value; } }
 		/// <summary>
 		/// The gets reset this to false; the list filter then replaces it with the viewer's admin
 		/// status before any contact is checked.
 		/// </summary>
-		private static bool IsAdmin { get; set; }
+		[System.ThreadStatic]
+		private static bool _isAdmin;
+		private static bool IsAdmin { get { return _isAdmin; } set { _isAdmin = value; } }
 		#endregion
 
 		#region Public
