@@ -40,7 +40,7 @@ namespace sellaRel.nUserManagement
         public static void EmergencyContactEmailSave(int loggedInUserId, int userId, int schoolId, List<EmergencyContact> contacts)
         {
             cLogger.LogBLAction(Convert.ToInt32(schoolId), loggedInUserId,
-                "EmergencyContactPhoneUpdate", cEnum.ActionType.Edit);
+                "EmergencyContactEmailUpdate", cEnum.ActionType.Edit);
 
             IDbDataProviderForEmergencyContact dataProvider =
                 (IDbDataProviderForEmergencyContact)DbProviderFactory.GetDbProvider(schoolId);
