@@ -106,6 +106,8 @@ namespace sellaRel.nUserManagement
                 ((IDbDataProviderForSchoolInfo)DbProviderFactory.GetDbProvider(schoolId)).EmployeeInfoGetByUserId(
                     loggedInUserId, userId);
 
+            try
+            {
             EmploymentInfo ei = new EmploymentInfo();
 
             if (dr.Read())
@@ -159,13 +161,18 @@ namespace sellaRel.nUserManagement
                     dr.NextResult();
                     while (dr.Read())
                     {
-                        Sport sport = new Sport { sport_id = Convert.ToInt32(dr["department_id"]) };
+                        Sport sport = new Sport { sport_id = Convert.ToInt32(dr["sport_id"]) };
                         ei.Sports.Add(sport);
                     }
                 }
             }
 
             return ei;
+            }
+            finally
+            {
+                dr.Dispose();
+            }
         }
 
         /// <summary>
