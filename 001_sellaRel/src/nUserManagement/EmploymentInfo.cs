@@ -104,7 +104,7 @@ namespace sellaRel.nUserManagement
       /// </summary>
       public static EmploymentInfo GetEmployeeInfo(int schoolId, int loggedInUserId, int userId)
       {
-        IDataReader dr = ((IDbDataProviderForSchoolInfo)DbProviderFactory.GetDbProvider(schoolId)).EmployeeInfoGetByUserId(loggedInUserId, userId);
+        using(IDataReader dr = ((IDbDataProviderForSchoolInfo)DbProviderFactory.GetDbProvider(schoolId)).EmployeeInfoGetByUserId(loggedInUserId, userId)) {
 
         EmploymentInfo empinfo = new EmploymentInfo();
 
@@ -151,6 +151,7 @@ namespace sellaRel.nUserManagement
         }
 
         return empinfo;
+        }
       }
 
       /// <summary>
