@@ -592,7 +592,7 @@ namespace sellaRel.nUserManagement
         protected override int CreateObject(int loggedInUserId)
         {
 
-            if (current == null) { current = true; }
+            if (_current == null && current_ind_UseOnHydrateOnly == null) { current = true; }
 
             business_id = ((IDbDataProviderForOccupation)DbProviderFactory.GetDbProvider((int)school_id)).OccupationAddCurrent(loggedInUserId, this);
 
