@@ -61,7 +61,7 @@ namespace sellaRel.nUserManagement
       {
          string phoneIndexXml = GeneratePhoneIndexXml();
 
-         if (string.IsNullOrEmpty(phoneIndexXml))
+         if (string.IsNullOrEmpty(phoneIndexXml) || !phoneIndexXml.Contains("<Data"))
             throw new cBLException("Invalid Phone Type(s).", ExceptionCode.MissingParentElement);
 
          CheckEditAccessSecurity(loggedInUserId, user_id.Value, school_id.Value);
@@ -162,7 +162,7 @@ namespace sellaRel.nUserManagement
                   var publishedFieldsHelper = new PublishedFieldsHelper(schoolId);
                   var access = publishedFieldsHelper.GetPublishedFields(loggedInUserId, userId);
 
-                  using (IDataReader dataReader = DbProviderFactory.GetDbProvider(schoolId).PhoneGet(phoneId))
+                  IDataReader dataReader = DbProviderFactory.GetDbProvider(schoolId).PhoneGet(phoneId);
                   {
                      resultReader = new PublishedFieldsEnforcer(dataReader, access);
                   }
