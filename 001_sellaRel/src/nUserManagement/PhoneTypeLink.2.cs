@@ -88,6 +88,7 @@ namespace sellaRel.nUserManagement
             {
                 this.Only = new System.Predicate<PhoneTypeLink>(_Only);
                 this.Except = new System.Predicate<PhoneTypeLink>(_Except);
+                this._phone_types = new List<string>();
             }
 
             public ByType(IEnumerable<string> phoneTypes)
@@ -165,7 +166,7 @@ namespace sellaRel.nUserManagement
                 {
                     if (phoneTypeLink.phone_type_id == p.phone_type_id)
                     {
-                        throw new cBLException(string.Format(@"User {0} already has a phone type of {1} ({2}).", userId, p.phone_type, p.phone_type_id), nBlExceptions.ExceptionCode.NotFound);
+                        throw new cBLException(string.Format(@"User {0} already has a phone type of {1} ({2}).", userId, p.phone_type, p.phone_type_id), nBlExceptions.ExceptionCode.DataValidation);
                     }
                 }
             }
