@@ -73,6 +73,7 @@ namespace sellaRel.nUserManagement
             {
                 Only = _Only;
                 Except = _Except;
+                _phone_types = new List<string>();
             }
 
             public ByType(IEnumerable<string> phoneTypes)
