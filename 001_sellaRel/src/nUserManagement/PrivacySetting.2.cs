@@ -467,8 +467,8 @@ namespace sellaRel.nUserManagement
 			{
 				return address.addressline2;
 			}
-			else if (baseField.EndsWith("line2")) {
-				return address.addressline2;
+			else if (baseField.EndsWith("line3")) {
+				return address.addressline3;
 			} else if (baseField.EndsWith("city")) {
 				return address.city;
 			} else if (baseField.EndsWith("state")) {
