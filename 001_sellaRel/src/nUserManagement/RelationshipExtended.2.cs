@@ -110,6 +110,7 @@ namespace sellaRel.nUserManagement
 
                 if (!loggedInUserCanView)
                 {
+                    preDR.Close();
                     return new cList<RelationshipExtended>();
                 }
 
@@ -159,6 +160,16 @@ namespace sellaRel.nUserManagement
 
         public static void RelationshipExtendedSettingsSave(int schoolId, int loggedInUserId, int userId, List<RelationshipExtended> relList)
         {
+            // loggedInUserId != UserIdForExternalSystem is there because the integration does not run in the context
+            // of a school user.  BE VERY CAREFUL!
+            if (loggedInUserId != UserIdForExternalSystem)
+            {
+                bool isAdmin = nAuthorization.AccessFuncs.UserIsAdminInCategory(schoolId, loggedInUserId);
+                if (!isAdmin)
+                {
+                    throw new cBLException("Not authorized.", ExceptionCode.INSUFFICIENT_CREDENTIALS);
+                }
+            }
             if (relList.Count <= 0)
             {
                 return;
