@@ -506,7 +506,7 @@ namespace sellaRel.nUserManagement
                 IsAdmin = true; // by design
             }
             User u = cCBO.FillType<User>(dr);
-            if (UsePublishFields)
+            if (UsePublishFields && u != null)
             {
                 u = CheckViewAccessSecurity(u, loggedInUserId, userId, schoolId, taskList, masterUserId);
             }
@@ -1372,7 +1372,7 @@ namespace sellaRel.nUserManagement
                 }
                 if (!IsAdmin && !studentAccountAdminInd) // emailBad wasn't in the table view.  If you can edit the email, then you can edit emailBad
                 {
-                    email_bad = null;
+                    email_bad_bool = null;
                     FieldsToNull.Remove("EmailIsBad");  // I don't want it nulled, since I set it to null.
                 }
                 if (!IsAdmin && !studentAccountAdminInd && !fa.hasProfileFieldAccess(FieldAccess.FieldList.bcc_email))
@@ -1382,7 +1382,7 @@ namespace sellaRel.nUserManagement
                 }
                 if (!IsAdmin && !studentAccountAdminInd) // cc_emailBad wasn't in the table view.  If you can edit the cc_email, then you can edit cc_emailBad
                 {
-                    cc_email_bad = null;
+                    cc_email_bad_bool = null;
                     FieldsToNull.Remove("CcEmailIsBad");  // I don't want it nulled, since I set it to null.
                 }
                 if (!IsAdmin && !studentAccountAdminInd && !fa.hasProfileFieldAccess(FieldAccess.FieldList.personal_web))
