@@ -1173,9 +1173,9 @@ namespace sellaRel.nUserManagement
             // Validate that living_status value is from approved list
             switch (living_status)
             {
-                // A null living_status does not match case "" and falls through to default, so
-                // insert callers must send an empty string rather than null. The same holds for
-                // boarding_or_day below.
+                // A null living_status is accepted the same as an empty string. The same holds
+                // for boarding_or_day below.
+                case null:
                 case "":
                 case "Single":
                 case "Married":
@@ -1217,6 +1217,7 @@ namespace sellaRel.nUserManagement
             // rejected.
             switch (boarding_or_day)
             {
+                case null:
                 case "":
                 case "B":
                 case "D":
@@ -2076,9 +2077,9 @@ namespace sellaRel.nUserManagement
                 if (!IsAdmin && !showResidenceInformation)
                 {
                     // The bad-address flags are dropped for every non-admin without the override,
-                    // whatever their field access. Assigning null through the string property
-                    // stores false.
-                    email_bad = null;
+                    // whatever their field access. They are cleared through the nullable property
+                    // so they stay null.
+                    email_bad_bool = null;
                     FieldsToNull.Remove("EmailIsBad");
                 }
                 if (!IsAdmin && !showResidenceInformation && !fa.hasProfileFieldAccess(FieldAccess.FieldList.bcc_email))
@@ -2088,7 +2089,7 @@ namespace sellaRel.nUserManagement
                 }
                 if (!IsAdmin && !showResidenceInformation)
                 {
-                    cc_email_bad = null;
+                    cc_email_bad_bool = null;
                     FieldsToNull.Remove("CcEmailIsBad");
                 }
                 if (!IsAdmin && !showResidenceInformation && !fa.hasProfileFieldAccess(FieldAccess.FieldList.personal_web)){
