@@ -90,9 +90,9 @@ namespace sellaRel.nUserManagement
             // or empty.
             if (String.IsNullOrEmpty(roleId) && String.IsNullOrEmpty(baseRoleId))
                 throw new cBLException("roleId or baseRoleId must be not null", ExceptionCode.Missing);
-            if (String.IsNullOrEmpty(startDate.ToString()))
+            if (startDate == default(DateTime))
                 throw new cBLException("startDate must be included", ExceptionCode.Missing);
-            if (String.IsNullOrEmpty(endDate.ToString()))
+            if (endDate == default(DateTime))
                 throw new cBLException("endDate must be included", ExceptionCode.Missing);
             // An equal start and end pass; only a start later than the end is refused.
             if (startDate > endDate)
