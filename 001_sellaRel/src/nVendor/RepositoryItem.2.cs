@@ -190,7 +190,7 @@ namespace sellaRel.nVendor
 
         protected virtual int RepositoryCreate(int loggedInUserId, cEnum.IntgIntegrationType intgType)
         {
-            cLogger.LogBLAction(school_id.Value, loggedInUserId, "RepositoryCreate", cEnum.ActionType.READ);
+            cLogger.LogBLAction(school_id.Value, loggedInUserId, "RepositoryCreate", cEnum.ActionType.SAVE);
 
             #region data validation
             if (vendor_id <= 0)
@@ -201,7 +201,7 @@ namespace sellaRel.nVendor
             {
                 throw new cBLException("Object Type must be greater than zero.", ExceptionCode.Missing_Parameter);
             }
-            if (internal_id <= 0)
+            if (!internal_id.HasValue || internal_id <= 0)
             {
                 throw new cBLException("Internal ID must be greater than zero.", ExceptionCode.Missing_Parameter);
             }
@@ -228,7 +228,7 @@ namespace sellaRel.nVendor
 
         public int RepositoryUpdate(int loggedInUserId, cEnum.IntgIntegrationType intgType)
         {
-            cLogger.LogBLAction(school_id.Value, loggedInUserId, "RepositoryUpdate", cEnum.ActionType.READ);
+            cLogger.LogBLAction(school_id.Value, loggedInUserId, "RepositoryUpdate", cEnum.ActionType.SAVE);
 
             #region Data validation
             if (vendor_id <= 0)
@@ -239,7 +239,7 @@ namespace sellaRel.nVendor
             {
                 throw new cBLException("Object Type must be greater than zero.", ExceptionCode.Missing_Parameter);
             }
-            if (internal_id <= 0)
+            if (!internal_id.HasValue || internal_id <= 0)
             {
                 throw new cBLException("Internal ID must be greater than zero.", ExceptionCode.Missing_Parameter);
             }
@@ -262,7 +262,7 @@ namespace sellaRel.nVendor
         }
         public int RepositoryDelete(int loggedInUserId, cEnum.IntgIntegrationType intgType)
         {
-            cLogger.LogBLAction(school_id.Value, loggedInUserId, "RepositoryDelete", cEnum.ActionType.READ);
+            cLogger.LogBLAction(school_id.Value, loggedInUserId, "RepositoryDelete", cEnum.ActionType.SAVE);
 
             #region Data validation
             if (vendor_id <= 0)
@@ -273,7 +273,7 @@ namespace sellaRel.nVendor
             {
                 throw new cBLException("Object Type must be greater than zero.", ExceptionCode.Missing_Parameter);
             }
-            if (internal_id <= 0)
+            if (!internal_id.HasValue || internal_id <= 0)
             {
                 throw new cBLException("Internal ID must be greater than zero.", ExceptionCode.Missing_Parameter);
             }
