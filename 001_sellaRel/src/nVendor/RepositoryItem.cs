@@ -291,7 +291,7 @@ namespace sellaRel.nVendor
                 throw new cBLException("Vendor ID must be greater than zero.", nBlExceptions.ExceptionCode.InvalidArgument);
             if ((int)type_name <= 0)
                 throw new cBLException("Object Type must be greater than zero.", nBlExceptions.ExceptionCode.InvalidArgument);
-            if (internal_id <= 0)
+            if (internal_id == null || internal_id <= 0)
                 throw new cBLException("Internal ID must be greater than zero.", nBlExceptions.ExceptionCode.InvalidArgument);
             if (string.IsNullOrEmpty(external_id))
                 throw new cBLException("External ID must not be empty.", nBlExceptions.ExceptionCode.InvalidArgument);
@@ -325,7 +325,7 @@ namespace sellaRel.nVendor
                 throw new cBLException("Vendor ID must be greater than zero.", nBlExceptions.ExceptionCode.InvalidArgument);
             if ((int)type_name <= 0)
                 throw new cBLException("Object Type must be greater than zero.", nBlExceptions.ExceptionCode.InvalidArgument);
-            if (internal_id <= 0)
+            if (internal_id == null || internal_id <= 0)
                 throw new cBLException("Internal ID must be greater than zero.", nBlExceptions.ExceptionCode.InvalidArgument);
             if (string.IsNullOrEmpty(external_id))
                 throw new cBLException("External ID must not be empty.", nBlExceptions.ExceptionCode.InvalidArgument);
@@ -362,7 +362,7 @@ namespace sellaRel.nVendor
             // Unlike create and update, external_id is not checked, so a link can be deleted by
             // vendor, type and internal ID alone; whatever external_id holds is still passed to
             // the provider.
-            if (internal_id <= 0)
+            if (internal_id == null || internal_id <= 0)
                 throw new cBLException("Internal ID must be greater than zero.", nBlExceptions.ExceptionCode.InvalidArgument);
 
             ((IDbDataProviderForVendor)DbProviderFactory.GetDbProvider(school_id.Value)).repositoryDelete((int)vendor_id,
