@@ -234,9 +234,12 @@ namespace sellaRel.niCalRSS
             IDataReader result;
             result = DbProviderFactory.GetDbProvider(schoolId).iCalGetSchoolTimeZone(loggedInUserId);
 
-            while(result.Read())
+            using (result)
             {
-				zone = result.GetString(0);
+                while(result.Read())
+                {
+				    zone = result.GetString(0);
+                }
             }
 
             return zone;
