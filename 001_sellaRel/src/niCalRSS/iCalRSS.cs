@@ -303,12 +303,14 @@ namespace sellaRel.niCalRSS
         public static string iCalGetSchoolTimeZone(int schoolId, int loggedInUserId)
         {
             string ret = null;
-            IDataReader reader = ((IDbDataProviderForCalendar)DbProviderFactory.GetDbProvider(schoolId)).iCalGetSchoolTimeZone(loggedInUserId);
-            // Every row overwrites ret, so the first column of the last row wins; with no rows the
-            // result stays null.
-            while (reader.Read())
+            using (IDataReader reader = ((IDbDataProviderForCalendar)DbProviderFactory.GetDbProvider(schoolId)).iCalGetSchoolTimeZone(loggedInUserId))
             {
-                ret = reader.GetString(0);
+                // Every row overwrites ret, so the first column of the last row wins; with no rows the
+                // result stays null.
+                while (reader.Read())
+                {
+                    ret = reader.GetString(0);
+                }
             }
             return ret;
         }
