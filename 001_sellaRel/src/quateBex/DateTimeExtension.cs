@@ -2,6 +2,7 @@
  * Formats a DateTime as four-digit year, month and day joined by hyphens.
  */
 using System;
+using System.Globalization;
 
 namespace quateBex
 {
@@ -9,7 +10,7 @@ namespace quateBex
     {
         public static string ToSortableDateString( this DateTime date)
         {
-            return date.ToString("yyyy-MM-dd");
+            return date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
         }
     }
 }
