@@ -13,7 +13,7 @@ namespace quateBex
 
         public static t IntToEnum<t>(int number)
         {
-            return  (t)Enum.ToObject(typeof(t), (short)number);
+            return  (t)Enum.ToObject(typeof(t), number);
         }
 
         public static t StringToEnum<t>(string strValue)
