@@ -115,8 +115,10 @@ namespace quateBex {
 					objValue = NullDate;
 					break;
 				case "System.String":
-				case "System.Char" :
                     objValue = NullString;
+					break;
+				case "System.Char" :
+                    objValue = char.MinValue;
 					break;
 				case "System.Boolean":
                     objValue = NullBoolean;
@@ -636,7 +638,7 @@ namespace quateBex {
 		/// <param name="falsevalue"></param>
 		/// <returns></returns>
 		public static string CheckNullBooleanDisplay(object dValue, string truevalue, string falsevalue) {
-			if(dValue != null) {
+			if(dValue != null && !Convert.IsDBNull(dValue)) {
 				if(Convert.ToBoolean(dValue) == true) {
 					return truevalue;
 				} else {
@@ -659,6 +661,9 @@ namespace quateBex {
 					return 0;
 				} else if(IsNumeric(dValue) == false) {
 					return 0;
+				} else if(dValue is string) {
+					return Convert.ToInt32(double.Parse(Convert.ToString(dValue), System.Globalization.NumberStyles.Any
+						, System.Globalization.NumberFormatInfo.InvariantInfo));
 				} else {
 					return Convert.ToInt32(dValue);
 				}
@@ -732,7 +737,7 @@ namespace quateBex {
 					return Convert.ToDateTime(dValue).ToShortDateString();
 				}
 			}
-			return DateTime.Now.ToShortDateString();
+			return defTrue ? DateTime.Now.ToShortDateString() : "";
 		}
 		
 		/// <summary>
