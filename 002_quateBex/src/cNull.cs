@@ -88,8 +88,10 @@ namespace quateBex {
                     objValue = NullDate;
                     break;
                 case "System.String":
-                case "System.Char":
                     objValue = NullString;
+                    break;
+                case "System.Char":
+                    objValue = char.MinValue;
                     break;
                 case "System.Boolean":
                     objValue = NullBoolean;
@@ -149,13 +151,13 @@ namespace quateBex {
         }
 
         /// <summary>
-        /// Null and DBNull give false. There is no empty-string check, so an empty string reaches
+        /// Null, DBNull or anything whose string form is empty gives false. Other values reach
         /// Convert.ToBoolean, which accepts only text such as "true" or "False" and throws
         /// FormatException on anything else.
         /// </summary>
         public static bool SetNullBln( Object dValue ) {
             if( dValue != null ) {
-                if( Convert.IsDBNull( dValue ) )
+                if( Convert.IsDBNull( dValue ) || String.IsNullOrEmpty( Convert.ToString( dValue ) ) )
                     return NullBoolean;
                 else
                     return Convert.ToBoolean( dValue );
