@@ -251,9 +251,6 @@ namespace quateBex
                     }
                 }
 
-                _list.Insert(0, _thm);
-                _list.Insert(1, _full);
-
                 return _list;
             }
         }
