@@ -435,7 +435,7 @@ namespace quateBex
                 this._db.AddInParameter(command, "@offering_type", DbType.Int32, (int)OFFERINGTYPE.Athletics);
                 this._db.AddInParameter(command, "@season_id", DbType.Int32, sport.SeasonId);
 
-                this._db.ExecuteReader(command);
+                this._db.ExecuteNonQuery(command);
                 return 0;
             }
         }
