@@ -194,7 +194,7 @@ namespace quateBex
                 // The procedure runs through ExecuteReader, but nothing is read from the result.
                 // The method returns 0 whatever was saved, so a caller cannot learn a new offering
                 // id from this call, and a procedure error reaches it only as an exception.
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteReader(dbCommand).Dispose();
 
                 return 0;
             }
@@ -233,7 +233,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, loggedInUser);
 
                 // Nothing is read from the reader, and the method returns no value.
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteReader(dbCommand).Dispose();
             }
         }
 
@@ -267,7 +267,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(dbCommand, "@levelofplay_list", DbType.String, lp.LevelListXml);
 
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteReader(dbCommand).Dispose();
 
                 // 0 is returned whatever the procedure did.
                 return 0;
@@ -406,7 +406,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@adm_ind", DbType.Boolean, admInd);
                 _db.AddInParameter(dbCommand, "@adm_current_year_ind", DbType.Boolean, admCurrentYearInd);
 
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteReader(dbCommand).Dispose();
 
             }
         }
@@ -458,7 +458,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@school_year", DbType.String, schoolYear);
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, masterUserId);
 
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteReader(dbCommand).Dispose();
             }
         }
 
