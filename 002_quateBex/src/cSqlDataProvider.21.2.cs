@@ -491,8 +491,6 @@ namespace quateBex
                     }
                 }
 
-                dslist.Insert(0, dsThumb);
-                dslist.Insert(1, dsFull);
                 return dslist;
             }
         }
