@@ -219,7 +219,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@new_mobile_ind", DbType.Int32, settings.NewMobileInd);
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, settings.last_modify_user_id);
                 _db.AddInParameter(dbCommand, "@display_signin", DbType.Boolean, settings.DisplaySignIn);
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteNonQuery(dbCommand);
             }
         }
         // Saves the older mobile colour scheme for the current school. The nine colour strings are
@@ -243,7 +243,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@channel_gradient_filename", DbType.String, cNull.GetNull(settings.ChannelGradient));
                 _db.AddInParameter(dbCommand, "@navbar_gradient_filename", DbType.String, cNull.GetNull(settings.NavbarGradient));
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, settings.last_modify_user_id);
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteNonQuery(dbCommand);
             }
         }
         // Reads the current school's menu through mb_menu_view. It belongs with the mb_ procedures
