@@ -269,7 +269,7 @@ namespace quateBex
             // first row, converted with ToString, so any typed result comes back as text.
             _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
             _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, studentUserID);
-            return _db.ExecuteScalar(dbCommand).ToString();
+            return Convert.ToString(_db.ExecuteScalar(dbCommand));
         }
         #endregion
         #region si_drop_box_student_get
