@@ -257,8 +257,8 @@ namespace quateBex {
                 _db.AddInParameter(cmd, "@user_id", DbType.Int32, cNull.GetNull(loggedInUserId));
                 _db.AddInParameter(cmd, "@section_id", DbType.Int32, sectionId);
                 _db.AddInParameter(cmd, "@date_today", DbType.Date, cNull.GetNull(dateToday));
-                _db.AddInParameter(cmd, "@class_datetime", DbType.Date, cNull.GetNull(classDatetime));
-                _db.AddInParameter(cmd, "@class_time", DbType.Date, cNull.GetNull(classTime));
+                _db.AddInParameter(cmd, "@class_datetime", DbType.DateTime, cNull.GetNull(classDatetime));
+                _db.AddInParameter(cmd, "@class_time", DbType.DateTime, cNull.GetNull(classTime));
                 _db.AddInParameter(cmd, "@viewer_id", DbType.Int32, cNull.GetNull(loggedInUserId));
 
                 return _db.ExecuteReader(cmd);
@@ -287,7 +287,7 @@ namespace quateBex {
                 _db.AddInParameter(cmd, "@block_id", DbType.Int32, blockId);
                 _db.AddInParameter(cmd, "@calendar_section_id", DbType.Int32, sectionId);
                 _db.AddInParameter(cmd, "@xml_string", DbType.String, cNull.GetNull(xmlString));
-                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, cNull.GetNull(loggedInUserId));
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, cNull.GetNull(masterUserId));
 
                 _db.ExecuteNonQuery(cmd);
             }
@@ -351,8 +351,8 @@ namespace quateBex {
                 _db.AddInParameter(cmd, "@student_user_id", DbType.Int32, studentUserId);
                 _db.AddInParameter(cmd, "@begin_date", DbType.Date, cNull.GetNull(beginDate));
                 _db.AddInParameter(cmd, "@end_date", DbType.Date, cNull.GetNull(endDate));
-                _db.AddInParameter(cmd, "@start_time", DbType.Date, Convert.ToDateTime("1/1/1900 " + startTime));
-                _db.AddInParameter(cmd, "@end_time", DbType.Date, Convert.ToDateTime("1/1/1900 " + endTime));
+                _db.AddInParameter(cmd, "@start_time", DbType.DateTime, Convert.ToDateTime("1/1/1900 " + startTime));
+                _db.AddInParameter(cmd, "@end_time", DbType.DateTime, Convert.ToDateTime("1/1/1900 " + endTime));
                 _db.AddInParameter(cmd, "@excuse_type_id", DbType.Int32, excuseTypeId);
                 _db.AddInParameter(cmd, "@excuse_comment", DbType.String, excuseComment);
                 _db.AddInParameter(cmd, "@viewer_id", DbType.Int32, cNull.GetNull(loggedInUserId));
