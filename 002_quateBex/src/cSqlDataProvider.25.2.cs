@@ -119,18 +119,17 @@ namespace quateBex
                 _db.AddInParameter(command, "@user_id", DbType.Int32, masterUserId);
 
                 string[] aFilter;
-                // The filter is split on single spaces and at most the first two pieces are sent.
-                // For example, "smith john" gives @search_str "smith" and @search_str2 "john",
-                // while "a b c" sends only "a" and "b". filter must not be null, because Split is
-                // called on it directly. An empty filter still yields one empty element, so
-                // aFilter[0] always exists.
-                aFilter = filter.Split(' ');
-                _db.AddInParameter(command, "@search_str", DbType.String, cNull.GetNull(aFilter[0]));
+                // The filter is split on spaces, empty pieces are dropped, and at most the first two
+                // pieces are sent. For example, "smith john" gives @search_str "smith" and
+                // @search_str2 "john", while "a b c" sends only "a" and "b". filter must not be null,
+                // because Split is called on it directly. An empty filter sends an empty first term.
+                aFilter = filter.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                _db.AddInParameter(command, "@search_str", DbType.String, cNull.GetNull(aFilter.Length > 0 ? aFilter[0] : string.Empty));
 
                 // The second search term is bound only when the split produced more than one
                 // piece. With a single word the parameter is left out and the procedure's default
-                // applies. Two adjacent spaces, as in "smith  john", produce an empty second
-                // piece, so "john" is not sent.
+                // applies. Adjacent spaces, as in "smith  john", still send "john" as the second
+                // term.
                 if (aFilter.Length > 1)
                 {
                     _db.AddInParameter(command, "@search_str2",DbType.String,cNull.GetNull(aFilter[1]));
