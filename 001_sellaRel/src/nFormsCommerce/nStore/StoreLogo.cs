@@ -4,7 +4,7 @@
  * One StoreLogo carries both category fields and logo fields, so the same type serves category
  * lists, product logo lists, saves and deletes. StoreLogosGet builds on StoreLogoCategoriesGet and
  * filters its result in memory. LogoUrl is computed from school_id, and among these calls only
- * StoreLogoProductGet(schoolId, productId) assigns school_id after filling.
+ * the StoreLogoProductGet overloads assign school_id after filling.
  */
 using System;
 using System.Collections.Generic;
@@ -135,16 +135,11 @@ namespace sellaRel.nFormsCommerce.nStore
         }
 
         /// <summary>
-        /// Runs the same product query but returns the rows as filled, without assigning school_id.
-        /// LogoUrl on these items uses whatever school_id the fill left.
+        /// Runs the overload above, so school_id is assigned here as well.
         /// </summary>
         public static List<StoreLogo> StoreLogoProductGet(int schoolId, int productId, int loggedInUserId)
         {
-            IDataReader reader = ((IDbDataProviderForFormsCommerce)DbProviderFactory.GetDbProvider(schoolId)).StoreLogoProductGet(productId);
-
-            List<StoreLogo> l = cCBO.FillList<StoreLogo>(reader);
-
-            return l;
+            return StoreLogoProductGet(schoolId, productId);
         }
         #endregion
         #region StoreLogoProductView
