@@ -1018,14 +1018,13 @@ namespace sellaRel.nFormsCommerce.nStore
                             retval = xdate.CompareTo(ydate);
                             break;
 
-                        // Any other field is compared through ToString with culture-aware string
-                        // comparison, so non-text values order as text. Booleans put "False"
-                        // before "True", and
-                        // an enum such as Publish orders by member name. A null property value
-                        // throws on ToString.
+                        // Any other field is compared through Convert.ToString with culture-aware
+                        // string comparison, so non-text values order as text. Booleans put
+                        // "False" before "True", an enum such as Publish orders by member name,
+                        // and a null value orders as an empty string.
                         default:
-                            string xstring = (x.GetType().GetProperty(f).GetValue(x, null)).ToString();
-                            string ystring = (y.GetType().GetProperty(f).GetValue(y, null)).ToString();
+                            string xstring = Convert.ToString(x.GetType().GetProperty(f).GetValue(x, null));
+                            string ystring = Convert.ToString(y.GetType().GetProperty(f).GetValue(y, null));
                             retval = xstring.CompareTo(ystring);
                             break;
                     }
