@@ -680,8 +680,12 @@ namespace sellaRel.nFormsCommerce.nStore
                         case "Tax":
                         case "Total":
                         case "Subtotal":
-                            var xValue = (decimal)x.GetType().GetProperty(_field).GetValue(x,null);
-                            var yValue = (decimal)y.GetType().GetProperty(_field).GetValue(y,null);
+                        case "Cost":
+                        case "SalePrice":
+                        case "Balance":
+                        case "InventoryCount":
+                            var xValue = Convert.ToDecimal(x.GetType().GetProperty(_field).GetValue(x,null));
+                            var yValue = Convert.ToDecimal(y.GetType().GetProperty(_field).GetValue(y,null));
                             r = xValue.CompareTo(yValue);
                             break;
                         case "DateProductAdded":
