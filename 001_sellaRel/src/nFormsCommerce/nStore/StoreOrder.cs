@@ -119,6 +119,7 @@ namespace sellaRel.nFormsCommerce.nStore
         public string StudentAccount { get; set; }
 
         [IgnoreDataMember]
+        [WebApiNotExposed]
         public string CardNumberEncrypted
         {
             get
