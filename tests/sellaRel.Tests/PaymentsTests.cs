@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using clCCProcessing.nUtils;
 using sellaRel.nBlExceptions;
@@ -68,6 +69,28 @@ namespace sellaRel.Tests
 
             StoreProduct.StoreCatalogItemDelete(Host.SchoolId, id);
             Assert.Empty(StoreProduct.StoreCatalogItemView(Host.SchoolId, id));
+        }
+
+        // Products of one Sort are ordered by the chosen field: money as numbers, a missing text as empty.
+        [Fact]
+        public void StoreProductsSortByCostAsNumbersAndByAnAuthorLeftEmpty()
+        {
+            var products = new List<StoreProduct> { new StoreProduct { ProductId = 1, Cost = 10m, Author = "Lee" }, new StoreProduct { ProductId = 2, Cost = 9.5m } };
+
+            products.Sort(new StoreProduct.SortProduct("Cost", StoreProduct.SortProduct.SortType.asc));
+            Assert.Equal(new[] { 2, 1 }, products.Select(p => p.ProductId));
+            products.Sort(new StoreProduct.SortProduct("Author", StoreProduct.SortProduct.SortType.desc));
+            Assert.Equal(new[] { 1, 2 }, products.Select(p => p.ProductId));
+        }
+
+        [Fact]
+        public void StoreLogoCategoryWithoutLogosIsNotListedAsALogo()
+        {
+            StoreLogo.StoreLogoCategoryItemSave(Host.SchoolId, 10515, 1, "Crests", Host.UserId, true, "<logos/>");
+            Assert.Contains(StoreLogo.StoreLogoCategoriesGet(Host.SchoolId, 0), c => c.LogoCategoryId == 10515);
+
+            Assert.DoesNotContain(StoreLogo.StoreLogosGet(Host.SchoolId, Host.UserId), l => l.LogoCategoryId == 10515);
+            StoreLogo.StoreLogoCategoryItemDelete(Host.SchoolId, 10515, Host.UserId);
         }
 
         // The program's checks before the processor: a card that can't be charged is refused with no request sent.
