@@ -93,7 +93,7 @@ namespace sellaRel.nLog
                 _LogTimeDisplay = string.Empty;
                 if (LogDate != null)
                 {
-                    if (LogDate.Value.Hour > 0)
+                    if (LogDate.Value.TimeOfDay > TimeSpan.Zero)
                     {
                         _LogTimeDisplay = LogDate.Value.ToShortTimeString();
                     }
