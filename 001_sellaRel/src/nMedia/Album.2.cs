@@ -124,7 +124,6 @@ namespace sellaRel.nMedia
             }
             set
             {
-                _cover_filename = "";
             }
         }
         [DataMember(Name = "CoverCaption")]
