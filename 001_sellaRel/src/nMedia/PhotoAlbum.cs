@@ -89,6 +89,7 @@ namespace sellaRel.nMedia
                 foreach (var p in pa.Photos)
                 {
                     p.FtpSubdir = "photo";
+                    p.school_id = schoolId;
                 }
 
                 if (itemLimit.HasValue)
@@ -122,6 +123,7 @@ namespace sellaRel.nMedia
                 foreach (var p in pa.Photos)
                 {
                     p.FtpSubdir = "photo";
+                    p.school_id = schoolId;
                 }
             }
 			return pa;
