@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Runtime.Serialization;
 using sellaRel.nAlumni;
 using sellaRel.nAuthorization;
 using sellaRel.nBlExceptions;
 using sellaRel.nDirectory;
+using sellaRel.nGroups;
 using sellaRel.nUserManagement;
 using Xunit;
 
@@ -105,6 +107,17 @@ namespace sellaRel.Tests
         {
             Assert.Equal("<facets><facet facet_index_id=\"5\" facet_value=\"Class_of_2020\" /></facets>",
                 Facet.GetFacetXMLForDirectorySearch(3, new List<string> { "3_Red", "5_Class_of_2020" }));
+        }
+
+        [Fact]
+        public void GroupContentIsSentThroughTheDataContractSerializer()
+        {
+            var serializer = new DataContractSerializer(typeof(GroupContent));
+            var stream = new System.IO.MemoryStream();
+            serializer.WriteObject(stream, new GroupContent(clEnum.cEnum.AssociationEnum.Athletics, clEnum.cEnum.ContentEnum.School_NewsItem));
+            stream.Position = 0;
+
+            Assert.Equal(clEnum.cEnum.ContentEnum.School_NewsItem, ((GroupContent)serializer.ReadObject(stream)).Content);
         }
     }
 }
