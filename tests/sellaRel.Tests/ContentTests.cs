@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using sellaRel.nBlExceptions;
 using sellaRel.nContent;
+using sellaRel.nMedia;
 using Xunit;
 
 namespace sellaRel.Tests
@@ -104,6 +105,14 @@ namespace sellaRel.Tests
             var news = NewsItem.NewsItemsViewerList(Host.SchoolId, Host.UserId, true, clEnum.cEnum.AssociationEnum.PageContent, 0, null, null, null, null, null, null, "Snow day", 1, 10, null);
 
             Assert.Empty(news);
+        }
+
+        [Fact]
+        public void AlbumKeepsItsCoverFilenameThroughJson()
+        {
+            string json = Newtonsoft.Json.JsonConvert.SerializeObject(new Album { CoverFilePath = "/ftpimages/12/photo/", cover_filename = "cover.jpg" });
+
+            Assert.Equal("cover.jpg", Newtonsoft.Json.JsonConvert.DeserializeObject<Album>(json).cover_filename);
         }
     }
 }
