@@ -119,5 +119,15 @@ namespace sellaRel.Tests
 
             Assert.Equal(clEnum.cEnum.ContentEnum.School_NewsItem, ((GroupContent)serializer.ReadObject(stream)).Content);
         }
+
+        [Fact]
+        public void NewOfferingNamesEveryMissingValue()
+        {
+            var offering = new Offering { school_id = Host.SchoolId, LevelNum = 1 };
+            offering.NotLoadedFromDb();
+
+            var ex = Assert.Throws<cBLException>(() => offering.Create(Host.UserId));
+            Assert.Equal("Invalid Object Data: CourseTitle is required, CourseLength must be greater than zero, At least one Department must be supplied", ex.BaseMessage);
+        }
     }
 }
