@@ -331,10 +331,9 @@ namespace sellaRel.nMessage
 
             //always send along just 1 mesage on a save..
             Message msg = new Message();
-            // Messages must not be null here. When it is empty, a blank Message goes to
-            // ConversationSave; otherwise only Messages[0] is sent, so later entries are not saved
-            // by this call.
-            if (Messages.Count > 0) msg = Messages[0];
+            // When Messages is null or empty, a blank Message goes to ConversationSave; otherwise
+            // only Messages[0] is sent, so later entries are not saved by this call.
+            if (Messages != null && Messages.Count > 0) msg = Messages[0];
 
             // ConversationSave returns the new id, which is stored before the notification is
             // raised. As a result, the notification's pk is this conversation id rather than a
