@@ -62,7 +62,7 @@ namespace sellaRel.nMobile
         {
             get
             {
-                if (SecurityRoles.Length > 30)
+                if (SecurityRoles != null && SecurityRoles.Length > 30)
                 {
                     StringBuilder sb = new StringBuilder(this.SecurityRoles.Substring(0, 27)).Append("...");
                     return sb.ToString();
