@@ -165,8 +165,8 @@ namespace sellaRel.nNotification
                     case SortColumns.TotalMessages:
                         return CompareInteger(x, y, column, sort);
                     default:
-                        string xProp = x.GetType().GetProperty(column.ToString()).GetValue(x, null).ToString();
-                        string yProp = y.GetType().GetProperty(column.ToString()).GetValue(y, null).ToString();
+                        string xProp = Convert.ToString(x.GetType().GetProperty(column.ToString()).GetValue(x, null));
+                        string yProp = Convert.ToString(y.GetType().GetProperty(column.ToString()).GetValue(y, null));
 
                         if (xProp == yProp)
                             return 0;
