@@ -606,7 +606,8 @@ namespace sellaRel.nOnlineApplication
                         XElement elmFields = new XElement("Payment"); //build the xml for the submission to replace the old paymentXML
                         foreach (FieldElementItem child in data.FieldElementItems)
                         {
-                            if (child.FieldItem.FieldData.FieldId == 200 || child.FieldItem.FieldData.FieldId == 201)
+                            if (child.FieldItem != null && child.FieldItem.FieldData != null
+                                && (child.FieldItem.FieldData.FieldId == 200 || child.FieldItem.FieldData.FieldId == 201))
                             {
                                 XElement childElm = new XElement("fbi");
                                 childElm.SetAttributeValue("id", child.FieldItem.FieldData.FieldId.ToString(CultureInfo.InvariantCulture));
@@ -649,7 +650,8 @@ namespace sellaRel.nOnlineApplication
 
                 XElement childElm = new XElement("fbi");
                 childElm.SetAttributeValue("id", child.FieldItem.FieldData.FieldId.ToString(CultureInfo.InvariantCulture));
-                childElm.SetAttributeValue("data", (child.FieldItem.FieldData.FieldId == 205 || child.FieldItem.FieldData.FieldId == 311) ?
+                childElm.SetAttributeValue("data", (child.FieldItem.FieldData.FieldId == 206 || child.FieldItem.FieldData.FieldId == 313) ? String.Empty :
+                    (child.FieldItem.FieldData.FieldId == 205 || child.FieldItem.FieldData.FieldId == 311 || child.FieldItem.FieldData.FieldId == 236 || child.FieldItem.FieldData.FieldId == 312) ?
                     cCCUtils.MaskCCNumber(child.FieldItem.FieldData.Data.ToString().Trim()) : child.FieldItem.FieldData.Data.ToString().Trim()); //PR-17 - need to mask the credit card number to make sure it is not stored in report table in clear text
                 elmFields.Add(childElm);
 
