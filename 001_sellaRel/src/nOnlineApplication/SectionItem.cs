@@ -627,7 +627,7 @@ namespace sellaRel.nOnlineApplication
 			//when we have an element of type file add the SectionItemId on write of oa_file_attachment table
 			if(this.ElementItem != null && this.ElementItem.Id == 3 && this.ElementItem.AttachmentFile != null) {
 				isAttachment = true;
-				if(!string.IsNullOrEmpty(this.ElementItem.AttachmentFile.Attachment)) {
+				if(!string.IsNullOrEmpty(this.ElementItem.AttachmentFile.Attachment) && !this.ElementItem.AttachmentFile.Attachment.StartsWith("si" + SectionItemId.Value.ToString(CultureInfo.InvariantCulture) + "_", StringComparison.Ordinal)) {
 					this.ElementItem.AttachmentFile.Attachment = "si" + SectionItemId.Value.ToString(CultureInfo.InvariantCulture) + "_" + this.ElementItem.AttachmentFile.Attachment;
 				}
 				//if attachment to delete equal attachment on the server, delete it from the FTP server
