@@ -64,6 +64,18 @@ namespace sellaRel.Tests
             Assert.NotEqual(conversation.ConversationId, replyId);
         }
 
+        // A new conversation may be saved with its participants before any message is written.
+        [Fact]
+        public void ConversationWithoutMessagesIsSaved()
+        {
+            var conversation = new Conversation { school_id = Host.SchoolId,
+                Participants = new List<MessageParticipant> { new MessageParticipant { AssociationId = 1, Pk = 10114, Name = "Grade 6" } } };
+            conversation.NotLoadedFromDb();
+            conversation.Create(Host.UserId);
+
+            Assert.True(conversation.ConversationId > 0);
+        }
+
         // A conversation needs its participants, each named by association, key and name; a message its text and conversation.
         [Fact]
         public void ConversationOrMessageMissingItsPartsIsRefused()
