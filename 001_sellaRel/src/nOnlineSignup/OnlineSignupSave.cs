@@ -1,8 +1,8 @@
 /*
  * Turns a student's signup choices into XML fragments and passes them to the school's data
  * provider. Single-student saves first require that byPass is set, that the caller is the student,
- * or that the caller passes the parent check. When that check fails, the order saves skip the
- * write silently, while the selection saves throw cBLAuthorizationException. The bulk saves build
+ * or that the caller passes the parent check. When that check fails, they throw
+ * cBLAuthorizationException. The bulk saves build
  * up to four lists from OnlineSignupSave items, each list reading only the fields its element
  * needs. Every fragment is written without an XML declaration, and a null list becomes an empty
  * string.
@@ -89,11 +89,14 @@ namespace sellaRel.nOnlineSignup
             }
 
             // The checks short-circuit left to right, so IsParent is consulted only when byPass is
-            // false and the caller is not the student. If all three fail, the method returns
-            // without saving or throwing.
+            // false and the caller is not the student. If all three fail, the method throws.
             if (byPass || loggedInUserId == studentUserId || AccessFuncs.IsParent(schoolId, loggedInUserId, studentUserId, personas))
             {
                 DbProviderFactory.GetDbProvider(schoolId).OnlineSignupSelectionOrderSave(studentUserId, xmlValue.ToString(), masterUserId);
+            }
+            else
+            {
+                throw (new cBLAuthorizationException("Invalid Access"));
             }
         }
 
@@ -135,6 +138,10 @@ namespace sellaRel.nOnlineSignup
             if (byPass || loggedInUserId == studentUserId || AccessFuncs.IsParent(schoolId, loggedInUserId, studentUserId, personas))
             {
                 DbProviderFactory.GetDbProvider(schoolId).OnlineSignupSelectionAlternateOrderSave(studentUserId, requestLeadSectionId, xmlValue.ToString(), masterUserId);
+            }
+            else
+            {
+                throw (new cBLAuthorizationException("Invalid Access"));
             }
 
         }
@@ -319,8 +326,7 @@ namespace sellaRel.nOnlineSignup
             ,bool byPass
             ,List<sellaRel.nP3Engine.Persona> personas)
         {
-            // Unlike the order saves, a failed check throws cBLAuthorizationException instead of
-            // returning quietly, so callers learn that nothing was written.
+            // A failed check throws cBLAuthorizationException, so callers learn that nothing was written.
             if (byPass || loggedInUserId == studentUserId || AccessFuncs.IsParent(schoolId, loggedInUserId, studentUserId, personas))
             {
                 DbProviderFactory.GetDbProvider(schoolId).OnlineSignupSelectionSave(studentUserId, LeadSectionId, 
