@@ -711,7 +711,7 @@ namespace sellaRel.nPageEngine
             {
                 foreach (var page in pageList)
                 {
-                    if (page.PageUrl.ToLower() == url.ToLower() && page.MenuItemType != (int) MenuItemTypes.Url)
+                    if (page.PageUrl != null && page.PageUrl.ToLower() == url.ToLower() && page.MenuItemType != (int) MenuItemTypes.Url)
                     {
                         retObj = page;
                     }
