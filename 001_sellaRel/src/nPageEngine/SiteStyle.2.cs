@@ -178,6 +178,10 @@ namespace sellaRel.nPageEngine
             {
                 this.SettingsString = JsonConvert.SerializeObject(Settings);
             }
+            else
+            {
+                this.SettingsString = null;
+            }
         }
 
         public static List<SiteStyle> SiteStyleListGet(int schoolId, int siteId, int? contentId, int returnCounts, int loggedInUserId)
