@@ -197,7 +197,7 @@ namespace sellaRel.nPerformance
                 int xProp = Convert.ToInt32(x.GetType().GetProperty(column.ToString()).GetValue(x, null));
                 int yProp = Convert.ToInt32(y.GetType().GetProperty(column.ToString()).GetValue(y, null));
 
-                if (xProp == yProp) return Compare(x, y, lSecondarySort, sort);
+                if (xProp == yProp) return column == lSecondarySort ? 0 : Compare(x, y, lSecondarySort, sort);
 
                 if (xProp < yProp)
                 {
@@ -221,7 +221,7 @@ namespace sellaRel.nPerformance
                 DateTime xProp = Convert.ToDateTime(x.GetType().GetProperty(column.ToString()).GetValue(x, null));
                 DateTime yProp = Convert.ToDateTime(y.GetType().GetProperty(column.ToString()).GetValue(y, null));
 
-                if (xProp == yProp) return Compare(x, y, lSecondarySort, sort);
+                if (xProp == yProp) return column == lSecondarySort ? 0 : Compare(x, y, lSecondarySort, sort);
 
                 if (xProp < yProp)
                 {
