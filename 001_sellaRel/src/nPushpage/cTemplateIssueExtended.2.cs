@@ -595,7 +595,7 @@ namespace sellaRel.nPushpage
             this.ContentRegionCollection.Sort(new ContentRegionComparer());
         }
         /// <summary>
-        /// Makes a single pass that moves a region down one place when another region in the same
+        /// Repeats passes until none moves a region down one place when another region in the same
         /// column has the same sort order and a smaller ContentRegionID. Example: regions 10 and 12
         /// both at sort order 2 in column 0; region 12 becomes 3 and region 10 stays at 2. Regions
         /// are changed in place.
@@ -605,14 +605,20 @@ namespace sellaRel.nPushpage
             if (this.ContentRegionCollection != null && this.ContentRegionCollection.Count > 0)
             {
                 bool sortTest;
-                foreach (cContentRegion region in this.ContentRegionCollection)
+                bool moved;
+                do
                 {
-                    sortTest = this.ContentRegionCollection.Any(ctTest => ctTest.ColumnIndex == region.ColumnIndex && ctTest.SortOrder == region.SortOrder && ctTest.ContentRegionID < region.ContentRegionID);
-                    if (sortTest)
+                    moved = false;
+                    foreach (cContentRegion region in this.ContentRegionCollection)
                     {
-                        region.SortOrder += 1;
+                        sortTest = this.ContentRegionCollection.Any(ctTest => ctTest.ColumnIndex == region.ColumnIndex && ctTest.SortOrder == region.SortOrder && ctTest.ContentRegionID < region.ContentRegionID);
+                        if (sortTest)
+                        {
+                            region.SortOrder += 1;
+                            moved = true;
+                        }
                     }
-                }
+                } while (moved);
             }
         }
         /// <summary>
