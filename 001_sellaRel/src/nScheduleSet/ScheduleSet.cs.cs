@@ -320,7 +320,7 @@ namespace sellaRel.nScheduleSet
                     // WeekInCycle, days matched to their week, and meetings matched to both week
                     // and day numbers.
                     par.RotationList = cCBO.FillList<ScheduleSetRotation>(ds.Tables[2].CreateDataReader()).GroupBy(x => x.WeekInCycle).Select(x => x.First()).ToList();
-                    var day = cCBO.FillList<ScheduleSetRotation.ScheduleSetRotationDay>(ds.Tables[2].CreateDataReader());
+                    var day = cCBO.FillList<ScheduleSetRotation.ScheduleSetRotationDay>(ds.Tables[2].CreateDataReader()).GroupBy(x => new { x.WeekInCycle, x.DayInCycle }).Select(x => x.First()).ToList();
                     var meeting = cCBO.FillList<ScheduleSetRotation.ScheduleSetRotationDay.ScheduleSetRotationDayMeeting>(ds.Tables[2].CreateDataReader());
                     foreach (var week in par.RotationList)
                     {
