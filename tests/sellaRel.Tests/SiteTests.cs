@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using sellaRel.nBlExceptions;
 using sellaRel.nMobile;
@@ -84,6 +85,31 @@ namespace sellaRel.Tests
 
             item.MenuItemDelete();
             Assert.Equal(-1, MenuItem.MobileMenuItemGet(Host.SchoolId, 20021).PageTypeId);
+        }
+
+        [Fact]
+        public void CrawledPageHtmlIsSavedAndPageIsFoundByUrlPastALinkWithoutPath()
+        {
+            var page = new Page { school_id = Host.SchoolId, SiteId = 20041, PageTaskId = 20042, Name = "About", PageUrl = "/about", MenuItemType = (int)Page.MenuItemTypes.Page };
+
+            Assert.True(page.CrawlPageHtmlSet("<p>About us</p>"));
+            var link = new Page { MenuItemType = (int)Page.MenuItemTypes.Url };
+            Assert.Same(page, Page.FindPageByUrl(new List<Page> { link, page }, "/About"));
+        }
+
+        [Fact]
+        public void SiteStyleSettingsClearedAfterASaveStayCleared()
+        {
+            var style = new SiteStyle { school_id = Host.SchoolId, SiteId = 20051, StyleTypeId = 1, StyleModeId = 1, Name = "Blue",
+                Settings = new Dictionary<string, object> { { "color", "blue" } } };
+            style.NotLoadedFromDb();
+            int id = style.Create(Host.UserId);
+            Assert.Equal("blue", SiteStyle.SiteStyleGet(Host.SchoolId, 20051, id, Host.UserId).Settings["color"]);
+
+            style.Id = id;
+            style.Settings.Clear();
+            Assert.Equal(id, style.Create(Host.UserId));
+            Assert.Null(SiteStyle.SiteStyleGet(Host.SchoolId, 20051, id, Host.UserId).Settings);
         }
     }
 }
