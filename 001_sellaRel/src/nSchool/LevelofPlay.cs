@@ -373,7 +373,7 @@ namespace sellaRel.nSchool
                 conn.Open();
                 IDataReader reader = cmd.ExecuteReader();
 
-                if (reader != null)
+                if (reader != null && reader.Read())
                 {
                     canEdit = false;
                 }
