@@ -89,7 +89,7 @@ namespace sellaRel.nSearch
                     }
 
                     NoneWords += oForeachMatch.Value.Replace(" -", "");
-                    sTemp = sTemp.Replace(oForeachMatch.Value, "");
+                    sTemp = Regex.Replace(sTemp, Regex.Escape(oForeachMatch.Value) + @"(?!\S)", "");
                 }
             }
 
@@ -265,7 +265,7 @@ namespace sellaRel.nSearch
             if (!string.IsNullOrEmpty(AllWords))
             {
                 string b_pattern = @"(?![^<]*>)(" + Regex.Escape("b") + ")";
-                if (AllWords.ToLower().StartsWith("b ") || AllWords.Contains(" b "))
+                if (AllWords.Split(' ').Any(w => w.ToLower() == "b"))
                     sReturn = Regex.Replace(sReturn, b_pattern, "<b>$1</b>", RegexOptions.IgnoreCase | RegexOptions.Multiline);
 
                 foreach (string word in AllWords.Split(' '))
@@ -283,7 +283,7 @@ namespace sellaRel.nSearch
             if (!string.IsNullOrEmpty(OrWords))
             {
                 var b_pattern = @"(?![^<]*>)(" + Regex.Escape("b") + ")";
-                if (OrWords.ToLower().StartsWith("b ") || OrWords.Contains(" b "))
+                if (OrWords.Split(' ').Any(w => w.ToLower() == "b"))
                     sReturn = Regex.Replace(sReturn, b_pattern, "<b>$1</b>", RegexOptions.IgnoreCase | RegexOptions.Multiline);
 
                 foreach (string word in OrWords.Split(' '))
@@ -589,7 +589,7 @@ namespace sellaRel.nSearch
         {
             get
             {
-                var categoryGroupName = _CategoryGroupName;
+                var categoryGroupName = _CategoryGroupName ?? string.Empty;
                 if (categoryGroupName == " | " || categoryGroupName == " | ...")
                 {
                     categoryGroupName = string.Empty;
@@ -602,7 +602,7 @@ namespace sellaRel.nSearch
         {
             get
             {
-                var categoryGroupString = _CategoryGroupName;
+                var categoryGroupString = _CategoryGroupName ?? string.Empty;
                 if (categoryGroupString == " | " || categoryGroupString == " | ...")
                 {
                     return string.Empty;
