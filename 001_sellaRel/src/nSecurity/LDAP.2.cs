@@ -294,6 +294,7 @@ namespace sellaRel.nSecurity
                     SearchResultEntry entry = response.Entries[0];
 
                     string userFound = entry.DistinguishedName;
+                    if (string.IsNullOrEmpty(lPwd)) return false; //an empty password would be an unauthenticated bind
                     ldConn.Credential = new NetworkCredential(userFound, lPwd);
                     ldConn.Bind();
                     //the above bind would throw an exception if the credentials are invalid
