@@ -204,7 +204,7 @@ namespace sellaRel.nSecurity
             cSqlDataProvider.Instance(schoolId).AuthenticationTokenSave(userId, token, ipAddress, logOut, vendor, masterUserId, authenticationTokenId);
 
             // Return the token object
-            return new LoginContext(schoolId, masterUserId) { ClientIp = ipAddress, LastAccessDate = DateTime.Now, Token = token };
+            return new LoginContext(schoolId, masterUserId) { VendorId = vendor, Vendor = vendor != cEnum.IntgVendor.None ? nAuthorization.Vendor.VendorGet(schoolId, (int)vendor) : null, ClientIp = ipAddress, LastAccessDate = DateTime.Now, Token = token };
         }
     }
 }
