@@ -55,6 +55,18 @@ namespace sellaRel.Tests
             Assert.Null(GradeLevelDetail.GradeLevelGet(Host.SchoolId, Host.UserId, gradeId));
         }
 
+        // After a save, a change to the third address line alone is saved too.
+        [Fact]
+        public void ThirdAddressLineAloneIsSaved()
+        {
+            var address = new SchoolAddress { school_id = Host.SchoolId, SchoolLevelId = 10300, AddressLine1 = "1 Elm Street", City = "Springfield", Country = "Canada" };
+            address.Update(Host.UserId);
+            address.AddressLine3 = "Building C";
+            address.Update(Host.UserId);
+
+            Assert.Equal("Building C", SchoolAddress.SchoolAddressGet(Host.SchoolId, Host.UserId, 10300).AddressLine3);
+        }
+
         [Fact]
         public void CustomFieldIsSavedListedAndDeleted()
         {
