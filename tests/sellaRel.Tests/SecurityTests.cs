@@ -78,6 +78,19 @@ namespace sellaRel.Tests
             Assert.Null(VendorObjectStats.IntgVendorObjStats(Host.SchoolId, Host.UserId, cEnum.IntgVendor.InfoTrac, cEnum.IntgIntegrationType.SchoolSSO, cEnum.eType.Building, fields));
         }
 
+        // A name longer than the generated key is encrypted and read back.
+        [Fact]
+        public void NameLongerThanTheKeyIsEncryptedAndReadBack()
+        {
+            string key = Authorization.EncryptData.GenerateEncryptKey(), name = "Maximiliana Theodora Featherstonehaugh-Vanderbilt III";
+            var sent = new Authorization.EncryptData(key, "|l|");
+            sent.SetUsingPlainTextValue("l", name);
+
+            var read = new Authorization.EncryptData(key, "|l|");
+            read.SetUsingEncryptedValue("l", sent.EncryptedValues.Single(v => v.Key == "l").EncryptedValue);
+            Assert.Equal(name, read.EncryptedValues.Single(v => v.Key == "l").Value);
+        }
+
         // A field selected twice keeps its own bit and gives none to its neighbour.
         [Fact]
         public void FieldSelectedTwiceStaysTheOnlyOneSelected()
