@@ -81,6 +81,14 @@ namespace sellaRel.Tests
             Assert.Equal("\"*\" is not a valid search character.", new cQueryParser(" * ").ErrorMessage);
         }
 
+        // A phrase between two words, and an excluded word that starts another, leave no empty or cut-off word behind.
+        [Fact]
+        public void SearchXmlKeepsOnlyTheWordsGiven()
+        {
+            Assert.Equal("<search><type t=\"a\"><w v=\"math\" /><w v=\"science\" /></type><type t=\"e\"><w v=\"field trip\" /></type>"
+                + "<type t=\"n\"><w v=\"art\" /><w v=\"artist\" /></type></search>", new cQueryParser("math \"field trip\" science -art -artist").QueryXml());
+        }
+
         [Fact]
         public void SearchHistorySortsCountsAsNumbersAndTiesByContent()
         {
