@@ -34,7 +34,7 @@ namespace sellaRel.nSite
         /// </summary>
         public static int GetColWidthMedium(int PageWidth, int LeftSpacer, int MiddleSpacer, int RightSpacer)
         {
-            return Convert.ToInt32(Math.Ceiling(Convert.ToDecimal((PageWidth - LeftSpacer - MiddleSpacer - RightSpacer) / 2)));
+            return Convert.ToInt32(Math.Ceiling(Convert.ToDecimal(PageWidth - LeftSpacer - MiddleSpacer - RightSpacer) / 2));
         }
 
         /// <summary>
