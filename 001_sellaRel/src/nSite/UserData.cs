@@ -21,7 +21,7 @@ namespace sellaRel.nSite
 
             public static UserData UserDataGet(int schoolId, int masterUserId, bool includeQuick)
             {
-                List<User> users = User.ImpersonateUsersGet(schoolId, masterUserId);
+                List<User> users = User.ImpersonateUsersGet(schoolId, masterUserId) ?? new List<User>();
                 UserData result = new UserData()
                 {
                     SchoolId = schoolId,
