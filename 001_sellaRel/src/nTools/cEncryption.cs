@@ -152,7 +152,7 @@ namespace sellaRel.nTools {
                         using (var msDecrypt = new MemoryStream(encrypted)) {
                             using (var csDecrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Read)) {
                                 csDecrypt.Read(decrypted, 0, decrypted.Length);
-                                return Encoding.ASCII.GetString(decrypted).TrimEnd('\0');
+                                return Encoding.UTF8.GetString(decrypted).TrimEnd('\0');
 
                             } // using
                         } // using
@@ -196,7 +196,7 @@ namespace sellaRel.nTools {
                     try {
                         using (var msEncrypt = new MemoryStream()) {
                             using (var csEncrypt = new CryptoStream(msEncrypt, encryptor, CryptoStreamMode.Write)) {
-                                byte[] toEncrypt = Encoding.ASCII.GetBytes(prm_text_to_encrypt);
+                                byte[] toEncrypt = Encoding.UTF8.GetBytes(prm_text_to_encrypt);
                                 csEncrypt.Write(toEncrypt, 0, toEncrypt.Length);
                                 csEncrypt.FlushFinalBlock();
                                 encrypted = msEncrypt.ToArray();
