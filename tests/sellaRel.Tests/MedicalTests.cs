@@ -21,5 +21,15 @@ namespace sellaRel.Tests
             listed.Delete(Host.UserId);
             Assert.DoesNotContain(MedicalAllergy.MedicalAllergyList(Host.SchoolId), a => a.Id == id);
         }
+
+        // Notes are stored encrypted; French accents must read back as written.
+        [Fact]
+        public void AllergyNotesKeepTheirAccentsThroughEncryption()
+        {
+            var saved = new StudentMedicalAllergy { school_id = Host.SchoolId, StudentId = 501, NotesDecrypted = "Réaction sévère" };
+            var loaded = new StudentMedicalAllergy { school_id = Host.SchoolId, StudentId = 501, NotesEncrypted = saved.NotesEncrypted };
+
+            Assert.Equal("Réaction sévère", loaded.NotesDecrypted);
+        }
     }
 }
