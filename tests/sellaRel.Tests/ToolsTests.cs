@@ -119,5 +119,12 @@ namespace sellaRel.Tests
             else
                 Assert.Equal(ExceptionCode.CAPTCHAERROR, Assert.Throws<cBLException>(() => captcha.ValidateCaptcha()).ExceptionCode);
         }
+
+        // cXBO asks this of every property type; an interface has no base type to walk to.
+        [Fact]
+        public void AGenericInterfaceIsNotTakenForAList()
+        {
+            Assert.False(GenericTypeUtility.IsTypeAGenericList(typeof(IEnumerable<string>)));
+        }
     }
 }
