@@ -136,7 +136,7 @@ namespace sellaRel.nUserManagement {
 						if (existingLink.primary_ind == null) { existingLink.primary_ind = false; }
 
 						if (existingLink.address_type_id == addressTypeLink.address_type_id) {
-							throw new cBLException(string.Format("User {0} already has an address type of {1} ({2}).", userId, existingLink.address_type, existingLink.address_type_id), ExceptionCode.DBDataNotFoundEtc);
+							throw new cBLException(string.Format("User {0} already has an address type of {1} ({2}).", userId, existingLink.address_type, existingLink.address_type_id), ExceptionCode.Duplicate);
 						}
 					}
 				}
