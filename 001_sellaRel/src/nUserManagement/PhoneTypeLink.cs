@@ -176,12 +176,12 @@ namespace sellaRel.nUserManagement
                 foreach (PhoneTypeLink existingLink in allPhoneTypeLinksForUser)
                 {
                     // If the user already has type 2 stored, a request for type 2 throws with code
-                    // Item_Not_Found.
+                    // Duplicate.
                     if (link.phone_type_id.Value == existingLink.phone_type_id.Value)
                     {
                         //  found a match.  User already has a phone of this type.
                         throw new cBLException(String.Format("User {0} already has a phone type of {1} ({2}).", userId, existingLink.phone_type, existingLink.phone_type_id),
-                            ExceptionCode.Item_Not_Found);
+                            ExceptionCode.Duplicate);
                     }
                 }
 
