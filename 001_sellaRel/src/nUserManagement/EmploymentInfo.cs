@@ -145,7 +145,7 @@ namespace sellaRel.nUserManagement
 
           dr.NextResult();
           while(dr.Read()) {
-            Sport s = new Sport {sport_id = Convert.ToInt32(dr["department_id"])};
+            Sport s = new Sport {sport_id = Convert.ToInt32(dr["sport_id"])};
             empinfo.Sports.Add(s);
           }
         }
