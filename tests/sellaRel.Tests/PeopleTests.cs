@@ -76,6 +76,17 @@ namespace sellaRel.Tests
             Assert.Equal(ExceptionCode.accessDenied, Assert.Throws<cBLException>(() => address.Create(10146)).ExceptionCode);
         }
 
+        // Saved by the integration's account, which needs no field rights of a school user.
+        [Fact]
+        public void OccupationSavedWithoutCurrentFlagIsCurrent()
+        {
+            var occupation = new Occupation { school_id = Host.SchoolId, user_id = 10148, business_name = "Acme" };
+            occupation.NotLoadedFromDb();
+            occupation.Create(Relationship.UserIdForExternalSystem);
+
+            Assert.True(Assert.Single(Occupation.OccupationGet(Host.SchoolId, Host.UserId, 10148, occupation.business_id, null, clEnum.cEnum.eTypeOfPermission.edit)).current);
+        }
+
         [Fact]
         public void FamilyPrintListHoldsTheLastMemberOfTheFirstPass()
         {
