@@ -138,10 +138,10 @@ namespace quateBex
         _db.AddInParameter(dbCommand, "@im_service", DbType.String, cNull.GetNull(user.im_service));
         _db.AddInParameter(dbCommand, "@ethnicity_type_id", DbType.Int32, cNull.GetNull(user.ethnicity_type_id));
         _db.AddInParameter(dbCommand, "@publish_user_page", DbType.Boolean, user.publish_user_page);
-        // Both bad-email flags are typed DbType.String and bound directly rather than through
-        // cNull.GetNull.
-        _db.AddInParameter(dbCommand, "@email_bad", DbType.String, user.email_bad);
-        _db.AddInParameter(dbCommand, "@cc_email_bad", DbType.String, user.cc_email_bad);
+        // Both bad-email flags are typed DbType.String; an unset flag goes as null, so the stored
+        // one is left unchanged.
+        _db.AddInParameter(dbCommand, "@email_bad", DbType.String, cNull.GetNull(user.email_bad_bool.HasValue ? user.email_bad : null));
+        _db.AddInParameter(dbCommand, "@cc_email_bad", DbType.String, cNull.GetNull(user.cc_email_bad_bool.HasValue ? user.cc_email_bad : null));
         // The ten custom_field properties map in order onto @sdf_varchar1 to @sdf_varchar10; for
         // example custom_field3 goes to @sdf_varchar3. UserSchoolDefinedFieldSave sends the same
         // properties to a different procedure under @custom_field names.
