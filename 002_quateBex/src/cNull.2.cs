@@ -184,7 +184,7 @@ namespace quateBex {
 		/// <returns></returns>
 		public static bool SetNullBln(object dValue) {
 			if(dValue != null) {
-				if( Convert.IsDBNull(dValue) ) {
+				if( Convert.IsDBNull(dValue) || String.IsNullOrEmpty(Convert.ToString(dValue)) ) {
 					return NullBoolean;
 				} else {
 					return Convert.ToBoolean(dValue);
