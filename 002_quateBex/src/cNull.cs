@@ -550,6 +550,9 @@ namespace quateBex {
                     return 0;
                 }
 
+                if( dValue is string )
+                    return Convert.ToInt32( Double.Parse( Convert.ToString( dValue ), System.Globalization.NumberStyles.Any, System.Globalization.NumberFormatInfo.InvariantInfo ) );
+
                 return Convert.ToInt32( dValue );
             }
         }
@@ -603,9 +606,8 @@ namespace quateBex {
 
         //this only works for "short dates" (m/d/yy)...
         public static string CheckNullDate( object dValue, bool defTrue ) {
-            // defTrue chooses between today's date and "" only for DBNull or placeholder input;
-            // null always gives today's date. The output uses the current culture's short date
-            // pattern.
+            // defTrue chooses between today's date and "" for null, DBNull or placeholder input.
+            // The output uses the current culture's short date pattern.
             if( dValue != null ) {
                 if( Convert.IsDBNull( dValue ) || cNull.IsNull( dValue ) ) {
                     if( defTrue ) {
@@ -617,7 +619,7 @@ namespace quateBex {
                     return Convert.ToDateTime( dValue ).ToShortDateString();
                 }
             } else {
-                return DateTime.Now.ToShortDateString();
+                return defTrue ? DateTime.Now.ToShortDateString() : "";
             }
         }
 
