@@ -335,9 +335,8 @@ namespace quateBex
 
 		/// <summary>
 		/// Returns, as text, the folder value that dbo.pd_user_folder_get yields for a user.
-		/// ExecuteScalar takes the first column of the first row. A database NULL becomes an empty
-		/// string through DBNull.ToString, while no row at all gives a null result, and the
-		/// ToString call then throws NullReferenceException.
+		/// ExecuteScalar takes the first column of the first row. A database NULL, or no row at all,
+		/// gives an empty string.
 		/// </summary>
 		public string DropBoxFolderGet(int studentUserID)
 		{
@@ -346,7 +345,7 @@ namespace quateBex
 			{
 				_db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
 				_db.AddInParameter(dbCommand, "@user_id", DbType.Int32, studentUserID);
-				result = this._db.ExecuteScalar(dbCommand).ToString();
+				result = Convert.ToString(this._db.ExecuteScalar(dbCommand));
 			}
 			return result;
 		}
