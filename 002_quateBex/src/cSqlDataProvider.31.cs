@@ -81,8 +81,8 @@ namespace quateBex
           }
 
           // Overload that loads one section's attendance for a class meeting as seen by the
-          // logged-in user. All three date values are typed DbType.Date and pass through
-          // cNull.GetNull before being bound.
+          // logged-in user. The date is typed DbType.Date and the class date-time and time
+          // DbType.DateTime; all three pass through cNull.GetNull before being bound.
           public IDataReader AttendanceGet(int loggedInUserId, int sectionId, DateTime dateToday, DateTime classDatetime, DateTime classTime)
           {
                using (DbCommand cmd = _db.GetStoredProcCommand("dbo.si_attendance_attendance_get"))
@@ -91,8 +91,8 @@ namespace quateBex
                     _db.AddInParameter(cmd, "@user_id", DbType.Int32, cNull.GetNull(loggedInUserId));
                     _db.AddInParameter(cmd, "@section_id", DbType.Int32, sectionId);
                     _db.AddInParameter(cmd, "@date_today", DbType.Date, cNull.GetNull(dateToday));
-                    _db.AddInParameter(cmd, "@class_datetime", DbType.Date, cNull.GetNull(classDatetime));
-                    _db.AddInParameter(cmd, "@class_time", DbType.Date, cNull.GetNull(classTime));
+                    _db.AddInParameter(cmd, "@class_datetime", DbType.DateTime, cNull.GetNull(classDatetime));
+                    _db.AddInParameter(cmd, "@class_time", DbType.DateTime, cNull.GetNull(classTime));
 
                     // loggedInUserId fills @viewer_id as well as @user_id, so the procedure sees
                     // the same person as both the subject user and the viewer.
@@ -128,9 +128,7 @@ namespace quateBex
                     _db.AddInParameter(cmd, "@block_id", DbType.Int32, blockId);
                     _db.AddInParameter(cmd, "@calendar_section_id", DbType.Int32, sectionId);
                     _db.AddInParameter(cmd, "@xml_string", DbType.String, cNull.GetNull(xmlString));
-                    // loggedInUserId, not masterUserId, is what the procedure records as the last
-                    // modifier for this save.
-                    _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, cNull.GetNull(loggedInUserId));
+                    _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, cNull.GetNull(masterUserId));
                     _db.ExecuteNonQuery(cmd);
                }
           }
