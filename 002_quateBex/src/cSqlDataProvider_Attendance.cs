@@ -367,12 +367,10 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, schoolId);
                 _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, masterUserId);
 
-                // Split always returns at least one element, so split[0] exists even for a filter
-                // with no spaces, while a null filter throws NullReferenceException here.
-                // Consecutive spaces produce empty tokens, so "Jane  Doe" yields "Jane", an empty
-                // second token, then "Doe", and "Doe" is never sent.
-                string[] split = filter.Split(new Char[] { ' ' });
-                _db.AddInParameter(dbCommand, "@search_str", DbType.String, cNull.GetNull(split[0]));
+                // Empty tokens are dropped, so "Jane  Doe" sends "Jane" and "Doe", and an empty
+                // filter sends an empty first term. A null filter throws NullReferenceException here.
+                string[] split = filter.Split(new Char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                _db.AddInParameter(dbCommand, "@search_str", DbType.String, cNull.GetNull(split.Length > 0 ? split[0] : string.Empty));
                 // @search_str2 is added only when a second token exists, so a one-word search
                 // sends just @search_str.
                 if (split.Length > 1)
