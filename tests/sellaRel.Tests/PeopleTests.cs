@@ -114,6 +114,16 @@ namespace sellaRel.Tests
         }
 
         [Fact]
+        public void UserWithoutLivingStatusOrBoardingIsCreated()
+        {
+            var user = new User { school_id = Host.SchoolId, firstname = "Ann", lastname = "Lee 10160" };
+            user.NotLoadedFromDb();
+            user.Create(Host.UserId);
+
+            Assert.True(user.user_id > 0);
+        }
+
+        [Fact]
         public void FacetValueKeepsItsUnderscores()
         {
             Assert.Equal("<facets><facet facet_index_id=\"5\" facet_value=\"Class_of_2020\" /></facets>",
