@@ -104,5 +104,11 @@ namespace sellaRel.Tests
             var sections = new List<OfferSection> { new OfferSection { SectionId = 10441, SectionIdentifier = "A" } };
             OfferSection.OfferSectionSave(Host.SchoolId, 1, 10440, 0, sections, Host.UserId, true);
         }
+
+        [Fact]
+        public void DropBoxFolderOfAStudentWithoutOneIsEmpty()
+        {
+            Assert.Equal("", AssignmentSubmission.DropBoxFolderGet(Host.SchoolId, 10450));
+        }
     }
 }
