@@ -15,6 +15,7 @@ namespace quateBex.Tests
             public string Name { get; set; }
             public DateTime When { get; set; }
             public Level Level { get; set; }
+            public char Initial { get; set; }
         }
 
         [Fact]
@@ -49,6 +50,13 @@ namespace quateBex.Tests
             Assert.Equal(0, cNull.CheckNullInteger("n/a"));
             Assert.Equal(12, cNull.CheckNullInteger("12"));
             Assert.Equal("", cNull.CheckNull((object)cNull.NullInteger));
+        }
+
+        [Fact]
+        public void CharColumnNullIsNulCharAndGroupedIntegerIsRead()
+        {
+            Assert.Equal('\0', cNull.SetNull(typeof(Row).GetProperty("Initial")));
+            Assert.Equal(1234, cNull.CheckNullInteger("1,234"));
         }
     }
 }
