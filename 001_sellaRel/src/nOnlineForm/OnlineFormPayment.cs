@@ -396,8 +396,9 @@ namespace sellaRel.nOnlineForm
                         // Get Credit Card Info
                         foreach (var elementItem in paymentItem.FieldElementItems)
                         {
-                            if (elementItem.FieldItem.FieldData.FieldId == (int)cEnum.OnlineFormField.ISWAIVERED ||
-                                elementItem.FieldItem.FieldData.FieldId == (int)cEnum.OnlineFormField.WAIVERED)
+                            if (elementItem.FieldItem != null && elementItem.FieldItem.FieldData != null
+                                && (elementItem.FieldItem.FieldData.FieldId == (int)cEnum.OnlineFormField.ISWAIVERED ||
+                                elementItem.FieldItem.FieldData.FieldId == (int)cEnum.OnlineFormField.WAIVERED))
                             {
                                 var fbi = new XElement("fbi");
                                 fbi.SetAttributeValue("id",
