@@ -88,8 +88,10 @@ namespace quateBex {
                     objValue = NullDate;
                     break;
                 case "System.String":
-                case "System.Char":
                     objValue = NullString;
+                    break;
+                case "System.Char":
+                    objValue = char.MinValue;
                     break;
                 case "System.Boolean":
                     objValue = NullBoolean;
@@ -149,13 +151,13 @@ namespace quateBex {
         }
 
         /// <summary>
-        /// Null and DBNull give false. There is no empty-string check, so an empty string reaches
+        /// Null, DBNull or anything whose string form is empty gives false. Other values reach
         /// Convert.ToBoolean, which accepts only text such as "true" or "False" and throws
         /// FormatException on anything else.
         /// </summary>
         public static bool SetNullBln( Object dValue ) {
             if( dValue != null ) {
-                if( Convert.IsDBNull( dValue ) )
+                if( Convert.IsDBNull( dValue ) || String.IsNullOrEmpty( Convert.ToString( dValue ) ) )
                     return NullBoolean;
                 else
                     return Convert.ToBoolean( dValue );
@@ -548,6 +550,9 @@ namespace quateBex {
                     return 0;
                 }
 
+                if( dValue is string )
+                    return Convert.ToInt32( Double.Parse( Convert.ToString( dValue ), System.Globalization.NumberStyles.Any, System.Globalization.NumberFormatInfo.InvariantInfo ) );
+
                 return Convert.ToInt32( dValue );
             }
         }
@@ -601,9 +606,8 @@ namespace quateBex {
 
         //this only works for "short dates" (m/d/yy)...
         public static string CheckNullDate( object dValue, bool defTrue ) {
-            // defTrue chooses between today's date and "" only for DBNull or placeholder input;
-            // null always gives today's date. The output uses the current culture's short date
-            // pattern.
+            // defTrue chooses between today's date and "" for null, DBNull or placeholder input.
+            // The output uses the current culture's short date pattern.
             if( dValue != null ) {
                 if( Convert.IsDBNull( dValue ) || cNull.IsNull( dValue ) ) {
                     if( defTrue ) {
@@ -615,7 +619,7 @@ namespace quateBex {
                     return Convert.ToDateTime( dValue ).ToShortDateString();
                 }
             } else {
-                return DateTime.Now.ToShortDateString();
+                return defTrue ? DateTime.Now.ToShortDateString() : "";
             }
         }
 

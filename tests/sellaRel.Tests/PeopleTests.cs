@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Runtime.Serialization;
 using sellaRel.nAlumni;
 using sellaRel.nAuthorization;
 using sellaRel.nBlExceptions;
 using sellaRel.nDirectory;
+using sellaRel.nGroups;
 using sellaRel.nUserManagement;
 using Xunit;
 
@@ -74,6 +76,17 @@ namespace sellaRel.Tests
             Assert.Equal(ExceptionCode.accessDenied, Assert.Throws<cBLException>(() => address.Create(10146)).ExceptionCode);
         }
 
+        // Saved by the integration's account, which needs no field rights of a school user.
+        [Fact]
+        public void OccupationSavedWithoutCurrentFlagIsCurrent()
+        {
+            var occupation = new Occupation { school_id = Host.SchoolId, user_id = 10148, business_name = "Acme" };
+            occupation.NotLoadedFromDb();
+            occupation.Create(Relationship.UserIdForExternalSystem);
+
+            Assert.True(Assert.Single(Occupation.OccupationGet(Host.SchoolId, Host.UserId, 10148, occupation.business_id, null, clEnum.cEnum.eTypeOfPermission.edit)).current);
+        }
+
         [Fact]
         public void FamilyPrintListHoldsTheLastMemberOfTheFirstPass()
         {
@@ -101,10 +114,41 @@ namespace sellaRel.Tests
         }
 
         [Fact]
+        public void UserWithoutLivingStatusOrBoardingIsCreated()
+        {
+            var user = new User { school_id = Host.SchoolId, firstname = "Ann", lastname = "Lee 10160" };
+            user.NotLoadedFromDb();
+            user.Create(Host.UserId);
+
+            Assert.True(user.user_id > 0);
+        }
+
+        [Fact]
         public void FacetValueKeepsItsUnderscores()
         {
             Assert.Equal("<facets><facet facet_index_id=\"5\" facet_value=\"Class_of_2020\" /></facets>",
                 Facet.GetFacetXMLForDirectorySearch(3, new List<string> { "3_Red", "5_Class_of_2020" }));
+        }
+
+        [Fact]
+        public void GroupContentIsSentThroughTheDataContractSerializer()
+        {
+            var serializer = new DataContractSerializer(typeof(GroupContent));
+            var stream = new System.IO.MemoryStream();
+            serializer.WriteObject(stream, new GroupContent(clEnum.cEnum.AssociationEnum.Athletics, clEnum.cEnum.ContentEnum.School_NewsItem));
+            stream.Position = 0;
+
+            Assert.Equal(clEnum.cEnum.ContentEnum.School_NewsItem, ((GroupContent)serializer.ReadObject(stream)).Content);
+        }
+
+        [Fact]
+        public void NewOfferingNamesEveryMissingValue()
+        {
+            var offering = new Offering { school_id = Host.SchoolId, LevelNum = 1 };
+            offering.NotLoadedFromDb();
+
+            var ex = Assert.Throws<cBLException>(() => offering.Create(Host.UserId));
+            Assert.Equal("Invalid Object Data: CourseTitle is required, CourseLength must be greater than zero, At least one Department must be supplied", ex.BaseMessage);
         }
     }
 }

@@ -321,7 +321,7 @@ namespace sellaRel.nOnlineForm
             xml.SetAttributeValue("country", cNull.CheckNull(securePaymentResultInfo.BillingCountry));
 
             xml.SetAttributeValue("acctnum", cNull.CheckNull(securePaymentResultInfo.CreditCardLast4).Trim());
-            xml.SetAttributeValue("ccv", cNull.CheckNull(securePaymentResultInfo.CardCCV).ToString(CultureInfo.InvariantCulture));
+            xml.SetAttributeValue("ccv", string.Empty);
             xml.SetAttributeValue("exp", cNull.CheckNull(securePaymentResultInfo.CreditCardExpiry));
 
             return xml.ToString();
@@ -396,8 +396,9 @@ namespace sellaRel.nOnlineForm
                         // Get Credit Card Info
                         foreach (var elementItem in paymentItem.FieldElementItems)
                         {
-                            if (elementItem.FieldItem.FieldData.FieldId == (int)cEnum.OnlineFormField.ISWAIVERED ||
-                                elementItem.FieldItem.FieldData.FieldId == (int)cEnum.OnlineFormField.WAIVERED)
+                            if (elementItem.FieldItem != null && elementItem.FieldItem.FieldData != null
+                                && (elementItem.FieldItem.FieldData.FieldId == (int)cEnum.OnlineFormField.ISWAIVERED ||
+                                elementItem.FieldItem.FieldData.FieldId == (int)cEnum.OnlineFormField.WAIVERED))
                             {
                                 var fbi = new XElement("fbi");
                                 fbi.SetAttributeValue("id",
@@ -450,8 +451,11 @@ namespace sellaRel.nOnlineForm
                 {
                     var fbi = new XElement("fbi");
                     fbi.SetAttributeValue("id", elementItem.FieldItem.FieldData.FieldId.ToString(CultureInfo.InvariantCulture));
-                    fbi.SetAttributeValue("data", elementItem.FieldItem.FieldData.FieldId == 205 ||
-                                                  elementItem.FieldItem.FieldData.FieldId == 311
+                    fbi.SetAttributeValue("data", elementItem.FieldBlockId == (int)cEnum.FieldBlock.CVV || elementItem.FieldBlockId == 313
+                        ? string.Empty
+                        : elementItem.FieldItem.FieldData.FieldId == 205 ||
+                                                  elementItem.FieldItem.FieldData.FieldId == 311 ||
+                                                  elementItem.FieldBlockId == (int)cEnum.FieldBlock.ACCOUNTNUMBER || elementItem.FieldBlockId == 312
                         ? cCCUtils.MaskCCNumber(
                             elementItem.FieldItem.FieldData.Data.ToString().Trim())
                         : elementItem.FieldItem.FieldData.Data.ToString().Trim());

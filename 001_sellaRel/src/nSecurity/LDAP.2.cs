@@ -213,7 +213,7 @@ namespace sellaRel.nSecurity
                     if (this.ldap_type == cEnum.IntgVendor.LDAPGENERIC)
                     {
                         ldConn.AuthType = System.DirectoryServices.Protocols.AuthType.Basic;
-                        if (this.ldap_searchbase.Length > 0)
+                        if (!string.IsNullOrEmpty(this.ldap_searchbase))
                         {
                             uid = "uid=" + lUser + ",cn=users," + this.ldap_searchbase;
                         }
@@ -294,6 +294,7 @@ namespace sellaRel.nSecurity
                     SearchResultEntry entry = response.Entries[0];
 
                     string userFound = entry.DistinguishedName;
+                    if (string.IsNullOrEmpty(lPwd)) return false; //an empty password would be an unauthenticated bind
                     ldConn.Credential = new NetworkCredential(userFound, lPwd);
                     ldConn.Bind();
                     //the above bind would throw an exception if the credentials are invalid

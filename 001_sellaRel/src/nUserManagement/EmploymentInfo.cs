@@ -104,7 +104,7 @@ namespace sellaRel.nUserManagement
       /// </summary>
       public static EmploymentInfo GetEmployeeInfo(int schoolId, int loggedInUserId, int userId)
       {
-        IDataReader dr = ((IDbDataProviderForSchoolInfo)DbProviderFactory.GetDbProvider(schoolId)).EmployeeInfoGetByUserId(loggedInUserId, userId);
+        using(IDataReader dr = ((IDbDataProviderForSchoolInfo)DbProviderFactory.GetDbProvider(schoolId)).EmployeeInfoGetByUserId(loggedInUserId, userId)) {
 
         EmploymentInfo empinfo = new EmploymentInfo();
 
@@ -145,12 +145,13 @@ namespace sellaRel.nUserManagement
 
           dr.NextResult();
           while(dr.Read()) {
-            Sport s = new Sport {sport_id = Convert.ToInt32(dr["department_id"])};
+            Sport s = new Sport {sport_id = Convert.ToInt32(dr["sport_id"])};
             empinfo.Sports.Add(s);
           }
         }
 
         return empinfo;
+        }
       }
 
       /// <summary>

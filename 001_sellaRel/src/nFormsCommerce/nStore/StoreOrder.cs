@@ -118,7 +118,8 @@ namespace sellaRel.nFormsCommerce.nStore
         [DataMember]
         public string StudentAccount { get; set; }
 
-        [DataMember]
+        [IgnoreDataMember]
+        [WebApiNotExposed]
         public string CardNumberEncrypted
         {
             get

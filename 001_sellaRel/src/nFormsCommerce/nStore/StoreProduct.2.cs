@@ -680,8 +680,12 @@ namespace sellaRel.nFormsCommerce.nStore
                         case "Tax":
                         case "Total":
                         case "Subtotal":
-                            var xValue = (decimal)x.GetType().GetProperty(_field).GetValue(x,null);
-                            var yValue = (decimal)y.GetType().GetProperty(_field).GetValue(y,null);
+                        case "Cost":
+                        case "SalePrice":
+                        case "Balance":
+                        case "InventoryCount":
+                            var xValue = Convert.ToDecimal(x.GetType().GetProperty(_field).GetValue(x,null));
+                            var yValue = Convert.ToDecimal(y.GetType().GetProperty(_field).GetValue(y,null));
                             r = xValue.CompareTo(yValue);
                             break;
                         case "DateProductAdded":
@@ -690,8 +694,8 @@ namespace sellaRel.nFormsCommerce.nStore
                             r = xDate.CompareTo(yDate);
                             break;
                         default:
-                            var xString = x.GetType().GetProperty(_field).GetValue(x, null).ToString();
-                            var yString = y.GetType().GetProperty(_field).GetValue(y, null).ToString();
+                            var xString = Convert.ToString(x.GetType().GetProperty(_field).GetValue(x, null));
+                            var yString = Convert.ToString(y.GetType().GetProperty(_field).GetValue(y, null));
                             r = xString.CompareTo(yString);
                             break;
                     }
