@@ -588,7 +588,7 @@ namespace quateBex
                 _db.AddInParameter(dbcmd, "@deleted", DbType.Boolean, deleted);
                 _db.AddInParameter(dbcmd, "@last_modify_user_id", DbType.Int32, masterUserId);
 
-                _db.ExecuteReader(dbcmd);
+                _db.ExecuteNonQuery(dbcmd);
             }
         }
 
