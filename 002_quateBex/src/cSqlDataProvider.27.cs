@@ -532,7 +532,7 @@ namespace quateBex
                 using (DbCommand a_oSqlCmd = _db.GetStoredProcCommand("dbo.fc_store_transfer_balance_save"))
                 {
                     _db.AddInParameter(a_oSqlCmd, "@school_id", DbType.Int32, SchoolId);
-                    _db.AddInParameter(a_oSqlCmd, "@user_xml ", DbType.String, xmlUsers);
+                    _db.AddInParameter(a_oSqlCmd, "@user_xml", DbType.String, xmlUsers);
                     _db.AddInParameter(a_oSqlCmd, "@last_modify_user_id", DbType.Int32, last_modify_user_id);
                     // categoryId is bound as given and is not passed through cNull.GetNull as it
                     // is in StoreTransferBalanceView.
