@@ -712,7 +712,7 @@ namespace quateBex
                 _db.AddInParameter(sqlComm, "@student_user_id", DbType.Int32, studentUserId);
                 _db.AddInParameter(sqlComm, "@request_order", DbType.String, requestOrder);
                 _db.AddInParameter(sqlComm, "@last_modify_user_id", DbType.Int32, masterUserId);
-                _db.ExecuteReader(sqlComm);
+                _db.ExecuteNonQuery(sqlComm);
             }
         }
         // studentUserId and leadSectionId arrive as strings and are sent as DbType.String, unlike
@@ -734,7 +734,7 @@ namespace quateBex
                 _db.AddInParameter(sqlComm, "@viewer_id", DbType.Int32, loggedInUserId);
                 _db.AddInParameter(sqlComm, "@last_modify_user_id", DbType.Int32, masterUserId);
                 _db.AddInParameter(sqlComm, "@bulk_type", DbType.Int32, bulkType);
-                _db.ExecuteReader(sqlComm);
+                _db.ExecuteNonQuery(sqlComm);
             }
         }
         #endregion
