@@ -208,10 +208,10 @@ namespace quateBex
                     // month-first and day-first cultures. Text that is not a time throws
                     // FormatException before the database is touched. A null string concatenates
                     // as empty and yields midnight.
-                    _db.AddInParameter(cmd, "@start_time", DbType.Date, Convert.ToDateTime("1/1/1900 " + startTime));
+                    _db.AddInParameter(cmd, "@start_time", DbType.DateTime, Convert.ToDateTime("1/1/1900 " + startTime));
                     // The end time is built the same way as the start time. Nothing here checks
                     // that it falls after the start time.
-                    _db.AddInParameter(cmd, "@end_time", DbType.Date, Convert.ToDateTime("1/1/1900 " + endTime));
+                    _db.AddInParameter(cmd, "@end_time", DbType.DateTime, Convert.ToDateTime("1/1/1900 " + endTime));
                     _db.AddInParameter(cmd, "@excuse_type_id", DbType.Int32, excuseTypeId);
                     _db.AddInParameter(cmd, "@excuse_comment", DbType.String, excuseComment);
                     _db.AddInParameter(cmd, "@viewer_id", DbType.Int32, cNull.GetNull(loggedInUserId));
