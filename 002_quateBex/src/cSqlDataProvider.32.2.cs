@@ -171,7 +171,7 @@ namespace quateBex
                 // before binding; every other argument is bound as given.
                 _db.AddInParameter(dbCommand, "@level_num", DbType.Int32, cNull.GetNull(levelNum));
 
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteNonQuery(dbCommand);
             }
         }
 
@@ -195,7 +195,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@alternate_request_order", DbType.String, alternateRequestOrder);
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, masterUserId);
 
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteNonQuery(dbCommand);
             }
         }
 
@@ -228,7 +228,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@request_order", DbType.Int32, RequestOrder);
                 _db.AddInParameter(dbCommand, "@viewer_id", DbType.Int32, loggedInUserId);
 
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteNonQuery(dbCommand);
             }
         }
 
@@ -255,7 +255,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@alternate_preference_order", DbType.Int32, alternatePreferenceOrder);
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, masterUserId);
 
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteNonQuery(dbCommand);
             }
         }
         #endregion
@@ -540,7 +540,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@credit_xml", DbType.String, creditXml);
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, masterUserId);
 
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteNonQuery(dbCommand);
             }
         }
         #endregion
