@@ -302,7 +302,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@elective_ind", DbType.Boolean, course.ElectiveInd);
                 _db.AddInParameter(dbCommand, "@link_course_id", DbType.Int32, course.LinkNextOfferingId);
                 _db.AddInParameter(dbCommand, "@tied_course_list", DbType.Xml, course.TiedCourseListXml);
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteNonQuery(dbCommand);
 
                 return 0;
 
@@ -330,7 +330,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@offering_id", DbType.Int32, course.OfferingId);
                 _db.AddInParameter(dbCommand, "@inactive", DbType.Boolean, course.Inactive);
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, loggedInUser);
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteNonQuery(dbCommand);
             }
         }
 
@@ -363,7 +363,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@site_id_list", DbType.Xml, emergencyBulletin.SitesListXml);
                 _db.AddInParameter(dbCommand, "@role_id_list", DbType.Xml, emergencyBulletin.RolesListXml);
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, loggedInUser);
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteNonQuery(dbCommand);
 
                 return 0;
 
@@ -409,7 +409,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(dbCommand, "@broadcast_id", DbType.Int32, broadcastId);
                 _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, userId);
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteNonQuery(dbCommand);
             }
         }
 
@@ -428,7 +428,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@room_capacity", DbType.String, roomCapactiy);
                 _db.AddInParameter(dbCommand, "@directions", DbType.String, directions);
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, lastModifyUserId);
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteNonQuery(dbCommand);
             }
         }
 
@@ -439,7 +439,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(dbCommand, "@field_id", DbType.Int32, fieldId);
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, lastModifyUserId);
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteNonQuery(dbCommand);
             }
         }
 
@@ -475,7 +475,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@comment_type", DbType.String, mt.CommentTypeXml);
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, loggedInUser);
                 _db.AddInParameter(dbCommand, "@category_id", DbType.Int32, mt.CategoryId);
-                _db.ExecuteReader(dbCommand);
+                _db.ExecuteNonQuery(dbCommand);
                 return 0;
 
             }
