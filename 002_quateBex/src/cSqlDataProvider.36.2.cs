@@ -344,7 +344,7 @@ public partial class cSqlDataProvider
             {
                 _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(cmd, "@test_id", DbType.Int32, testId);
-                _db.ExecuteReader(cmd);
+                _db.ExecuteNonQuery(cmd);
             }
         }
 
@@ -377,7 +377,7 @@ public partial class cSqlDataProvider
                 _db.AddInParameter(cmd, "@date_received", DbType.DateTime, cNull.GetNull(award.DateReceived));
                 _db.AddInParameter(cmd, "@long_description", DbType.String, award.LongDescription);
                 _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUser);
-                _db.ExecuteReader(cmd);
+                _db.ExecuteNonQuery(cmd);
                 return 0;
             }
         }
