@@ -150,7 +150,7 @@ namespace quateBex
                 _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUser);
                 _db.AddInParameter(cmd, "@block_type_id", DbType.Int32, cNull.GetNull(block.BlockTypeId));
 
-                IDataReader rdr = _db.ExecuteReader(cmd);
+                _db.ExecuteNonQuery(cmd);
                 returnValue = 0;
             }
             return returnValue;
@@ -177,7 +177,7 @@ namespace quateBex
                 _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(cmd, "@sort_xml", DbType.String, block.SortXml);
                 _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUser);
-                _db.ExecuteReader(cmd);
+                _db.ExecuteNonQuery(cmd);
             }
         }
 
@@ -437,7 +437,7 @@ namespace quateBex
                 _db.AddInParameter(cmd, "@om_audit_object_type_id", DbType.Int32, onMessageLog.AuditTypeId);
                 _db.AddInParameter(cmd, "@om_audit_action_id", DbType.Int32, onMessageLog.AuditActionId);
                 _db.AddInParameter(cmd, "@log_user_id", DbType.Int32, onMessageLog.UserId);
-                _db.ExecuteReader(cmd);            
+                _db.ExecuteNonQuery(cmd);
             }
             
             return 0;
@@ -509,7 +509,7 @@ namespace quateBex
             using (DbCommand cmd = _db.GetStoredProcCommand("dbo.drop_testing_instance"))
             {
                 _db.AddInParameter(cmd, "@poolnum", DbType.Int32, testdbid);
-                IDataReader rdr = _db.ExecuteReader(cmd);
+                _db.ExecuteNonQuery(cmd);
             }
         }
 
