@@ -447,7 +447,7 @@ namespace quateBex
                 // cNull.ConvertToCommaSepString and then wrapped by cNull.GetNull. This is the
                 // only parameter through which an update names the fields to clear.
                 _db.AddInParameter(dbCommand, "@fields_to_null", DbType.String, cNull.GetNull(cNull.ConvertToCommaSepString(sObj.FieldsToNull)));
-                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, sObj.last_modify_user_id);
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, cNull.GetNull(modifyUserId));
 
                 _db.AddOutParameter(dbCommand, "@business_id", DbType.Int32, sizeof(Int32));
 
