@@ -135,7 +135,7 @@ namespace quateBex
         _db.AddInParameter(cmd, "@inactive_ind", DbType.Boolean, transferSchool.Inactive);
         _db.AddInParameter(cmd, "@use_as_chosen_school", DbType.Boolean, transferSchool.UseAsChosenSchool);
         _db.AddInParameter(cmd, "@inquiry_form", DbType.Boolean, transferSchool.UseOnInquiryForm);
-        _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, transferSchool.last_modify_user_id);
+        _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUser);
         _db.AddInParameter(cmd, "@province", DbType.String, transferSchool.Province);
 
         _db.AddOutParameter(cmd, "@new_transfer_school_id", DbType.Int32, 4);
