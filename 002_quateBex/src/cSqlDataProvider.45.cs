@@ -254,7 +254,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, userId);
                 // The cast to object gives the conditional a common type, since a boxed int and
                 // DBNull.Value share no other; without it the expression does not compile.
-                _db.AddInParameter(dbCommand, "@dup_group", DbType.Boolean, dupGroup.HasValue ? (object)dupGroup.Value : DBNull.Value);
+                _db.AddInParameter(dbCommand, "@dup_group", DbType.Int32, dupGroup.HasValue ? (object)dupGroup.Value : DBNull.Value);
                 _db.AddInParameter(dbCommand, "@viewer_id", DbType.Int32, loggedInUserId);
                 result = _db.ExecuteReader(dbCommand);
             }
