@@ -380,7 +380,7 @@ namespace quateBex
             using (DbCommand com = this._db.GetStoredProcCommand("dbo.pd_group_owner_role"))
             {
                 this._db.AddInParameter(com, "@school_id", DbType.Int32, this.SchoolId);
-                this._db.AddInParameter(com, "@offering_type", DbType.Int32, 9);
+                this._db.AddInParameter(com, "@offering_type", DbType.Int32, offeringType);
                 IDataReader returnValue = this._db.ExecuteReader(com);
                 return returnValue;
             }
