@@ -347,9 +347,9 @@ namespace quateBex
             {
                 _db.AddInParameter(comm, "@school_id", DbType.Int32, this.SchoolId);
                 _db.AddInParameter(comm, "@filename", DbType.String, filename);
-                // The first column of the first row is turned into a string with ToString. A
-                // DBNull value becomes an empty string rather than null.
-                return _db.ExecuteScalar(comm).ToString(); 
+                // The first column of the first row is turned into a string with Convert.ToString.
+                // A DBNull value or a missing row becomes an empty string rather than null.
+                return Convert.ToString(_db.ExecuteScalar(comm)); 
             }
         }
         #endregion
