@@ -513,7 +513,7 @@ namespace quateBex
             using (var cmd = _db.GetStoredProcCommand("dbo.pd_group_owner_role"))
             {
                 _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(cmd, "@offering_type", DbType.Int32, (int)OfferingTypeEnum.All);
+                _db.AddInParameter(cmd, "@offering_type", DbType.Int32, (int)offeringType);
                 return _db.ExecuteReader(cmd);
             }
         }
