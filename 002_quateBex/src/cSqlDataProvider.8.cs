@@ -513,7 +513,7 @@ namespace quateBex
         // @response_number is always sent as a database null.
         public int PollResponseSave(int loggedInUserId, int pollId, int answerNumber)
         {
-            using (DbCommand cmd = _db.GetStoredProcCommand("cm_poll_response_save"))
+            using (DbCommand cmd = _db.GetStoredProcCommand(strSchemaPrefix + "cm_poll_response_save"))
             {
                 _db.AddInParameter(cmd, "@poll_id", DbType.Int32, pollId);
                 _db.AddInParameter(cmd, "@answer_number", DbType.Int32, answerNumber);
