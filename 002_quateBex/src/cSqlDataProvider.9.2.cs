@@ -267,7 +267,7 @@ namespace quateBex
                 _db.AddInParameter(command, "@content_id", System.Data.DbType.Int32, (int)clEnum.cEnum.ContentEnum.ANNOUNCEMENT_GROUP);
                 _db.AddInParameter(command, "@last_modify_user_id", System.Data.DbType.Int32, loggedInUserId);
                 _db.AddInParameter(command, "@call_from_app", System.Data.DbType.Boolean, fromApp);
-                _db.ExecuteReader(command);
+                _db.ExecuteNonQuery(command);
             }
         }
         // Returns every result set cm_Announcement_view yields as a DataSet. AnnouncementEditGet
