@@ -52,13 +52,15 @@ namespace quateBex
 
                 _db.AddInParameter(cmd, "@attachment_xml", DbType.Xml, attachmentXML);
                 _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUserId);
-                IDataReader tempUploads = _db.ExecuteReader(cmd);
-                insertedDownloads = new Dictionary<string, int>();
-                while (tempUploads.Read())
+                using (IDataReader tempUploads = _db.ExecuteReader(cmd))
                 {
-                    insertedDownloads.Add(tempUploads[1].ToString(), (int)tempUploads[0]);
+                    insertedDownloads = new Dictionary<string, int>();
+                    while (tempUploads.Read())
+                    {
+                        insertedDownloads.Add(tempUploads[1].ToString(), (int)tempUploads[0]);
+                    }
+                    tempUploads.Close();
                 }
-                tempUploads.Close();
 
                 messageId = Convert.ToInt32(_db.GetParameterValue(cmd, "@return_id"));
                 return messageId;
