@@ -37,7 +37,7 @@ namespace quateBex
             {
                 _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, userid);
-                _db.AddInParameter(dbCommand, "@imp_user_id", DbType.String, impUserId);
+                _db.AddInParameter(dbCommand, "@imp_user_id", DbType.Int32, impUserId);
 
                 _db.ExecuteNonQuery(dbCommand);
             }
