@@ -80,7 +80,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@mnt_group_id_ind", DbType.Int32, null);
                 _db.AddInParameter(dbCommand, "@mnt_group_id_occ", DbType.Int32, null);
                 _db.AddInParameter(dbCommand, "@fields_to_null", DbType.String, cNull.GetNull(sObj.FieldsToNull.ConvertToCommaSepString()));
-                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, sObj.last_modify_user_id);
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, cNull.GetNull(modifyUserId));
                 _db.AddOutParameter(dbCommand, "@business_id", DbType.Int32, 4);
 
                 _db.ExecuteNonQuery(dbCommand);
