@@ -304,7 +304,8 @@ namespace quateBex
             else
             {
                 // With neither config nor map in use, ids 999 and 0 share one provider and all
-                // other ids share another; each is created the first time it is requested.
+                // other ids share another; the 999/0 one is created the first time it is
+                // requested, and the other is rebuilt whenever a different id is requested.
                 if (SchoolID == 999 || SchoolID == 0)
                 {
                     if (_999SchoolIDSDP == null)
@@ -319,10 +320,9 @@ namespace quateBex
                 }
                 else
                 {
-                    if (_NoSchoolIDSDP == null)
+                    if (_NoSchoolIDSDP == null || _NoSchoolIDSDP.SchoolId != SchoolID)
                     {
-                        // Instance() fills this same field, so whichever of the two creates it
-                        // first decides its school id; for example, calling Instance(12) before
+                        // Instance() returns this same field, so calling Instance(12) before
                         // Instance() leaves SchoolId 12 for both.
                         _NoSchoolIDSDP = new cSqlDataProvider(SchoolID);
                     }
@@ -732,7 +732,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@search", DbType.String, searchField);
                 _db.AddInParameter(dbCommand, "@search_val", DbType.String, searchValue);
                 _db.AddInParameter(dbCommand, "@search_role", DbType.String, roleId);
-                _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, excludeUserId);
                 return _db.ExecuteReader(dbCommand);
             }
         }

@@ -6,7 +6,7 @@ namespace quateBex.Tests
 {
     // cSqlDataProvider.Instance as the program's DbProviderFactory calls it, with the host's
     // configuration (no school_config_ind, no school map). Every test here asks for school 12 first,
-    // as the host does: the first caller fixes the shared provider's school.
+    // as the host does.
     public class ProviderRoutesTests
     {
         private static string ConnectionStringOf(string name)
@@ -15,15 +15,15 @@ namespace quateBex.Tests
         }
 
         [Fact]
-        public void SchoolIdsShareOneProviderOnTheDefaultDatabaseExceptZeroAnd999()
+        public void EachSchoolIdGetsAProviderWithItsIdOnTheDefaultDatabaseExceptZeroAnd999()
         {
             var school = cSqlDataProvider.Instance(12);
 
-            Assert.Same(school, cSqlDataProvider.Instance(40));
-            Assert.Same(school, cSqlDataProvider.Instance("West Academy", false));
+            Assert.Same(school, cSqlDataProvider.Instance(12));
             Assert.Same(school, cSqlDataProvider.Instance());
-            Assert.Equal(12, cSqlDataProvider.Instance(40).SchoolId);
-            Assert.Equal(ConnectionStringOf("School"), school.Database.Database.ConnectionString);
+            Assert.Equal(40, cSqlDataProvider.Instance(40).SchoolId);
+            Assert.Equal(13, cSqlDataProvider.Instance("West Academy", false).SchoolId);
+            Assert.Equal(ConnectionStringOf("School"), cSqlDataProvider.Instance(40).Database.Database.ConnectionString);
 
             var system = cSqlDataProvider.Instance(999);
             Assert.Same(system, cSqlDataProvider.Instance(0));
