@@ -225,8 +225,8 @@ namespace quateBex
 
         // Sends every field of an existing address, together with its address id, user id, type id
         // and primary flag, in one call to dbo.pd_r_user_address_save. Unlike AddressAdd, it sends
-        // no type XML and returns nothing. The user recorded as the modifier comes from
-        // address.last_modify_user_id.
+        // no type XML and returns nothing. The user recorded as the modifier is
+        // loggedInUserId.
         public void AddressSave(int loggedInUserId, IAddress address)
         {
             using (DbCommand command = _db.GetStoredProcCommand("dbo.pd_r_user_address_save"))
@@ -264,7 +264,7 @@ namespace quateBex
                 //fields to null - fields to set to null in DB (fields with no data that were previously yes)
                 _db.AddInParameter(command, "@fields_to_null", DbType.String, cNull.ConvertToCommaSepString(address.FieldsToNull)); 
 
-                _db.AddInParameter(command, "@last_modify_user_id", DbType.Int32, address.last_modify_user_id);
+                _db.AddInParameter(command, "@last_modify_user_id", DbType.Int32, loggedInUserId);
 
                 _db.ExecuteNonQuery(command);
             }
