@@ -27,7 +27,7 @@ namespace quateBex.nLog
 
         public string user_name { get; set; }
 
-        public string password { get; set; }
+        public string password { get { return null; } set { } }
 
         public string ip { get; set; }
 
