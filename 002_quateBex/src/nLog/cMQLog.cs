@@ -44,9 +44,15 @@ namespace quateBex.nLog
                     Formatter = new BinaryMessageFormatter(),
                     Body = LogMessage
                 };
-                msgQ.Send(MQMessage);
-                MQMessage.Dispose();
-                msgQ.Dispose();
+                try
+                {
+                    msgQ.Send(MQMessage);
+                }
+                finally
+                {
+                    MQMessage.Dispose();
+                    msgQ.Dispose();
+                }
             }
         }
 
