@@ -403,7 +403,7 @@ namespace quateBex.nProvider {
                 // A null grade passes through cNull.GetNull. A value such as 0.85 is bound as the
                 // Double 0.85 in @total_points, with no scaling or rounding in this method.
                 _db.AddInParameter(dbCommand, "@total_points", DbType.Double, cNull.GetNull(gradeDouble));
-                _db.AddInParameter(dbCommand, "@last_modify_user_id ", DbType.Int32, userId);
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, userId);
 
                 // Although this is a save, it returns an open reader, which the caller must
                 // dispose to release the connection.
