@@ -141,7 +141,7 @@ namespace quateBex.nProvider
             using (var cmd = _db.GetStoredProcCommand("dbo.si_schedule_snapshot_restore_data"))
             {
                 _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(cmd, "@id", DbType.String, id);
+                _db.AddInParameter(cmd, "@id", DbType.Int32, id);
                 _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUserId);
                 _db.ExecuteNonQuery(cmd);
             }
