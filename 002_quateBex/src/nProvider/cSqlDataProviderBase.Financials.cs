@@ -496,7 +496,7 @@ namespace quateBex.nProvider
             using (var command = _db.GetStoredProcCommand("dbo.student_payment_plan_credit_source_refresh_list"))
             {
                 _db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(command, "@student_payment_plan_id", DbType.String, studentPaymentPlanId);
+                _db.AddInParameter(command, "@student_payment_plan_id", DbType.Int32, studentPaymentPlanId);
 
                 return _db.ExecuteReader(command);
             }
