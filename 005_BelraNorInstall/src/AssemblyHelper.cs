@@ -57,6 +57,7 @@ namespace BelraNor.Install
             procAssemblyRegistration.Start();
             // Waiting here stops the second run below from overlapping the first.
             procAssemblyRegistration.WaitForExit();
+            bool succeeded = procAssemblyRegistration.ExitCode == 0;
 
             // The check uses the path that was actually launched, so a runtime in the plain
             // Framework folder runs regasm only once.
@@ -68,9 +69,11 @@ namespace BelraNor.Install
                 procAssemblyRegistration.StartInfo.FileName = filename.Replace(@"\Framework64\", @"\Framework\");
                 procAssemblyRegistration.Start();
                 procAssemblyRegistration.WaitForExit();
+                succeeded = succeeded && procAssemblyRegistration.ExitCode == 0;
             }
 
-            return true;
+            procAssemblyRegistration.Dispose();
+            return succeeded;
         }
 
         /// <summary>
