@@ -36,12 +36,15 @@ namespace BelraNor.Install
                     string tempZipPath = Path.GetTempFileName();
                     // GetTempFileName creates an empty file, so appending writes the archive from
                     // its start.
+                    using (rs)
                     using (Stream fileStream = new FileStream(tempZipPath, FileMode.Append, FileAccess.Write))
                     {
                         rs.CopyTo(fileStream);
                     }
                     RaiseProgressChanged(Description, 50);
                     string unzipLocation = Path.Combine(p.PluginInstallDirectory, InstallHelper.PLUGIN_FOLDER_NAME);
+                    try
+                    {
                     using (ZipArchive archive = ZipFile.OpenRead(tempZipPath))
                     {
                         // Entries ending in / are directory entries. Folders are created from each
@@ -58,7 +61,11 @@ namespace BelraNor.Install
                             entry.ExtractToFile(entryPath, true);
                         }
                     }
-                    File.Delete(tempZipPath);
+                    }
+                    finally
+                    {
+                        File.Delete(tempZipPath);
+                    }
                     RaiseProgressChanged(Description, 100);
                     return "";
                 });
