@@ -27,17 +27,23 @@ namespace BelraNor.Install
                 {
                     RaiseProgressChanged(Description, 0);
 
-                    RegistryKey appKey = Registry.LocalMachine.OpenSubKey(InstallHelper.SOFTWARE_KEY_32 + InstallHelper.APP_TO_UPDATE_REGISTRY_KEY);
-                    // A missing key means the host application is not installed, so the install
-                    // stops here.
-                    if (appKey == null)
+                    object systemPath = null;
+                    using (RegistryKey appKey = Registry.LocalMachine.OpenSubKey(InstallHelper.SOFTWARE_KEY_32 + InstallHelper.APP_TO_UPDATE_REGISTRY_KEY))
+                    {
+                        if (appKey != null)
+                        {
+                            systemPath = appKey.GetValue("SystemPath");
+                        }
+                    }
+                    // A missing key, or a key without its SystemPath, means the host application
+                    // is not installed, so the install stops here.
+                    if (systemPath == null)
                     {
                         throw new ApplicationException("The Raiser's Edge needs to be installed before this plugin.");
                     }
-                    string path = appKey.GetValue("SystemPath").ToString();
                     // For example, a SystemPath of C:\App gives an install directory of
                     // C:\App\Custom.
-                    path = path == null ? null : Path.Combine(path, "Custom");
+                    string path = Path.Combine(systemPath.ToString(), "Custom");
                     p.PluginInstallDirectory = path;
                     RaiseProgressChanged(Description, 100);
                     return path;
