@@ -135,8 +135,7 @@ namespace quateBex
     {
         // Shared fallback provider used when neither school_config_ind nor school_map_ind selects
         // a per-school instance and the id is neither 999 nor 0. Instance() returns the same
-        // field, so whichever call creates it first fixes its SchoolId, which is 0 when Instance()
-        // creates it.
+        // field, so its SchoolId is the last such id, or 0 when Instance() creates it.
         protected static cSqlDataProvider _NoSchoolIDSDP;
         // Fallback provider for ids 999 and 0, built by the first such call and keeping that
         // caller's id. Example: if Instance(0) runs first, a later Instance(999) gets the same
@@ -270,7 +269,7 @@ namespace quateBex
             {
                 // Third mode: no per-school lookup at all. Every id collapses into one of two
                 // singletons that use the default configured database. Example: Instance(42)
-                // followed by Instance(57) returns _NoSchoolIDSDP both times, with SchoolId 42.
+                // followed by Instance(57) rebuilds _NoSchoolIDSDP, so the second has SchoolId 57.
                 if (SchoolID == 999 || SchoolID == 0)
                 {
                     if (_999SchoolIDSDP == null)
@@ -279,9 +278,8 @@ namespace quateBex
                 }
                 else
                 {
-                    // The provider is created only on first use, so its SchoolId is whatever id
-                    // reached this line first.
-                    if (_NoSchoolIDSDP == null)
+                    // The provider is rebuilt whenever another id reaches this line.
+                    if (_NoSchoolIDSDP == null || _NoSchoolIDSDP.SchoolId != SchoolID)
                         _NoSchoolIDSDP = new cSqlDataProvider(SchoolID);
                     return _NoSchoolIDSDP;
                 }
