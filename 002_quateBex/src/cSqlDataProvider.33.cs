@@ -766,7 +766,7 @@ namespace quateBex
             // others.
             using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_gradebook_display_option_save"))
             {
-                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, schoolId);
                 _db.AddInParameter(dbCommand, "@section_id", DbType.Int32, sectionId);
                 _db.AddInParameter(dbCommand, "@marking_period_id", DbType.Int32, markingPeriodId);
                 _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, userId);
