@@ -279,7 +279,7 @@ namespace quateBex
         {
             using (DbCommand cmd=this._db.GetStoredProcCommand("dbo.vTrivia"))
             {
-                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, schoolId);
                 _db.AddInParameter(cmd, "@group_id", DbType.Int32, groupId);
                 return _db.ExecuteDataSet(cmd);
             }
