@@ -187,10 +187,10 @@ namespace quateBex
         public IDataReader ToSiteLayoutsGet(int schoolId, int siteId, int siteLayoutId)
         {
             // siteLayoutId names the source layout whose block structure the procedure compares
-            // against. The school scope comes from the SchoolId member.
+            // against. The school scope comes from the schoolId argument.
             using (DbCommand cmd = _db.GetStoredProcCommand("dbo.site_layout_get_compatible_layout"))
             {
-                _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, schoolId);
                 _db.AddInParameter(cmd, "@site_id", DbType.Int32, siteId);
                 _db.AddInParameter(cmd, "@site_layout_id", DbType.Int32, siteLayoutId);
 
