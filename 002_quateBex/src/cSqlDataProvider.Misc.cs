@@ -522,7 +522,7 @@ namespace quateBex
             // returning, so unlike the reader methods nothing is left open.
             using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.oa_attachments_get"))
             {
-                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, schoolId);
                 _db.AddInParameter(dbCommand, "@oa_application_form_id", DbType.Int32, newId);
                 _db.AddInParameter(dbCommand, "@old_form_id", DbType.Int32, applicationFormId);
 
