@@ -248,7 +248,7 @@ namespace quateBex
         {
             using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.app_calendar_mgmt_sort"))
             {
-                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, schoolId);
                 _db.AddInParameter(dbCommand, "@category_id", DbType.Int32, cNull.GetNull(categoryId));
                 _db.AddInParameter(dbCommand, "@calendars_xml", DbType.Xml, calendarXML);
                 _db.AddInParameter(dbCommand, "@last_modified_user_id", DbType.Int32, loggedInUserId);
@@ -261,7 +261,7 @@ namespace quateBex
         {
             using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.app_calendar_preset_delete"))
             {
-                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, schoolId);
                 _db.AddInParameter(dbCommand, "@preset_id", DbType.Int32, cNull.GetNull(calendarId));
                 _db.AddInParameter(dbCommand, "@last_modified_user_id", DbType.Int32, loggedInUserId);
 
