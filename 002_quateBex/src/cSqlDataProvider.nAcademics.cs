@@ -83,7 +83,7 @@ namespace quateBex
 		{
 			using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.cm_default_times_get"))
 			{
-				_db.AddInParameter(dbCommand, "@school_id", DbType.Int32, this.SchoolId);
+				_db.AddInParameter(dbCommand, "@school_id", DbType.Int32, schoolId);
 				_db.AddInParameter(dbCommand, "@association_id", DbType.Int32, associationId);
 				_db.AddInParameter(dbCommand, "@school_year_label", DbType.String, schoolYearLabel);
 				_db.AddInParameter(dbCommand, "@content_id", DbType.Int32, contentId);
