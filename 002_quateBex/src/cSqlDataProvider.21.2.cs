@@ -183,7 +183,7 @@ namespace quateBex
             using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.fc_store_transfer_balance_save"))
             {
                 _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(dbCommand, "@user_xml ", DbType.String, xmlUsers);
+                _db.AddInParameter(dbCommand, "@user_xml", DbType.String, xmlUsers);
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, last_modify_user_id);
                 _db.AddInParameter(dbCommand, "@category_id", DbType.Int32, categoryId);
 
