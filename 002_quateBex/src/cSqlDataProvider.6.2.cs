@@ -178,9 +178,8 @@ namespace quateBex
         // the argument. Failures surface only as exceptions from ExecuteNonQuery.
         public int PollResponseSave(int loggedInUserId, int pollId, int answerNumber)
         {
-            // This procedure name has no schema prefix and no @school_id is sent, so the poll is
-            // identified by pollId alone.
-            using (DbCommand cmd = this._db.GetStoredProcCommand("cm_poll_response_save"))
+            // No @school_id is sent, so the poll is identified by pollId alone.
+            using (DbCommand cmd = this._db.GetStoredProcCommand("dbo.cm_poll_response_save"))
             {
                 _db.AddInParameter(cmd, "@poll_id", DbType.Int32, pollId);
                 _db.AddInParameter(cmd, "@answer_number", DbType.Int32, answerNumber);
