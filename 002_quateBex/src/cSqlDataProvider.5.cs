@@ -208,7 +208,7 @@ namespace quateBex
             {
                 _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(cmd, "@user_id", DbType.Int32, userid);
-                _db.AddInParameter(cmd, "@imp_user_id", DbType.String, impUserId);
+                _db.AddInParameter(cmd, "@imp_user_id", DbType.Int32, impUserId);
 
                 _db.ExecuteNonQuery(cmd);
             }
