@@ -389,7 +389,7 @@ namespace quateBex
             {
                 _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(cmd, "@user_id", DbType.Int32, userId);
-                _db.AddInParameter(cmd, "@dup_group", DbType.Boolean, dupGroup.HasValue ? dupGroup.Value : (object)DBNull.Value);
+                _db.AddInParameter(cmd, "@dup_group", DbType.Int32, dupGroup.HasValue ? dupGroup.Value : (object)DBNull.Value);
                 _db.AddInParameter(cmd, "@viewer_id", DbType.Int32, loggedInUserId);
                 IDataReader rdr = _db.ExecuteReader(cmd);
                 return rdr;
