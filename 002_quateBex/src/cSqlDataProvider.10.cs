@@ -594,14 +594,14 @@ namespace quateBex
         }
 
         // Looks up the friendly name stored for a file name. ExecuteScalar returns the first
-        // column of the first row, which is converted with ToString.
+        // column of the first row, which is converted with Convert.ToString (no row gives "").
         public string DownloadFriendlyNameGet(string filename)
         {
             using (DbCommand command = _db.GetStoredProcCommand("dbo.cm_download_friendlyname_get"))
             {
                 this._db.AddInParameter(command, "@school_id", DbType.Int32, SchoolId);
                 this._db.AddInParameter(command, "@filename", DbType.String, filename);
-                return _db.ExecuteScalar(command).ToString();
+                return Convert.ToString(_db.ExecuteScalar(command));
             }
         }
 
