@@ -114,5 +114,11 @@ namespace sellaRel.Tests
 
             Assert.Equal("cover.jpg", Newtonsoft.Json.JsonConvert.DeserializeObject<Album>(json).cover_filename);
         }
+
+        [Fact]
+        public void DownloadWithoutFriendlyNameHasAnEmptyOne()
+        {
+            Assert.Equal("", DownloadItem.DownloadFriendlyNameGet(Host.SchoolId, "handbook-19051.pdf"));
+        }
     }
 }
