@@ -827,7 +827,7 @@ namespace quateBex
             }
         }
 
-        // Lists applications for the viewing user. Each of the three optional filters is added
+        // Lists applications for the viewing user. Each of the optional filters is added
         // only when it has a value, so a missing filter leaves the procedure's default in place
         // instead of sending null.
         public IDataReader ApplicationGet(int? applicationDataId, int loggedInUserId, int? reconcileFormType, int? reconcileType, int? paymentStatus)
@@ -836,6 +836,10 @@ namespace quateBex
             {
                 this._db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
                 this._db.AddInParameter(cmd, "@viewer_user_id", DbType.Int32, loggedInUserId);
+                if (applicationDataId != null)
+                {
+                    this._db.AddInParameter(cmd, "@oa_application_id", DbType.Int32, applicationDataId.Value);
+                }
                 if (reconcileType != null)
                 {
                     this._db.AddInParameter(cmd, "@reconcile_type", DbType.Int32, reconcileType.Value);
