@@ -76,6 +76,15 @@ namespace sellaRel.Tests
         }
 
         [Fact]
+        public void ApplicationIsReadBackByItsId()
+        {
+            Application.UpdateHandled(Host.SchoolId, Host.UserId, 10241, 1);
+            Application.UpdateHandled(Host.SchoolId, Host.UserId, 10242, 0);
+
+            Assert.Equal(10242, Application.ApplicationGet(Host.SchoolId, Host.UserId, 10242).ApplicationDataId);
+        }
+
+        [Fact]
         public void FormSubmitNeedsData()
         {
             var ex = Assert.Throws<cBLException>(() => FieldData.FormSubmit(Host.SchoolId, Host.UserId, 10231, new List<FieldData>(), null));
