@@ -23,7 +23,7 @@ namespace quateBex.nLog
         public int user_id { get { return _user_id; } set { _user_id = value; } }
         public int result { get { return _result; } set { _result = value; } }
         public string user_name { get { return _user_name; } set { _user_name = value; } }
-        public string password { get { return _password; } set { _password = value; } }
+        public string password { get { return _password; } set { } }
         public string ip { get { return _ip; } set { _ip = value; } }
         public DateTime log_date { get { return _log_date; } set { _log_date = value; } }
     }
