@@ -30,10 +30,15 @@ namespace quateBex.nLog
         message.Label = LogMessage.MqLabel.ToString();
         message.Formatter = new BinaryMessageFormatter();
         message.Body = LogMessage;
-        msgQ.Send(message);
-
-        message.Dispose();
-        msgQ.Dispose();
+        try
+        {
+          msgQ.Send(message);
+        }
+        finally
+        {
+          message.Dispose();
+          msgQ.Dispose();
+        }
       }
     }
 
