@@ -76,7 +76,7 @@ namespace quateBex
         #region Address
         // Sends every address field in a single call, so the procedure receives the whole record
         // each time. Most string fields pass through cNull.GetNull before binding. The user
-        // recorded as last modifier comes from address.last_modify_user_id.
+        // recorded as last modifier is loggedInUserId.
         public void AddressSave(int loggedInUserId, IAddress address)
         {
             // The using block disposes the command once ExecuteNonQuery returns. If the procedure
@@ -113,7 +113,7 @@ namespace quateBex
                 // string. The procedure then receives the whole set as a single parameter instead
                 // of one parameter per field.
                 _db.AddInParameter(dbCommand, "@fields_to_null", DbType.String, cNull.ConvertToCommaSepString(address.FieldsToNull));
-                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, address.last_modify_user_id);
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, loggedInUserId);
                 _db.ExecuteNonQuery(dbCommand);
             }
         } // AddressSave
