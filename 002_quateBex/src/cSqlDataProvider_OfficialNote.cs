@@ -144,13 +144,13 @@ namespace quateBex
         // delete comment type from DB
         public int OfficialNoteTypeDelete(int loggedInUser, IOfficialNoteType officialNoteType)
         {
-            // The modifying user sent here is the type object's `last_modify_user_id`. The method
-            // returns 0 whenever the procedure runs without throwing.
+            // The modifying user sent here is loggedInUser. The method returns 0 whenever the
+            // procedure runs without throwing.
             using (DbCommand cmd = _db.GetStoredProcCommand("dbo.si_comment_type_delete"))
             {
                 _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(cmd, "@comment_type_id", DbType.Int32, officialNoteType.OfficialNoteTypeId);
-                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, officialNoteType.last_modify_user_id);
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUser);
 
                 _db.ExecuteNonQuery(cmd);
 
