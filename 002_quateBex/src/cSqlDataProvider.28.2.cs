@@ -110,15 +110,15 @@ namespace quateBex
             }
         }
 
-        // Deletes a note type by its id within the current school. The user id sent is the one
-        // stored on the note type object, not loggedInUser.
+        // Deletes a note type by its id within the current school. The user id sent is
+        // loggedInUser.
         public int OfficialNoteTypeDelete(int loggedInUser, quateBex.nBusObjInterfaces.nOfficialNote.IOfficialNoteType officialNoteType)
         {
             using (DbCommand cmd = _db.GetStoredProcCommand("dbo.si_comment_type_delete"))
             {
                 _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(cmd, "@comment_type_id", DbType.Int32, (int)officialNoteType.OfficialNoteTypeId);
-                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, (int)officialNoteType.last_modify_user_id);
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUser);
                 _db.ExecuteNonQuery(cmd);
                 // The return value is always 0. It carries no result from the delete, so callers
                 // learn of a failure only through an exception.
