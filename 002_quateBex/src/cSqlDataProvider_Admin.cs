@@ -38,7 +38,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@test_date", DbType.DateTime, cNull.GetNull(test.TestDate));
                 _db.AddInParameter(dbCommand, "@attachment", DbType.String, cNull.GetNull(test.AttachmentFile));
                 _db.AddInParameter(dbCommand, "@comment", DbType.String, cNull.GetNull(test.Comment));
-                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, test.last_modify_user_id);
+                _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, loggedInUser);
                 _db.AddInParameter(dbCommand, "@attach_edit", DbType.Boolean, true);
                 _db.AddInParameter(dbCommand, "@subtest_xml", DbType.Xml, cNull.GetNull(test.subTestXML));
                 _db.AddInParameter(dbCommand, "@overall_score", DbType.Decimal, cNull.GetNull_Obsolete<double>(test.OverallScore));
