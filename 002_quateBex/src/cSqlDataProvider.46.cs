@@ -360,7 +360,7 @@ namespace quateBex
                 _db.AddInParameter(cmd, "@test_date", DbType.DateTime, cNull.GetNull(test.TestDate));
                 _db.AddInParameter(cmd, "@attachment", DbType.String, cNull.GetNull(test.AttachmentFile));
                 _db.AddInParameter(cmd, "@comment", DbType.String, cNull.GetNull(test.Comment));
-                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, test.last_modify_user_id);
+                _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUser);
                 // @attach_edit is hard-wired to true on every save made through this method.
                 _db.AddInParameter(cmd, "@attach_edit", DbType.Boolean, true);
                 _db.AddInParameter(cmd, "@subtest_xml", DbType.Xml, cNull.GetNull(test.subTestXML));
