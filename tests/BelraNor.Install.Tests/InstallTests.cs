@@ -61,4 +61,22 @@ public class InstallTests {
         Assert.False(Directory.Exists(Path.Combine(folder, "events")));
         Directory.Delete(folder, true);
     }
+
+    [Fact]
+    public void Install_WithAHostKeyWithoutSystemPath_EndsWithTheLocatingStepsMessage() {
+        string folder = NewFolder();
+        // The host's key, made through a child as above, holds no SystemPath.
+        ProcessStartInfo seed = new ProcessStartInfo("csharp", "-r:\"" + typeof(InstallHelper).Assembly.Location + "\" -e "
+            + "'Microsoft.Win32.Registry.LocalMachine.CreateSubKey(BelraNor.Install.InstallHelper.SOFTWARE_KEY_32 + BelraNor.Install.InstallHelper.APP_TO_UPDATE_REGISTRY_KEY);'") {
+            UseShellExecute = false
+        };
+        seed.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(folder, "registry");
+        using (Process process = Process.Start(seed)) process.WaitForExit();
+
+        var (code, output) = RunInstaller(folder);
+
+        Assert.Equal(1, code);
+        Assert.Contains("needs to be installed before this plugin.", output);
+        Directory.Delete(folder, true);
+    }
 }
