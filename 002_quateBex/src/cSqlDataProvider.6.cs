@@ -683,7 +683,7 @@ namespace quateBex
                 _db.AddInParameter(cmd, "@withdraw_xml", DbType.String, cNull.GetNull("<employeechange />"));
                 _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, last_modify_user_id);
                 _db.AddInParameter(cmd, "@modified_by", DbType.String, "");
-                _db.ExecuteReader(cmd);
+                _db.ExecuteNonQuery(cmd);
             }
         }
 
