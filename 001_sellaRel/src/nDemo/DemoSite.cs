@@ -70,17 +70,17 @@ namespace sellaRel.nDemo
 
         public static void Delete(int schoolId, string whusername, int whUserId)
         {
-            ((IDbDataProviderForWhConsole)DbProviderFactory.GetDbProvider(schoolId)).DemoSiteDelete(whusername, whUserId);
+            ((IDbDataProviderForWhConsole)DbProviderFactory.GetDbProvider(schoolId)).DemoSiteDelete(whusername, whUserId).Close();
         }
 
         public static void Backup(int schoolId, string whusername, int whUserId)
         {
-            ((IDbDataProviderForWhConsole)DbProviderFactory.GetDbProvider(schoolId)).DemoSiteBackup(whusername, whUserId);
+            ((IDbDataProviderForWhConsole)DbProviderFactory.GetDbProvider(schoolId)).DemoSiteBackup(whusername, whUserId).Close();
         }
 
         public static void Refresh(int schoolId, string whusername, int whUserId)
         {
-            ((IDbDataProviderForWhConsole)DbProviderFactory.GetDbProvider(schoolId)).DemoSiteRefresh(whusername, whUserId);
+            ((IDbDataProviderForWhConsole)DbProviderFactory.GetDbProvider(schoolId)).DemoSiteRefresh(whusername, whUserId).Close();
         }
 
         public static List<DemoSite> GetMasterDbList(int schoolId, int whUserId)
