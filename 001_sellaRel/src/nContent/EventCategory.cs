@@ -630,7 +630,7 @@ namespace sellaRel.nContent
                     "Event Category ID must be not null and greater than zero.",
                     ExceptionCode.PrimaryKeyViolation);
             }
-            ((IDbDataProviderForEvents)DbProviderFactory.GetDbProvider(school_id.Value)).EventCategoryDelete(loggedInUserId, this.group_id);
+            ((IDbDataProviderForEvents)DbProviderFactory.GetDbProvider(school_id.Value)).EventCategoryDelete(loggedInUserId, this.group_id).Close();
             return this.group_id;
         }
 
