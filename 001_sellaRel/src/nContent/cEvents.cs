@@ -476,7 +476,7 @@ namespace sellaRel.nContent
                 throw new cBLException("Event Category ID must be not null and greater than zero.", ExceptionCode.AssignItem);
             }
 
-            DbProviderFactory.GetDbProvider(this.school_id.Value).EventCategoryDelete(loggedInUserId, this.group_id);
+            DbProviderFactory.GetDbProvider(this.school_id.Value).EventCategoryDelete(loggedInUserId, this.group_id).Close();
 
             return this.group_id;
         }
