@@ -79,7 +79,7 @@ namespace sellaRel.nOnlineApplication
             if (StyleFormId != null)
             {
                 last_modify_user_id = loggedInUserId;
-                ((IDbDataProviderForOnlineApplication)provider).FormStylePropertyDelete(this);
+                ((IDbDataProviderForOnlineApplication)provider).FormStylePropertyDelete(this).Close();
             }
 
             return 0;
