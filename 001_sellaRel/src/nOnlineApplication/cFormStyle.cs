@@ -255,7 +255,7 @@ namespace sellaRel.nOnlineApplication
             {
                 cLogger.LogBLAction(school_id.Value, loggedInUserId, "FormStyleProperty.DeleteObject", clEnum.cEnum.ActionType.Save);
                 last_modify_user_id = loggedInUserId;
-                DbProviderFactory.GetDbProvider(school_id.Value).FormStylePropertyDelete(this);
+                DbProviderFactory.GetDbProvider(school_id.Value).FormStylePropertyDelete(this).Close();
             }
             return 0;
         }
