@@ -101,7 +101,7 @@ using System.Xml;
                 {
                     calCategoryId = category[0].CategoryId;
                     var db = (IDbDataProviderForCalendar)DbProviderFactory.GetDbProvider(schoolId);
-                    db.CalendarCategorySortSave(calCategoryId, GenerateCalendarXml(category[0].Calendars), loggedInUserId);
+                    db.CalendarCategorySortSave(calCategoryId, GenerateCalendarXml(category[0].Calendars), loggedInUserId).Close();
                 }
                 return calCategoryId;
             }
