@@ -100,7 +100,7 @@ namespace sellaRel.nCalendar
 
                 categoryId = category[0].CategoryId;
 
-                DbProviderFactory.GetDbProvider(schoolId).CalendarCategorySortSave(schoolId, categoryId, GenerateCalendarXml(category[0].Calendars), loggedInUserId);
+                DbProviderFactory.GetDbProvider(schoolId).CalendarCategorySortSave(schoolId, categoryId, GenerateCalendarXml(category[0].Calendars), loggedInUserId).Close();
             }
 
             return categoryId;
