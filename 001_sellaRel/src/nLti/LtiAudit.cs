@@ -67,9 +67,9 @@ namespace sellaRel.nLti {
         public void LtiAuditUpdate(int schoolId, int userId, string errorMessage) {
             if (this.auditLogId > 0) {
                 if (errorMessage.Length > 0) {
-                    ((IDbDataProviderForLti)DbProviderFactory.GetDbProvider(schoolId)).LtiAuditLand(userId, this.auditLogId, true, "[X] " + errorMessage);
+                    ((IDbDataProviderForLti)DbProviderFactory.GetDbProvider(schoolId)).LtiAuditLand(userId, this.auditLogId, true, "[X] " + errorMessage).Close();
                 } else {
-                    ((IDbDataProviderForLti)DbProviderFactory.GetDbProvider(schoolId)).LtiAuditLand(userId, this.auditLogId, false, "[BBK12_LAUNCH_SUCCESS]");
+                    ((IDbDataProviderForLti)DbProviderFactory.GetDbProvider(schoolId)).LtiAuditLand(userId, this.auditLogId, false, "[BBK12_LAUNCH_SUCCESS]").Close();
                 }
             }
         }
