@@ -513,7 +513,7 @@ namespace quateBex
         // @response_number is always sent as a database null.
         public int PollResponseSave(int loggedInUserId, int pollId, int answerNumber)
         {
-            using (DbCommand cmd = _db.GetStoredProcCommand("cm_poll_response_save"))
+            using (DbCommand cmd = _db.GetStoredProcCommand(strSchemaPrefix + "cm_poll_response_save"))
             {
                 _db.AddInParameter(cmd, "@poll_id", DbType.Int32, pollId);
                 _db.AddInParameter(cmd, "@answer_number", DbType.Int32, answerNumber);
@@ -710,7 +710,7 @@ namespace quateBex
         {
             using (DbCommand cmd=this._db.GetStoredProcCommand("dbo.vTrivia"))
             {
-                _db.AddInParameter(cmd, "@school_id", DbType.Int32, this.SchoolId);
+                _db.AddInParameter(cmd, "@school_id", DbType.Int32, schoolId);
                 _db.AddInParameter(cmd, "@group_id", DbType.Int32, groupId);
                 return _db.ExecuteDataSet(cmd);
             }
