@@ -731,9 +731,7 @@ namespace quateBex
             // ExecuteScalar returns null when the procedure yields no rows, and Convert.ToInt32
             // turns that into 0. A NULL in that first cell arrives as DBNull and makes
             // Convert.ToInt32 throw InvalidCastException instead.
-            var count = Convert.ToInt32( _db.ExecuteScalar(dbCommand));
-
-            return count;
+            return Convert.ToInt32( _db.ExecuteScalar(dbCommand));
          }
       }
   }

@@ -474,8 +474,7 @@ namespace quateBex
                 _db.AddInParameter(cmd, "@settings_id", DbType.Int32, settingsId);
                 // ExecuteScalar reads only the first column of the first row, so any further rows
                 // or columns the procedure returns are ignored.
-                string allowedCards = Convert.ToString(_db.ExecuteScalar(cmd));
-                return allowedCards;
+                return Convert.ToString(_db.ExecuteScalar(cmd));
             }
         }
 

@@ -845,8 +845,7 @@ namespace quateBex.nProvider
                 _db.AddOutParameter(cmd, "@output_param", DbType.Int32, 4);
 
                 _db.ExecuteNonQuery(cmd);
-                int result = Convert.ToInt32(_db.GetParameterValue(cmd, "@output_param"));
-                return result;
+                return Convert.ToInt32(_db.GetParameterValue(cmd, "@output_param"));
             }
         }
 
