@@ -500,7 +500,7 @@ namespace quateBex
                 }
                 _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, lastModifiedUserId);
 
-                return (IDataReader)_db.ExecuteReader(cmd);
+                return _db.ExecuteReader(cmd);
             }
         }
 
@@ -575,7 +575,7 @@ namespace quateBex
                 _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(cmd, "@aga_id", DbType.Int32, AppAssociationGroupId);
 
-                return (IDataReader)_db.ExecuteReader(cmd);
+                return _db.ExecuteReader(cmd);
             }
         }
 
@@ -634,7 +634,7 @@ namespace quateBex
 
                 _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, lastModifiedUserId);
 
-                return (IDataReader)_db.ExecuteReader(cmd);
+                return _db.ExecuteReader(cmd);
             }
         }
 

@@ -571,7 +571,7 @@ namespace quateBex
             {
                 _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(dbCommand, "@user_id", DbType.Int32, cNull.GetNull(UserId));
-                return (IDataReader)_db.ExecuteReader(dbCommand);
+                return _db.ExecuteReader(dbCommand);
             }
         }
 
