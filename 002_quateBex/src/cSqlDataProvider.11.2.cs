@@ -356,7 +356,7 @@ namespace quateBex
             using (DbCommand cmd = _db.GetStoredProcCommand("dbo.pd_departments"))
             {
                 _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(cmd, "@offering_type", DbType.Int32, 9);
+                _db.AddInParameter(cmd, "@offering_type", DbType.Int32, (int)clEnum.cEnum.OfferingTypeEnum.Athletic);
                 _db.AddInParameter(cmd, "@academic_ind", DbType.Int32, 0);
                 return _db.ExecuteReader(cmd);
             }

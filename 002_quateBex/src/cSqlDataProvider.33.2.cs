@@ -208,7 +208,7 @@ namespace quateBex
 				_db.AddInParameter(cmd, "@publish_ind", DbType.Boolean, department.PublishInd);
 				_db.AddInParameter(cmd, "@level_num", DbType.Xml, department.LevelListXml);
 				_db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUser);
-				_db.AddInParameter(cmd, "@offering_type", DbType.Int32, 1);
+				_db.AddInParameter(cmd, "@offering_type", DbType.Int32, (int)clEnum.cEnum.OfferingTypeEnum.AcademicCourse);
 				_db.AddInParameter(cmd, "@schedule_weight", DbType.Int32, department.ScheduleWeight);
 
 				_db.ExecuteReader(cmd).Close();

@@ -264,7 +264,7 @@ namespace quateBex
             {
                 _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(dbCommand, "@offering_id", DbType.Int32, course.OfferingId);
-                _db.AddInParameter(dbCommand, "@offering_type", DbType.Byte, 1);//Course
+                _db.AddInParameter(dbCommand, "@offering_type", DbType.Byte, (int)clEnum.cEnum.OfferingTypeEnum.AcademicCourse);
                 _db.AddInParameter(dbCommand, "@course_title", DbType.String, course.CourseTitle);
                 _db.AddInParameter(dbCommand, "@course_length", DbType.Single, course.CourseLength);
                 _db.AddInParameter(dbCommand, "@level_num", DbType.Int32, course.LevelNum);

@@ -353,7 +353,7 @@ namespace quateBex
 			using (var cmd = _db.GetStoredProcCommand("dbo.pd_departments"))
 			{
 				_db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
-				_db.AddInParameter(cmd, "@offering_type", DbType.Int32, 1);
+				_db.AddInParameter(cmd, "@offering_type", DbType.Int32, (int)clEnum.cEnum.OfferingTypeEnum.AcademicCourse);
 				_db.AddInParameter(cmd, "@academic_ind", DbType.Int32, 1);
 				return _db.ExecuteReader(cmd);
 			}

@@ -448,7 +448,7 @@ namespace quateBex
             {
                 _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(cmd, "@section_id_list", DbType.String, coach.TeamId.ToString());
-                _db.AddInParameter(cmd, "@offering_type", DbType.Int32, 9);
+                _db.AddInParameter(cmd, "@offering_type", DbType.Int32, (int)clEnum.cEnum.OfferingTypeEnum.Athletic);
                 _db.AddInParameter(cmd, "@new_owners", DbType.Xml, groupXml);
                 _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUserId);
                 _db.AddInParameter(cmd, "@modified_by", DbType.String, modifiedBy);
