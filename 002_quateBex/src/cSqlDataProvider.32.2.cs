@@ -462,7 +462,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@security_roles_xml", DbType.Xml, category.SecurityRolesXml);
                 // @content_id is the fixed value 24 here and in ListCategoryDelete, so both calls
                 // send the same fixed id; keep the two in step when changing either.
-                _db.AddInParameter(dbCommand, "@content_id", DbType.Int32, 24);
+                _db.AddInParameter(dbCommand, "@content_id", DbType.Int32, (int)clEnum.cEnum.ContentEnum.List);
                 // The output parameter is declared with a size of 4 bytes, the width of an Int32.
                 _db.AddOutParameter(dbCommand, "@return_id", DbType.Int32, 4);
                 _db.ExecuteNonQuery(dbCommand);
@@ -483,7 +483,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(dbCommand, "@group_id", DbType.Int32, categoryId);
                 _db.AddInParameter(dbCommand, "@list_xml", DbType.Xml, DBNull.Value);
-                _db.AddInParameter(dbCommand, "@content_id", DbType.Int32, 24);
+                _db.AddInParameter(dbCommand, "@content_id", DbType.Int32, (int)clEnum.cEnum.ContentEnum.List);
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, loggedInUserId);
                 return _db.ExecuteReader(dbCommand);
             }

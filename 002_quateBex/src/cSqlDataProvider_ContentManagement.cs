@@ -37,7 +37,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, this.SchoolId);
                 // The content id is fixed at 167, the same value VideoCategoryDelete sends, so
                 // save and delete address the same content id.
-                _db.AddInParameter(dbCommand, "@content_id", DbType.Int32, 167);
+                _db.AddInParameter(dbCommand, "@content_id", DbType.Int32, (int)clEnum.cEnum.ContentEnum.VIDEO_CATEGORY);
                 _db.AddInParameter(dbCommand, "@category_id", DbType.Int32, categoryId);
                 _db.AddInParameter(dbCommand, "@short_description", DbType.String, category.group_name);
                 _db.AddInParameter(dbCommand, "@long_description_ind", DbType.Int32, category.LongDescriptionInd);
@@ -85,7 +85,7 @@ namespace quateBex
             using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.cm_album_category_delete"))
             {
                 _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, this.SchoolId);
-                _db.AddInParameter(dbCommand, "@content_id", DbType.Int32, 167);
+                _db.AddInParameter(dbCommand, "@content_id", DbType.Int32, (int)clEnum.cEnum.ContentEnum.VIDEO_CATEGORY);
                 _db.AddInParameter(dbCommand, "@category_id", DbType.Int32, categoryId);
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, loggedInUserId);
 
