@@ -110,7 +110,7 @@ namespace quateBex
             using (DbCommand cmd = _db.GetStoredProcCommand("dbo.si_adm_checklist_get"))
             {
                 _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(cmd, "@onboard_ind", DbType.Int32, 1);
+                _db.AddInParameter(cmd, "@onboard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 _db.AddInParameter(cmd, "@checklist_id", DbType.Int32, cNull.GetNull(checklistId));
                 _db.AddInParameter(cmd, "@search_text", DbType.String, cNull.GetNull(searchText));
                 if (inactive != null)
@@ -128,7 +128,7 @@ namespace quateBex
                 _db.AddInParameter(cmd, "@short_description", DbType.String, checklist.Name);
                 _db.AddInParameter(cmd, "@sort_order", DbType.Int32, cNull.GetNull(checklist.SortOrder));
                 _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUserId);
-                _db.AddInParameter(cmd, "@onboard_ind", DbType.Int32, 1);
+                _db.AddInParameter(cmd, "@onboard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 _db.AddOutParameter(cmd, "@return_id", DbType.Int32, 4);
 
                 _db.ExecuteNonQuery(cmd);
@@ -207,7 +207,7 @@ namespace quateBex
                     _db.AddInParameter(cmd, "@grades_xml", DbType.String, applyOptions.GradesXML);
                 }
                 _db.AddInParameter(cmd, "@status_update", DbType.Boolean, false);
-                _db.AddInParameter(cmd, "@onBoard_ind", DbType.Int32, 1);
+                _db.AddInParameter(cmd, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 _db.AddOutParameter(cmd, "@return_id", DbType.Int32, 4);
 
                 _db.ExecuteNonQuery(cmd);

@@ -150,7 +150,7 @@ namespace quateBex
                 _db.AddInParameter(command, "@checklist_step_id", DbType.Int32, DBNull.Value);
                 _db.AddInParameter(command, "@last_modify_user_id", DbType.Int32, checklist.last_modify_user_id);
                 _db.AddInParameter(command, "@fields_to_null", DbType.String, cNull.GetNull(cNull.ConvertToCommaSepString(checklist.FieldsToNull)));
-                _db.AddInParameter(command, "@onBoard_ind", DbType.Int32, 1);
+                _db.AddInParameter(command, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 this._db.ExecuteNonQuery(command);
                 return checklist.ChecklistItemId.Value;
             }
@@ -297,7 +297,7 @@ namespace quateBex
                 _db.AddInParameter(command, "@attachment", DbType.String, cNull.GetNull(decision.AttachmentFile.Attachment));
                 _db.AddInParameter(command, "@comment", DbType.String, cNull.GetNull(decision.DecisionComment));
                 _db.AddInParameter(command, "@last_modify_user_id", DbType.Int32, decision.last_modify_user_id);
-                _db.AddInParameter(command, "@onBoard_ind", DbType.Int32, 1);
+                _db.AddInParameter(command, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 _db.AddOutParameter(command, "@new_id", DbType.Int32, 4);
                 this._db.ExecuteNonQuery(command);
                 return Convert.ToInt32(this._db.GetParameterValue(command, "@new_id"));
@@ -395,7 +395,7 @@ namespace quateBex
                 _db.AddInParameter(command, "@prospect_instance_id", DbType.Int32, communication.ProspectInstanceId);
                 _db.AddInParameter(command, "@communication_id", DbType.Int32, communication.CommunicationId);
                 _db.AddInParameter(command, "@last_modify_user_id", DbType.Int32, loggedInUserId);
-                _db.AddInParameter(command, "@onBoard_ind", DbType.Int32, 1);
+                _db.AddInParameter(command, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 this._db.ExecuteNonQuery(command);
 
             }

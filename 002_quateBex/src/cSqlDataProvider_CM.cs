@@ -218,7 +218,7 @@ namespace quateBex
                 _db.AddInParameter(dbCmd, "@checklist_status_date", DbType.DateTime, cNull.GetNull(sendingSchool.ChecklistStatusDate));
                 _db.AddInParameter(dbCmd, "@prospect_instance_id", DbType.Int32, cNull.GetNull(sendingSchool.ProspectInstanceId));
 
-                _db.AddInParameter(dbCmd, "@onBoard_ind", DbType.Int32, 1);
+                _db.AddInParameter(dbCmd, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 int result = (int)_db.ExecuteScalar(dbCmd);
                 return result;
             }
@@ -238,7 +238,7 @@ namespace quateBex
                 _db.AddInParameter(dbCmd, "@user_id", DbType.Int32, userId);
                 _db.AddInParameter(dbCmd, "@prospect_sending_school_id", DbType.Int32, prospectSendingSchoolId);
                 _db.AddInParameter(dbCmd, "@last_modify_user_id", DbType.Int32, loggedInUserId);
-                _db.AddInParameter(dbCmd, "@onBoard_ind", DbType.Int32, 1);
+                _db.AddInParameter(dbCmd, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 _db.ExecuteNonQuery(dbCmd);
             }
         }
@@ -387,7 +387,7 @@ namespace quateBex
                 _db.AddInParameter(dbCmd, "@paperwork", DbType.Boolean, cNull.GetNull_Obsolete<bool>(finaid.paperwork));
                 _db.AddInParameter(dbCmd, "@paperwork_date", DbType.DateTime, cNull.GetNull(finaid.PaperworkDate));
 
-                _db.AddInParameter(dbCmd, "@onBoard_ind", DbType.Int32, 1);
+                _db.AddInParameter(dbCmd, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
 
                 _db.AddOutParameter(dbCmd, "@new_id", DbType.Int32, 1);
 

@@ -91,7 +91,7 @@ namespace quateBex
                 _db.AddInParameter(cmdSaveReference, "@comment", DbType.String, cNull.GetNull(reference.Comment));
                 _db.AddInParameter(cmdSaveReference, "@last_modify_user_id", DbType.Int32, reference.last_modify_user_id);
                 _db.AddInParameter(cmdSaveReference, "@attach_edit", DbType.Boolean, 1);
-                _db.AddInParameter(cmdSaveReference, "@onBoard_ind", DbType.Int32, 1);
+                _db.AddInParameter(cmdSaveReference, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 _db.AddInParameter(cmdSaveReference, "@checklist_item_id", DbType.Int32, reference.ChecklistItemId);
                 _db.AddInParameter(cmdSaveReference, "@checklist_item_status", DbType.Int32, reference.ChecklistItemStatus);
                 _db.AddOutParameter(cmdSaveReference, "@new_id", DbType.Int32, 4);
@@ -120,7 +120,7 @@ namespace quateBex
                 _db.AddInParameter(cmdDeleteInterview, "@prospect_instance_id", DbType.Int32, prospectInstanceId);
                 _db.AddInParameter(cmdDeleteInterview, "@interview_id", DbType.Int32, interviewId);
                 _db.AddInParameter(cmdDeleteInterview, "@last_modify_user_id", DbType.Int32, (object)loggedInUserId);
-                _db.AddInParameter(cmdDeleteInterview, "@onBoard_ind", DbType.Int32, 1);
+                _db.AddInParameter(cmdDeleteInterview, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 _db.ExecuteNonQuery(cmdDeleteInterview);
             }
         }
@@ -147,7 +147,7 @@ namespace quateBex
                 _db.AddInParameter(cmdSaveInterview, "@checklist_item_id", DbType.Int32, cNull.GetNull(interview.ChecklistItemId));
                 _db.AddInParameter(cmdSaveInterview, "@checklist_item_status", DbType.Int32, cNull.GetNull(interview.ChecklistItemStatus));
                 _db.AddInParameter(cmdSaveInterview, "@checklist_status_date", DbType.DateTime, cNull.GetNull(interview.ChecklistStatusDate));
-                _db.AddInParameter(cmdSaveInterview, "@onBoard_ind", DbType.Int32, 1);
+                _db.AddInParameter(cmdSaveInterview, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
 
                 return (int)_db.ExecuteScalar(cmdSaveInterview);
             }
@@ -183,7 +183,7 @@ namespace quateBex
                 _db.AddInParameter(cmdSavVisit, "@checklist_item_id", DbType.Int32, cNull.GetNull(visit.ChecklistItemId));
                 _db.AddInParameter(cmdSavVisit, "@checklist_item_status", DbType.Int32, cNull.GetNull(visit.ChecklistItemStatus));
                 _db.AddInParameter(cmdSavVisit, "@checklist_item_status_date", DbType.DateTime, cNull.GetNull(visit.ChecklistItemStatusDate));
-                _db.AddInParameter(cmdSavVisit, "@onboard_ind", DbType.Int32, 1);
+                _db.AddInParameter(cmdSavVisit, "@onboard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
 
                 return (int)_db.ExecuteScalar(cmdSavVisit);
             }
@@ -196,7 +196,7 @@ namespace quateBex
                 _db.AddInParameter(cmdDeleteVisit, "@school_id", DbType.Int32, this.SchoolId);
                 _db.AddInParameter(cmdDeleteVisit, "@si_adm_prospect_visit_id", DbType.Int32, visitId);
                 _db.AddInParameter(cmdDeleteVisit, "@last_modify_user_id", DbType.Int32, (object)loggedInUserId);
-                _db.AddInParameter(cmdDeleteVisit, "@onboard_ind", DbType.Int32, 1);
+                _db.AddInParameter(cmdDeleteVisit, "@onboard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 _db.ExecuteNonQuery(cmdDeleteVisit);
             }
         }
@@ -258,7 +258,7 @@ namespace quateBex
                 _db.AddInParameter(cmdSaveProspectTest, "@checklist_item_status", DbType.Int32, cNull.GetNull(test.ChecklistItemStatus));
                 _db.AddInParameter(cmdSaveProspectTest, "@checklist_status_date", DbType.DateTime, cNull.GetNull(test.ChecklistStatusDate));
                 _db.AddInParameter(cmdSaveProspectTest, "@prospect_instance_id", DbType.Int32, cNull.GetNull(test.ProspectInstanceId));
-                _db.AddInParameter(cmdSaveProspectTest, "@onBoard_ind", DbType.Int32, 1);
+                _db.AddInParameter(cmdSaveProspectTest, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 _db.AddOutParameter(cmdSaveProspectTest, "@new_id", DbType.Int32, 4);
                 _db.ExecuteNonQuery(cmdSaveProspectTest);
 
@@ -274,7 +274,7 @@ namespace quateBex
                 _db.AddInParameter(cmdDeleteTest, "@user_id", DbType.Int32, userId);
                 _db.AddInParameter(cmdDeleteTest, "@test_score_id", DbType.Int32, testScoreId);
                 _db.AddInParameter(cmdDeleteTest, "@last_modify_user_id", DbType.Int32, loggedInUserId);
-                _db.AddInParameter(cmdDeleteTest, "@onBoard_ind", DbType.Int32, 1);
+                _db.AddInParameter(cmdDeleteTest, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 _db.ExecuteNonQuery(cmdDeleteTest);
             }
         }

@@ -152,7 +152,7 @@ namespace quateBex.nProvider
                 // FieldsToNull is turned into one string through cNull.ConvertToCommaSepString, so
                 // the procedure receives every listed field name in a single parameter.
                 _db.AddInParameter(cmd, "@fields_to_null", DbType.String, cNull.GetNull(cNull.ConvertToCommaSepString(checklist.FieldsToNull)));
-                _db.AddInParameter(cmd, "@onBoard_ind", DbType.Int32, 1);
+                _db.AddInParameter(cmd, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 _db.ExecuteNonQuery(cmd);
 
                 // Reading .Value happens after ExecuteNonQuery, so the update has already been

@@ -295,7 +295,7 @@ namespace quateBex.nProvider
                 _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
                 // This and every other onboard flag in this region is fixed at 1, so callers
                 // cannot choose a different value.
-                _db.AddInParameter(cmd, "@onboard_ind", DbType.Int32, 1);
+                _db.AddInParameter(cmd, "@onboard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 _db.AddInParameter(cmd, "@checklist_id", DbType.Int32, cNull.GetNull(checklistId));
                 _db.AddInParameter(cmd, "@search_text", DbType.String, cNull.GetNull(searchText));
                 // A null inactive leaves the parameter off the command altogether, so the
@@ -323,7 +323,7 @@ namespace quateBex.nProvider
                 _db.AddInParameter(cmd, "@short_description", DbType.String, checklist.Name);
                 _db.AddInParameter(cmd, "@sort_order", DbType.Int32, cNull.GetNull(checklist.SortOrder));
                 _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUserId);
-                _db.AddInParameter(cmd, "@onboard_ind", DbType.Int32, 1);
+                _db.AddInParameter(cmd, "@onboard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 // Size 4 is the byte width of an Int32 output value.
                 _db.AddOutParameter(cmd, "@return_id", DbType.Int32, 4);
                 _db.ExecuteNonQuery(cmd);
@@ -445,7 +445,7 @@ namespace quateBex.nProvider
                 // @status_update is always false and the onboard flag always 1 for steps saved
                 // here.
                 _db.AddInParameter(cmd, "@status_update", DbType.Boolean, false);
-                _db.AddInParameter(cmd, "@onBoard_ind", DbType.Int32, 1);
+                _db.AddInParameter(cmd, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
 
                 _db.AddOutParameter(cmd, "@return_id", System.Data.DbType.Int32, 4);
                 _db.ExecuteNonQuery(cmd);
