@@ -612,7 +612,7 @@ namespace quateBex
 			using (DbCommand cmd = _db.GetStoredProcCommand("dbo.editor_access_group_viewall"))
 			{
 				_db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
-				_db.AddInParameter(cmd, "@association_id", DbType.Int32, 11);
+				_db.AddInParameter(cmd, "@association_id", DbType.Int32, (int)Association.Mobile);
 				_db.AddInParameter(cmd, "@user_id", DbType.Int32, userID);
 
 				return (_db.ExecuteReader(cmd));
@@ -644,7 +644,7 @@ namespace quateBex
 			using (DbCommand cmd = _db.GetStoredProcCommand("dbo.editor_access_user_viewall"))
 			{
 				_db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
-				_db.AddInParameter(cmd, "@association_id", DbType.Int32, 11);
+				_db.AddInParameter(cmd, "@association_id", DbType.Int32, (int)Association.Mobile);
 
 				return (_db.ExecuteReader(cmd));
 			}
