@@ -519,7 +519,7 @@ namespace quateBex
             {
                 this._db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolID);
                 this._db.AddInParameter(cmd, "@user_id", DbType.Int32, UserID);
-                this._db.AddInParameter(cmd, "@device_type_id", DbType.Int32, 1);
+                this._db.AddInParameter(cmd, "@device_type_id", DbType.Int32, (int)eDeviceType.Text);
                 return this._db.ExecuteReader(cmd);
             }
         }
@@ -563,7 +563,7 @@ namespace quateBex
                 this._db.AddInParameter(cmd, "@school_id", DbType.Int32, Device.school_id);
                 this._db.AddInParameter(cmd, "@user_id", DbType.Int32, Device.user_id);
                 this._db.AddInParameter(cmd, "@device_id", DbType.Int32, cNull.GetNull(Device.device_id));
-                this._db.AddInParameter(cmd, "@device_type_id", DbType.Int32, 1);
+                this._db.AddInParameter(cmd, "@device_type_id", DbType.Int32, (int)eDeviceType.Text);
                 this._db.AddInParameter(cmd, "@number", DbType.String, cNull.GetNull(Device.number));
                 this._db.AddInParameter(cmd, "@carrier_country_id", DbType.Int32, cNull.GetNull(Device.carrier_country_id));
                 this._db.AddInParameter(cmd, "@activate_code", DbType.String, Device.activate_code);
