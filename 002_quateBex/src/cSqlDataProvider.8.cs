@@ -638,9 +638,7 @@ namespace quateBex
                 _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, last_modify_user_id);
                 _db.AddInParameter(cmd, "@date_publish", DbType.DateTime, date_publish);
                 _db.AddInParameter(cmd, "@date_expire", DbType.DateTime, date_expire);
-                // The output size here is 4, the byte width of an Int32; the other saves use
-                // DEFAULT_NUMERIC_SIZE instead.
-                _db.AddOutParameter(cmd, "@return_id", DbType.Int32, 4);
+                _db.AddOutParameter(cmd, "@return_id", DbType.Int32, DEFAULT_NUMERIC_SIZE);
                 _db.ExecuteNonQuery(cmd);
                 return Convert.ToInt32(_db.GetParameterValue(cmd, "@return_id"));
             }
