@@ -38,7 +38,6 @@ namespace quateBex
       return (SqlDataReader)((RefCountingDataReader)reader).InnerReader;
     }
 
-        // Members that only SqlDataReaderExtension.cs had (that copy stays out of the build).
         /// <summary>
         /// Return a DataReaderWrapper item typecast as a SQL DataReader if
         /// the provider for the data being used is the MicrosoftSQL Server Provider.

@@ -526,7 +526,6 @@ namespace quateBex
             }
         }
 
-        // Members that only cSqlDataProvider.9.cs had (that copy stays out of the build).
         // Same binding as CalendarViewsGet, but it runs dbo.app_calendar_preset_menu, so the two
         // can return different menus for the same user.
         public IDataReader CalendarViewsPodiumGet(int userId)

@@ -590,7 +590,6 @@ namespace quateBex
         }
 
 
-        // Members that only cSqlDataProvider-Store.cs had (that copy stays out of the build).
         /// <summary>
         /// Store Order Save
         /// </summary>
@@ -615,7 +614,6 @@ namespace quateBex
             }
         }
 
-        // Members that only cSqlDataProvider.28.cs had (that copy stays out of the build).
         // Reads the current school's parameters for one vendor and integration type, narrowed by a
         // single parameter id and by the hidden flag.
         public IDataReader VendorParametersGet(int pVendorId, cEnum.IntgIntegrationType pIntType, cEnum.IntgParam paramId, bool hiddenInd)

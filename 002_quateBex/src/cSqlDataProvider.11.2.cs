@@ -691,7 +691,6 @@ namespace quateBex
         }
 
 
-        // Members that only cSqlDataProvider.15.cs had (that copy stays out of the build).
         /// <summary>
         /// On add/edit sport, this would be use to render teams to that sport
         /// </summary>

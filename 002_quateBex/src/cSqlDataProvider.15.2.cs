@@ -685,7 +685,6 @@ namespace quateBex
 		#endregion Distribution Groups
 		#endregion Pushpage
 
-        // Members that only cSqlDataProvider.Bounce.cs had (that copy stays out of the build).
         public System.Data.IDataReader BounceParametersGet()
         {
             using (System.Data.Common.DbCommand dbcmd = _db.GetStoredProcCommand("dbo.pd_pp_bounce_parameters"))
@@ -757,7 +756,6 @@ namespace quateBex
             }
         }
 
-        // Members that only cSqlDataProvider.Job.cs had (that copy stays out of the build).
         /// <summary>
         /// The returned int is the jobBatchID argument itself, not a database value: called with
         /// 42, it returns 42 whatever the procedure does. The row count from ExecuteNonQuery is

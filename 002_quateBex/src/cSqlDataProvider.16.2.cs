@@ -774,7 +774,6 @@ namespace quateBex
         #endregion
         #endregion
 
-        // Members that only cSqlDataProvider.21.cs had (that copy stays out of the build).
         /// <summary>
         /// Update the status of the recipents based on their last sent email 
         /// </summary>

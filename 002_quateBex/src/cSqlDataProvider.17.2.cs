@@ -725,7 +725,6 @@ namespace quateBex {
         }
         #endregion
 
-    // Members that only cSqlDataProvider.23.cs had (that copy stays out of the build).
     // Reads a student's gradebook performance by assignment type for a lead section through
     // si_gradebook_performance_assignment_type. Besides whose results are wanted (studentUserId),
     // the procedure also receives who is viewing (viewerId) and under which persona

@@ -692,7 +692,6 @@ namespace quateBex
             }
         }
 
-        // Members that only cSqlDataProvider.13.2.cs had (that copy stays out of the build).
         public int UserPasswordUpdate(int UserID, string CurrentPasswordHash, string NewPasswordHash, int ReuseCount, int CreatedByUserID)
         {
 

@@ -697,7 +697,6 @@ namespace quateBex
 
         #endregion
 
-        // Members that only cSqlDataProvider.24.cs had (that copy stays out of the build).
         /// <summary>
         /// Sets the search cron versions of the pages.
         /// </summary>

@@ -694,7 +694,6 @@ namespace quateBex
 
 		#endregion // Pushpage
 
-        // Members that only cSqlDataProvider.14.2.cs had (that copy stays out of the build).
         // Unlike most methods here, the school comes from the SchoolID argument and not from the
         // provider's SchoolId, so this call can read another school's rows. LockOutUserID is bound
         // to @signin_user_id, so the id passed in is the one the procedure filters on.

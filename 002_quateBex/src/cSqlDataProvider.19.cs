@@ -879,7 +879,6 @@ namespace quateBex
         }
         #endregion
 
-        // Members that only cSqlDataProvider_Pushpage.cs had (that copy stays out of the build).
         // Links follow the news pattern exactly: the category overload and the context overload
         // share dbo.pu_links_get and differ only in which filter parameters are present.
         public System.Data.IDataReader PushpageLinksGet(int CategoryID, DateTime StartDate, DateTime EndDate)

@@ -510,7 +510,6 @@ namespace quateBex {
       }
     }
 
-        // Members that only cSqlDataProvider.2.3.cs had (that copy stays out of the build).
         // Returns user counts for the provider's school, optionally narrowed by base role.
         // ExecuteDataSet reads the whole result before returning, so unlike the reader methods
         // nothing is left open for the caller. baseRoleId passes through cNull.GetNull, and the

@@ -565,7 +565,6 @@ namespace quateBex
 
 
 
-    // Members that only cSqlDataProvider.26.cs had (that copy stays out of the build).
     // Saves geocodes for a batch of addresses, passed together as one XML document, so a single
     // round trip covers every address in it. lastModify is recorded as @last_modify_user_id.
     // Nothing is returned, and failures surface only as exceptions from ExecuteNonQuery.

@@ -678,7 +678,6 @@ namespace quateBex
 
 		#endregion
 
-        // Members that only cSqlDataProvider_Attendance.cs had (that copy stays out of the build).
         /// <summary>
         /// Saves the owners and members of a roster in one call, each set passed as an XML string.
         /// </summary>

@@ -836,7 +836,6 @@ namespace quateBex
 
         #endregion
 
-        // Members that only cSqlDataProvider.32.cs had (that copy stays out of the build).
         /// <summary>
         /// Sets the school's Culture
         /// </summary>

@@ -634,7 +634,6 @@ namespace quateBex
 
     #endregion
 
-      // Members that only cSqlDataProvider.3.cs had (that copy stays out of the build).
       // Returns the current school's profile-change history from dbo.ws_profilechanges_get_2 as an
       // open reader that the caller must dispose. roleId and baseRoleId are strings passed through
       // cNull.GetNull. downloadInd, handleInd and report are bound unchanged.

@@ -740,7 +740,6 @@ namespace quateBex
         #endregion
  
 
-        // Members that only cSqlDataProvider.40.cs had (that copy stays out of the build).
         // Loads attachment rows into a DataSet, so the result is fully buffered and no reader is
         // left open when the method returns. The two ids go to different parameters: newId is
         // bound to @oa_application_form_id and applicationFormId is bound to @old_form_id.

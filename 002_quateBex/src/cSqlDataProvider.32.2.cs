@@ -708,7 +708,6 @@ namespace quateBex
 
         #endregion
 
-        // Members that only cSqlDataProvider.41.cs had (that copy stays out of the build).
         // Bulk version of the selection save. Student, grade, section and added-section lists all
         // arrive as strings for the procedure to expand, and a level number and school year label
         // narrow the work.
@@ -799,7 +798,6 @@ namespace quateBex
             }
         }
 
-        // Members that only cSqlDataProvider.42.cs had (that copy stays out of the build).
         /// <summary>
         /// Stores a new display order for the featured items of one content type. The order travels
         /// in xml, so a whole reorder costs one round trip.

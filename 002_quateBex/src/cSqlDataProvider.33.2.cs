@@ -465,7 +465,6 @@ namespace quateBex
 			}
 		}
 
-        // Members that only cSqlDataProvider.43.cs had (that copy stays out of the build).
         // Returns the text form of the first column of the first row the procedure yields for one
         // gateway settings row of the current school; the caller receives that text unchanged.
         public string GetAllowedCardsForGateway(int settingsId) {

@@ -744,7 +744,6 @@ namespace quateBex
             }
         }
 
-        // Members that only cSqlDataProvider.26.2.cs had (that copy stays out of the build).
         /// <summary> Save Gradebook display options </summary>
         /// <param name="schoolId">Specify SchoolId</param>
         /// <param name="sectionId">Specify SectionID</param>

@@ -519,7 +519,6 @@ namespace quateBex
         #endregion
 
 
-        // Members that only cSqlDataProvider.44.cs had (that copy stays out of the build).
         //-----------------------------------------------------------------------------------------------------
         // IDbDataProviderForCCProcessing
         //-------------------------------

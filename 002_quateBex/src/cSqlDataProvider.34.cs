@@ -422,7 +422,6 @@ namespace quateBex
         }
         #endregion
 
-        // Members that only cSqlDataProvider.29.2.cs had (that copy stays out of the build).
         /// <summary>
         /// Returns a list of layouts that have the same block ids in their structures as the provided
         /// layout.  This is used to for the To List which allows you to apply one layout to many pages.

@@ -552,7 +552,6 @@ namespace quateBex
         }
         #endregion
 
-        // Members that only cSqlDataProvider_.cs had (that copy stays out of the build).
         // Returns an open reader for one assessment, optionally narrowed to a user and an
         // assignment index. The caller must close the reader.
         public IDataReader AssessmentGet(int assessmentId, int? userId, int? assignmentIndexId)

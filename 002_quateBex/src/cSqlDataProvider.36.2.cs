@@ -407,7 +407,6 @@ public partial class cSqlDataProvider
         }
         #endregion
 
-        // Members that only cSqlDataProvider.Auth.cs had (that copy stays out of the build).
         // Shortcut for AwardTypeList(-1, ""). It calls the same view procedure with the values for
         // all offering types and all letters, so its rows match that call.
         public IDataReader AwardTypeList_All()

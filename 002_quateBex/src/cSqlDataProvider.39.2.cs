@@ -480,7 +480,6 @@ namespace quateBex
         }
         #endregion
 
-        // Members that only cSqlDataProvider.46.cs had (that copy stays out of the build).
         // Takes the same five arguments as GroupPageOptionsGet and sends them to its own
         // procedure, so the two reads can be made for one group page context.
         public IDataReader GroupPageSettingsGet(string schoolYearLabel, int levelNum,

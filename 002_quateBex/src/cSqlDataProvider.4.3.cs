@@ -562,7 +562,6 @@ namespace quateBex
         }
         #endregion
 
-        // Members that only cSqlDataProvider.4.cs had (that copy stays out of the build).
         // Reads the directory access roles for one user within the school. The reader must be
         // closed by the caller.
         public IDataReader DirectoryRoleListGetByUserId(int UserId)
@@ -592,7 +591,6 @@ namespace quateBex
             }
         }
 
-        // Members that only cSqlDataProvider_2.cs had (that copy stays out of the build).
         // Returns an open reader over the security history of userId for the school between
         // startDate and endDate, sorted by sortBy and sortAsc. The caller owns the reader and must
         // close it. Disposing the command at the end of the using block does not close the reader

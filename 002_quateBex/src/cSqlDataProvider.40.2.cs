@@ -250,7 +250,6 @@ namespace quateBex
       }
     }
 
-        // Members that only CSqlDataProvider.49.cs had (that copy stays out of the build).
         // Returns reported infractions visible to the given viewer and persona, filtered by
         // status, infraction type, date range and search text; startNum and numRowsToReturn are
         // passed through unchanged for the procedure to use.
@@ -508,7 +507,6 @@ namespace quateBex
             }
         }
 
-        // Members that only cSqlDataProvider.47.cs had (that copy stays out of the build).
         // Saves roster and employment data from the external system in one call, in the same way
         // the course sync does. The work is delegated entirely to connect_EE_roster_save.
         public void EEConnectRosterSync(string rosterXML, string employmentXML)

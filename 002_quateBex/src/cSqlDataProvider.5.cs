@@ -538,7 +538,6 @@ namespace quateBex
         }
 
 
-        // Members that only cSqlDataProvider.Role.cs had (that copy stays out of the build).
         public int StudentRegister(int ModifyUserId, nBusObjInterfaces.nUserManagement.IUserExtended user)
         {
 

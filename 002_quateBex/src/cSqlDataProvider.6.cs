@@ -600,7 +600,6 @@ namespace quateBex
 
 		#endregion
 
-        // Members that only cSqlDataProvider_ALBUM.cs had (that copy stays out of the build).
         public void SaveDefaultPersonaId(int schoolId, int userId, int? newPersonaId)
         {
             using (DbCommand cmd = _db.GetStoredProcCommand("dbo.app_default_persona_save"))

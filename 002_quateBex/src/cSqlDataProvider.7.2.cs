@@ -683,7 +683,6 @@ namespace quateBex
             return NewsItemsListCommon("dbo.vNewsPC", pLoggedInUserId, pSectionId, pAssociation, pIncludeGroups, pShowAllUserGroups, pGroupTypes, pOnlyShowPublic, pYear, null, pStartAtItem, pEndAtItem, null, pOnlyWithPhotos, startDate, endDate);
         }
 
-        // Members that only cSqlDataProvider.10.cs had (that copy stays out of the build).
         // Returns featured events for userId, optionally limited to a range of items. Each bound
         // is added only when it has a value, so callers may pass none, one or both. For example,
         // startAt 1 with endAt null sends only @start_at_item, and the procedure's own default
@@ -703,7 +702,6 @@ namespace quateBex
             }
         }
 
-        // Members that only cSqlDataProvider.11.cs had (that copy stays out of the build).
         // Fetches featured news for loggedInUserId from featured_news_get. Either end of the item
         // range may be null, and a null end is simply not bound. For example, startAt 1 with endAt
         // null sends only @start_at_item = 1.

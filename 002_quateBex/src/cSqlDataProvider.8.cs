@@ -687,7 +687,6 @@ namespace quateBex
         }
         #endregion
 
-        // Members that only cSqlDataProvider.6.2.cs had (that copy stays out of the build).
         // Deletes a trivia category and returns nothing. The SchoolId parameter shadows the
         // class's SchoolId property, so @school_id below takes the caller's value, not the
         // provider's own school.

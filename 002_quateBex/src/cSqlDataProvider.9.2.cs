@@ -527,7 +527,6 @@ namespace quateBex
             }
         }
 
-        // Members that only cSqlDataProvider.13.cs had (that copy stays out of the build).
         /// <summary>
         /// Retrieve an album log
         /// </summary>

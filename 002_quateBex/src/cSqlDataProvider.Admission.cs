@@ -116,7 +116,6 @@ namespace quateBex
             }
         }
 
-        // Members that only cSqlDataProvider.35.cs had (that copy stays out of the build).
         // Runs dbo.site_panel_delete for one panel and returns the panel id taken from the
         // argument, not a value produced by the database. sitePanel.SitePanelId must have a value:
         // reading .Value on a null id throws InvalidOperationException while parameters are built,

@@ -588,7 +588,6 @@ namespace quateBex
 
         #endregion
 
-        // Members that only cSqlDataProvider.39.cs had (that copy stays out of the build).
         // Loads a candidate's relationships as seen by the logged-in user, who is sent as
         // @viewer_id. The candidate is identified by an application id, a prospect instance id, or
         // both.

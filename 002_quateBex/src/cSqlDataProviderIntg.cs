@@ -563,7 +563,6 @@ namespace quateBex
         }
         #endregion
 
-        // Members that only cSqlDataProvider.29.cs had (that copy stays out of the build).
         // UserIDs is a single string parameter carrying the set of user ids, in whatever format
         // dbo.ws_repository_get_user parses. The DataSet is fully loaded before returning, so the
         // caller has no open reader to manage.

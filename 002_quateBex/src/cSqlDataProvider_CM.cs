@@ -410,7 +410,6 @@ namespace quateBex
 
         #endregion
 
-        // Members that only cSqlDataProvider.37.cs had (that copy stays out of the build).
         /// <summary>
         /// All three filters are nullable and are passed as they are, with no GetNull wrapping,
         /// unlike the contract reader. The returned reader is open and must be disposed by the
@@ -509,7 +508,6 @@ namespace quateBex
             }
         }
 
-		// Members that only cSqlDataProvider.37.cs had (that copy stays out of the build).
 		public int ContractTypeSave(IContractType contractType)
 		{
 			using (DbCommand dbCommand = _db.GetStoredProcCommand( "dbo.si_adm_contract_type_save" ))

@@ -302,7 +302,6 @@ namespace quateBex
         #endregion
 
 
-    // Members that only cSqlDataProvider.36.cs had (that copy stays out of the build).
     // Replaces or updates the user's interests from one XML document in a single call, so the
     // caller sends the whole list at once rather than one item per call. The XML string is passed
     // raw, without `cNull.GetNull`, and both the modifying user and a master user id are recorded.

@@ -145,7 +145,6 @@ namespace quateBex
 
         #endregion
 
-        // Members that only cSqlDataProvider.45.cs had (that copy stays out of the build).
         // Loads the master-schedule department seat figures for one school year, offering type,
         // level and duration into a DataSet. All result sets are read into tables before the
         // method returns, so the caller holds no open connection. durationId is sent as given, so

@@ -589,7 +589,6 @@ namespace quateBex
 
         #endregion 
 
-        // Members that only cSqlDataProvider.Page_Engine.cs had (that copy stays out of the build).
         public void CrawlPageHtmlSet(int siteId, int taskId, string pageTitle, string pageData)
         {
             using (DbCommand cmd = _db.GetStoredProcCommand(@"dbo.search_page_save"))

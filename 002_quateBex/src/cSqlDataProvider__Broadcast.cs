@@ -231,7 +231,6 @@ namespace quateBex
         }
 
 
-        // Members that only cSqlDataProvider.27.2.cs had (that copy stays out of the build).
         // Records a view of messages from fromUserId by the logged-in user through
         // message_log_update_time. The row count from ExecuteNonQuery is discarded, and the method
         // returns the fromUserId argument unchanged, so the result reports nothing about what the

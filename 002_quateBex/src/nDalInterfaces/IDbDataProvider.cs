@@ -318,7 +318,6 @@ namespace quateBex.nDalInterfaces
         void ProspectEventDelete(quateBex.nBusObjInterfaces.nAdmissions.IProspectEvent prospectEvent, int masterUserId);
 
 
-        // Members that only IDbDataProviderForAdmissions.cs had (that copy stays out of the build).
         void ProspectInterestSave(int userId, string interestXML, int lastModifyUserId);
 
         IDataReader ProspectFinancialAidGet(int userId, int? FinaidId);

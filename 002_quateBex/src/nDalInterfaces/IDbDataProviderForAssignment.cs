@@ -110,7 +110,6 @@ namespace quateBex.nDalInterfaces
         IDataReader AssignmentOptionsGet();
         void AssignmentOptionsSave(IAssignmentOptions options, int modifiedBy);
 
-        // Members that only IDbDataProviderForAssignment.2.cs had (that copy stays out of the build).
         IDataReader AssignmentDefaultTimeGet(int schoolId, int associationId, string schoolYearLabel, int contentId, string sectionList);
     }
 }

@@ -159,7 +159,6 @@ namespace quateBex.nDalInterfaces
         /// </summary>
         IDataReader AthleticTeamPickerGet(string school_year_label, string groupby, int season_id, int level_num, string gender);
 
-        // Members that only IDbDataProviderForAthletics.2.cs had (that copy stays out of the build).
         IDataReader TeamsGet(int loggedInUserId, string schoolYearLabel);
     }
 }

@@ -32,7 +32,6 @@ namespace quateBex.nDalInterfaces {
 
         #endregion
 
-        // Members that only IDbDataProviderForBroadcast.cs had (that copy stays out of the build).
         IDataReader BroadcastVoiceInfoGet(int BroadcastId);
 	}
 }

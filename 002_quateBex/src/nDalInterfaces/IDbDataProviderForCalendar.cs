@@ -119,7 +119,6 @@ namespace quateBex.nDalInterfaces
         /// </summary>
         int iCalRefreshStatusSave(int loggedInUserId, int eventsGroupId, bool completed, string refreshStatus);        
 
-        // Members that only IDbDataProviderForCalendar.2.cs had (that copy stays out of the build).
         IDataReader CalendarCategorySortSave(int schoolId, int categoryId, string calendarXML, int loggedInUserId);
 
         void CalendarMgmtDelete(int schoolId, int calendarId, int loggedInUserId);

@@ -31,7 +31,6 @@ namespace quateBex.nDalInterfaces
         /// <param name="KeepUser"></param>
         void DuplicateUserManage(int lastModifyUserId, int removeUserId, IPotentialDuplicateUserDetail KeepUser);
 
-        // Members that only IDbDataProviderForDuplicateUsers.2.cs had (that copy stays out of the build).
         void DuplicateUserManage(int lastModifyUserId, int userId1, int userId2);
     }
 }

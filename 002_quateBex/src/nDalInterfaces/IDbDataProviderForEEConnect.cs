@@ -87,7 +87,6 @@ namespace quateBex.nDalInterfaces
         /// <param name="lastModifyId"></param>
         void EECreateMismatchUser(int eeId, int lastModifyId);
 
-        // Members that only IDbDataProviderForEEConnect.2.cs had (that copy stays out of the build).
         void EEConnectUserSync(string userXML);
 
         void EEConnectRosterSync(string rosterXML);

@@ -23,7 +23,6 @@ namespace quateBex.nDalInterfaces
 
         IDataReader ManageStudentEnrollmentGet(int studentId, int schoolLevelId, string schoolYearLabel, int loggedInUserId);
 
-        // Members that only IDbDataProviderForEnrollment.2.cs had (that copy stays out of the build).
         DataSet EnrollmentList(int durationId, int studentId);
     }
 }

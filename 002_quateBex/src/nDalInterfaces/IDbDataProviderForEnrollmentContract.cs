@@ -81,7 +81,6 @@ namespace quateBex.nDalInterfaces
         /// </summary>
         void ContractRenderAccept(int keyId, int loggedInUserId);
 
-        // Members that only IDbDataProviderForEnrollmentContract.2.cs had (that copy stays out of the build).
         IDataReader PaymentPlanGet();
 
         void PaymentPlanSave(string plansXml, Int32 loggedInUserId);

@@ -108,7 +108,6 @@ namespace quateBex.nDalInterfaces
 
         IDataReader EventDetailGet(int loggedInUserId, int eventId);
 
-        // Members that only IDbDataProviderForEvents.2.cs had (that copy stays out of the build).
         IDataReader EventManageGet(int userId, int accessLevel, int groupId, int contextLabelId, int contextValue, DateTime? fromDate, DateTime? toDate, string title, string desc, string location, string searchAll);
 
         IDataReader EventsFeaturedGet(int schoolid, int userId, int? startAt, int? endAt);

@@ -683,7 +683,6 @@ namespace quateBex.nDalInterfaces
 
         #endregion
 
-        // Members that only IDataProviders.cs had (that copy stays out of the build).
         int StoreOrderSave(string cart_guid, string orderinfo_xml, string iteminfo_xml, bool multi_order, int category_id);
     }
 }

@@ -149,7 +149,6 @@ namespace quateBex.nDalInterfaces
 
         #endregion
 
-        // Members that only IDataProviders.cs had (that copy stays out of the build).
         IDataReader GradeBookMainGetLimited(int schoolId, int sectionId, int markingPeriodId, string xml);
 
         IDataReader GradeBookMainGet(int schoolId, int sectionId, int markingPeriodId, DateTime dateOne, DateTime dateTwo, int assignOrDue, int orderBy, int groupBy);

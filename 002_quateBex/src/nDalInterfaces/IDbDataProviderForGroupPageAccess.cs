@@ -36,7 +36,6 @@ namespace quateBex.nDalInterfaces {
             int lastModifiedUserId);
         IDataReader ContentMaskValuesGet();
 
-        // Members that only IDataProviders.cs had (that copy stays out of the build).
         IDataReader GroupPageSettingsGet(string schoolYearLabel, int levelNum, int associationId, int associationPK);
     }
 }

@@ -146,7 +146,6 @@ namespace quateBex.nDalInterfaces {
             int lastModifyUserId,
             bool singleSave);
 
-        // Members that only IDataProviders.cs had (that copy stays out of the build).
         void RosterManagementSave(int sectionId, int lastModifyUserId, string ownersXml, string membersXml);
     }
 }

@@ -61,7 +61,6 @@ namespace quateBex.nDalInterfaces {
             int? startAt,
             int? endAt);
 
-        // Members that only IDataProviders.cs had (that copy stays out of the build).
         IDataReader MediaFeaturedGet(int loggedInUserId, int schoolid, int? startAt, int? endAt);
     }
 }

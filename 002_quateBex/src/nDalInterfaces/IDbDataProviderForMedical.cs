@@ -176,7 +176,6 @@ namespace quateBex.nDalInterfaces {
         int MedicationLocationSave(int loggedInUserId, IMedicationLocation location);
         int MedicationLocationDelete(int loggedInUserId, IMedicationLocation location);
 
-        // Members that only IDataProviders.cs had (that copy stays out of the build).
         IDataReader StudentMedicalNoteList(int studentId);
 
         void StudentMedicalNotePrep(int noteId, nBusObjInterfaces.nMedical.IStudentMedicalNote note);

@@ -21,7 +21,6 @@ namespace quateBex.nDalInterfaces {
         IDataReader MessageConversationGet(int conversationId, int loggedInUserId, Boolean markAsRead, DateTime startDate, int archiveStatus);
         IDataReader MessageRecipSource(int loggedInUserId, String schoolYearLabel);
 
-        // Members that only IDataProviders.cs had (that copy stays out of the build).
         int MessageLogSave(int loggedInUser, int fromUserId);
     }
 }

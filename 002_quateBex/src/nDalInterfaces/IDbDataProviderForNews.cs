@@ -94,7 +94,6 @@ namespace quateBex.nDalInterfaces
         /// </summary>
         IDataReader NewsItemSecurityCheck(int? userId, int newsId, int bypassHighlights);
 
-        // Members that only IDbDataProviderForNews.2.cs had (that copy stays out of the build).
         System.Data.IDataReader NewsFeaturedGet(int loggedInUserId, int schoolid, int? startAt, int? endAt);
     }
 }

@@ -97,7 +97,6 @@ namespace quateBex.nDalInterfaces
         IDataReader NotificationSubscribersGet(int ActionID, int viewer);
         #endregion
 
-        // Members that only IDbDataProviderForNotification.cs had (that copy stays out of the build).
         IDataReader NotificationDeviceText(int UserID);
 
         IDataReader NotificationDeviceCountry();

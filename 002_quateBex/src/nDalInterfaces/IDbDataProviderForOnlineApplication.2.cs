@@ -262,7 +262,6 @@ namespace quateBex.nDalInterfaces
         IDataReader FormStylePropertyDelete(IFormStyleProperty formStyleProperty);
         #endregion
 
-        // Members that only IDbDataProviderForOnlineApplication.cs had (that copy stays out of the build).
         int ApplicationFormCopy(int applicationFormId, string applicationFormName, int loggedInUserId);
 
         DataSet ApplicationAttachmentsGet(int applicationFormId, int newId);

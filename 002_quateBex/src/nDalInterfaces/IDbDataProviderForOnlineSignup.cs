@@ -40,7 +40,6 @@ namespace quateBex.nDalInterfaces
 
         DataSet OnlineSignupTeacherRecommend(int durationId, int leadSectionId, int viewerId);
 
-        // Members that only IDbDataProviderForOnlineSignup.2.cs had (that copy stays out of the build).
         /// <summary>
         /// bulk save online signup
         /// </summary>

@@ -62,7 +62,6 @@ namespace quateBex.nDalInterfaces
         /// </summary>
         IDataReader BrowserLookup(string os, string browserName, int majorVersion);
 
-        // Members that only IDbDataProviderForP3Engine.2.cs had (that copy stays out of the build).
         int SetSchoolCulture(int loggedInUserId, int culture, int hoursFromServer, string timezone);
     }
 }

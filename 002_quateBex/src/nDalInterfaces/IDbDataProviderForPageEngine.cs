@@ -138,7 +138,6 @@ namespace quateBex.nDalInterfaces
         int SitePanelUpdatePending(int loggedInUser, ISitePanel sitePanel, int action);
 
 
-        // Members that only IDbDataProviderForPageEngine.2.cs had (that copy stays out of the build).
         /// <summary>
         /// Gets sites layouts that the from site is allowed to copy to
         /// </summary>

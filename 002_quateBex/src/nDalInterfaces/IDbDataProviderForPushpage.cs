@@ -326,7 +326,6 @@ namespace quateBex.nDalInterfaces
         /// </summary>
         int InsertToJALREZOLog(int? school_id, clEnum.cEnum.CSLogType cs_log_type_id, string api_request, string api_response);
 
-        // Members that only IDbDataProviderForPushpage.2.cs had (that copy stays out of the build).
         /// <summary>
         /// TemplateId, PublishDate and ExpireDate are nullable, so a save can leave them unset.
         /// Style, content and lock data travel as three separate XML strings, and LastModifyUserID

@@ -12,7 +12,6 @@ namespace quateBex.nDalInterfaces
     {
         IDataReader ReportUserGet(int schoolId, int userId, int? reportType);
 
-        // Members that only IDbDataProviderForReport.cs had (that copy stays out of the build).
         IDataReader ReportUserGet(int userId, int? reportType);
     }
 }

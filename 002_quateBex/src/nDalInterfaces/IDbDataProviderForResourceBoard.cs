@@ -45,7 +45,6 @@ namespace quateBex.nDalInterfaces
 
         void ResourceBoardSetPriorities(int personaId, string sortXML, int lastModifyUserId);
 
-        // Members that only IDbDataProviderForResourceBoard.2.cs had (that copy stays out of the build).
         /// <summary>
         /// Returns an int. Level and layout data travel as XML strings beside the container's own
         /// fields, and hasPhoto goes together with photoExtension.

@@ -52,7 +52,6 @@ namespace quateBex.nDalInterfaces
                                          bool ignoreRoomCapacityInd,
                                          int lastModifyUserId, string snapshotName);
 
-        // Members that only IDbDataProviderForScheduleMaker.2.cs had (that copy stays out of the build).
         void ScheduleMakerJobSave(string schoolYearlabel, int offeringTypeId, int levelNum, int durationId, int masterUserId);
     }
 }

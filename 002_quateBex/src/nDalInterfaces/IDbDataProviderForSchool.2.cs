@@ -26,7 +26,6 @@ namespace quateBex.nDalInterfaces
         /// A department's employees go as one block list string, along with the chair, the record
         /// type and the level.
         /// </summary>
-        // Members that only IDbDataProviderForSchool.cs had (that copy stays out of the build).
         void DepartmentEmployeeSave(int departmentId, int recType, int levelNum, int facultyUserIdChair, string employeeBlockList, int masterUserId);
 
         IDataReader CourseGet(int offeringId);

@@ -43,7 +43,6 @@ namespace quateBex.nDalInterfaces
 
         void MedicalFormOverride(clBOI.nOnlineForm.IOnlineFormData formData);
 
-        // Members that only IDbDataProviderForSchoolForm.2.cs had (that copy stays out of the build).
         int SchoolFormSave(ISchoolForm form);
 
         IDataReader SchoolFormRecipientsGet(int loggedInUserId, int? onlineFormId, int? personaId);

@@ -206,7 +206,6 @@ namespace quateBex.nDalInterfaces
 
         IDataReader SchoolAddressList();
 
-        // Members that only IDbDataProviderForSchoolInfo.2.cs had (that copy stays out of the build).
         /// <summary>
         /// Keyed by a vendor, a cEnum.IntgIntegrationType and a cEnum.IntgParam.
         /// </summary>

@@ -53,7 +53,6 @@ namespace quateBex.nDalInterfaces
         void FeaturedLinkSave(quateBex.nBusObjInterfaces.nSearch.IFeaturedLink featuredLink, int lastModifyUserID);
         IDataReader FeaturedLinkSearchGet(string SearchXml);
 
-        // Members that only IDbDataProviderForSearch.cs had (that copy stays out of the build).
         void SearchCrawlPageHtmlSet(int TaskID, string PageTitle, string PageData, int RoleID);
     }
 }

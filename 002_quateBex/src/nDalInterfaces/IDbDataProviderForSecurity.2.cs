@@ -97,7 +97,6 @@ namespace quateBex.nDalInterfaces
         /// </summary>
         bool CheckDownloadAccess(int SchoolId, int UserId, string FileName);
 
-        // Members that only IDbDataProviderForSecurity.cs had (that copy stays out of the build).
         IDataReader HashInfoGet(int userId);
 
         /// <summary>

@@ -38,7 +38,6 @@ namespace quateBex.nDalInterfaces
         /// </summary>
         void TriviaItemPhotoDelete(string large_file_name);
 
-		// Members that only IDbDataProviderForTrivia.cs had (that copy stays out of the build).
 		void TriviaCategoryDelete(int groupId, int lastModifyUserId);
 
 		DataSet TriviaItemsViewPC(int groupId, int loggedInUserId);

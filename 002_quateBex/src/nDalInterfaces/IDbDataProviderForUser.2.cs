@@ -242,7 +242,6 @@ namespace quateBex.nDalInterfaces
         int UserLoginDeviceSave(int modifyUserId, IUserLoginDevice loginDevice);
         void UserLoginDeviceDelete(int modifyUserId, int userId, int deviceId);
 
-        // Members that only IDbDataProviderForUser.cs had (that copy stays out of the build).
         IDataReader LoginInfoGet(int userId);
 
         int LoginInfoSave(int modifyUserId, ILoginInfo loginInfo);

@@ -113,7 +113,6 @@ namespace quateBex.nDalInterfaces
         /// </summary>
         void IntgAuditLogSave(int vendorId, int integrationTypeId, int loggedInUserId, string request, bool result, string detail1, string detail2);
 
-        // Members that only IDbDataProviderForVendor.2.cs had (that copy stays out of the build).
         /// <summary>
         /// Repository user reads take a SchoolID and return DataSets. Linked users come by an id
         /// string and unlinked users by last name.

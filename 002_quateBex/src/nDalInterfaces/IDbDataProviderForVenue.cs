@@ -36,7 +36,6 @@ namespace quateBex.nDalInterfaces
 
 		#endregion
 
-        // Members that only IDbDataProviderForVenue.2.cs had (that copy stays out of the build).
         int BuildingAdd(int loggedInUser, IBuilding building);
 
         /// <summary>

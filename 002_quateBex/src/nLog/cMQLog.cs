@@ -74,7 +74,6 @@ namespace quateBex.nLog
             }
         }
 
-    // Members that only cMQLog.2.cs had (that copy stays out of the build).
     private string _strMachine;
 
     private string _strName;

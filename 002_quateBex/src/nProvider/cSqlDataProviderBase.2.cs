@@ -745,7 +745,6 @@ namespace quateBex.nProvider
 
         #endregion
 
-        // Moved here from cSqlDataProvider: the interface members below came from a copy left out of the build, and this class declares that interface.
         public DataSet EnrollmentList(int durationId, int studentId)
         {
             using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.available_enrollment_view"))

@@ -463,7 +463,6 @@ namespace quateBex.nProvider
 
         #endregion
 
-        // Moved here from cSqlDataProvider: the interface members below came from a copy left out of the build, and this class declares that interface.
         public IDataReader StudentMedicalNoteList(int studentId)
         {
             using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.student_medical_note_list"))

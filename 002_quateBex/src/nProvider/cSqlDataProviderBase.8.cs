@@ -779,7 +779,6 @@ namespace quateBex.nProvider
             }
         }
 
-        // Moved here from cSqlDataProvider: the interface members below came from a copy left out of the build, and this class declares that interface.
         public int SchoolFormSave(ISchoolForm form)
         {
             using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_oa_application_form_save"))

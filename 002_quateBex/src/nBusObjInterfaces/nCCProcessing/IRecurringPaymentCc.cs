@@ -17,7 +17,6 @@ namespace quateBex.nBusObjInterfaces.nCCProcessing
         int ExpiryMonth { get; set; }
         int ExpiryYear { get; set; }
 
-        // Members that only IRecurringPaymentCc.2.cs had (that copy stays out of the build).
         string FirstName { get; set; }
         string LastName { get; set; }
     }

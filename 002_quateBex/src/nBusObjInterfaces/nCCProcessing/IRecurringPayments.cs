@@ -47,7 +47,6 @@ namespace quateBex.nBusObjInterfaces.nCCProcessing
         /// </summary>
         string ExpirationYyyyMm { get; set; }
 
-        // Members that only IRecurringPayments.2.cs had (that copy stays out of the build).
         string FirstName { get; set; }
 
         string LastName { get; set; }

@@ -19,7 +19,6 @@ namespace quateBex.nBusObjInterfaces.nEnrollmentContract
 
 		string DisplayDescription { get; set; }
 
-		// Members that only IContractDeposit.2.cs had (that copy stays out of the build).
 		int GradeLevel { get; set; }
 	}
 

@@ -35,7 +35,6 @@ namespace quateBex.nBusObjInterfaces.nEnrollmentContract
 
 		bool IsAccepted { get; set; }
 
-		// Members that only IContractDeposit.2.cs had (that copy stays out of the build).
 		int ContractId { get; set; }
 	}
 }

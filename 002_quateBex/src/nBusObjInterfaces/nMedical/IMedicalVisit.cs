@@ -48,7 +48,6 @@ namespace quateBex.nBusObjInterfaces.nMedical
         string AddedBy { get; set; }
 
 
-        // Members that only IMedicalVisit.2.cs had (that copy stays out of the build).
         int? MedicalVisitReasonId { get; set; }
 
         string MedicalVisitReason { get; set; }

@@ -19,7 +19,6 @@ namespace quateBex.nBusObjInterfaces.nOnlineApplication
         decimal? Percentage { get; set; }
         int? PercentageTypeId { get; set; }
 
-        // Members that only IApplicationForm.cs had (that copy stays out of the build).
         int? SendNotifEmailId { get; set; }
     }
 }
