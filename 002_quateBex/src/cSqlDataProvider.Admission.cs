@@ -122,7 +122,7 @@ namespace quateBex
         // before any database call is made.
         public int SitePanelDelete(int loggedInUser, clBusObjInterfaces.nPageEngine.ISitePanel sitePanel)
         {
-            int siteId;
+            int sitePanelId;
 
             using (DbCommand sitePanelDeleteCmd = this._db.GetStoredProcCommand("dbo.site_panel_delete"))
             {
@@ -131,10 +131,10 @@ namespace quateBex
                 _db.ExecuteNonQuery(sitePanelDeleteCmd);
                 // The id is copied only after ExecuteNonQuery returns, so a delete that throws
                 // leaves the using block without returning anything.
-                siteId = sitePanel.SitePanelId.Value;
+                sitePanelId = sitePanel.SitePanelId.Value;
             }
 
-            return siteId;
+            return sitePanelId;
         }
 
         // Sends a pending action code for one site panel through
