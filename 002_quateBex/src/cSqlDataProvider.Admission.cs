@@ -116,14 +116,13 @@ namespace quateBex
             }
         }
 
-        // Members that only cSqlDataProvider.35.cs had (that copy stays out of the build).
         // Runs dbo.site_panel_delete for one panel and returns the panel id taken from the
         // argument, not a value produced by the database. sitePanel.SitePanelId must have a value:
         // reading .Value on a null id throws InvalidOperationException while parameters are built,
         // before any database call is made.
         public int SitePanelDelete(int loggedInUser, clBusObjInterfaces.nPageEngine.ISitePanel sitePanel)
         {
-            int siteId;
+            int sitePanelId;
 
             using (DbCommand sitePanelDeleteCmd = this._db.GetStoredProcCommand("dbo.site_panel_delete"))
             {
@@ -132,10 +131,10 @@ namespace quateBex
                 _db.ExecuteNonQuery(sitePanelDeleteCmd);
                 // The id is copied only after ExecuteNonQuery returns, so a delete that throws
                 // leaves the using block without returning anything.
-                siteId = sitePanel.SitePanelId.Value;
+                sitePanelId = sitePanel.SitePanelId.Value;
             }
 
-            return siteId;
+            return sitePanelId;
         }
 
         // Sends a pending action code for one site panel through

@@ -356,7 +356,7 @@ namespace quateBex
             using (DbCommand cmd = _db.GetStoredProcCommand("dbo.pd_departments"))
             {
                 _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
-                _db.AddInParameter(cmd, "@offering_type", DbType.Int32, 9);
+                _db.AddInParameter(cmd, "@offering_type", DbType.Int32, (int)clEnum.cEnum.OfferingTypeEnum.Athletic);
                 _db.AddInParameter(cmd, "@academic_ind", DbType.Int32, 0);
                 return _db.ExecuteReader(cmd);
             }
@@ -691,7 +691,6 @@ namespace quateBex
         }
 
 
-        // Members that only cSqlDataProvider.15.cs had (that copy stays out of the build).
         /// <summary>
         /// On add/edit sport, this would be use to render teams to that sport
         /// </summary>

@@ -480,7 +480,6 @@ namespace quateBex
         }
         #endregion
 
-        // Members that only cSqlDataProvider.46.cs had (that copy stays out of the build).
         // Takes the same five arguments as GroupPageOptionsGet and sends them to its own
         // procedure, so the two reads can be made for one group page context.
         public IDataReader GroupPageSettingsGet(string schoolYearLabel, int levelNum,
@@ -500,7 +499,7 @@ namespace quateBex
                 }
                 _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, lastModifiedUserId);
 
-                return (IDataReader)_db.ExecuteReader(cmd);
+                return _db.ExecuteReader(cmd);
             }
         }
 
@@ -575,7 +574,7 @@ namespace quateBex
                 _db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(cmd, "@aga_id", DbType.Int32, AppAssociationGroupId);
 
-                return (IDataReader)_db.ExecuteReader(cmd);
+                return _db.ExecuteReader(cmd);
             }
         }
 
@@ -634,7 +633,7 @@ namespace quateBex
 
                 _db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, lastModifiedUserId);
 
-                return (IDataReader)_db.ExecuteReader(cmd);
+                return _db.ExecuteReader(cmd);
             }
         }
 

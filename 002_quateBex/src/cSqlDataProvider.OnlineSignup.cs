@@ -462,7 +462,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@security_roles_xml", DbType.Xml, category.SecurityRolesXml);
                 // @content_id is the fixed value 24 here and in ListCategoryDelete, so both calls
                 // send the same fixed id; keep the two in step when changing either.
-                _db.AddInParameter(dbCommand, "@content_id", DbType.Int32, 24);
+                _db.AddInParameter(dbCommand, "@content_id", DbType.Int32, (int)clEnum.cEnum.ContentEnum.List);
                 // The output parameter is declared with a size of 4 bytes, the width of an Int32.
                 _db.AddOutParameter(dbCommand, "@return_id", DbType.Int32, 4);
                 _db.ExecuteNonQuery(dbCommand);
@@ -483,7 +483,7 @@ namespace quateBex
                 _db.AddInParameter(dbCommand, "@school_id", DbType.Int32, SchoolId);
                 _db.AddInParameter(dbCommand, "@group_id", DbType.Int32, categoryId);
                 _db.AddInParameter(dbCommand, "@list_xml", DbType.Xml, DBNull.Value);
-                _db.AddInParameter(dbCommand, "@content_id", DbType.Int32, 24);
+                _db.AddInParameter(dbCommand, "@content_id", DbType.Int32, (int)clEnum.cEnum.ContentEnum.List);
                 _db.AddInParameter(dbCommand, "@last_modify_user_id", DbType.Int32, loggedInUserId);
                 return _db.ExecuteReader(dbCommand);
             }
@@ -708,7 +708,6 @@ namespace quateBex
 
         #endregion
 
-        // Members that only cSqlDataProvider.41.cs had (that copy stays out of the build).
         // Bulk version of the selection save. Student, grade, section and added-section lists all
         // arrive as strings for the procedure to expand, and a level number and school year label
         // narrow the work.
@@ -799,7 +798,6 @@ namespace quateBex
             }
         }
 
-        // Members that only cSqlDataProvider.42.cs had (that copy stays out of the build).
         /// <summary>
         /// Stores a new display order for the featured items of one content type. The order travels
         /// in xml, so a whole reorder costs one round trip.

@@ -208,7 +208,7 @@ namespace quateBex
 				_db.AddInParameter(cmd, "@publish_ind", DbType.Boolean, department.PublishInd);
 				_db.AddInParameter(cmd, "@level_num", DbType.Xml, department.LevelListXml);
 				_db.AddInParameter(cmd, "@last_modify_user_id", DbType.Int32, loggedInUser);
-				_db.AddInParameter(cmd, "@offering_type", DbType.Int32, 1);
+				_db.AddInParameter(cmd, "@offering_type", DbType.Int32, (int)clEnum.cEnum.OfferingTypeEnum.AcademicCourse);
 				_db.AddInParameter(cmd, "@schedule_weight", DbType.Int32, department.ScheduleWeight);
 
 				_db.ExecuteReader(cmd).Close();
@@ -465,7 +465,6 @@ namespace quateBex
 			}
 		}
 
-        // Members that only cSqlDataProvider.43.cs had (that copy stays out of the build).
         // Returns the text form of the first column of the first row the procedure yields for one
         // gateway settings row of the current school; the caller receives that text unchanged.
         public string GetAllowedCardsForGateway(int settingsId) {
@@ -474,8 +473,7 @@ namespace quateBex
                 _db.AddInParameter(cmd, "@settings_id", DbType.Int32, settingsId);
                 // ExecuteScalar reads only the first column of the first row, so any further rows
                 // or columns the procedure returns are ignored.
-                string allowedCards = Convert.ToString(_db.ExecuteScalar(cmd));
-                return allowedCards;
+                return Convert.ToString(_db.ExecuteScalar(cmd));
             }
         }
 

@@ -612,7 +612,7 @@ namespace quateBex
 			using (DbCommand cmd = _db.GetStoredProcCommand("dbo.editor_access_group_viewall"))
 			{
 				_db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
-				_db.AddInParameter(cmd, "@association_id", DbType.Int32, 11);
+				_db.AddInParameter(cmd, "@association_id", DbType.Int32, (int)Association.Mobile);
 				_db.AddInParameter(cmd, "@user_id", DbType.Int32, userID);
 
 				return (_db.ExecuteReader(cmd));
@@ -644,7 +644,7 @@ namespace quateBex
 			using (DbCommand cmd = _db.GetStoredProcCommand("dbo.editor_access_user_viewall"))
 			{
 				_db.AddInParameter(cmd, "@school_id", DbType.Int32, SchoolId);
-				_db.AddInParameter(cmd, "@association_id", DbType.Int32, 11);
+				_db.AddInParameter(cmd, "@association_id", DbType.Int32, (int)Association.Mobile);
 
 				return (_db.ExecuteReader(cmd));
 			}
@@ -685,7 +685,6 @@ namespace quateBex
 		#endregion Distribution Groups
 		#endregion Pushpage
 
-        // Members that only cSqlDataProvider.Bounce.cs had (that copy stays out of the build).
         public System.Data.IDataReader BounceParametersGet()
         {
             using (System.Data.Common.DbCommand dbcmd = _db.GetStoredProcCommand("dbo.pd_pp_bounce_parameters"))
@@ -757,7 +756,6 @@ namespace quateBex
             }
         }
 
-        // Members that only cSqlDataProvider.Job.cs had (that copy stays out of the build).
         /// <summary>
         /// The returned int is the jobBatchID argument itself, not a database value: called with
         /// 42, it returns 42 whatever the procedure does. The row count from ExecuteNonQuery is

@@ -634,7 +634,6 @@ namespace quateBex
 
     #endregion
 
-      // Members that only cSqlDataProvider.3.cs had (that copy stays out of the build).
       // Returns the current school's profile-change history from dbo.ws_profilechanges_get_2 as an
       // open reader that the caller must dispose. roleId and baseRoleId are strings passed through
       // cNull.GetNull. downloadInd, handleInd and report are bound unchanged.
@@ -731,9 +730,7 @@ namespace quateBex
             // ExecuteScalar returns null when the procedure yields no rows, and Convert.ToInt32
             // turns that into 0. A NULL in that first cell arrives as DBNull and makes
             // Convert.ToInt32 throw InvalidCastException instead.
-            var count = Convert.ToInt32( _db.ExecuteScalar(dbCommand));
-
-            return count;
+            return Convert.ToInt32( _db.ExecuteScalar(dbCommand));
          }
       }
   }

@@ -218,7 +218,7 @@ namespace quateBex
                 _db.AddInParameter(dbCmd, "@checklist_status_date", DbType.DateTime, cNull.GetNull(sendingSchool.ChecklistStatusDate));
                 _db.AddInParameter(dbCmd, "@prospect_instance_id", DbType.Int32, cNull.GetNull(sendingSchool.ProspectInstanceId));
 
-                _db.AddInParameter(dbCmd, "@onBoard_ind", DbType.Int32, 1);
+                _db.AddInParameter(dbCmd, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 int result = (int)_db.ExecuteScalar(dbCmd);
                 return result;
             }
@@ -238,7 +238,7 @@ namespace quateBex
                 _db.AddInParameter(dbCmd, "@user_id", DbType.Int32, userId);
                 _db.AddInParameter(dbCmd, "@prospect_sending_school_id", DbType.Int32, prospectSendingSchoolId);
                 _db.AddInParameter(dbCmd, "@last_modify_user_id", DbType.Int32, loggedInUserId);
-                _db.AddInParameter(dbCmd, "@onBoard_ind", DbType.Int32, 1);
+                _db.AddInParameter(dbCmd, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
                 _db.ExecuteNonQuery(dbCmd);
             }
         }
@@ -387,7 +387,7 @@ namespace quateBex
                 _db.AddInParameter(dbCmd, "@paperwork", DbType.Boolean, cNull.GetNull_Obsolete<bool>(finaid.paperwork));
                 _db.AddInParameter(dbCmd, "@paperwork_date", DbType.DateTime, cNull.GetNull(finaid.PaperworkDate));
 
-                _db.AddInParameter(dbCmd, "@onBoard_ind", DbType.Int32, 1);
+                _db.AddInParameter(dbCmd, "@onBoard_ind", DbType.Int32, (int)nConstants.AdmissionOnBoard.IncludeAll);
 
                 _db.AddOutParameter(dbCmd, "@new_id", DbType.Int32, 1);
 
@@ -410,7 +410,6 @@ namespace quateBex
 
         #endregion
 
-        // Members that only cSqlDataProvider.37.cs had (that copy stays out of the build).
         /// <summary>
         /// All three filters are nullable and are passed as they are, with no GetNull wrapping,
         /// unlike the contract reader. The returned reader is open and must be disposed by the
@@ -509,7 +508,6 @@ namespace quateBex
             }
         }
 
-		// Members that only cSqlDataProvider.37.cs had (that copy stays out of the build).
 		public int ContractTypeSave(IContractType contractType)
 		{
 			using (DbCommand dbCommand = _db.GetStoredProcCommand( "dbo.si_adm_contract_type_save" ))

@@ -779,7 +779,6 @@ namespace quateBex.nProvider
             }
         }
 
-        // Moved here from cSqlDataProvider: the interface members below came from a copy left out of the build, and this class declares that interface.
         public int SchoolFormSave(ISchoolForm form)
         {
             using (DbCommand dbCommand = _db.GetStoredProcCommand("dbo.si_oa_application_form_save"))
@@ -845,8 +844,7 @@ namespace quateBex.nProvider
                 _db.AddOutParameter(cmd, "@output_param", DbType.Int32, 4);
 
                 _db.ExecuteNonQuery(cmd);
-                int result = Convert.ToInt32(_db.GetParameterValue(cmd, "@output_param"));
-                return result;
+                return Convert.ToInt32(_db.GetParameterValue(cmd, "@output_param"));
             }
         }
 
