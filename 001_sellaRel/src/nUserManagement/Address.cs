@@ -954,7 +954,7 @@ namespace sellaRel.nUserManagement
 
 		private void CheckEditAccessSecurity(int userId, int editUserId, int schoolId)
 		{
-			if (userId == 100045)
+			if (userId == Relationship.UserIdForExternalSystem)
 				return;
 
 			FieldAccess access = new FieldAccess();
@@ -985,7 +985,7 @@ namespace sellaRel.nUserManagement
 			if (deleteMode == DeleteMode.RemoveForAllUsers && editUserId < 1)
 				editUserId = userId;
 
-			if (userId == 100045)
+			if (userId == Relationship.UserIdForExternalSystem)
 				return;
 
 			FieldAccess access = new FieldAccess();

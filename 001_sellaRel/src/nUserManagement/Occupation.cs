@@ -447,7 +447,7 @@ namespace sellaRel.nUserManagement
 
         private void CheckEditAccessSecurity(int userId, int viewUserId, int schoolId)
         {
-            if (userId != 100045)
+            if (userId != Relationship.UserIdForExternalSystem)
             {
                 FieldAccess access = new FieldAccess();
                 access.GetProfileFields(userId, viewUserId, schoolId);
@@ -530,7 +530,7 @@ namespace sellaRel.nUserManagement
         private static bool CheckDeleteAccessSecurity(int userId, int viewUserId, int schoolId)
         {
 
-            if (userId == 100045)
+            if (userId == Relationship.UserIdForExternalSystem)
             {
                 return true;
             }

@@ -384,7 +384,7 @@ namespace sellaRel.nUserManagement
 
       private void CheckEditAccessSecurity(int userId, int editUserId, int schoolId)
       {
-         if (userId != 100045)
+         if (userId != Relationship.UserIdForExternalSystem)
          {
             var fieldAccess = new FieldAccess();
             fieldAccess.GetProfileFields(userId, editUserId, schoolId);
@@ -409,7 +409,7 @@ namespace sellaRel.nUserManagement
          {
             editUserId = userId;
          }
-         if (userId != 100045)
+         if (userId != Relationship.UserIdForExternalSystem)
          {
             var fieldAccess = new FieldAccess();
             fieldAccess.GetProfileFields(userId, editUserId, schoolId);

@@ -1399,7 +1399,7 @@ namespace sellaRel.nUserManagement
             List<int?> exemptTaskIds = new List<int?> { 53116 };
 
             //End user can edit.
-            if (loggedInUserId != 100045 && !exemptTaskIds.Contains(currentTaskId))
+            if (loggedInUserId != Relationship.UserIdForExternalSystem && !exemptTaskIds.Contains(currentTaskId))
             {
                 FieldAccess fa = new FieldAccess();
                 fa.GetProfileFields(loggedInUserId, user_id.Value, school_id.Value);
@@ -1836,7 +1836,7 @@ namespace sellaRel.nUserManagement
         void CheckEditAccessSecurity(int userId, int editUserId, int schoolId)
         {
             // Acting user 100045 skips every check, and the object is saved exactly as supplied.
-            if (userId != 100045)
+            if (userId != Relationship.UserIdForExternalSystem)
             {
                 bool showResidenceInformation = false;
 
