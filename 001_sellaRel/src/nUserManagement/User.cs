@@ -1396,7 +1396,7 @@ namespace sellaRel.nUserManagement
             // The security check is skipped when the acting user is 100045 or when the current
             // task id is in this list (53116). In every other case the caller needs admin rights
             // or profile access to user_photo.
-            List<int?> exemptTaskIds = new List<int?> { 53116 };
+            List<int?> exemptTaskIds = new List<int?> { (int)nAdmissions.Process.ProcessAction.Process };
 
             //End user can edit.
             if (loggedInUserId != Relationship.UserIdForExternalSystem && !exemptTaskIds.Contains(currentTaskId))

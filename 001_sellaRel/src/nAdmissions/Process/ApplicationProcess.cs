@@ -310,7 +310,7 @@ namespace sellaRel.nAdmissions.Process
                             school_id = school_id.Value,
                             profile_photo = item1
                         };
-                        user.UpdateUserPhoto(loggedInUserId, 53116);
+                        user.UpdateUserPhoto(loggedInUserId, (int)ProcessAction.Process);
                     }
                     else
                     {
