@@ -132,7 +132,7 @@ namespace sellaRel.nFilterableView.nFilter
                     {
                         addParameters = true;
                         filterStatement = filterColumn + " = @" + filterColumn + "1";
-                        SummaryText += " is equal to " + ((decimal)CurrencyValue1.Value).ToString("C");
+                        SummaryText += " is equal to " + CurrencyValue1.Value.ToString("C");
                     }
 
                     break;
@@ -141,7 +141,7 @@ namespace sellaRel.nFilterableView.nFilter
                     {
                         addParameters = true;
                         filterStatement = filterColumn + " > @" + filterColumn + "1";
-                        SummaryText += " is greater than " + ((decimal)CurrencyValue1.Value).ToString("C");
+                        SummaryText += " is greater than " + CurrencyValue1.Value.ToString("C");
                     }
 
                     break;
@@ -150,7 +150,7 @@ namespace sellaRel.nFilterableView.nFilter
                     {
                         addParameters = true;
                         filterStatement = filterColumn + " >= @" + filterColumn + "1";
-                        SummaryText += " is greater than or equal to " + ((decimal)CurrencyValue1.Value).ToString("C");
+                        SummaryText += " is greater than or equal to " + CurrencyValue1.Value.ToString("C");
                     }
 
                     break;
@@ -159,7 +159,7 @@ namespace sellaRel.nFilterableView.nFilter
                     {
                         addParameters = true;
                         filterStatement = filterColumn + " < @" + filterColumn + "1";
-                        SummaryText += " is less than " + ((decimal)CurrencyValue1.Value).ToString("C");
+                        SummaryText += " is less than " + CurrencyValue1.Value.ToString("C");
                     }
 
                     break;
@@ -169,7 +169,7 @@ namespace sellaRel.nFilterableView.nFilter
 
                         addParameters = true;
                         filterStatement = filterColumn + " <= @" + filterColumn + "1";
-                        SummaryText += " is less than or equal to " + ((decimal)CurrencyValue1.Value).ToString("C");
+                        SummaryText += " is less than or equal to " + CurrencyValue1.Value.ToString("C");
                     }
 
                     break;
@@ -182,7 +182,7 @@ namespace sellaRel.nFilterableView.nFilter
                         addParameters = true;
                         addParameter2 = true;
                         filterStatement = filterColumn + " between @" + filterColumn + "1 and @" + filterColumn + "2";
-                        SummaryText += " between " + ((decimal)CurrencyValue1.Value).ToString("C") + " and " + ((decimal)CurrencyValue2.Value).ToString("C"); 
+                        SummaryText += " between " + CurrencyValue1.Value.ToString("C") + " and " + CurrencyValue2.Value.ToString("C"); 
                     }
                     else if(CurrencyValue1 != null)
                     {
@@ -190,7 +190,7 @@ namespace sellaRel.nFilterableView.nFilter
                         // a greater-than-or-equal test using parameter 1 alone.
                         addParameters = true;
                         filterStatement = filterColumn + " >= @" + filterColumn + "1";
-                        SummaryText += " is greater than or equal to " + ((decimal)CurrencyValue1.Value).ToString("C");
+                        SummaryText += " is greater than or equal to " + CurrencyValue1.Value.ToString("C");
                     }
                     else if(CurrencyValue2 != null)
                     {
@@ -201,7 +201,7 @@ namespace sellaRel.nFilterableView.nFilter
                         addParameter1 = false;
                         addParameter2 = true;
                         filterStatement = filterColumn + " <= @" +filterColumn +"2";
-                        SummaryText += " is less than or equal to " +((decimal)CurrencyValue2.Value).ToString("C");
+                        SummaryText += " is less than or equal to " +CurrencyValue2.Value.ToString("C");
                     }
 
                     break;
@@ -214,7 +214,7 @@ namespace sellaRel.nFilterableView.nFilter
                         addParameters = true;
                         addParameter2 = true;
                         filterStatement = filterColumn + " not between @" + filterColumn + "1 and @" + filterColumn + "2";
-                        SummaryText += " not between " + ((decimal)CurrencyValue1.Value).ToString("C") + " and " + ((decimal)CurrencyValue2.Value).ToString("C"); 
+                        SummaryText += " not between " + CurrencyValue1.Value.ToString("C") + " and " + CurrencyValue2.Value.ToString("C"); 
                     }
                     else if(CurrencyValue1 != null)
                     {
@@ -222,7 +222,7 @@ namespace sellaRel.nFilterableView.nFilter
                         // parameter 1.
                         addParameters = true;
                         filterStatement = filterColumn + " < @" + filterColumn + "1";
-                        SummaryText += " is less than " + ((decimal)CurrencyValue1.Value).ToString("C");
+                        SummaryText += " is less than " + CurrencyValue1.Value.ToString("C");
                     }
                     else if(CurrencyValue2 != null)
                     {
@@ -232,7 +232,7 @@ namespace sellaRel.nFilterableView.nFilter
                         addParameter1 = false;
                         addParameter2 = true;
                         filterStatement = filterColumn + " > @" +filterColumn +"2";
-                        SummaryText += " is greater than " +((decimal)CurrencyValue2.Value).ToString("C");
+                        SummaryText += " is greater than " +CurrencyValue2.Value.ToString("C");
                     }
 
                     break;
