@@ -125,7 +125,7 @@ namespace sellaRel.nAcademics
         /// <returns></returns>
         public static List<ScheduleCurrentDay> ScheduleCurrentDayAnnouncmentParentStudent(int schoolId, int userId, DateTime? mydayDate, int? viewerId, int? viewerPersonaId)
         {
-            if (viewerPersonaId == 2)
+            if (viewerPersonaId == (int)ePersonas.Student)
             {
                 if (userId != viewerId)
                     throw new cBLAuthorizationException("Invalid Access");

@@ -370,7 +370,7 @@ namespace sellaRel.nAcademics
             // userId is not the caller's own id. With any other personaId, or when the two ids
             // match, the query runs. The thrown type is cBLAuthorizationException with the message
             // Invalid Access.
-            if ((personaId == 2) && userId != loggedInUserId)
+            if ((personaId == (int)ePersonas.Student) && userId != loggedInUserId)
             {
                 throw new cBLAuthorizationException("Invalid Access");
             }

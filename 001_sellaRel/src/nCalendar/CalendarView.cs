@@ -705,7 +705,7 @@ namespace sellaRel.nCalendar
                                                 tempacItem.ItemSection = ac.GroupName;
                                                 tempacItem.ItemDesc = ac.LongDescription;
                                                 //the data preparation for this isn't in the right place.  It belongs in the conversion to clCalendarEvent
-                                                if (ac.IncGradeBook == 1 && currentCal.PersonaId == 3 && currentCal.PersonaId != null)
+                                                if (ac.IncGradeBook == 1 && currentCal.PersonaId == (int)ePersonas.Teacher && currentCal.PersonaId != null)
                                                 {
                                                     // The counter is set only for gradebook assignments
                                                     // when PersonaId is 3; graded 12 with 25 enrolled
@@ -884,13 +884,13 @@ namespace sellaRel.nCalendar
                                 {
                                     CalendarViewItem item = new CalendarViewItem();
 
-                                    if (schedule.AssociationId != -1)
+                                    if (schedule.AssociationId != (int)cCenterEnum.AssociationType.AttendanceCategoryItem)
                                     {
                                         itemId++;
                                         item.ItemId = itemId;
 
                                         //offer a link to quickly send a conversation to a section
-                                        if (schedule.DropBoxInd == true && schedule.AssociationId == 1)
+                                        if (schedule.DropBoxInd == true && schedule.AssociationId == (int)cCenterEnum.AssociationType.Section)
                                             item.DetailLink = "#academicclass/" + schedule.FilterLeadPk + "/0/bulletinboard";
 
                                         //offer a link to quickly send a conversation to an advisor section
