@@ -261,9 +261,9 @@ namespace sellaRel.nContent
                 // These six labels save as a text album. The group id is looked up first because
                 // both BuildGroupXML and TextAlbumSave need it. The file XML uses type 4 here and
                 // type 1 on the plain text path.
-                if (this.ContextLabelID == 2 || this.ContextLabelID == 3 ||
-                    this.ContextLabelID == 22 || this.ContextLabelID == 12 ||
-                    this.ContextLabelID == 24 || this.ContextLabelID == 23)
+                if (this.ContextLabelID == (int)cEnum.ContextLabelEnum.Course || this.ContextLabelID == (int)cEnum.ContextLabelEnum.Team ||
+                    this.ContextLabelID == (int)cEnum.ContextLabelEnum.Advisory || this.ContextLabelID == (int)cEnum.ContextLabelEnum.Affinity ||
+                    this.ContextLabelID == (int)cEnum.ContextLabelEnum.Activity || this.ContextLabelID == (int)cEnum.ContextLabelEnum.Dorm)
                 {
                     int groupId = TextItem.SectionTextGroupIDGet(this.school_id.Value, this.ContextLabelID);
 
@@ -298,9 +298,9 @@ namespace sellaRel.nContent
 
             if (this.school_id != null)
             {
-                if (this.ContextLabelID == 2 || this.ContextLabelID == 3 ||
-                    this.ContextLabelID == 22 || this.ContextLabelID == 12 ||
-                    this.ContextLabelID == 24 || this.ContextLabelID == 23)
+                if (this.ContextLabelID == (int)cEnum.ContextLabelEnum.Course || this.ContextLabelID == (int)cEnum.ContextLabelEnum.Team ||
+                    this.ContextLabelID == (int)cEnum.ContextLabelEnum.Advisory || this.ContextLabelID == (int)cEnum.ContextLabelEnum.Affinity ||
+                    this.ContextLabelID == (int)cEnum.ContextLabelEnum.Activity || this.ContextLabelID == (int)cEnum.ContextLabelEnum.Dorm)
                 {
                     int groupId = TextItem.SectionTextGroupIDGet(this.school_id.Value, this.ContextLabelID);
 
@@ -345,8 +345,8 @@ namespace sellaRel.nContent
             // Only these four labels delete through the media album delete. That call uses the
             // TEXT content type, cNull.NullInteger and this object's context label and value.
             // Every other label goes to TextItemDelete with the album id.
-            if (this.ContextLabelID == 2 || this.ContextLabelID == 3 ||
-                this.ContextLabelID == 22 || this.ContextLabelID == 12)
+            if (this.ContextLabelID == (int)cEnum.ContextLabelEnum.Course || this.ContextLabelID == (int)cEnum.ContextLabelEnum.Team ||
+                this.ContextLabelID == (int)cEnum.ContextLabelEnum.Advisory || this.ContextLabelID == (int)cEnum.ContextLabelEnum.Affinity)
             {
                 ((IDbDataProviderForMedia)DbProviderFactory.GetDbProvider(this.school_id.Value)).MediaAlbumDelete(
                     loggedInUserId, Convert.ToInt32(cEnum.ContentEnum.TEXT), 
