@@ -310,7 +310,7 @@ namespace sellaRel.nLti
         /// </summary>
         public static string EncodeString(string decVal, bool urlEncode)
         {
-            string e = cEncryption.EncryptAPIParameter("LtiOutcomeId", 6688, decVal);
+            string e = cEncryption.EncryptAPIParameter("LtiOutcomeId", APIEncryptionKey.LtiOutcomeKey, decVal);
 
             if (urlEncode)
             {
@@ -323,7 +323,7 @@ namespace sellaRel.nLti
         public static string DecodeString(string encValue)
         {
             // A null input is passed on as an empty string.
-            return cEncryption.DecryptAPIParameter("LtiOutcomeId", 6688, (encValue ?? ""));
+            return cEncryption.DecryptAPIParameter("LtiOutcomeId", APIEncryptionKey.LtiOutcomeKey, (encValue ?? ""));
         }
     }
 }
