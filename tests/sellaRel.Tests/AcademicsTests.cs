@@ -9,7 +9,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 4: academics, assignment types, LTI tools and schedule sets saved, read, listed and removed through the business objects.
+    // Academics, assignment types, LTI tools and schedule sets saved, read, listed and removed through the business objects.
     public class AcademicsTests
     {
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 1: admissions, a prospect's events, interviews and visits and the school's tests saved, read back and removed through the business objects.
+    // Admissions, a prospect's events, interviews and visits and the school's tests saved, read back and removed through the business objects.
     public class AdmissionsTests
     {
         [Fact]

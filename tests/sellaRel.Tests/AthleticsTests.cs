@@ -5,7 +5,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 7: athletics, through the business objects.
+    // Athletics, through the business objects.
     public class AthleticsTests
     {
         [Fact]

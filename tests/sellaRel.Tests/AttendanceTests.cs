@@ -5,7 +5,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 5: attendance, a school year's record method and the excuse categories saved, listed and removed through the business objects.
+    // Attendance, a school year's record method and the excuse categories saved, listed and removed through the business objects.
     public class AttendanceTests
     {
         private static List<AttendanceRecordMethod> Methods()

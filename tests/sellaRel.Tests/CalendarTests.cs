@@ -9,7 +9,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 8: calendar, iCal and RSS feeds, venues and resource board, through the business objects.
+    // Calendar, iCal and RSS feeds, venues and resource board, through the business objects.
     public class CalendarTests
     {
         [Fact]

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 11: communication (messages, notifications, broadcasts, emergency bulletins).
+    // Communication (messages, notifications, broadcasts, emergency bulletins).
     public class CommunicationTests
     {
         [Fact]

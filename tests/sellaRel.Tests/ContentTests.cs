@@ -8,7 +8,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 9: content (news, events, media, downloads, polls, trivia, FAQs, syllabi), through the business objects.
+    // Content (news, events, media, downloads, polls, trivia, FAQs, syllabi), through the business objects.
     public class ContentTests
     {
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 3: enrollment contracts, a fee of a contract form's schedule and the contract types saved, read, listed and removed through the business objects.
+    // Enrollment contracts, a fee of a contract form's schedule and the contract types saved, read, listed and removed through the business objects.
     public class EnrollmentTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 12: billing and financials (charges, payers, deposits, imports).
+    // Billing and financials (charges, payers, deposits, imports).
     public class FinancialsTests
     {
         private static Charge TuitionCharge(int userId, cEnum.TransactionResponsibilityType type, params decimal[] shares)

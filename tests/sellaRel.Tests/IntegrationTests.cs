@@ -8,7 +8,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 19: a school's background job, saved and then listed for the job runner by database location.
+    // A school's background job, saved and then listed for the job runner by database location.
     public class IntegrationTests
     {
         [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 16: a school's medical lookups, saved, listed and removed through the business objects.
+    // A school's medical lookups, saved, listed and removed through the business objects.
     public class MedicalTests
     {
         [Fact]

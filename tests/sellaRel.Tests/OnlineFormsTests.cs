@@ -8,7 +8,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 2: online sign-up, application and forms, saved and read back through the business objects.
+    // Online sign-up, application and forms, saved and read back through the business objects.
     public class OnlineFormsTests
     {
         [Fact]

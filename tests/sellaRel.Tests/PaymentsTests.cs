@@ -9,7 +9,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 13: payments and commerce (card processing, giving, store); the payment processor is a stand-in that declines.
+    // Payments and commerce (card processing, giving, store); the payment processor is a stand-in that declines.
     public class PaymentsTests
     {
         private static CCPAccountInfo Account(cEnum.CCGatewayEnum gateway)

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 14: people (users, directory, people finder, groups, duplicate users, alumni).
+    // People (users, directory, people finder, groups, duplicate users, alumni).
     public class PeopleTests
     {
         [Fact]

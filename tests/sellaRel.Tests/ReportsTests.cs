@@ -11,7 +11,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 18: a saved filterable view, created, listed, read back and removed through the business objects.
+    // A saved filterable view, created, listed, read back and removed through the business objects.
     public class ReportsTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 17: a school's settings, saved and read back through the business objects.
+    // A school's settings, saved and read back through the business objects.
     public class SchoolSettingsTests
     {
         [Fact]

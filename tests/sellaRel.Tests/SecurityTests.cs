@@ -9,7 +9,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 15: security and access (authorization, field access, security, vendors).
+    // Security and access (authorization, field access, security, vendors).
     public class SecurityTests
     {
         [Fact]

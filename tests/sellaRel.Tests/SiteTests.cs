@@ -9,7 +9,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 10: site and pages, through the business objects.
+    // Site and pages, through the business objects.
     public class SiteTests
     {
         [Fact]

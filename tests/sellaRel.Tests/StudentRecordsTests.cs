@@ -11,7 +11,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 6: student records (test scores, award types, conduct infractions, official note types), through the business objects.
+    // Student records (test scores, award types, conduct infractions, official note types), through the business objects.
     public class StudentRecordsTests
     {
         [Fact]

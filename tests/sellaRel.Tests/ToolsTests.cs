@@ -12,7 +12,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Job 20: a comment-monitoring team, created, listed by category and removed through the business objects.
+    // A comment-monitoring team, created, listed by category and removed through the business objects.
     public class ToolsTests
     {
         [Fact]

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace sellaRel.Tests
 {
-    // Jobs 10 and 15: the staff console, style and sign-in web-service calls, answered by the SOAP services stand-in.
+    // The staff console, style and sign-in web-service calls, answered by the SOAP services stand-in.
     public class WebServicesTests : IClassFixture<WebServicesTests.StandIn>
     {
         [Fact]
