@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using clEnum;
 using sellaRel.nAcademics;
 using sellaRel.nBlExceptions;
 using sellaRel.nLti;
@@ -42,11 +43,11 @@ namespace sellaRel.Tests
             Assert.Null(LtiProvider.LtiProviderGet(Host.SchoolId, Host.UserId, id));
         }
 
-        // A student (persona 2) sees only their own day; a parent or the student themself is let through.
+        // A student sees only their own day; a teacher, or the student themself, is let through.
         [Theory]
-        [InlineData(2, 10411, false)]
-        [InlineData(2, Host.UserId, true)]
-        [InlineData(3, 10411, true)]
+        [InlineData((int)ePersonas.Student, 10411, false)]
+        [InlineData((int)ePersonas.Student, Host.UserId, true)]
+        [InlineData((int)ePersonas.Teacher, 10411, true)]
         public void StudentDayIsOnlyTheStudentsOwn(int personaId, int userId, bool allowed)
         {
             Func<List<ScheduleItem>> day = () => ScheduleItem.ScheduleMyDayCalendarStudent(Host.SchoolId, userId, Host.UserId, new DateTime(2024, 9, 3), personaId);
@@ -58,12 +59,12 @@ namespace sellaRel.Tests
         [Fact]
         public void ScheduleSetIsCreatedListedAndReadByItsId()
         {
-            var set = new ScheduleSet { school_id = Host.SchoolId, ScheduleSetDescription = "Fall blocks 10421", SchoolYearLabel = "2024 - 2025", OfferingType = 1, LevelNum = 10421,
+            var set = new ScheduleSet { school_id = Host.SchoolId, ScheduleSetDescription = "Fall blocks 10421", SchoolYearLabel = "2024 - 2025", OfferingType = (int)cEnum.OfferingTypeEnum.AcademicCourse, LevelNum = 10421,
                 Effdate = new DateTime(2024, 9, 3), Enddate = new DateTime(2025, 1, 17), MaxDay = 5, Mon = true };
             set.NotLoadedFromDb();
             set.Create(Host.UserId);
 
-            var listed = Assert.Single(ScheduleSet.ScheduleSetList(Host.SchoolId, "2024 - 2025", 1, 10421));
+            var listed = Assert.Single(ScheduleSet.ScheduleSetList(Host.SchoolId, "2024 - 2025", (int)cEnum.OfferingTypeEnum.AcademicCourse, 10421));
             Assert.Equal("Fall blocks 10421", listed.ScheduleSetDescription);
             Assert.NotEqual(0, listed.ScheduleSetId);
             var read = ScheduleSet.ScheduleSetDetail(Host.SchoolId, listed.ScheduleSetId);
@@ -76,8 +77,8 @@ namespace sellaRel.Tests
         public void AssessmentLoadsAnEssayQuestionThatKeptItsAnswers()
         {
             var quiz = new Assessment { school_id = Host.SchoolId, AssessmentDescription = "Quiz 10431", Questions = new List<AssessmentQuestion> {
-                new AssessmentQuestion { QuestionTypeId = 1, Description = "Explain", SortOrder = 1, Answers = new List<AssessmentAnswer> { new AssessmentAnswer { Description = "old option", SortOrder = 1 } } },
-                new AssessmentQuestion { QuestionTypeId = 3, Description = "Pick", SortOrder = 2, Answers = new List<AssessmentAnswer> { new AssessmentAnswer { Description = "A", SortOrder = 1, IsCorrect = true } } } } };
+                new AssessmentQuestion { QuestionTypeId = (int)QuestionTypes.ESSAY, Description = "Explain", SortOrder = 1, Answers = new List<AssessmentAnswer> { new AssessmentAnswer { Description = "old option", SortOrder = 1 } } },
+                new AssessmentQuestion { QuestionTypeId = (int)QuestionTypes.MULTIPLE_CHOICE_MULTIPLE, Description = "Pick", SortOrder = 2, Answers = new List<AssessmentAnswer> { new AssessmentAnswer { Description = "A", SortOrder = 1, IsCorrect = true } } } } };
             quiz.NotLoadedFromDb();
             int id = quiz.Create(Host.UserId);
 

@@ -36,7 +36,7 @@ namespace sellaRel.Tests
             var date = view.Filters.Single(f => f.FilterLabel == "Charge date");
             date.Selected = true;
             date.SelectedOption = (int)DateFilter.DateOptions.LastMonth;
-            view.Filters.Single(f => f.FilterLabel == "Charge amount").SelectedOption = 1; // not selected: no effect
+            view.Filters.Single(f => f.FilterLabel == "Charge amount").SelectedOption = (int)AmountFilter.AmountOptions.Equal; // not selected: no effect
             var query = new StringBuilder("select [id] from dbo.fv_charge with (nolock) where school_id = @school_id");
             var parameters = new List<SqlParameter>();
             var result = new ViewResult();
