@@ -35,7 +35,7 @@ namespace SoapServices.StandIn
                 }
                 catch (XmlException e)
                 {
-                    context.Response.StatusCode = 400;
+                    context.Response.StatusCode = (int)HttpStatusCode.BadRequest;
                     Console.WriteLine(e.Message);
                 }
                 context.Response.Close();
