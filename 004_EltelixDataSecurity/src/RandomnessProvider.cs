@@ -28,19 +28,17 @@ namespace Eltelix.DataSecurity {
         /// </summary>
         string IBBRandomnessProvider.GenerateString(int length)
         {
-        	string functionReturnValue = null;
             byte[] bytes = new byte[checked(length - 1 + 1)];
 
             try
             {
                 _provider.GetBytes(bytes);
-            	functionReturnValue = Common.Convert(bytes, false);
+            	return Common.Convert(bytes, false);
             }
             catch (Exception ex)
             {
                 throw ex;
 			}
-        	return functionReturnValue;
         }
 
         #endregion
