@@ -67,7 +67,14 @@ namespace sellaRel.nConduct
         public static InfractionDetail InfractionDetailGet(int schoolId, int loggedInUserId, int infractionId) {
 
             nDalInterfaces.IDbDataProviderForConduct dp = DbProviderFactory.GetDbProvider(schoolId) as nDalInterfaces.IDbDataProviderForConduct;
-            return sellaRel.cCBO.FillType<sellaRel.nConduct.InfractionDetail>(dp.InfractionDetailGet(infractionId));
+            InfractionDetail detail = sellaRel.cCBO.FillType<sellaRel.nConduct.InfractionDetail>(dp.InfractionDetailGet(infractionId));
+
+            //the infraction's student must be one the current user teaches, the user's own record, or the user an admin
+            if (detail != null && !(AccessFuncs.TeacherViewingStudent(loggedInUserId, detail.StudentUserId, schoolId) || AccessFuncs.UserIsAdminInCategory(schoolId, loggedInUserId) || loggedInUserId == detail.StudentUserId))
+            {
+                throw new cBLAuthorizationException("Invalid Access");
+            }
+            return detail;
         }
 
         public static List<InfractionDetail> InfractionStudentDetail(int schoolId, int loggedInUserId, List<Persona> personas, int studentUserId, int viewerPersonaId, String schoolYearLabel, String search, DateTime? fromDate, DateTime? toDate, Int32? startNum)
