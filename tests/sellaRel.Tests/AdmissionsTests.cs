@@ -82,6 +82,15 @@ namespace sellaRel.Tests
         }
 
         [Fact]
+        public void InterviewPostedWithOrWithoutTypeNamesReadsItsTypeAndAttachment()
+        {
+            var interview = Newtonsoft.Json.JsonConvert.DeserializeObject<ProspectInterview>(
+                "{\"ProspectInstanceId\":10116,\"InterviewType\":{\"InterviewTypeId\":10117},\"AttachmentFile\":{\"$type\":\"sellaRel.nAdmissions.AttachmentFile, sellaRel\",\"Attachment\":\"notes.pdf\"}}");
+            Assert.Equal(10117, interview.InterviewType.InterviewTypeId);
+            Assert.Equal("notes.pdf", interview.AttachmentFile.Attachment);
+        }
+
+        [Fact]
         public void VisitReadsBackItsChecklistStatusAndDate()
         {
             var visit = new ProspectVisit { school_id = Host.SchoolId, ProspectInstanceId = 10121, VisitType = new VisitType { VisitTypeId = 10122 }, VisitDate = new DateTime(2024, 11, 8),

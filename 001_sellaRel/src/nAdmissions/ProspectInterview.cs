@@ -59,8 +59,15 @@ namespace sellaRel.nAdmissions
 
         [DataMember]
         [DALSubInfo(typeof(AttachmentFile))]
-        [JsonProperty(TypeNameHandling = TypeNameHandling.Objects)]
+        [JsonIgnore]
         public IAttachmentFile AttachmentFile { get; set; }
+
+        [JsonProperty("AttachmentFile", TypeNameHandling = TypeNameHandling.None)]
+        private AttachmentFile AttachmentFileValue
+        {
+            get { return this.AttachmentFile as AttachmentFile; }
+            set { this.AttachmentFile = value; }
+        }
 
         [DataMember]
         public string Comment { get; set; }
@@ -94,8 +101,15 @@ namespace sellaRel.nAdmissions
 
         [DataMember]
         [DALSubInfo(typeof(InterviewType))]
-        [JsonProperty(TypeNameHandling = TypeNameHandling.Objects)]
+        [JsonIgnore]
         public IInterviewType InterviewType { get; set; }
+
+        [JsonProperty("InterviewType", TypeNameHandling = TypeNameHandling.None)]
+        private InterviewType InterviewTypeValue
+        {
+            get { return this.InterviewType as InterviewType; }
+            set { this.InterviewType = value; }
+        }
 
         /// <summary>
         /// Retrieve a list of all Interviews for a specific Entity
