@@ -100,6 +100,19 @@ namespace sellaRel.Tests
         }
 
         [Fact]
+        public void SavedEventReadBackWithoutGroupsHasNoAssociation()
+        {
+            var start = new DateTime(2024, 9, 12, 18, 0, 0);
+            var evt = new Event { school_id = Host.SchoolId, last_modify_user_id = Host.UserId, Title = "Open house", StartDate = start, EndDate = start.AddHours(2), GroupList = new List<EventCategory>() };
+            int id = evt.SaveEvent();
+
+            var read = Event.EventDetailGet(Host.SchoolId, Host.UserId, id);
+
+            Assert.Equal(clEnum.cEnum.AssociationEnum.UnderfinedType, read.AssociationId);
+            Event.EventDelete(Host.SchoolId, Host.UserId, id, null, null, null);
+        }
+
+        [Fact]
         public void NewsSearchByUserWithoutNewsCategoriesFindsNothing()
         {
             var news = NewsItem.NewsItemsViewerList(Host.SchoolId, Host.UserId, true, clEnum.cEnum.AssociationEnum.PageContent, 0, null, null, null, null, null, null, "Snow day", 1, 10, null);

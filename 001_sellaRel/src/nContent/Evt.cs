@@ -134,7 +134,7 @@ namespace sellaRel.nContent
                 // When the stored value equals UnderfinedType and GroupList has entries, the first
                 // group's association_id is cached and returned, and later reads return that
                 // cached value.
-                if ((int)_associationId == (int) cEnum.AssociationEnum.UnderfinedType && this.GroupList.Count > 0)
+                if ((int)_associationId == (int) cEnum.AssociationEnum.UnderfinedType && this.GroupList != null && this.GroupList.Count > 0)
                 {
                     _associationId = this.GroupList[0].association_id;
                 }
