@@ -529,7 +529,8 @@ namespace sellaRel.nContent
                 if (ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Course
                     || ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Team
                     || ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Advisory
-                    || ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Affinity)
+                    || ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Affinity
+                    || ContextLabelID == (int)clEnum.cEnum.ContextLabelEnum.Activity)
                 {
                     DbProviderFactory.GetDbProvider(school_id.Value).MediaAlbumDelete(loggedInUserId, Convert.ToInt32(clEnum.cEnum.ContentEnum.GROUP_TEXT)
                     , pk, cNull.NullInteger, ContextLabelID, ContextValue, 1);
