@@ -342,11 +342,12 @@ namespace sellaRel.nContent
                 throw new sellaRel.nBlExceptions.cBLException("DeleteObject cannot be called on an object without a school id.", sellaRel.nBlExceptions.ExceptionCode.ObjectIsInvalid);
             }
 
-            // Only these four labels delete through the media album delete. That call uses the
-            // TEXT content type, cNull.NullInteger and this object's context label and value.
-            // Every other label goes to TextItemDelete with the album id.
+            // The six labels that save as a text album delete through the media album delete. That
+            // call uses the TEXT content type, cNull.NullInteger and this object's context label and
+            // value. Every other label goes to TextItemDelete with the album id.
             if (this.ContextLabelID == (int)cEnum.ContextLabelEnum.Course || this.ContextLabelID == (int)cEnum.ContextLabelEnum.Team ||
-                this.ContextLabelID == (int)cEnum.ContextLabelEnum.Advisory || this.ContextLabelID == (int)cEnum.ContextLabelEnum.Affinity)
+                this.ContextLabelID == (int)cEnum.ContextLabelEnum.Advisory || this.ContextLabelID == (int)cEnum.ContextLabelEnum.Affinity ||
+                this.ContextLabelID == (int)cEnum.ContextLabelEnum.Activity || this.ContextLabelID == (int)cEnum.ContextLabelEnum.Dorm)
             {
                 ((IDbDataProviderForMedia)DbProviderFactory.GetDbProvider(this.school_id.Value)).MediaAlbumDelete(
                     loggedInUserId, Convert.ToInt32(cEnum.ContentEnum.TEXT), 
