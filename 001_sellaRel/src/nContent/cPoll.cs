@@ -58,7 +58,7 @@ namespace sellaRel.nContent
 
         [DataMember]
         [DALColumn("groupname")]
-        public int GroupName { get; set; }
+        public string GroupName { get; set; }
 
         /// <summary>
         /// Has no DALColumn or DataMember tag, and nothing in this class sets it.
