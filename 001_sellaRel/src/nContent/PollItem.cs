@@ -137,7 +137,7 @@ namespace sellaRel.nContent
         public int GroupId { get; set; }
         [DataMember]
         [DALColumn("groupname")]
-        public int GroupName { get; set; }
+        public string GroupName { get; set; }
     }
 
     public class PollItemAnswer : BaseObj, quateBex.nBusObjInterfaces.nContent.IPollItemAnswer
