@@ -69,6 +69,11 @@ namespace sellaRel.nFilterableView.nFilter
             Values.Add(fv);
         }
 
+        public override void PopulateValues(int schoolId, int loggedInUserId, Dictionary<string, string> filterContext)
+        {
+            PopulateValues();
+        }
+
         public override string GetFilterQuery(System.Collections.Generic.List<SqlParameter> parameters, int schoolId, int viewerId)
         {
             SqlParameter param;
