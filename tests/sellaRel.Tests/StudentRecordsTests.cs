@@ -4,6 +4,7 @@ using System.Linq;
 using quateBex.nBusObjInterfaces.nTestScore;
 using sellaRel.nAward;
 using sellaRel.nConduct;
+using sellaRel.nLearningProfile;
 using sellaRel.nOfficialNote;
 using sellaRel.nPerformance;
 using sellaRel.nTestScore;
@@ -43,6 +44,17 @@ namespace sellaRel.Tests
 
             Assert.Equal("<DATA><ITEM test_subtype_id=\"3\" score=\"88\" /><ITEM test_subtype_id=\"4\" percentile=\"60\" /></DATA>", score.subTestXML);
             score.Delete(Host.UserId);
+        }
+
+        [Fact]
+        public void FormInstanceSavesEachSettingWithItsCheckedState()
+        {
+            var field = new LearningProfileFormField { FormFieldId = 7, FieldSettings = new List<LearningProfileFormFieldSettings> { new LearningProfileFormFieldSettings { SettingId = 3, Selected = true }, new LearningProfileFormFieldSettings { SettingId = 4 } } };
+            var instance = new FormInstance { school_id = Host.SchoolId, UserId = 16015, FormId = 16016, ActiveBeginDate = new DateTime(2020, 4, 1), FormFieldList = new List<LearningProfileFormField> { field } };
+            instance.NotLoadedFromDb();
+            instance.Create(Host.UserId);
+
+            Assert.Equal("<form_fields><form_field id=\"7\"><values setting=\"3\" checked=\"true\" /><values setting=\"4\" checked=\"false\" /></form_field></form_fields>", instance.FieldValueXml);
         }
 
         [Theory]

@@ -116,7 +116,7 @@ namespace sellaRel.nLearningProfile
                         {
                             xmlWriter.WriteStartElement("values");
                             xmlWriter.WriteAttributeString("setting", JsonConvert.SerializeObject(_settings.SettingId));
-                            xmlWriter.WriteAttributeString("checked", "false");
+                            xmlWriter.WriteAttributeString("checked", JsonConvert.SerializeObject(_settings.Selected));
                             xmlWriter.WriteEndElement();
                         }
                     }

@@ -138,17 +138,17 @@ namespace sellaRel.nLearningProfile
                         // a field without settings writes a single values element with its checked
                         // flag and both texts. Example: field 7 with settings 3 and 4 gives a
                         // form_field with id 7 holding two values elements, setting 3 and setting
-                        // 4, each with checked false.
+                        // 4, each with its own Selected flag as checked.
                         if (formField.FieldSettings.Count > 0) //multiple settings to save
                         {
                             foreach (LearningProfileFormFieldSettings settings in formField.FieldSettings)
                             {
                                 xml.WriteStartElement("values");
                                 xml.WriteAttributeString("setting", JsonConvert.SerializeObject(settings.SettingId));
-                                // Every setting element is written with checked set to false; the
-                                // field's own Checked flag is only used in the branch without
-                                // settings.
-                                xml.WriteAttributeString("checked", "false");
+                                // Each setting element is written with the setting's own Selected
+                                // flag as checked; the field's own Checked flag is only used in the
+                                // branch without settings.
+                                xml.WriteAttributeString("checked", JsonConvert.SerializeObject(settings.Selected));
                                 xml.WriteEndElement();
                             }
                         }
