@@ -5,6 +5,8 @@ using sellaRel.nBlExceptions;
 using sellaRel.nMobile;
 using sellaRel.nPageEngine;
 using sellaRel.nPortal;
+using sellaRel.nPushpage;
+using sellaRel.nSite.nStyle;
 using Xunit;
 
 namespace sellaRel.Tests
@@ -110,6 +112,22 @@ namespace sellaRel.Tests
             style.Settings.Clear();
             Assert.Equal(id, style.Create(Host.UserId));
             Assert.Null(SiteStyle.SiteStyleGet(Host.SchoolId, 20051, id, Host.UserId).Settings);
+        }
+
+        [Fact]
+        public void IssueCopyLeavesTheOriginalRegionsAndStylesAsTheyWere()
+        {
+            var issue = new cTemplateIssueExtended { school_id = Host.SchoolId, TemplateIssueID = 20061,
+                ContentRegionCollection = new List<cContentRegion> { new cContentRegion { ContentRegionID = 20062, StyleCategoryID = 37 } },
+                StyleClassCollection = new List<cStyleClass> { new cStyleClass { CategoryID = 37, ParentCategoryID = 4, ClassIndexID = 5, CssClass = ".ppContent37 a" } } };
+            var copy = issue.MakeNew();
+
+            Assert.Equal(0, copy.ContentRegionCollection[0].ContentRegionID);
+            Assert.Equal(".ppContent-1 a", copy.StyleClassCollection[0].CssClass);
+            Assert.Equal(20062, issue.ContentRegionCollection[0].ContentRegionID);
+            Assert.Equal(37, issue.ContentRegionCollection[0].StyleCategoryID);
+            Assert.Equal(37, issue.StyleClassCollection[0].CategoryID);
+            Assert.Equal(".ppContent37 a", issue.StyleClassCollection[0].CssClass);
         }
     }
 }

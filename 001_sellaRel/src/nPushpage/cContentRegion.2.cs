@@ -125,6 +125,11 @@ namespace sellaRel.nPushpage
             return cCBO.FillList<cContentRegion>(((IDbDataProviderForPushpage)DbProviderFactory.GetDbProvider(SchoolID)).PushpageThemeContentGet(ThemeID));
         }
 
+        public cContentRegion ShallowCopy()
+        {
+            return (cContentRegion)this.MemberwiseClone();
+        }
+
         public int GetNextClickThruIndex()
         {
             int iReturn = 0;

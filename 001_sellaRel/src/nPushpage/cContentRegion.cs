@@ -138,6 +138,15 @@ namespace sellaRel.nPushpage
 
 		#region "methods"
 		/// <summary>
+		/// A copy whose own fields can change without touching this region; it shares
+		/// ClickThruCollection with it.
+		/// </summary>
+		public cContentRegion ShallowCopy()
+		{
+			return (cContentRegion)this.MemberwiseClone();
+		}
+
+		/// <summary>
 		/// Returns the highest ClickThruIndex plus one, starting from 0: indices 1, 2 and 4 give 5,
 		/// and a null or empty collection gives 1. Gaps are never reused.
 		/// </summary>

@@ -247,10 +247,10 @@ namespace sellaRel.nPushpage
             copy.PageWidth = this.PageWidth;
             copy.SkinnyColumnWidth = this.SkinnyColumnWidth;
             copy.PageAlignment = this.PageAlignment;
-            // Reading this collections loads them if needed; the copy is given the same
-            // list objects rather than new lists.
-            copy.ContentRegionCollection = this.ContentRegionCollection;
-            copy.StyleClassCollection = this.StyleClassCollection;
+            // Reading this collections loads them if needed; the copy is given copies of
+            // their items, so rekeying below leaves this regions and styles as they were.
+            copy.ContentRegionCollection = this.ContentRegionCollection.ConvertAll(content => content.ShallowCopy());
+            copy.StyleClassCollection = cStyleClass.CloneCollection(this.StyleClassCollection);
             copy.PageContentAccess = this.PageContentAccess;
             copy.GroupContentAccess = this.GroupContentAccess;
             copy.LockLayout = this.LockLayout;

@@ -364,8 +364,8 @@ namespace sellaRel.nPushpage
             newTi.PageWidth = this.PageWidth;
             newTi.SkinnyColumnWidth = this.SkinnyColumnWidth;
             newTi.PageAlignment = this.PageAlignment;
-            newTi.ContentRegionCollection = this.ContentRegionCollection;
-            newTi.StyleClassCollection = this.StyleClassCollection;
+            newTi.ContentRegionCollection = this.ContentRegionCollection.ConvertAll(cr => cr.ShallowCopy());
+            newTi.StyleClassCollection = cStyleClass.CloneCollection(this.StyleClassCollection);
             newTi.PageContentAccess = this.PageContentAccess;
             newTi.GroupContentAccess = this.GroupContentAccess;
             newTi.LockLayout = this.LockLayout;
