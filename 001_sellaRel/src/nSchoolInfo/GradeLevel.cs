@@ -186,10 +186,10 @@ namespace sellaRel.nSchoolInfo
         public static List<GradeLevel> GradeLevelsGetFsdPC(int schoolId, string gradeIdsCsv)
         {
             StringBuilder sb = new StringBuilder();
-            // A null, empty or single-id value (no comma) is replaced by every grade id, each
-            // followed by a comma; e.g. grades 1, 2 and 3 give "1,2,3,". Only a value that already
-            // contains a comma is passed through as given.
-            if (string.IsNullOrEmpty(gradeIdsCsv) || gradeIdsCsv.IndexOf(',') < 0)
+            // A null or empty value is replaced by every grade id, each followed by a comma; e.g.
+            // grades 1, 2 and 3 give "1,2,3,". Any other value, a single id included, is passed
+            // through as given.
+            if (string.IsNullOrEmpty(gradeIdsCsv))
             {
                 List<GradeLevel> gradeLevels = GradeLevelsGet(schoolId, 0);
                 foreach (GradeLevel gradeLevel in gradeLevels ?? new List<GradeLevel>())
