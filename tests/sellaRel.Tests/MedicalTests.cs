@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
+using sellaRel.nFilterableView;
+using sellaRel.nFilterableView.nMedical;
 using sellaRel.nMedical;
 using Xunit;
 
@@ -30,6 +33,24 @@ namespace sellaRel.Tests
             var loaded = new StudentMedicalAllergy { school_id = Host.SchoolId, StudentId = 501, NotesEncrypted = saved.NotesEncrypted };
 
             Assert.Equal("Réaction sévère", loaded.NotesDecrypted);
+        }
+
+        // The worklist export splits each medication into name, dose, times a day, frequency and
+        // location; one with only the first three leaves the last two blank.
+        [Fact]
+        public void WorklistExportTakesAMedicationWithoutFrequencyOrLocation()
+        {
+            string file = MedicalWorklist.FileWriter.GetDataFile(Host.SchoolId, Host.UserId, new OneStudentWorklist());
+
+            Assert.EndsWith("Ibuprofen,200,2,,", file);
+        }
+
+        private class OneStudentWorklist : MedicalWorklistDefinition
+        {
+            public override ViewResult GetListResult<T>(int schoolId, int viewerId, int? userId = null)
+            {
+                return new ViewResult { Results = new List<MedicalWorklist> { new MedicalWorklist { Medications = "Ibuprofen - 200 - 2 time(s) a day" } } };
+            }
         }
     }
 }

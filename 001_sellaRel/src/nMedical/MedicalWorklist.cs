@@ -1330,10 +1330,10 @@ namespace sellaRel.nMedical
                                     dataSplit.Add("");
                                 // i advances once per part found, so the last two cells are taken
                                 // right after them; in the example i reaches 3 and parts 3 and 4
-                                // are used.
-                                dataSplit.Add(fullSplit[i]);
+                                // are used. A part past the end is a blank cell.
+                                dataSplit.Add(i < fullSplit.Length ? fullSplit[i] : "");
                                 i++;
-                                dataSplit.Add(fullSplit[i]);
+                                dataSplit.Add(i < fullSplit.Length ? fullSplit[i] : "");
                             }
                             break;
                         // countVisits counts every 'Date:' piece, including the empty one before a
