@@ -383,13 +383,13 @@ namespace sellaRel
         }
 
         /// <summary>
-        /// A flag of false means private. A missing flag column means not private, so a query
-        /// without the flag leaves the field visible.
+        /// A flag of false or null means private. A missing flag column means not private, so a
+        /// query without the flag leaves the field visible.
         /// </summary>
         protected bool DoesBoolFieldSayPrivate(string privacyField)
         {
             int index = fieldIdx(privacyField);
-            return (index >= 0 && !Convert.ToBoolean(_dr[index]));
+            return (index >= 0 && (_dr.IsDBNull(index) || !Convert.ToBoolean(_dr[index])));
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using sellaRel.nBlExceptions;
 using sellaRel.nContent;
@@ -105,6 +106,22 @@ namespace sellaRel.Tests
             var news = NewsItem.NewsItemsViewerList(Host.SchoolId, Host.UserId, true, clEnum.cEnum.AssociationEnum.PageContent, 0, null, null, null, null, null, null, "Snow day", 1, 10, null);
 
             Assert.Empty(news);
+        }
+
+        // A news row whose publish flag is null keeps its category key private.
+        [Fact]
+        public void NewsRowWithANullPublishFlagHidesItsCategory()
+        {
+            var rows = new DataTable();
+            rows.Columns.Add("primary_key", typeof(int));
+            rows.Columns.Add("publish_group_to_user", typeof(bool));
+            rows.Columns.Add("headline", typeof(string));
+            rows.Rows.Add(19071, DBNull.Value, "Snow day");
+
+            var news = cCBO.FillList<NewsItem>(new NewsItem.NewsItemPublishedFieldsEnforcer(rows.CreateDataReader())).Single();
+
+            Assert.Equal("Snow day", news.headline);
+            Assert.Equal(0, news.group_id);
         }
 
         [Fact]
