@@ -392,9 +392,9 @@ namespace sellaRel
             int boolFieldIdx = fieldIdx(privacyField);
 
             // A missing privacy column counts as not private. A present flag is inverted: true
-            // means public, so false yields private.
+            // means public, so false or null yields private.
             if (boolFieldIdx >= 0)
-                return !Convert.ToBoolean(_dr[boolFieldIdx]);
+                return _dr.IsDBNull(boolFieldIdx) || !Convert.ToBoolean(_dr[boolFieldIdx]);
             else
                 return false;
         }
