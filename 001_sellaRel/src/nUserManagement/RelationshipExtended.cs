@@ -297,12 +297,12 @@ namespace sellaRel.nUserManagement
                 // Have to at least check user_id2 here, where resulset is against user_id1.
                 if (name == "user_id2" || name == "id")
                 {
-                    // These conversions need id, user_id1, user_id2 and publish_user_page in the
-                    // row with non-null values, because Convert throws InvalidCastException on
-                    // DBNull.
+                    // These conversions need id, user_id1 and user_id2 in the row with non-null
+                    // values, because Convert throws InvalidCastException on DBNull. A null
+                    // publish_user_page denies the field, as false does.
                     if (Convert.ToInt32(_dr["id"]) == Convert.ToInt32(_dr["user_id2"]))
                     {
-                        return Convert.ToBoolean(_dr["publish_user_page"]);
+                        return !(_dr["publish_user_page"] is DBNull) && Convert.ToBoolean(_dr["publish_user_page"]);
                     }
                 }
 
@@ -313,7 +313,7 @@ namespace sellaRel.nUserManagement
                     // denies id and user_id2. user_id1 passes, because 8 differs from 5.
                     if (Convert.ToInt32(_dr["id"]) == Convert.ToInt32(_dr["user_id1"]))
                     {
-                        return Convert.ToBoolean(_dr["publish_user_page"]);
+                        return !(_dr["publish_user_page"] is DBNull) && Convert.ToBoolean(_dr["publish_user_page"]);
                     }
                 }
                 return true;
