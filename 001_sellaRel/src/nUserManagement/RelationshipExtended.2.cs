@@ -263,12 +263,12 @@ namespace sellaRel.nUserManagement
 
                 if ((name == "user_id2" || name == "id") && Convert.ToInt32(_dr["id"]) == Convert.ToInt32(_dr["user_id2"]))
                 {
-                    return Convert.ToBoolean(_dr["publish_user_page"]);
+                    return !(_dr["publish_user_page"] is DBNull) && Convert.ToBoolean(_dr["publish_user_page"]);
                 }
 
                 if ((name == "user_id1" || name == "id") && Convert.ToInt32(_dr["id"]) == Convert.ToInt32(_dr["user_id1"]))
                 {
-                    return Convert.ToBoolean(_dr["publish_user_page"]);
+                    return !(_dr["publish_user_page"] is DBNull) && Convert.ToBoolean(_dr["publish_user_page"]);
                 }
 
 
