@@ -1599,8 +1599,8 @@ namespace sellaRel.nUserManagement
                     if (privacyIdx >= 0)
                     {
                         // The flag column is read as a string and checked with
-                        // FieldContent.IsValueYes.
-                        return FieldContent.IsValueYes((string)_dr[privacyIdx]);
+                        // FieldContent.IsValueYes; a null flag is not Yes.
+                        return FieldContent.IsValueYes(_dr[privacyIdx] as string);
                     }
                 }
                 return false;
