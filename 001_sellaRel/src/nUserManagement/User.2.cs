@@ -1566,7 +1566,7 @@ namespace sellaRel.nUserManagement
 					int fi = fieldIdx(privacyField);
 					if (fi >= 0)
 					{
-						return FieldContent.IsValueYes((string)_dr[fi]);
+						return FieldContent.IsValueYes(_dr[fi] as string);
 					}
 				}
 				return false;
