@@ -323,7 +323,7 @@ namespace sellaRel.nUserManagement
             {
                 // A row with privacy_ind true is reported as not allowed; every other row is
                 // allowed.
-                if (Convert.ToBoolean(_dr["privacy_ind"]))
+                if (!(_dr["privacy_ind"] is DBNull) && Convert.ToBoolean(_dr["privacy_ind"]))
                 {
                     return false;
                 }
