@@ -278,7 +278,7 @@ namespace sellaRel.nUserManagement
             protected override bool isRecordAllowed()
             {
 
-                if (Convert.ToBoolean(_dr["privacy_ind"]))
+                if (!(_dr["privacy_ind"] is DBNull) && Convert.ToBoolean(_dr["privacy_ind"]))
                 {
                     return false;
                 }
