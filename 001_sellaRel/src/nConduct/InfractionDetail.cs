@@ -69,8 +69,9 @@ namespace sellaRel.nConduct
             nDalInterfaces.IDbDataProviderForConduct dp = DbProviderFactory.GetDbProvider(schoolId) as nDalInterfaces.IDbDataProviderForConduct;
             InfractionDetail detail = sellaRel.cCBO.FillType<sellaRel.nConduct.InfractionDetail>(dp.InfractionDetailGet(infractionId));
 
-            //the infraction's student must be one the current user teaches, the user's own record, or the user an admin
-            if (detail != null && !(AccessFuncs.TeacherViewingStudent(loggedInUserId, detail.StudentUserId, schoolId) || AccessFuncs.UserIsAdminInCategory(schoolId, loggedInUserId) || loggedInUserId == detail.StudentUserId))
+            //the infraction's student must be one the current user teaches, the user's own record or child, or the user an admin
+            if (detail != null && !(AccessFuncs.TeacherViewingStudent(loggedInUserId, detail.StudentUserId, schoolId) || AccessFuncs.UserIsAdminInCategory(schoolId, loggedInUserId) || loggedInUserId == detail.StudentUserId
+                || AccessFuncs.IsParent(schoolId, loggedInUserId, detail.StudentUserId, Persona.GetPersonasForUser(schoolId, loggedInUserId))))
             {
                 throw new cBLAuthorizationException("Invalid Access");
             }
