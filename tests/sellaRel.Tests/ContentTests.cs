@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using sellaRel.nBlExceptions;
 using sellaRel.nContent;
@@ -100,11 +101,40 @@ namespace sellaRel.Tests
         }
 
         [Fact]
+        public void SavedEventReadBackWithoutGroupsHasNoAssociation()
+        {
+            var start = new DateTime(2024, 9, 12, 18, 0, 0);
+            var evt = new Event { school_id = Host.SchoolId, last_modify_user_id = Host.UserId, Title = "Open house", StartDate = start, EndDate = start.AddHours(2), GroupList = new List<EventCategory>() };
+            int id = evt.SaveEvent();
+
+            var read = Event.EventDetailGet(Host.SchoolId, Host.UserId, id);
+
+            Assert.Equal(clEnum.cEnum.AssociationEnum.UnderfinedType, read.AssociationId);
+            Event.EventDelete(Host.SchoolId, Host.UserId, id, null, null, null);
+        }
+
+        [Fact]
         public void NewsSearchByUserWithoutNewsCategoriesFindsNothing()
         {
             var news = NewsItem.NewsItemsViewerList(Host.SchoolId, Host.UserId, true, clEnum.cEnum.AssociationEnum.PageContent, 0, null, null, null, null, null, null, "Snow day", 1, 10, null);
 
             Assert.Empty(news);
+        }
+
+        // A news row whose publish flag is null keeps its category key private.
+        [Fact]
+        public void NewsRowWithANullPublishFlagHidesItsCategory()
+        {
+            var rows = new DataTable();
+            rows.Columns.Add("primary_key", typeof(int));
+            rows.Columns.Add("publish_group_to_user", typeof(bool));
+            rows.Columns.Add("headline", typeof(string));
+            rows.Rows.Add(19071, DBNull.Value, "Snow day");
+
+            var news = cCBO.FillList<NewsItem>(new NewsItem.NewsItemPublishedFieldsEnforcer(rows.CreateDataReader())).Single();
+
+            Assert.Equal("Snow day", news.headline);
+            Assert.Equal(0, news.group_id);
         }
 
         [Fact]
