@@ -492,6 +492,8 @@ namespace sellaRel
 				// user must be part of the query to check view access to address
 				if (ePermission == clEnum.cEnum.eTypeOfPermission.richProfileOnly)
 				{
+					if (userId == null && address != null)
+						userId = address.user_id;
 					if (userId == null || userId <= 0)
 						throw new nBlExceptions.cBLException("userId must be not null and greater than zero.", nBlExceptions.ExceptionCode.INVALID_OBJ_ID);
 					address = CheckViewAccessSecurity(address, loggedInUserId, (int)userId, schoolId);

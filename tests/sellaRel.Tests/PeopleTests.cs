@@ -76,6 +76,16 @@ namespace sellaRel.Tests
             Assert.Equal(ExceptionCode.accessDenied, Assert.Throws<cBLException>(() => address.Create(10146)).ExceptionCode);
         }
 
+        // The factory gives no owner: a view lookup through it is checked for the address's own user.
+        [Fact]
+        public void AddressIsViewedThroughItsFactory()
+        {
+            var address = HomeAddress(10149, "1 Main St", "P");
+            address.Create(Relationship.UserIdForExternalSystem);
+
+            Assert.Null(Record.Exception(() => new Address.Factory().getById(Host.SchoolId, Host.UserId, address.address_id, clEnum.cEnum.eTypeOfPermission.view, null)));
+        }
+
         // Saved by the integration's account, which needs no field rights of a school user.
         [Fact]
         public void OccupationSavedWithoutCurrentFlagIsCurrent()

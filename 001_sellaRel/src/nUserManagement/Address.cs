@@ -576,6 +576,8 @@ namespace sellaRel.nUserManagement
 			Address addressObj = cCBO.FillType<Address>( DbProviderFactory.GetDbProvider(schoolId).AddressGet(AddressID));
 			if (ePermission == eTypeOfPermission.view)
 			{
+				if (userId == null && addressObj != null)
+					userId = addressObj.user_id;
 				if (userId == null || userId <= 0)
 					throw new cBLException("userId must be not null and greater than zero.", ExceptionCode.invalidParameter);
 				addressObj = CheckViewAccessSecurity(addressObj, loggedInUserId, (int)userId, schoolId);
