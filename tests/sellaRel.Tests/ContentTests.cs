@@ -114,6 +114,24 @@ namespace sellaRel.Tests
         }
 
         [Fact]
+        public void EventRepeatingBetweenDatesWithoutTimesIsSavedWithItsOccurrences()
+        {
+            var start = new DateTime(2024, 10, 7);
+            var evt = new Event
+            {
+                school_id = Host.SchoolId, last_modify_user_id = Host.UserId, Title = "Book fair", StartDate = start, EndDate = start,
+                GroupList = new List<EventCategory>(), RecurrencePattern = "DTSTART:20241007\r\nRRULE:FREQ=WEEKLY;UNTIL=20241016;BYDAY=MO,WE"
+            };
+            int id = evt.SaveEvent();
+
+            string recurrence = Event.EventDetailGet(Host.SchoolId, Host.UserId, id).Recurrence;
+
+            Assert.Equal(4, recurrence.Split(new[] { "<iItem " }, StringSplitOptions.None).Length - 1);
+            Assert.Contains("10/16/2024", recurrence);
+            Event.EventDelete(Host.SchoolId, Host.UserId, id, null, null, null);
+        }
+
+        [Fact]
         public void NewsSearchByUserWithoutNewsCategoriesFindsNothing()
         {
             var news = NewsItem.NewsItemsViewerList(Host.SchoolId, Host.UserId, true, clEnum.cEnum.AssociationEnum.PageContent, 0, null, null, null, null, null, null, "Snow day", 1, 10, null);

@@ -975,12 +975,12 @@ namespace sellaRel.nContent
             return rPattern;
         }
         /// <summary>
-        /// Keeps the first 15 characters, the length of iCalDateFormat. Shorter input makes
-        /// Substring throw ArgumentOutOfRangeException.
+        /// Keeps the first 15 characters of a date-time, the length of iCalDateFormat. A date
+        /// without a time (yyyyMMdd) has nothing to cut and is kept as it is.
         /// </summary>
         public static string FixDateString(string input)
         {
-            return input.Substring(0, 15);
+            return input.Length > 8 && input[8] == 'T' ? input.Substring(0, 15) : input;
         }
 
     }
