@@ -279,11 +279,11 @@ namespace sellaRel.nContent
                                 }
                                 else
                                 {
-                                    retVal.DayOfMonth = rRule.ByMonthDay[0];
+                                    retVal.DayOfMonth = rRule.ByMonthDay.Count > 0 ? rRule.ByMonthDay[0] : pattern.StartDate.Day;
                                 }
                                 break;
                             case Frequency.Yearly:
-                                retVal.Month = rRule.ByMonth[0];
+                                retVal.Month = rRule.ByMonth.Count > 0 ? rRule.ByMonth[0] : pattern.StartDate.Month;
                                 if (rRule.BySetPos.Count > 0)
                                 {
                                     retVal.SetPosition = rRule.BySetPos[0];
@@ -308,7 +308,7 @@ namespace sellaRel.nContent
                                 }
                                 else
                                 {
-                                    retVal.DayOfMonth = rRule.ByMonthDay[0];
+                                    retVal.DayOfMonth = rRule.ByMonthDay.Count > 0 ? rRule.ByMonthDay[0] : pattern.StartDate.Day;
                                 }
                                 break;
                         }

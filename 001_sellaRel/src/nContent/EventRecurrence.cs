@@ -189,7 +189,7 @@ namespace sellaRel.nContent
                                 case FrequencyType.Monthly:
                                     // With BYSETPOS the position and day list are stored; without
                                     // it the rule repeats on the day taken from the first
-                                    // BYMONTHDAY value.
+                                    // BYMONTHDAY value, or on the start's day when there is none.
                                     if (rPattern.BySetPosition.Count > 0)
                                     {
                                         result.SetPosition = rPattern.BySetPosition[0];
@@ -214,13 +214,14 @@ namespace sellaRel.nContent
                                         }
                                     }
                                     else
-                                        result.DayOfMonth = System.Convert.ToInt32(rPattern.ByMonthDay[0]);
+                                        result.DayOfMonth = System.Convert.ToInt32(rPattern.ByMonthDay.DefaultIfEmpty(evt.Start.Value.Day).First());
                                     break;
                                 case FrequencyType.Yearly:
-                                    // Yearly rules always read the first BYMONTH value, so
-                                    // BYMONTH=3 gives Month 3. They then choose between set
-                                    // position and day of month exactly as the monthly case does.
-                                    result.Month = System.Convert.ToInt32(rPattern.ByMonth[0]);
+                                    // Yearly rules read the first BYMONTH value, so BYMONTH=3
+                                    // gives Month 3, and without one the start's month. They then
+                                    // choose between set position and day of month exactly as the
+                                    // monthly case does.
+                                    result.Month = System.Convert.ToInt32(rPattern.ByMonth.DefaultIfEmpty(evt.Start.Value.Month).First());
                                     if (rPattern.BySetPosition.Count > 0) // similar output to monthly
                                     {
                                         result.SetPosition = rPattern.BySetPosition[0];
@@ -241,7 +242,7 @@ namespace sellaRel.nContent
                                         }
                                     }
                                     else
-                                        result.DayOfMonth = System.Convert.ToInt32(rPattern.ByMonthDay[0]);
+                                        result.DayOfMonth = System.Convert.ToInt32(rPattern.ByMonthDay.DefaultIfEmpty(evt.Start.Value.Day).First());
                                     break;
                             }
                         }
