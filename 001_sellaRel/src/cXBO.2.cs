@@ -3,6 +3,7 @@ using System.IO;
 using System.Xml;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Reflection;
 using sellaRel.nBlExceptions;
@@ -136,6 +137,10 @@ namespace sellaRel
             // List of subElements
             List<string> subElements = new List<string>();
             bool hasGenericCollection = false;
+            // Class-typed properties become child elements in WriteAttribute, and no attribute may
+            // follow one, so they go behind the others, in their order.
+            objProperties = objProperties.OrderBy(p => !p.PropertyType.IsValueType && p.PropertyType != typeof(string)
+                && p.PropertyType.IsSubclassOf(typeof(Object)) && !typeof(IList).IsAssignableFrom(p.PropertyType)).ToArray();
 
             foreach (PropertyInfo objProperty in objProperties)
             {

@@ -351,6 +351,10 @@ namespace sellaRel
             // Set when the first pass skips a generic list, so the second pass runs only when
             // there is something for it to write.
             bool foundGenericList = false; //holds if we found any List<> generic lsit
+            // WriteAttribute writes a class-typed property as a child element, and XmlWriter takes
+            // no attribute after one, so those properties move behind the others, in their order.
+            objProperties = objProperties.OrderBy(p => !p.PropertyType.IsValueType && p.PropertyType != typeof(string)
+                && p.PropertyType.IsSubclassOf(typeof(Object)) && !typeof(IList).IsAssignableFrom(p.PropertyType)).ToArray();
 
             //loop through properties, simple ones we can right away, 
             //more complex ones, e.g. List<> need to be handled elsewhere since those generics lists are another object we ahve to get properties
