@@ -1350,6 +1350,8 @@ namespace sellaRel.nAcademics
 
                 sectionIds.Add(kk);
             }
+            // The first id of this result set is the created assignment's, as the notification below sends it.
+            if (sectionIds.Count > 0) assID = sectionIds[0];
 
             //Check if we have to create the notification
             if (SendNotification)
