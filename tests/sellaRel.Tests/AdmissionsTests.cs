@@ -46,6 +46,19 @@ namespace sellaRel.Tests
         }
 
         [Fact]
+        public void ProspectAttachmentNamedLikeItsIdGetsTheIdPrefix()
+        {
+            const string file = "{\"$type\":\"sellaRel.nAdmissions.AttachmentFile, sellaRel\"";
+            var prospect = Newtonsoft.Json.JsonConvert.DeserializeObject<Prospect>("{\"ProspectInstanceId\":20,\"EnteringYear\":\"2025 - 2026\",\"EnteringGrade\":{\"$type\":\"sellaRel.nSchoolInfo.GradeLevel, sellaRel\"},"
+                + "\"EduSupportAttachment\":" + file + ",\"Attachment\":\"2024 IEP.pdf\",\"AttachmentTemp\":\"upload.pdf\"},\"AgeVerificationAttachment\":" + file + "}}");
+            prospect.school_id = Host.SchoolId;
+            prospect.MakeDirty();
+            prospect.Update(Host.UserId);
+
+            Assert.Equal("20_2024 IEP.pdf", prospect.EduSupportAttachment.Attachment);
+        }
+
+        [Fact]
         public void SendingSchoolNeedsANameAndIsSavedListedAndDeleted()
         {
             var school = new ProspectSendingSchool { school_id = Host.SchoolId, UserId = 10101, SchoolYearLabel = "2023 - 2024" };

@@ -1063,7 +1063,7 @@ namespace sellaRel.nAdmissions
             {
                 if (!string.IsNullOrEmpty(file.AttachmentTemp) && !string.IsNullOrEmpty(file.Attachment))
                 {
-                    if (!file.Attachment.StartsWith(this.ProspectInstanceId.ToString()))
+                    if (!file.Attachment.StartsWith(this.ProspectInstanceId.ToString() + "_", StringComparison.Ordinal))
                         file.Attachment = this.ProspectInstanceId.ToString() + "_" + file.Attachment;
                 }
                 else if (!string.IsNullOrEmpty(file.AttachmentRemove))

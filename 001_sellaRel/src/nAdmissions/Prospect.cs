@@ -773,7 +773,7 @@ namespace sellaRel.nAdmissions
             {
                 if (!string.IsNullOrEmpty(file.AttachmentTemp) && !string.IsNullOrEmpty(file.Attachment))
                 {
-                    if (!file.Attachment.StartsWith(ProspectInstanceId.ToString()))
+                    if (!file.Attachment.StartsWith(ProspectInstanceId.ToString() + "_", StringComparison.Ordinal))
                     {
                         file.Attachment = ProspectInstanceId.ToString() + "_" + file.Attachment;
                     }
