@@ -283,7 +283,7 @@ namespace sellaRel.nOnlineApplication
                 FileUtility fileFuncs = new FileUtility(school_id.Value, loggedInUserId, null);
                 if (!string.IsNullOrEmpty(this.ElementItem.AttachmentFile.AttachmentRemove))
                 {
-                    if (!this.ElementItem.AttachmentFile.AttachmentRemove.Contains(this.FieldElementItemId.ToString()))
+                    if (!this.ElementItem.AttachmentFile.AttachmentRemove.StartsWith("fbi" + this.FieldElementItemId.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) + "_", StringComparison.Ordinal))
                     {
                         this.ElementItem.AttachmentFile.AttachmentRemove = "fbi" + this.FieldElementItemId.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) + "_" + this.ElementItem.AttachmentFile.AttachmentRemove;
                     }

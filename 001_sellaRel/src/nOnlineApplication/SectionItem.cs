@@ -651,7 +651,7 @@ namespace sellaRel.nOnlineApplication
 							//since we won't know the section item for the old file adding it now
 							//this wasn't saved in the key in attachment file update earlier because
 							//we wouldn't know it until after writing attachmentFile data
-							if(!this.ElementItem.AttachmentFile.AttachmentRemove.Contains(SectionItemId.ToString())) {
+							if(!this.ElementItem.AttachmentFile.AttachmentRemove.StartsWith("si" + SectionItemId.Value.ToString(CultureInfo.InvariantCulture) + "_", StringComparison.Ordinal)) {
 								this.ElementItem.AttachmentFile.AttachmentRemove = "si" + SectionItemId.Value.ToString(CultureInfo.InvariantCulture) + "_" + this.ElementItem.AttachmentFile.AttachmentRemove;
 							}
 							fileUtility.fileFuncs.DeleteFile(folder, this.ElementItem.AttachmentFile.AttachmentRemove);
