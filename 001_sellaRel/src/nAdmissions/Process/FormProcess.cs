@@ -208,7 +208,7 @@ namespace sellaRel.nAdmissions.Process
             // AppId is set first because the result is later saved against it and UpdateObject
             // returns it.
             var retVal = new FormProcess() { AppId = appId };
-            var relationships = CandidateRelationships.CandidateRelationshipsGet(schoolId, loggedInUserId, appId);
+            var relationships = CandidateRelationships.CandidateRelationshipsGet(schoolId, loggedInUserId, appId, null);
             // parse the relationships and put them into user arrays.
             CandidateRelationships.ParseRelationships(relationships, retVal);
 
